@@ -1,0 +1,10 @@
+public class IcAnimatorManager
+{
+    /// <summary>
+    /// Always reports success, because no initialisation work is done here.
+    /// </summary>
+    public bool InitAll()
+    {
+        return true;
+    }
+}

@@ -1,0 +1,5 @@
+namespace UniLua
+{
+  // lopcodes.h
+  internal enum OpMode { iABC, iABx, iAsBx, iAx } ;  /* basic instruction format */
+}

@@ -1,0 +1,9 @@
+namespace UniLua
+{
+  /// <summary>
+  /// ref lets the callee change the caller's value in place.
+  /// </summary>
+  internal delegate void PFuncDelegate<T>(ref T ud) ;
+  public delegate T OptFuncDelegate<T>(int n) ;
+  public delegate int CSharpFunctionDelegate(ILuaState state) ;
+}

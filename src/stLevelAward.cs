@@ -1,0 +1,47 @@
+public class stLevelAward
+{
+	public stLevelAward()
+	{
+		this.m_iIndex = 0;
+		this.m_iNeedLvl = 0;
+		for (int i = 0; i < 3; i++)
+		{
+			this.m_iAwardType[i] = 0;
+			this.m_iAwardValue[i] = 0;
+		}
+	}
+
+	/// <summary>
+	/// A negative awardType matches every negative slot regardless of its value. Type 0 marks an
+	/// empty slot and is never counted.
+	/// </summary>
+	public int GetAwardTypeCount(int awardType)
+	{
+		int num = (this.m_iAwardType == null) ? 0 : this.m_iAwardType.Length;
+		int num2 = 0;
+		for (int i = 0; i < num; i++)
+		{
+			int num3 = this.m_iAwardType[i];
+			if (awardType < 0)
+			{
+				if (num3 < 0)
+				{
+					num2++;
+				}
+			}
+			else if (awardType == num3 && num3 != 0)
+			{
+				num2++;
+			}
+		}
+		return num2;
+	}
+
+	public int m_iIndex;
+
+	public int m_iNeedLvl;
+
+	public int[] m_iAwardType = new int[3];
+
+	public int[] m_iAwardValue = new int[3];
+}

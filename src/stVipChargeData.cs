@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// Plain charge-product record. m_iPrice is the only float field.
+/// </summary>
+public class stVipChargeData
+{
+	public int m_iPId;
+
+	public string m_strPName;
+
+	public float m_iPrice;
+
+	public int m_iType;
+
+	public int m_iWPrice;
+
+	public int m_iDiamond;
+
+	public string m_strPCode;
+
+	public int m_iBase;
+
+	public int m_iFirst;
+
+	public int m_libaoID;
+
+	public string m_describe;
+}
