@@ -1,5 +1,4 @@
 using UnityEngine;
-using IG;
 
 /// <summary>
 /// One guild war outpost slot: icon, defender name with hit count, and up to six stars.

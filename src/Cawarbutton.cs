@@ -1,5 +1,4 @@
 using UnityEngine;
-using IG;
 /// <summary>
 /// One prize entry; clicking it hides the main panel and opens the prize details view for the
 /// stored data.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CELL;
 /// <summary>
 /// 宝石摘除格子
 /// </summary>

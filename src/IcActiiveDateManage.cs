@@ -1,12 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Games.GlobeDefine;
 using UnityEngine;
-using DataCenter;
-using Games.Item;
-using GCGame;
-using GCGame.Table;
-using Module.Log;
 using Object = UnityEngine.Object;
 
 public class IcActiiveDateManage

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using Mono.Xml;
 using System.Security;
 
 // 元征商店界面

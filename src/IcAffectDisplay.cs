@@ -1,5 +1,4 @@
 using UnityEngine;
-using KKSG;
 
 /// <summary>
 /// An affection-level row that is recolored according to whether it has been reached.

@@ -1,4 +1,3 @@
-using cs;
 using System.Collections;
 using UnityEngine;
 

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
-using lorrenor;
-using message;
 
-using Message = message.Message;
 
 public class IcChargePanelManager : MonoBehaviour
 {

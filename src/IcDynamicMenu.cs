@@ -1,10 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Stores;
 using UnityEngine;
-using uTools;
-using xc;
 
 /// <summary>
 /// Drives the main-screen button menu. m_isClick true means the menu is collapsed and false means

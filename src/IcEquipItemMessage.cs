@@ -1,5 +1,4 @@
 using UnityEngine;
-using KKSG;
 
 // 对道具的简易介绍
 public class IcEquipItemMessage : MonoBehaviour

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SG;
-using protocol.game;
 
 public class IcEquipSwordController : MonoBehaviour
 {

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using SG;
-using protocol.game;
 
 public class IcEquipment : MonoBehaviour
 {//装备

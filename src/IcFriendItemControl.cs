@@ -1,5 +1,4 @@
 using UnityEngine;
-using KKSG;
 
 // 最近联系人列表
 public class IcFriendItemControl : MonoBehaviour 

@@ -1,7 +1,4 @@
 using UnityEngine;
-using Client_Data.CharName;
-using ClientCommon;
-using GCGame;
 
 public class IcFriendItemUI : MonoBehaviour
 {

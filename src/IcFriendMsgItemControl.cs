@@ -1,7 +1,4 @@
 using UnityEngine;
-using Client_Data.CharName;
-using GCGame;
-using ClientCommon;
 
 public class IcFriendMsgItemControl : MonoBehaviour {
 

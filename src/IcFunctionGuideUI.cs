@@ -3,7 +3,6 @@
 ** 描  述:	功能新手引导，放在按钮上显示
 ********************************************************************/
 using UnityEngine;
-using TableTool;
 
 /// <summary>
 /// Registers its button for a feature guide. Clicking records the guide type.

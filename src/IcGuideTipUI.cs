@@ -1,5 +1,4 @@
 using UnityEngine;
-using TableTool;
 
 public class IcGuideTipUI : MonoBehaviour {
 

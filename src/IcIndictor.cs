@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Utils;
 //显示玩家任务状态
 
 public class IcIndictor : MonoBehaviour

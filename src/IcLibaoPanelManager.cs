@@ -1,5 +1,4 @@
 using UnityEngine;
-using Protocol;
 
 /// <summary>
 /// Panel for the reward tabs; Start registers it as IcCommonUIManager.Instance.LiBaoManage and

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Network;
 
 /// <summary>
 /// Area tab of the server list: holds one area's servers and hands them to the panel manager when

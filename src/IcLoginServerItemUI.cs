@@ -1,5 +1,4 @@
 using UnityEngine;
-using Network;
 
 //登录界面-服务器列表单个列表项
 public class IcLoginServerItemUI : MonoBehaviour {

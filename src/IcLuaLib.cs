@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using UniLua;
-using NetProtocol;
 
 public static class IcLuaLib
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Utils;
 //物体头顶上方的血条控件
 
 public class IcMPBar : MonoBehaviour

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Utils;
-using NewCommon;
 
 public class IcNavigationSystem
 {

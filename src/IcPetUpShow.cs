@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TableTool;
 
 /// <summary>
 /// Result screen for a companion that was gained, promoted or ranked up. Awake fills it from

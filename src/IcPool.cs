@@ -1,5 +1,4 @@
 using UnityEngine;
-using FlyStarCity;
 
 /// <summary>
 /// Holds one free-list pool per pooled type. Every field stays null until Init runs, and until then

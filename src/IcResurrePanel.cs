@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using KKSG;
 
 // 复活界面
 public class IcResurrePanel : MonoBehaviour

@@ -1,9 +1,7 @@
 using System;
-using Cfg;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Cfg_Base;
 
 /// <summary>
 /// Drives the player's automatic combat: ticks every 0.3 s, handles revive, pending task

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FlyStarCity;
 
 /// <summary>
 /// Base class for role AI states. Each subclass is a stateless singleton that sets m_aiState, and

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FlyStarCity;
 
 /// <summary>
 /// State for gathering from a mine. Enter, Execute and Exit map onto Start, Update and EndCollect

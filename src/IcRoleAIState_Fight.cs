@@ -1,5 +1,4 @@
 using UnityEngine;
-using FlyStarCity;
 
 /// <summary>
 /// Role fighting state

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using FlyStarCity;
 /// <summary>
 /// Role halted state
 /// </summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using FlyStarCity;
 
 /// <summary>
 /// Role 没任务时 ：站立的状态

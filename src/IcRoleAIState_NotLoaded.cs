@@ -1,5 +1,4 @@
 using UnityEngine;
-using FlyStarCity;
 
 /// <summary>
 /// Role 没被Load出来的状态

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using pb;
 
 public class IcRoleAction : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using KKSG;
 
 public class IcRoleEquipModel : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using System;
 using ICSharpCode.SharpZipLib.GZip;
 using ICSharpCode.SharpZipLib.Zip;
-using Stores;
 
 
 /// <summary>

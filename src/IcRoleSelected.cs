@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Network;
-using DataTable;
 /// <summary>
 /// Character selection screen: three role slots, delete and cancel-delete per slot, enter-game, and
 /// a 3D preview of the chosen role.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using IcClient.Net;
-using IcClient.Common;
 
 public class IcSelectMap : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using GameFramework;
 
 /// <summary>
 /// 冰川选择武器信息界面

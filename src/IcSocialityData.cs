@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GCGame;
-using ClientCommon;
-using Client_Data.CharName;
 
 public class IcSocialityData
 {

@@ -1,9 +1,5 @@
 using System.Collections.Generic;
 
-using Module.Log;
-using Games.GlobeDefine;
-using Engine;
-using Engine.Utility;
 
 /// <summary>
 /// NPC身上任务系统相关

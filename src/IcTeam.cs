@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Games.GlobeDefine;
-using Module.StoreHouse;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections;
-using nordalin.ProtoTables;
 using UnityEngine;
 
 public class IcTitle : MonoBehaviour

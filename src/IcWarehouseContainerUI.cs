@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using CELL;
 
 /// <summary>
 /// Warehouse grid panel. It shows one page of 30 slots (5 columns by 6 rows) out of m_pAllList,

@@ -1,5 +1,4 @@
 using System.Collections;
-using ChuanQi;
 using UnityEngine;
 using System;
 using Object = UnityEngine.Object;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GameUtils.SmallTool;
-using UTCommon;
 
 public class IcRoleStateBeaten : IcRoleAnimatorState
 {

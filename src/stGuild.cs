@@ -1,5 +1,3 @@
-using Network;
-using Config;
 
 public class stGuildFuBenData
 {
