@@ -272,7 +272,7 @@ public class CBaseCreature : IcSlotObject
     {
         if (this.m_PlayerType != ERoleType.EROLE_PLAYER) { return; }
         if (this.m_pSkillpack == null) { return; }
-        if (iIndex < 0 || iIndex >= (int)ESkillAttr.ESA_COUNT) { return; }
+        if (iIndex < 0 || iIndex >= (int)eAttrDB.ESA_COUNT) { return; }
         CBaseSkill pSkill = null;
         pSkill = this.m_pSkillpack.FindSkill(iSkillId);
         if (pSkill == null) { return; }
@@ -283,12 +283,12 @@ public class CBaseCreature : IcSlotObject
             pSkill.SetTmpAttr(iIndex, 0);
         }
 
-        if (iIndex == (int)ESkillAttr.ESA_LEVEL)
+        if (iIndex == (int)eAttrDB.ESA_LEVEL)
         {
-            pSkill.AddTmpAttr((int)ESkillAttr.ESA_LEVEL, iValue);
-            if (pSkill.GetTmpAttr((int)ESkillAttr.ESA_LEVEL) < 0)
+            pSkill.AddTmpAttr((int)eAttrDB.ESA_LEVEL, iValue);
+            if (pSkill.GetTmpAttr((int)eAttrDB.ESA_LEVEL) < 0)
             {
-                pSkill.SetTmpAttr((int)ESkillAttr.ESA_LEVEL, 0);
+                pSkill.SetTmpAttr((int)eAttrDB.ESA_LEVEL, 0);
             }
         }
     }
@@ -306,7 +306,7 @@ public class CBaseCreature : IcSlotObject
 
         AddAttr((int)ERoleAttr.ERA_LEVEL, iAddlvl);
         CountAttr();
-        SetAttr((int)ERoleAttr.ERA_JINGYAN, 0);
+        SetAttr((int)ERoleAttr.ERA_Experience, 0);
         return true;
     }
 
@@ -765,8 +765,8 @@ public class CBaseCreature : IcSlotObject
             CG_CmdPacket pPacket = pNet.BeginWrite();
             if (pPacket != null)
             {
-                pPacket.WriteShort((short)MSG.MSG_TAKE);
-                pPacket.WriteByte((sbyte)PropInstance.FixVillaTeacherByMoney);
+                pPacket.WriteShort((short)CmdDefine.c2r_do_item);
+                pPacket.WriteByte((sbyte)CmdDefine.CMD_ITEM_EAT_EXTITEM);
                 if (iDataId >= 0)
                 {
                     pPacket.WriteShort((short)iDataId);
@@ -798,8 +798,8 @@ public class CBaseCreature : IcSlotObject
             CG_CmdPacket pPacket = pNet.BeginWrite();
             if (pPacket != null)
             {
-                pPacket.WriteShort((short)MSG.MSG_TAKE);
-                pPacket.WriteByte((sbyte)PropInstance.Use);
+                pPacket.WriteShort((short)CmdDefine.c2r_do_item);
+                pPacket.WriteByte((sbyte)CmdDefine.CMD_ITEM_USER);
                 pPacket.WriteInt((int)pObject.m_oId);
                 pPacket.WriteShort((short)iUseNum);
                 if (iDataId >= 0)
@@ -1085,7 +1085,7 @@ public class CBaseCreature : IcSlotObject
             }
 
             // The stack must hold at least the requested count.
-            if (pData.GetAttr((int)EIsDataAttr.DA_COUNT) < iUseCount) { return false; }
+            if (pData.GetAttr((int)EAttrType.EAT_Num) < iUseCount) { return false; }
         }
 
         long iBuff = pItem.m_iVNum0;
@@ -1191,7 +1191,7 @@ public class CBaseCreature : IcSlotObject
                     pSkill.SetCoolDown(pSkill.GetCoolDown(), 0);
                     // The start time is backdated so that exactly iTime milliseconds of cooldown
                     // remain. Example: countdown 10000 ms and iTime 4000 ms give a start 6 s ago.
-                    pSkill.SetSkill_StartTime(Time.time - (pSkill.GetValidAttr((int)ESkillAttr.ESA_COUNTDOWN) - iTime) / 1000.0f);
+                    pSkill.SetSkill_StartTime(Time.time - (pSkill.GetValidAttr((int)eAttrDB.ESA_COUNTDOWN) - iTime) / 1000.0f);
                 }
             }
 
@@ -1250,7 +1250,7 @@ public class CBaseCreature : IcSlotObject
     private void AddBuf(IcSkillBufServer skill)
     {
         if (skill == null) { return; }
-        int iBianshenType = skill.GetAttr((int)ESkillAttr.ESA_BIANSHEN_TYPE);
+        int iBianshenType = skill.GetAttr((int)eAttrDB.ESA_BIANSHEN_TYPE);
         if (iBianshenType > 0)
         {
             ClearBufSkillFollowOwnerEffect();
@@ -1296,7 +1296,7 @@ public class CBaseCreature : IcSlotObject
                 if (data != null)
                 {
                     long iState = data.m_nAcceptState;
-                    if (CUtil.IsBitSet(iState, (long)eAcceptState.AcceptState_change))
+                    if (CUtil.IsBitSet(iState, (long)ERoleState.AcceptState_change))
                     {
                         return target;
                     }
@@ -1420,7 +1420,7 @@ public class CBaseCreature : IcSlotObject
 
     public void ClearHideMoveBuf()
     {
-        if (IsStateAttr((long)eAcceptState.AcceptState_ClearHideMove))
+        if (IsStateAttr((long)ERoleState.AcceptState_ClearHideMove))
         {
         }
     }
@@ -1735,7 +1735,7 @@ public class CBaseCreature : IcSlotObject
 
         int iTmp = 0;
         iTmp = pPacket.ReadInt();
-        SetAttr((int)ERoleAttr.ERA_JINGYAN, iTmp);
+        SetAttr((int)ERoleAttr.ERA_Experience, iTmp);
         iTmp = pPacket.ReadShort();
         SetAttr((int)ERoleAttr.ERA_LEVEL, iTmp);
         iTmp = pPacket.ReadShort();
@@ -2019,7 +2019,7 @@ public class CBaseCreature : IcSlotObject
     {
         if (m_pEquipment == null) { return false; }
 
-        for (int i = 0; i < (int)EEquipPart.EEP_MAXNUM; i++)
+        for (int i = 0; i < (int)EEquipPart.EEP_COUNT; i++)
         {
             if (m_pEquipment.m_PetItem[i] != null) { return true; }
         }
@@ -2030,7 +2030,7 @@ public class CBaseCreature : IcSlotObject
     public bool IsStrengthItem()
     {
         if (m_pEquipment == null) { return false; }
-        for (int i = 0; i < (int)EEquipPart.EEP_MAXNUM; i++)
+        for (int i = 0; i < (int)EEquipPart.EEP_COUNT; i++)
         {
             if (m_pEquipment.m_PetItem[i] != null && m_pEquipment.m_PetItem[i].QueryData() != null
                 && m_pEquipment.m_PetItem[i].QueryData().GetAttr(1) > 0)

@@ -354,10 +354,10 @@ public class CBaseMap
                 else
                 {
                     List<int> weathers = new List<int>(4);
-                    // Only flags from Raining up to Snowing are checked. Example: mask 6 with
-                    // Raining = 2 and Snowing = 4 collects {2, 4} and picks one. Bits outside this
+                    // Only flags from Rainy up to Snowy are checked. Example: mask 6 with
+                    // Rainy = 2 and Snowy = 4 collects {2, 4} and picks one. Bits outside this
                     // range are ignored, and if no bit falls inside it the weather stays None.
-                    for (int flag = (int)eWeather.Raining; flag <= (int)eWeather.Snowing; flag <<= 1)
+                    for (int flag = (int)eWeather.Rainy; flag <= (int)eWeather.Snowy; flag <<= 1)
                     {
                         if ((m_setting.weather & flag) != 0)
                             weathers.Add(flag);

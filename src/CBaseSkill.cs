@@ -250,12 +250,12 @@ public class CBaseSkill : IcSlotObject
                         replaceValue = replaceValue - 1000;
                 }
 
-                if ((i == 7 && m_pAttrInfo.m_iRoleAttr1 != (int)eAttrDB.potentiateAdd
-                    && (m_pAttrInfo.m_iRoleAttr1 >= (int)eAttrDB.attPhySwordAdd
-                        && m_pAttrInfo.m_iRoleAttr1 <= (int)eAttrDB.attPhyGunAdd))
-                    || (i == 8 && m_pAttrInfo.m_iRoleAttr2 != (int)eAttrDB.potentiateAdd
-                        && (m_pAttrInfo.m_iRoleAttr2 >= (int)eAttrDB.attPhySwordAdd
-                            && m_pAttrInfo.m_iRoleAttr2 <= (int)eAttrDB.attPhyGunAdd)))
+                if ((i == 7 && m_pAttrInfo.m_iRoleAttr1 != (int)ERoleAttr.ERA_POTENTIATE_ADD
+                    && (m_pAttrInfo.m_iRoleAttr1 >= (int)ERoleAttr.ERA_PhysicsAttackPowerRate
+                        && m_pAttrInfo.m_iRoleAttr1 <= (int)ERoleAttr.ERA_KongFuAttackPowerRate))
+                    || (i == 8 && m_pAttrInfo.m_iRoleAttr2 != (int)ERoleAttr.ERA_POTENTIATE_ADD
+                        && (m_pAttrInfo.m_iRoleAttr2 >= (int)ERoleAttr.ERA_PhysicsAttackPowerRate
+                            && m_pAttrInfo.m_iRoleAttr2 <= (int)ERoleAttr.ERA_KongFuAttackPowerRate)))
                 {
                     replaceValue /= 10;
                 }
@@ -560,9 +560,9 @@ public class CBaseSkill : IcSlotObject
         int iUsePo = GetValidAttr((int)eAttrDB.UsePO);
         if (iUsePo < 0)
         {
-            iUsePo = (-caster.GetValidAttr((int)eAttrDB.MaxPo)) * (iUsePo) / 100;
+            iUsePo = (-caster.GetValidAttr((int)ERoleAttr.ERA_MAX_PO)) * (iUsePo) / 100;
         }
-        if (iUsePo > caster.GetAttr((int)eAttrDB.Po))
+        if (iUsePo > caster.GetAttr((int)ERoleAttr.ERA_PO))
         {
             return (int)EErrorType.UsePONoEnough;
         }

@@ -80,8 +80,8 @@ public class CGuildFightItem : MonoBehaviour
             CG_CmdPacket packet = net.BeginWrite();
             if (packet != null)
             {
-                packet.WriteShort((short)PacketType.PT_GU_MAP_CMD);
-                packet.WriteByte((sbyte)MapTypeDefine.MAPCMD_KKKKKKK_GUINFO_XUANZHANINFO_SEND);
+                packet.WriteShort((short)CmdDefine.c2l_guild_command);
+                packet.WriteByte((sbyte)CmdDefine.GUILD_EVENT_XUANZHAN);
                 packet.WriteInt(m_pdate.m_iDataId);
                 net.Send(packet);
             }
@@ -106,7 +106,7 @@ public class CGuildFightItem : MonoBehaviour
         }
         // Checks run in order and show only the first failure: level below 3, then attribute 3
         // below 300000.
-        int iLvl = myguilddate.m_iJZInfo[(int)eJZInfo.jz_level];
+        int iLvl = myguilddate.m_iJZInfo[(int)IcGuildDataManage.GUILD_JZ_YISHITING];
         if (iLvl < 3)
         {
             pdata.ShowMsg((int)IcGuildDataManage.GuildWarMsg.UnReach);
@@ -150,7 +150,7 @@ public class CGuildFightItem : MonoBehaviour
         // label.
         int iPhyle = this.m_pdate.m_iPhyle - 1; //转成从0开始
         string strTempPhyle;
-        if ( iPhyle == (int)EGUILD_PHYLE.GUILD_PHYLE_HUANGTIAN )
+        if ( iPhyle == (int)EColor.EColor_Red )
         {
             strTempPhyle = Language.Get("TextImperialCourt");
         }
@@ -323,7 +323,7 @@ public class CGuildFightItem : MonoBehaviour
         // panel for more entries.
         if ( constraint.y < 0 )
         {
-            IcGuildLeagueManage guildManage = IcCommonUIManager.Instance.MyGuildPanelManage;
+            IcMyGuildPanelManage guildManage = IcCommonUIManager.Instance.MyGuildPanelManage;
             if (guildManage != null)
             {
                 guildManage.GetMoreGuildFight();

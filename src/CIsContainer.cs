@@ -503,9 +503,9 @@ public class CIsContainer
     /// <returns></returns>
     public virtual bool ReadUpdate(int type, CG_CmdPacket cmd, int iCon = 1)
     {
-        switch ((GC_REFRESH.UpdateType)type)
+        switch ((EItemUpDateType)type)
         {
-            case GC_REFRESH.UpdateType.T_RESET:
+            case EItemUpDateType.EIUT_Trip:
                 {
                     // A reset needs an owner; without one the packet is left unread and false is
                     // returned.
@@ -560,10 +560,10 @@ public class CIsContainer
 
                 }
                 break;
-            case GC_REFRESH.UpdateType.T_REMOVE://移除道具
+            case EItemUpDateType.EIUT_Remove://移除道具
                 break;
-            case GC_REFRESH.UpdateType.T_CHANGE:
-            case GC_REFRESH.UpdateType.T_ADD:
+            case EItemUpDateType.EIUT_Pet:
+            case EItemUpDateType.EIUT_Add:
                 {
                     // Returns false when the packet is in writing mode, before any bytes are read.
                     if (cmd.IsWritting() == true)
@@ -1552,7 +1552,7 @@ public class CIsContainer
                         EEquipPart ePart = CItemDefine.GetPartByType(pItemInfo.m_eType);
                         // Part must lie strictly between EEP_Null and EEP_Count, i.e. a real
                         // equipment slot; job 0 means any job.
-                        if (ePart < EEquipPart.EEP_Count && ePart > EEquipPart.EEP_Null)
+                        if (ePart < EEquipPart.EEP_COUNT && ePart > EEquipPart.EEP_NULL)
                         {
                             if (pItemInfo.m_iMetier == iMetier || pItemInfo.m_iMetier == 0)
                             {
@@ -1626,8 +1626,8 @@ public class CIsContainer
             return false;
         }
 
-        int iMetier = pRole.GetAttr((int)EPlayerAttr.EPA_Metier);
-        int iLvl = pRole.GetAttr((int)EPlayerAttr.EPA_Level);
+        int iMetier = pRole.GetAttr((int)ERoleAttr.ERA_METIER);
+        int iLvl = pRole.GetAttr((int)ERoleAttr.ERA_LEVEL);
         CIsItem pItemInfo = null;
         foreach (CIsObject pObject in this.m_oCon.Values)
         {

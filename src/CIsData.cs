@@ -26,7 +26,7 @@ public class CIsData
     public const int ItemInfo_BASE_MingKe = 0x20;
     public const int ItemInfo_BASE_TaoZhuang = 0x40;
 
-    public int[]	m_attr = new int[(int)EObjAttr.EATTR_DATA_ATTR_COUNT];
+    public int[]	m_attr = new int[(int)EAttrType.EATTR_DATA_ATTR_COUNT];
     public byte		m_iCountEndAttr;
     public CIsAttrData[] m_endAttr;
     public int		m_iEquidIn;
@@ -65,7 +65,7 @@ public class CIsData
 
     public int GetAttrSum()
     {
-        return GetAttr((int)EObjAttr.EATTR_MAX_DAMAGE) + GetAttr((int)EObjAttr.EATTR_MIN_DAMAGE);
+        return GetAttr((int)EAttrType.EAT_NumMax) + GetAttr((int)EAttrType.EAT_MaxNum);
     }
 
     /// <summary>
@@ -119,7 +119,7 @@ public class CIsData
     /// </summary>
     public int iMaxEwai()
     {
-        int iLvl = GetAttr((int)EObjAttr.EATTR_OUTER_GUARD);
+        int iLvl = GetAttr((int)EAttrType.EAT_Lvl);
         int iSum = 0;
         int iStart = iStartNum();
         if (iLvl < 10)
@@ -153,10 +153,10 @@ public class CIsData
     /// </summary>
     public bool GetAttrNumTow(out int iNum1, out int iNum2, CIsItem pItem)
     {
-        iNum1 = GetAttr((int)EObjAttr.EATTR_MAX_DAMAGE);
-        iNum2 = GetAttr((int)EObjAttr.EATTR_MIN_DAMAGE);
+        iNum1 = GetAttr((int)EAttrType.EAT_NumMax);
+        iNum2 = GetAttr((int)EAttrType.EAT_MaxNum);
         if (pItem == null) return false;
-        int Lvl = GetAttr((int)EObjAttr.EATTR_OUTER_GUARD);
+        int Lvl = GetAttr((int)EAttrType.EAT_Lvl);
         if (pItem.m_eType == EIsType.EIS_Weapon || pItem.m_eType == EIsType.EIS_Ride)
         {
             if (Lvl > 0 && Lvl <= (int)EEquipLvl.EEL_Max)
@@ -320,7 +320,7 @@ public class CIsData
     {
         if (pData == null) return;
 
-        Buffer.BlockCopy(pData.m_attr, 0, m_attr, 0, sizeof(int) * (int)EObjAttr.EATTR_DATA_ATTR_COUNT);
+        Buffer.BlockCopy(pData.m_attr, 0, m_attr, 0, sizeof(int) * (int)EAttrType.EATTR_DATA_ATTR_COUNT);
         m_HostId = pData.m_HostId;
         m_iID = pData.m_iID;
         m_iCountEndAttr = pData.m_iCountEndAttr;
@@ -349,28 +349,28 @@ public class CIsData
         {
             sValue = cmd.ReadShort();
         }
-        SetAttr((int)EObjAttr.EATTR_OUTER_GUARD, sValue);
+        SetAttr((int)EAttrType.EAT_Lvl, sValue);
 
         sValue = 0;
         if ((ItemInfo_BASE_Life & data) > 0)
         {
             sValue = cmd.ReadShort();
         }
-        SetAttr((int)EObjAttr.EATTR_Enhance, sValue);
+        SetAttr((int)EAttrType.EATTR_Enhance, sValue);
         sValue = 0;
 
         if ((ItemInfo_BASE_TaoZhuang & data) > 0)
         {
             sValue = cmd.ReadShort();
         }
-        SetAttr((int)EObjAttr.EATTR_TaoZhuang, sValue);
+        SetAttr((int)EAttrType.EAT_TwinId, sValue);
 
         sValue = 0;
         if ((ItemInfo_BASE_Exp & data) > 0)
         {
             sValue = cmd.ReadShort();
         }
-        SetAttr((int)EObjAttr.EATTR_Exp, sValue);
+        SetAttr((int)EAttrType.EAT_ChengZhangLvl, sValue);
 
         sValue = 0;
         m_iMingKeNum = 0;
@@ -388,17 +388,17 @@ public class CIsData
         sbyte numMyself = 0;
         // The suit-count byte is present whatever the flags say.
         numMyself = cmd.ReadSByte();
-        SetAttr((int)EObjAttr.EATTR_SUIT, numMyself);
+        SetAttr((int)EAttrType.EAT_Star, numMyself);
 
         // Types below EIS_TaoZhuang, and treasure maps, carry max and min damage, plus durability
         // when the type is a weapon. All other types carry a durability short, and monster
         // pictures also carry a max-damage short.
         if ((int)type < (int)EIsType.EIS_TaoZhuang || type == EIsType.EIS_BaoMap)
         {
-            SetAttr((int)EObjAttr.EATTR_Durability, 1);
+            SetAttr((int)EAttrType.EAT_Num, 1);
             // Reads every attribute index from MAX_DAMAGE through MIN_DAMAGE inclusive, so the
             // enum order between them defines the packet layout.
-            for (int i = (int)EObjAttr.EATTR_MAX_DAMAGE; i <= (int)EObjAttr.EATTR_MIN_DAMAGE; ++i)
+            for (int i = (int)EAttrType.EAT_NumMax; i <= (int)EAttrType.EAT_MaxNum; ++i)
             {
                 sValue = cmd.ReadShort();
                 SetAttr(i, sValue);
@@ -406,17 +406,17 @@ public class CIsData
             if (type == EIsType.EIS_Weapon)
             {
                 sValue = cmd.ReadShort();
-                SetAttr((int)EObjAttr.EATTR_Durability, sValue);
+                SetAttr((int)EAttrType.EAT_Num, sValue);
             }
         }
         else
         {
             sValue = cmd.ReadShort();
-            SetAttr((int)EObjAttr.EATTR_Durability, sValue);
+            SetAttr((int)EAttrType.EAT_Num, sValue);
             if (type == EIsType.EIS_MON_PIC)
             {
                 sValue = cmd.ReadShort();
-                SetAttr((int)EObjAttr.EATTR_MAX_DAMAGE, sValue);
+                SetAttr((int)EAttrType.EAT_NumMax, sValue);
             }
         }
         // An entry with an unknown id still consumes its 4 bytes, keeping the cursor aligned, and
@@ -447,7 +447,7 @@ public class CIsData
         m_iMingKeNum = pPacket.ReadShort();
 
         int i = 0;
-        for (i = 0; i < (int)EObjAttr.EATTR_DATA_ATTR_COUNT; i++)
+        for (i = 0; i < (int)EAttrType.EATTR_DATA_ATTR_COUNT; i++)
         {
             m_attr[i] = pPacket.ReadShort();
         }
@@ -476,12 +476,12 @@ public class CIsData
     /// </summary>
     private bool RemoveDurability(int num)
     {
-        if (GetAttr((int)EObjAttr.EATTR_Durability) > 0)
+        if (GetAttr((int)EAttrType.EAT_Num) > 0)
         {
-            AddAttr((int)EObjAttr.EATTR_Durability, -num);
-            if (GetAttr((int)EObjAttr.EATTR_Durability) <= 0)
+            AddAttr((int)EAttrType.EAT_Num, -num);
+            if (GetAttr((int)EAttrType.EAT_Num) <= 0)
             {
-                SetAttr((int)EObjAttr.EATTR_Durability, 0);
+                SetAttr((int)EAttrType.EAT_Num, 0);
                 return true;
             }
         }
@@ -535,7 +535,7 @@ public class CIsData
             }
             else if (m_endAttr[i].m_eAttrInfo == EAttrInfo.EAI_AddSkillVilue)
             {
-                iReturn += m_endAttr[i].m_iValid * CRoleManager.g_oZhanLiFen[(int)EObjAttr.EATTR_HP_MAX] / 10;
+                iReturn += m_endAttr[i].m_iValid * CRoleManager.g_oZhanLiFen[(int)ERoleAttr.ERA_MAX_HP] / 10;
             }
         }
         return iReturn;
@@ -547,7 +547,7 @@ public class CIsData
     /// </summary>
     public int GetZhanLiToLvl(int iLvl)
     { 
-        int iLvlNow = GetAttr((int)EObjAttr.EATTR_OUTER_GUARD);
+        int iLvlNow = GetAttr((int)EAttrType.EAT_Lvl);
         int iAdd = iLvl - iLvlNow;
         int iReturn = 0;
         for (int i = 0; i < m_iCountEndAttr; ++i)
@@ -563,7 +563,7 @@ public class CIsData
             }
             else if (m_endAttr[i].m_eAttrInfo == EAttrInfo.EAI_AddSkillVilue)
             {
-                iReturn += iEndAttrNume * CRoleManager.g_oZhanLiFen[(int)EObjAttr.EATTR_HP_MAX] / 10;
+                iReturn += iEndAttrNume * CRoleManager.g_oZhanLiFen[(int)ERoleAttr.ERA_MAX_HP] / 10;
             }
         }
         return iReturn;

@@ -9,6 +9,11 @@ using System;
 public class CIsEquipmentBox : CIsContainer
 {
 
+    /// <summary>
+    /// Number of bonus tiers of a set (stTaoZhuang.m_pInfo).
+    /// </summary>
+    public const int MAX_TAOZHUANG_ATTR = 3;
+
     public CIsObject[] m_PetItem = new CIsObject[(int)EEquipPart.EEP_COUNT];
     /// <summary>
     /// Enhancement tier thresholds used by the upgrade hint in GetTiShi.
@@ -173,7 +178,7 @@ public class CIsEquipmentBox : CIsContainer
     {
         int iReturn = -1;
         EEquipPart iPort = obj.QueryItem().m_ePart;
-        if (iPort < 0 || iPort >= EEquipPart.EEP_NECKLACE)
+        if (iPort < 0 || iPort >= EEquipPart.EEP_Necklace)
         {
             return iReturn;
         }
@@ -198,8 +203,8 @@ public class CIsEquipmentBox : CIsContainer
             }
             // Returned before any level comparison.
             if (b || bObj) return 19900525;
-            int iNlvl = pOnObj.QueryData().GetAttr((int)EObjAttr.EATTR_OUTER_GUARD);
-            int iNewLvl = obj.QueryData().GetAttr((int)EObjAttr.EATTR_OUTER_GUARD);
+            int iNlvl = pOnObj.QueryData().GetAttr((int)EAttrType.EAT_Lvl);
+            int iNewLvl = obj.QueryData().GetAttr((int)EAttrType.EAT_Lvl);
 
             int iNeedlv = pOnObj.QueryItem().m_iUseLvl;
             int iNewNeedLvl = obj.QueryItem().m_iUseLvl;
@@ -299,7 +304,7 @@ public class CIsEquipmentBox : CIsContainer
                 return false;
             }
 
-            if (pItem.m_iUseLvl > 0 && m_owner != null && m_owner.GetAttr((int)EObjAttr.EATTR_LEVEL) < pItem.m_iUseLvl)
+            if (pItem.m_iUseLvl > 0 && m_owner != null && m_owner.GetAttr((int)ERoleAttr.ERA_LEVEL) < pItem.m_iUseLvl)
             {
                 Language.ShowToClientMsg(EToClientMsg.Msg_Err_Lvl);
                 return false;
@@ -383,8 +388,8 @@ public class CIsEquipmentBox : CIsContainer
 
         if (pEquipItem.m_eType != pPackItem.m_eType) return;
 
-        int iEquipLvl = pEquipData.GetAttr((int)EObjAttr.EATTR_OUTER_GUARD);
-        int iPackLvl = pPackData.GetAttr((int)EObjAttr.EATTR_OUTER_GUARD);
+        int iEquipLvl = pEquipData.GetAttr((int)EAttrType.EAT_Lvl);
+        int iPackLvl = pPackData.GetAttr((int)EAttrType.EAT_Lvl);
         int iEquipUseLvl = pEquipItem.m_iUseLvl;
         int iPackUseLvl = pPackItem.m_iUseLvl;
         if (iEquipLvl <= iPackLvl) return;
@@ -436,14 +441,14 @@ public class CIsEquipmentBox : CIsContainer
             // The worn item's extra attributes are unwound by one Down per old level, then rebuilt
             // with one Up per new level. The new item moves only by the difference between its old
             // and new level.
-            pEquipData.SetAttr((int)EObjAttr.EATTR_OUTER_GUARD, 0);
-            pPackData.SetAttr((int)EObjAttr.EATTR_OUTER_GUARD, iEquipLvlRes);
+            pEquipData.SetAttr((int)EAttrType.EAT_Lvl, 0);
+            pPackData.SetAttr((int)EAttrType.EAT_Lvl, iEquipLvlRes);
 
             for (int i = 0; i < iEquipLvl; ++i)
             {
                 pEquipData.DownEndAttr();
             }
-            pEquipData.SetAttr((int)EObjAttr.EATTR_OUTER_GUARD, iPackLvl);
+            pEquipData.SetAttr((int)EAttrType.EAT_Lvl, iPackLvl);
             for (int i = 0; i < iPackLvl; ++i)
             {
                 pEquipData.UpEndAttr();
@@ -626,14 +631,14 @@ public class CIsEquipmentBox : CIsContainer
 
         if (pItem.m_eType == EIsType.EIS_Necklace)
         {
-            int iEnh = pData.GetAttr((int)EObjAttr.EATTR_Exp) * 3;
-            m_owner.AddTmpAttr((int)EObjAttr.EATTR_HP_MAX, iEnh);
-            m_owner.AddTmpAttr((int)EObjAttr.EATTR_MP_MAX, iEnh);
+            int iEnh = pData.GetAttr((int)EAttrType.EAT_ChengZhangLvl) * 3;
+            m_owner.AddTmpAttr((int)ERoleAttr.ERA_MAX_HP, iEnh);
+            m_owner.AddTmpAttr((int)ERoleAttr.ERA_MAX_MP, iEnh);
         }
 
         if (pItem.m_eType == EIsType.EIS_Ride)
         {
-            m_owner.AddTmpAttr((int)EObjAttr.EATTR_MOVE_SPEED, 300);
+            m_owner.AddTmpAttr((int)ERoleAttr.ERA_SPEED, 300);
         }
 
         for (int i = 0; i < pData.m_iCountEndAttr; ++i)
@@ -666,7 +671,7 @@ public class CIsEquipmentBox : CIsContainer
         }
 
         //处理套装
-        int iTao = pData.GetAttr((int)EObjAttr.EATTR_TaoZhuang);
+        int iTao = pData.GetAttr((int)EAttrType.EAT_TwinId);
         if (iTao > 0)
         {
             stTaoZhuang pTaoZhuang = CGameWorld.GetItemManager().GetTaoZhuang(iTao);
@@ -711,14 +716,14 @@ public class CIsEquipmentBox : CIsContainer
 
         if (pItem.m_eType == EIsType.EIS_Necklace)
         {
-            int iEnh = pData.GetAttr((int)EObjAttr.EATTR_Exp) * 3;
-            m_owner.AddTmpAttr((int)EObjAttr.EATTR_HP_MAX, -iEnh);
-            m_owner.AddTmpAttr((int)EObjAttr.EATTR_MP_MAX, -iEnh);
+            int iEnh = pData.GetAttr((int)EAttrType.EAT_ChengZhangLvl) * 3;
+            m_owner.AddTmpAttr((int)ERoleAttr.ERA_MAX_HP, -iEnh);
+            m_owner.AddTmpAttr((int)ERoleAttr.ERA_MAX_MP, -iEnh);
         }
 
         if (pItem.m_eType == EIsType.EIS_Ride)
         {
-            m_owner.AddTmpAttr((int)EObjAttr.EATTR_MOVE_SPEED, -300);
+            m_owner.AddTmpAttr((int)ERoleAttr.ERA_SPEED, -300);
         }
 
         for (int i = 0; i < pData.m_iCountEndAttr; ++i)
@@ -750,7 +755,7 @@ public class CIsEquipmentBox : CIsContainer
         }
 
         //处理套装
-        int iTao = pData.GetAttr((int)EObjAttr.EATTR_TaoZhuang);
+        int iTao = pData.GetAttr((int)EAttrType.EAT_TwinId);
         if (iTao > 0)
         {
             stTaoZhuang pTaoZhuang = CGameWorld.GetItemManager().GetTaoZhuang(iTao);
@@ -775,7 +780,7 @@ public class CIsEquipmentBox : CIsContainer
     {
         switch (type)
         {
-            case (int)EItemAction.EIA_INIT:
+            case (int)EItemUpDateType.EIUT_Trip:
                 {
                     Clear();
                     short sCount = cmd.ReadShort();
@@ -823,7 +828,7 @@ public class CIsEquipmentBox : CIsContainer
         for (int i = 0; i < (int)EEquipPart.EEP_COUNT; ++i)
         {
             p = (CIsObject)m_PetItem[i];
-            if (p != null && p.QueryData() != null && p.QueryData().GetAttr((int)EObjAttr.EATTR_TaoZhuang) == iId)
+            if (p != null && p.QueryData() != null && p.QueryData().GetAttr((int)EAttrType.EAT_TwinId) == iId)
             {
                 iNum++;
             }
@@ -854,9 +859,9 @@ public class CIsEquipmentBox : CIsContainer
                         m_owner.AddTmpAttr(pInfo.m_iIndex, pInfo.m_iValid);
                         // An HP_MAX set bonus also adds the same amount to MP_MAX. DownTaoZhuang
                         // mirrors this.
-                        if (pInfo.m_iIndex == (int)EObjAttr.EATTR_HP_MAX)
+                        if (pInfo.m_iIndex == (int)ERoleAttr.ERA_MAX_HP)
                         {
-                            m_owner.AddTmpAttr((int)EObjAttr.EATTR_MP_MAX, pInfo.m_iValid);
+                            m_owner.AddTmpAttr((int)ERoleAttr.ERA_MAX_MP, pInfo.m_iValid);
                         }
                     }
                     break;
@@ -907,9 +912,9 @@ public class CIsEquipmentBox : CIsContainer
                     case EAttrInfo.EAI_Normal:
                         {
                             m_owner.AddTmpAttr(pInfo.m_iIndex, -pInfo.m_iValid);
-                            if (pInfo.m_iIndex == (int)EObjAttr.EATTR_HP_MAX)
+                            if (pInfo.m_iIndex == (int)ERoleAttr.ERA_MAX_HP)
                             {
-                                m_owner.AddTmpAttr((int)EObjAttr.EATTR_MP_MAX, -pInfo.m_iValid);
+                                m_owner.AddTmpAttr((int)ERoleAttr.ERA_MAX_MP, -pInfo.m_iValid);
                             }
                         }
                         break;

@@ -137,7 +137,7 @@ public class CIsItem:IcSlotObject
     /// </summary>
     public bool TryEquip()
     {
-		if (m_ePart < 0 || m_ePart >= EEquipPart.EEquip_MaxCount)
+		if (m_ePart < 0 || m_ePart >= EEquipPart.EEP_COUNT)
 			return false;
 		return true;
     }
@@ -382,7 +382,7 @@ public class CIsItem:IcSlotObject
         if (pRole == null)
             return false;
 
-        if (m_iMetier > 0 && pRole.GetAttr((int)ERoleAttr.ERA_Metier) != m_iMetier)
+        if (m_iMetier > 0 && pRole.GetAttr((int)ERoleAttr.ERA_METIER) != m_iMetier)
             return false;
 
         return true;
@@ -406,21 +406,21 @@ public class CIsItem:IcSlotObject
         int iResult = 1;
         if (m_eType == EIsType.EIS_Stuff_ATTR)
         {
-            iResult = (int)CItemClassifyConditionDefine.ITEM_CLASSIFY_ID.ATTR_STUFF;
+            iResult = (int)EItemClassifyType.EICT_Jewel;
         }
         else if (m_eType < EIsType.EIS_Prop)
         {
-            iResult = (int)CItemClassifyConditionDefine.ITEM_CLASSIFY_ID.EQUIP;
+            iResult = (int)EItemClassifyType.EICT_Equip;
         }
         else
         {
             if (m_bUseable)
             {
-                iResult = (int)CItemClassifyConditionDefine.ITEM_CLASSIFY_ID.CONSUMABLE;
+                iResult = (int)EItemClassifyType.EICT_Prop;
             }
             else
             {
-                iResult = (int)CItemClassifyConditionDefine.ITEM_CLASSIFY_ID.MATERIAL;
+                iResult = (int)EItemClassifyType.EICT_Material;
             }
         }
 
@@ -432,7 +432,7 @@ public class CIsItem:IcSlotObject
     /// </summary>
     public string GetRoleMetierString(int iIndex)
     {
-        if (iIndex < 0 || iIndex >= (int)(ERoleMetier.ERM_Count))
+        if (iIndex < 0 || iIndex >= (int)(EMetier.EMetier_MAXNUM))
         {
             iIndex = 0;
         }
@@ -450,7 +450,7 @@ public class CIsItem:IcSlotObject
         EEquipPart iPart = CItemDefine.GetPartByType(m_eType);
         // The accepted parts run up to EEquip_Ride inclusive, and the index is used directly in
         // m_PetItem.
-        if (iPart < 0 || iPart > EEquipPart.EEquip_Ride)
+        if (iPart < 0 || iPart > EEquipPart.EEP_Ride)
             return false;
         //裝備欄
         CIsEquipmentBox cEqBox = pRole.GetEquipBox();
@@ -841,7 +841,7 @@ public class CIsObject : IcSlotObject
         if (pRole != null && pRole.GetEquipBox() != null)
             pRole.GetEquipBox().PetDetachItem(this);
 
-        if (iCommand == Command.CMD_INTENSIFY_SUCCESS)
+        if (iCommand == (int)EItemUpDateType.EIUT_QH)
         {
             // A negative iresult means the intensify step lowers the level by one instead of
             // raising it.
@@ -855,7 +855,7 @@ public class CIsObject : IcSlotObject
             }
 
         }
-        else if (iCommand == Command.CMD_BAPTIZETWIN_SUCCESS)
+        else if (iCommand == (int)EItemUpDateType.EIUT_QH_Check)
         {
             BCreateCzCobj(this);
         }

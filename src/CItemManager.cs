@@ -947,7 +947,7 @@ public class CItemManager
         {
             return false;
         }
-        int iLvl = m_data.GetAttr((int)EItemAttr.EIA_Star);
+        int iLvl = m_data.GetAttr((int)EAttrType.EAT_Lvl);
         // The star level indexes the 20-entry tables below, so it must be from 0 to 19.
         if (iLvl<0 || iLvl>=20)
         {
@@ -964,17 +964,17 @@ public class CItemManager
         // 0.
         if (m_item.m_eType == EIsType.EIS_Weapon)
         {
-            if (m_data.GetAttr((int)EItemAttr.EIA_Quality) != (int)EIsQuality.EIS_Red)
+            if (m_data.GetAttr((int)EAttrType.EAT_Star) != (int)EIsQuality.EIS_Red)
             {
                 return false;
             }
 
-            if (m_data.GetAttr((int)EItemAttr.EIA_QianNengDian) < 1)
+            if (m_data.GetAttr((int)EAttrType.E_BLingShi) < 1)
             {
                 IcMessageQueue.PushMessage(Language.Get("Tips_ItemManage_1"));
                 return false;
             }
-            if (m_data.GetAttr((int)EItemAttr.EIA_GengXinNengLi_1) < g_iChengZhangExp[iLvl])
+            if (m_data.GetAttr((int)EAttrType.EAT_ChengZhangLvl) < g_iChengZhangExp[iLvl])
             {
                 IcMessageQueue.PushMessage(Language.Get("Tips_ItemManage_2"));
                 return false;
@@ -1093,7 +1093,7 @@ public class CItemManager
         {
             return false;
         }
-        if (m_data.GetAttr((int)EItemAttr.EIA_Quality) != (int)EIsQuality.EIS_Red)
+        if (m_data.GetAttr((int)EAttrType.EAT_Star) != (int)EIsQuality.EIS_Red)
         {
             return false;
         }
@@ -1120,7 +1120,7 @@ public class CItemManager
         }
         // Only items below red quality can be absorbed, and they must share the weapon's type and
         // class.
-        if (luck_data.GetAttr((int)EItemAttr.EIA_Quality) >= (int)EIsQuality.EIS_Red)
+        if (luck_data.GetAttr((int)EAttrType.EAT_Star) >= (int)EIsQuality.EIS_Red)
         {
             return false;
         }
@@ -1262,7 +1262,7 @@ public class CItemManager
 
             // Both the VIP level and the fight level must reach the row's thresholds before any
             // page filter applies.
-            if (role.GetVipLv() >= pSaleItem.m_iNeedLv && role.GetAttr((int)EFightAttr.EFA_Level) >= pSaleItem.m_ilvl)
+            if (role.GetVipLv() >= pSaleItem.m_iNeedLv && role.GetAttr((int)ERoleAttr.ERA_LEVEL) >= pSaleItem.m_ilvl)
             {
                 if (yema == (int)EShopPage.EShop_Suggestion)
                 {
@@ -1277,7 +1277,7 @@ public class CItemManager
                                 item = CGameWorld.GetItemManager().Search(pSaleItem.m_iItemId);
                                 if (item != null)
                                 {
-                                    int iCurrCorps = CGameWorld.FightRole().GetAttr((int)ERoleAttr.ERA_Metier);
+                                    int iCurrCorps = CGameWorld.FightRole().GetAttr((int)ERoleAttr.ERA_METIER);
                                     // A metier of 0 means the item suits every class.
                                     if (item.m_iMetier == iCurrCorps || item.m_iMetier == 0)
                                     {
@@ -1301,7 +1301,7 @@ public class CItemManager
                         item = CGameWorld.GetItemManager().Search(pSaleItem.m_iItemId);
                         if (item != null)
                         {
-                            int iCurrCorps = CGameWorld.FightRole().GetAttr((int)ERoleAttr.ERA_Metier);
+                            int iCurrCorps = CGameWorld.FightRole().GetAttr((int)ERoleAttr.ERA_METIER);
                             if (item.m_iMetier == iCurrCorps || item.m_iMetier == 0)
                             {
                                 list.Add(pSaleItem);
@@ -1613,13 +1613,13 @@ public class CItemManager
             return true;
         }
 
-        int iLvl = pData.GetAttr((int)EItemAttr.EIA_Star);
+        int iLvl = pData.GetAttr((int)EAttrType.EAT_Lvl);
         if (iLvl > 0)
         {
             return true;
         }
 
-        if (pData.GetAttr((int)EItemAttr.EIA_Quality) >= (int)EIsQuality.EIS_Red)
+        if (pData.GetAttr((int)EAttrType.EAT_Star) >= (int)EIsQuality.EIS_Red)
         {
             return true;
         }
@@ -1637,7 +1637,7 @@ public class CItemManager
         if (pEquipMent != null)
         {
             CIsObject pWeapon = pEquipMent.FindPetItemByPort(EEquipPart.EEP_Weapon);
-            if (pWeapon != null && pWeapon.m_oData.GetAttr((int)EItemAttr.EIA_Quality) == (int)EIsQuality.EIS_Red)
+            if (pWeapon != null && pWeapon.m_oData.GetAttr((int)EAttrType.EAT_Star) == (int)EIsQuality.EIS_Red)
             {
                 return true;
             }
@@ -1661,7 +1661,7 @@ public class CItemManager
             CIsObject[] pItems = pEquipMent2.GetAllItem();
             for (int j = 0; j < pItems.Length; j++)
             {
-                if (pItems[j] != null && pItems[j].m_oData.GetAttr((int)EItemAttr.EIA_Quality) == (int)EIsQuality.EIS_Red)
+                if (pItems[j] != null && pItems[j].m_oData.GetAttr((int)EAttrType.EAT_Star) == (int)EIsQuality.EIS_Red)
                 {
                     return true;
                 }
@@ -1800,7 +1800,7 @@ public class CItemManager
                 break;
             case (int)EMaterialDefault.EMD_ZONDAN://宗弹
                 {
-                    int iLvl = CGameWorld.MainRole().GetAttr((int)EFightAttr.EFA_Level);
+                    int iLvl = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
                     if (iLvl < 10)
                     {
                         IcMessageQueue.PushMessage(string.Format(Language.Get("FormatLvlOpen"), 10));
@@ -1811,7 +1811,7 @@ public class CItemManager
                 break;
             case (int)EMaterialDefault.EMD_TAOZHUANGHC:
                 {
-                    int iLvl = CGameWorld.MainRole().GetAttr((int)EFightAttr.EFA_Level);
+                    int iLvl = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
                     if (iLvl < 60)
                     {
                         IcMessageQueue.PushMessage(string.Format(Language.Get("FormatLvlOpen"), 60));
@@ -1983,7 +1983,7 @@ public class CItemManager
             return 1;
         }
 
-        int iPlayerLvl = CGameWorld.MainRole().GetAttr((int)EFightAttr.EFA_Level);
+        int iPlayerLvl = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
         int iUseLvl = pObjX.QueryItem().m_iUseLvl;
         if (iUseLvl > iPlayerLvl)
         {
@@ -2005,8 +2005,8 @@ public class CItemManager
         }
         else
         {
-            int iXLlvl = pObjX.QueryData().GetAttr((int)EItemAttr.EIA_Star);
-            int iYLlvl = pObjY.QueryData().GetAttr((int)EItemAttr.EIA_Star);
+            int iXLlvl = pObjX.QueryData().GetAttr((int)EAttrType.EAT_Lvl);
+            int iYLlvl = pObjY.QueryData().GetAttr((int)EAttrType.EAT_Lvl);
             // Non-weapons are compared at the higher star level of the two, so both are rated at
             // the same enhancement.
             int iCLlvl = iXLlvl;
@@ -2818,7 +2818,7 @@ public class CItemManager
         {
             // The first row whose class matches the main role's class wins. null means no
             // first-recharge award for that class.
-            if (m_awardData[i].m_profession == CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_Metier))
+            if (m_awardData[i].m_profession == CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_METIER))
             {
                 return m_awardData[i];
             }

@@ -10,6 +10,7 @@ enum AchievementType
 {
 	rizhi = 0,
 	tansuo = 1,
+	YULE,
 }
 
 enum AchievementBtn_type
@@ -29,14 +30,6 @@ enum Button_StrType
 	choose,
 	max,
 }
-enum ButtonBty
-{
-	DeleteMail = 0,
-	OneJianGet,
-	GetMail,
-	Max
-}
-
 enum Button_type
 {
 	NONE = -1,

@@ -42,7 +42,7 @@ public abstract class CNet : CG_TCPSession
         mSendCommand.BeginWrite();
         return mSendCommand;
     }
-    public bool SendNew(CG_CmdPacket pPacket, EWaitType eType = EWaitType.WT_NULL)
+    public bool SendNew(CG_CmdPacket pPacket, EWaitType eType = EWaitType.EWaitTypeNone)
     {
         if (Send(pPacket))
         {

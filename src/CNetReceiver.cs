@@ -440,10 +440,10 @@ class CNetReceiver
                 // The text is given its colour prefix before the chat check. The name and text are
                 // prefixed again below for the billboard line.
                 strLabaText = string.Format("[ffc000]{0}",strLabaText);
-                bool blChat = CGameWorld.GetGameHandler().CheckChat(0, strLabaText);
+                bool blChat = CGameWorld.GetGameHandler().CheckChat(0, strLabaText, null);
                 if (blChat)
                 {
-                    CGameWorld.GetGameHandler().SendChat(0, strLabaText);
+                    CGameWorld.GetGameHandler().SendChat(0, strLabaText, null);
                 }
             }
             strOtherGuy = string.Format("[00ffff]{0}",strOtherGuy);
@@ -498,12 +498,12 @@ class CNetReceiver
             case (sbyte)EActorAttribute.eAttributeTeam:
                 {
                     IcPlayer player = CGameWorld.MainRole();
-                    player.SetAttr((int)EAttributeType.eAttributeTeamId, pPacket.ReadInt());
-                    player.SetAttr((int)EAttributeType.eAttributeMap, pPacket.ReadShort()); // unsigned short
-                    player.SetAttr((int)EAttributeType.eAttributeExp, pPacket.ReadInt());
-                    player.SetAttr((int)EAttributeType.eAttributeLvl, pPacket.ReadSByte()); // unsigned char
-                    player.SetAttr((int)EAttributeType.eAttributeData, pPacket.ReadShort()); // unsigned short
-                    player.SetAttr((int)EAttributeType.eAttributeShowGmLevel, pPacket.ReadInt());
+                    player.SetAttr((int)ERoleAttr.ERA_CAMP, pPacket.ReadInt());
+                    player.SetAttr((int)ERoleAttr.ERA_MAP, pPacket.ReadShort()); // unsigned short
+                    player.SetAttr((int)ERoleAttr.ERA_Experience, pPacket.ReadInt());
+                    player.SetAttr((int)ERoleAttr.ERA_LEVEL, pPacket.ReadSByte()); // unsigned char
+                    player.SetAttr((int)ERoleAttr.ERA_DATA, pPacket.ReadShort()); // unsigned short
+                    player.SetAttr((int)ERoleAttr.ERA_SHOW_GM_LEVEL, pPacket.ReadInt());
                 }
                 break;
             case (sbyte)EActorAttribute.eAttributeSaveAll:
@@ -512,7 +512,7 @@ class CNetReceiver
                     int attr = 0;
                     // Full sync reads exactly eAttributeEnd ints, one per attribute index, in
                     // index order. A count mismatch with the server would shift every later read.
-                    for (int i = 0; i < (int)EAttributeType.eAttributeEnd; ++i)
+                    for (int i = 0; i < (int)EPlayerSaveAttr.EPSA_MAX; ++i)
                     {
                         attr = pPacket.ReadInt();
                         player.SetSaveAttr(i, attr);
@@ -547,7 +547,7 @@ class CNetReceiver
 
                         // A star-level change needs CountAttr so that derived values are
                         // recalculated.
-                        if (attr == (int)EAttributeType.eAttributeStarLvl)
+                        if (attr == (int)ERoleAttr.ERA_STAR)
                             pRole.CountAttr();
                     }
                 }
@@ -605,7 +605,7 @@ class CNetReceiver
                 if (pServant != null)
                 {
                     pServant.SetAttr(attrId, attrVal);
-                    if (attrId == (int)EAttributeType.eAttributeStarLvl)
+                    if (attrId == (int)ERoleAttr.ERA_STAR)
                     {
                         pServant.CountAttr();
                         // The star value is sent scaled by 100. For example, 250 displays as 2.5
@@ -627,7 +627,7 @@ class CNetReceiver
                 IcRole pServant1 = CGameWorld.MainRole().GetServantByDataId(servantId1);
                 if (pServant1!=null)
                 {
-                    pServant1.SetAttr((int)EAttributeType.eAttributeExp, attrVal1);
+                    pServant1.SetAttr((int)ERoleAttr.ERA_Experience, attrVal1);
                     IcCommonUIManager.Instance.ShowExpAdd(exp, pServant1.GetName());
                 }
                 break;
@@ -757,7 +757,7 @@ class CNetReceiver
                 if (pItemObj.QueryData() != null)
                 {
                     // The short value is stored as the item's endurance.
-                    pItemObj.QueryData().SetAttr((int)EIState.EIS_Endure, val);
+                    pItemObj.QueryData().SetAttr((int)EAttrType.EAT_Num, val);
                     if (IcCommonUIManager.Instance.CityHandUIManage != null)
                     {
                         IcCityHandleUI.bNotShowQianghua = false;
@@ -870,7 +870,7 @@ class CNetReceiver
                         {
                             pItemQhObj.QianghuaItem(sub, temproleQh, result);
                         }
-                        IcCommonUIManager.Instance.ItemStrengthenManage.RefreshQiangHuaResult(result);
+                        IcCommonUIManager.Instance.ItemStrengthenManage.RefreshQiangHuaResult(result, pItemQhObj);
                     }
 
                     if (IcCommonUIManager.Instance.m_riderInfoManager != null)
@@ -974,9 +974,9 @@ class CNetReceiver
                     {
                        // The old count is captured before the update, so the notice shows the
                        // change. For example, 10 becoming 7 shows -3.
-                       int tempMum_1= pItemObjItem.QueryData().GetAttr((int)EIState.EIS_Num);
+                       int tempMum_1= pItemObjItem.QueryData().GetAttr((int)EAttrType.EAT_Num);
                        int val_temp = pPacket.ReadShort();
-                       pItemObjItem.QueryData().SetAttr((int)EIState.EIS_Num, val_temp); // unsigned short
+                       pItemObjItem.QueryData().SetAttr((int)EAttrType.EAT_Num, val_temp); // unsigned short
                        IcCommonUIManager.Instance.ShowItemNumChange(pItemObjItem, val_temp - tempMum_1);
 
                         if (pItemObjItem.QueryItem() != null)
@@ -1027,7 +1027,7 @@ class CNetReceiver
                     CIsData dataTest = pItemObj_test.QueryData();
                     if (dataTest != null)
                     {
-                        dataTest.SetAttr((int)EIState.EIS_Num, val_test);
+                        dataTest.SetAttr((int)EAttrType.EAT_Num, val_test);
                     }
                     if (IcCommonUIManager.Instance.CastPanelManage != null)
                     {
@@ -1064,7 +1064,7 @@ class CNetReceiver
                     CIsData dataTest2 = pItemObj_test2.QueryData();
                     if (dataTest2 != null)
                     {
-                        dataTest2.SetAttr((int)EIState.EIS_Val2, val_test2);
+                        dataTest2.SetAttr((int)EAttrType.EAT_MaxNum, val_test2);
                     }
                     if (IcCommonUIManager.Instance.CastPanelManage != null)
                     {
@@ -2084,7 +2084,7 @@ class CNetReceiver
             IcCommonUIManager.Instance.CityHandUIManage.ShowSwitchPromt();
         }
         // The gain shown is the item's full count.
-        IcCommonUIManager.Instance.ShowItemNumChange(pItem, pItem.QueryData().GetAttr((int)(EIState.EIS_Num)));
+        IcCommonUIManager.Instance.ShowItemNumChange(pItem, pItem.QueryData().GetAttr((int)(EAttrType.EAT_Num)));
         CGameWorld.GetItemUiMoveManage().AddItemUiMove(EItemUiMove.EItem_Item, pItem, 0, 3f);
 
         if (IcCommonUIManager.Instance.BackContainerUI != null)
@@ -2127,7 +2127,7 @@ class CNetReceiver
                     IcCommonUIManager.Instance.SystemPanelManage.UpdatePotishNum(pItem);
                 }
                 // The full count is shown as a loss.
-                IcCommonUIManager.Instance.ShowItemNumChange(pItem, -pItem.QueryData().GetAttr((int)(EIState.EIS_Num)));
+                IcCommonUIManager.Instance.ShowItemNumChange(pItem, -pItem.QueryData().GetAttr((int)(EAttrType.EAT_Num)));
                 return true;
             }
             return false;
@@ -2207,7 +2207,7 @@ class CNetReceiver
             if (pItem != null && pItem.QueryData() != null)
             {
                 // The quantity is subtracted locally to mirror the server.
-                pItem.QueryData().AddAttr((int)(EIState.EIS_Num), -num);
+                pItem.QueryData().AddAttr((int)(EAttrType.EAT_Num), -num);
                 if (IcCommonUIManager.Instance.BackContainerUI != null)
                 {
                     IcCommonUIManager.Instance.BackContainerUI.UpdateBackPack(pItem);
@@ -2598,7 +2598,7 @@ class CNetReceiver
                 CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeMecenary);
                 if (CGameWorld.MainRole() != null)
                 {
-                    int mopokeStrat = pPacket.ReadShort();
+                    short mopokeStrat = pPacket.ReadShort();
                     // A negative slot means nothing joined, so no servant id or attack value
                     // follows.
                     if (mopokeStrat >= 0)
@@ -2606,7 +2606,7 @@ class CNetReceiver
                         long index = pPacket.ReadInt();
                         CGameWorld.MainRole().AddServantToFightList(mopokeStrat, index);
                         int Outlines = pPacket.ReadInt();
-                        CGameWorld.MainRole().SetSaveAttr((int)EAttributeType.eAttributeYuanLiGongJi, Outlines);
+                        CGameWorld.MainRole().SetSaveAttr((int)EPlayerSaveAttr.EPSA_YuanLiGongJi, Outlines);
 
                     }
                 }
@@ -2633,7 +2633,7 @@ class CNetReceiver
                 if (CGameWorld.MainRole() != null)
                 {
                     CGameWorld.MainRole().RemoveServantToFightList(outsideid);
-                    CGameWorld.MainRole().SetSaveAttr((int)EAttributeType.eAttributeYuanLiGongJi, deadexp);
+                    CGameWorld.MainRole().SetSaveAttr((int)EPlayerSaveAttr.EPSA_YuanLiGongJi, deadexp);
                 }
                 if (IcCommonUIManager.Instance.MerCenaryPanelManage != null)
                 {
@@ -2689,7 +2689,7 @@ class CNetReceiver
                 {
                     CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeMecenary);
                     int classId = pPacket.ReadInt();
-                    CGameWorld.MainRole().SetSaveAttr((int)EAttributeType.eAttributeYuanLiGongJi, classId);
+                    CGameWorld.MainRole().SetSaveAttr((int)EPlayerSaveAttr.EPSA_YuanLiGongJi, classId);
                     // A talent change removes all servants locally and closes the mercenary panel.
                     CGameWorld.MainRole().RemoveServantAll();
                     if (IcCommonUIManager.Instance.MerCenaryPanelManage != null)
@@ -3259,7 +3259,7 @@ class CNetReceiver
                 }
                 break;
             case (sbyte)(EToClientMsg.Msg_Activity_Record_Election):
-                IcActiveDataManage act = CGameWorld.GetActiveDataManage();
+                IcActiiveDateManage act = CGameWorld.GetActiveDataManage();
                 act.ClearTeamInfo();
 
                 // Two team lists follow, first then second. Each has its own count byte and
@@ -3309,7 +3309,7 @@ class CNetReceiver
                     IcCommonUIManager.Instance.TeseUIManage.ShowTimuInfo();
                 }
                 break;
-            case (sbyte)(EToClientMsg_WGZ.Msg_Update_RolePlay)://角色阵营
+            case (sbyte)(EToClientMsg.Msg_Update_RolePlay)://角色阵营
                 int roleInfo = pPacket.ReadInt();
                 sbyte classInfo = pPacket.ReadSByte();
                 CGameWorld.GetActiveDataManage().m_teseSt.m_iroleId = roleInfo;
@@ -3619,7 +3619,7 @@ class CNetReceiver
                 CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeLookPlayer);
                 CGameWorld.GetLookPlayerData().LoadFromDb(pPacket);
                 break;
-            case (sbyte)((sbyte)(ESyetemEvents.Msg_Player_Attach_Res)):
+            case (sbyte)((sbyte)(EToClientMsg.Msg_Player_Attach_Res)):
                 int resTmp = pPacket.ReadSByte();
                 // 1 means bound, -1 means a wrong code. Two named error codes get their own
                 // notices; anything else is a generic failure.
@@ -3636,11 +3636,11 @@ class CNetReceiver
                 {
                     IcMessageQueue.PushMessage("邀请码错误");
                 }
-                else if (resTmp == (sbyte)(ESyetemEvents.Msg_PromotionCode_Err_Level_Above_20))
+                else if (resTmp == (sbyte)(EToClientMsg.Msg_PromotionCode_Err_Level_Above_20))
                 {
                     IcMessageQueue.PushMessage("已经建立过邀请关系");
                 }
-                else if (resTmp == (sbyte)(ESyetemEvents.Msg_PromotionCode_Err_Account_Same))
+                else if (resTmp == (sbyte)(EToClientMsg.Msg_PromotionCode_Err_Account_Same))
                 {
                     IcMessageQueue.PushMessage("同账号下的角色不能相互邀请");
                 }
@@ -3651,12 +3651,12 @@ class CNetReceiver
 
                 CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeWelfare);                
                 break;
-            case (sbyte)((sbyte)(ESyetemEvents.Msg_InvitePlayerUpgrade)):
+            case (sbyte)((sbyte)(EToClientMsg.Msg_InvitePlayerUpgrade)):
                 int invoteuplvl = pPacket.ReadSByte();
                 IcMessageQueue.PushMessage(string.Format("成功邀请了一个{0}级的玩家！", invoteuplvl));
                 CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeWelfare);
                 break;
-            case (sbyte)((sbyte)(ESyetemEvents.Msg_GrowthFundInfoAll)):
+            case (sbyte)((sbyte)(EToClientMsg.Msg_GrowthFundInfoAll)):
                 CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeWelfare);
                 // The entry count is read inside the loop initialiser. Each entry sets one fund
                 // slot, and the fund view is finalised once afterwards.
@@ -3668,7 +3668,7 @@ class CNetReceiver
                 }
                 CGameWorld.GetItemManager().SetExtensionB();
                 break;
-            case (sbyte)((sbyte)(ESyetemEvents.Msg_GetGrowthFundGift_Success)):
+            case (sbyte)((sbyte)(EToClientMsg.Msg_GetGrowthFundGift_Success)):
                 CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeWelfare);
                 int j = pPacket.ReadSByte();
                 if (j == 1)
@@ -3680,7 +3680,7 @@ class CNetReceiver
 
                 IcExtension.Instance.Refresh(0, shu_gr);
                 break;
-            case (sbyte)((sbyte)(ESyetemEvents.Msg_GetGrowthFundGift_Success_WeiXinMessage)):
+            case (sbyte)((sbyte)(EToClientMsg.Msg_GetGrowthFundGift_Success_WeiXinMessage)):
                 CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeWelfare);
                 int wxShu = pPacket.ReadSByte();
                 if (wxShu == 1)
@@ -4254,7 +4254,7 @@ class CNetReceiver
                 // The old leader is set to post 1 and the new one to the chairman post.
                 int oldZwId = 1;
                 int newId = pPacket.ReadInt();
-                int newZwId = (int)EGuildZhiWei.GVW_GUILD_CHAIRMAN;
+                int newZwId = (int)EGuildFighting.Head_Of_Team;
                 string oldName = pPacket.ReadString();
                 string newName = pPacket.ReadString();
 
@@ -4585,7 +4585,7 @@ class CNetReceiver
                 CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeDuoCheng);
                 // A chairman's copy also carries the responder's name, so the two branches read
                 // different layouts.
-                if (CGameWorld.MainRole().m_iGuildZhiWei == (int)EGuildZhiWei.GVW_GUILD_CHAIRMAN)
+                if (CGameWorld.MainRole().m_iGuildZhiWei == (int)EGuildFighting.Head_Of_Team)
                 {
                     int idCmd = pPacket.ReadInt();
                     idCmd++;

@@ -220,7 +220,7 @@ public class CRoleManager
             {
                 // This calls GetRoleInfo() without the null check used in GetRoleByJinYin.
                 if (unit.IsAlive() && unit.GetRoleInfo().GetPlayerType() == ERoleType.EROLE_PLAYER)
-                    if (unit.GetAttr((int)AttributeType.atCrime) >= 2000 || float.IsNaN(unit.GetAttr((int)AttributeType.atMp)))
+                    if (unit.GetAttr((int)ERoleAttr.ERA_KILLED) >= 2000 || float.IsNaN(unit.GetAttr((int)ERoleAttr.ERA_MP)))
                     {
                         role = unit;
                         break;
@@ -2785,7 +2785,7 @@ public class CRoleManager
 
 	public int GetNeedDebrisNumByStar(CBaseCreature cRole)
 	{
-		int star = cRole.GetAttr((int)AttributeType.atStar);
+		int star = cRole.GetAttr((int)ERoleAttr.ERA_STAR);
 		// Stars 0..6 index the cost table. Example: star 3 needs 400 pieces; outside that range
 		// the cost is 0.
 		if (star >= 0 && star < (int)ECross.ECROSS_7)
@@ -2816,7 +2816,7 @@ public class CRoleManager
 
 		int iItemId = 0;
 		int datId = 0;
-		int iAttr = cRole.GetAttr((int)AttributeType.atStar);
+		int iAttr = cRole.GetAttr((int)ERoleAttr.ERA_STAR);
 		// The main role caps at star 6 and uses a different item than other heroes, which cap at
 		// star 7. A data id of 0 marks the main role in the packet.
 		if (cRole == CGameWorld.MainRole())
@@ -2858,8 +2858,8 @@ public class CRoleManager
 			CG_CmdPacket packet = pTmpNet.BeginWrite();
 			if (packet != null)
 			{
-				packet.WriteShort((short)ENetGroup.PKG_INTERGER);
-				packet.WriteByte((sbyte)ESConsortiaPara.ENMSG_COMMON_UP_GRADE);	//提升星级
+				packet.WriteShort((short)CmdDefine.c2r_pet_command);
+				packet.WriteByte((sbyte)CmdDefine.SERVANT_ADD_STAR);	//提升星级
 
 				packet.WriteInt(datId);
 				pTmpNet.Send(packet);
@@ -2876,7 +2876,7 @@ public class CRoleManager
 			return;
 		}
 
-		int iQuality = cRole.GetAttr((int)AttributeType.atQuality);
+		int iQuality = cRole.GetAttr((int)ERoleAttr.ERA_QUALITY);
 		stQualityLvlInfo tmpQptLvl = CGameWorld.GetRoleManager().GetQualityLvl(iQuality);
 		if (tmpQptLvl == null)
 		{
@@ -2884,7 +2884,7 @@ public class CRoleManager
 		}
 
 		//是否可以使用绑银
-		int type = CGameWorld.MainRole().GetSaveAttr((int)EUseTongBan.EUseTongBan_RONGLIAN); 
+		int type = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_TongBanType); 
 		// Stops here when the bound-currency check fails, before any item or network work.
 		if (!CGameWorld.MainRole().TryUseTongBan(type))
 		{
@@ -2915,7 +2915,7 @@ public class CRoleManager
 			return;
 		}
 
-		if (iQuality >= cRole.GetAttr((int)AttributeType.atMaxQuality))
+		if (iQuality >= cRole.GetAttr((int)ERoleAttr.ERA_MAX_QUALITY))
 		{
 			IcMessageQueue.PushMessage(Language.Get("TheAdvancedFanksCannotExceedMercenaries"));
 			return;
@@ -2927,8 +2927,8 @@ public class CRoleManager
 			CG_CmdPacket packet = pTmpNet.BeginWrite();
 			if (packet != null)
 			{
-				packet.WriteShort((short)ENetGroup.PKG_INTERGER);
-				packet.WriteByte((sbyte)ESConsortiaPara.ENMSG_COMMON_UP_QUALITY);	//提升品阶
+				packet.WriteShort((short)CmdDefine.c2r_pet_command);
+				packet.WriteByte((sbyte)CmdDefine.SERVANT_ADD_QUALITY);	//提升品阶
 
 				packet.WriteInt(cRole.m_iDataId);
 				pTmpNet.Send(packet);

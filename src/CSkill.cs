@@ -54,7 +54,7 @@ public class CSkillInfo
 
     public CSkillInfo()
     {
-        m_newAttr = new int[(int)eSAValid.MAX];
+        m_newAttr = new int[(int)eAttrDB.MAX];
     }
 
     // 获取技能名称
@@ -89,18 +89,18 @@ public class CSkillInfo
         }
 
         // 如果是增长类型的值，则计算一下实际值
-        if (attr == (int)eSAValid.BASEATTACK_FACTOR || attr == (int)eSAValid.BASEDEFENCE_FACTOR || attr == (int)eSAValid.BASEMENTALPOWER_FACTOR || attr == (int)eSAValid.BASESPEED_FACTOR)
+        if (attr == (int)eAttrDB.BASEATTACK_FACTOR || attr == (int)eAttrDB.BASEDEFENCE_FACTOR || attr == (int)eAttrDB.BASEMENTALPOWER_FACTOR || attr == (int)eAttrDB.BASESPEED_FACTOR)
         {
             // This relies on the four BASE*_FACTOR entries and their *_FACTOR growth entries being
-            // declared in the same order in eSAValid.
-            int iGrowStep = attr - (int)eSAValid.BASEATTACK_FACTOR;
-            int iGrowNum = GetLevelInfo((int)eSAValid.ATTACK_FACTOR + iGrowStep) * iAddlvl;
+            // declared in the same order in eAttrDB.
+            int iGrowStep = attr - (int)eAttrDB.BASEATTACK_FACTOR;
+            int iGrowNum = GetLevelInfo((int)eAttrDB.ATTACK_FACTOR + iGrowStep) * iAddlvl;
             val += iGrowNum;
         }
 
         // The cooldown display adds a step bonus by level threshold: 2 at level 10 or more, 5 at
         // 20, 10 at 30 and 20 at 40. Lower thresholds are overwritten, not summed.
-        if (attr == (int)eSAValid.CDTIMER)
+        if (attr == (int)eAttrDB.CDTIMER)
         {
             int ireduce = 0;
             if (ilvl >= 10)
@@ -129,7 +129,7 @@ public class CSkillInfo
     {
 
         // An out-of-range index returns -1, which callers cannot tell apart from a stored -1.
-        if (attr < 0 || attr >= (int)eSAValid.MAX)
+        if (attr < 0 || attr >= (int)eAttrDB.MAX)
         {
             return -1;
         }
@@ -207,7 +207,7 @@ public class CSkillInfo
 
         if (!csv.TextGetInt(out itemp, IcCSVFile.NEXTWORD)) { return false; }
         m_iRoleAttr1 = itemp;
-        if (m_iRoleAttr1 < 0 || m_iRoleAttr1 >= (int)eRoleAttr.ATTR_MAX)
+        if (m_iRoleAttr1 < 0 || m_iRoleAttr1 >= (int)ERoleAttr.ERA_COUNT)
         {
             IcLog.LogWarning(string.Format("RoleAttr1 out of range, skillId={0}, roleAttr={1}", iTypeId, itemp));
             return false;
@@ -215,7 +215,7 @@ public class CSkillInfo
 
         if (!csv.TextGetInt(out itemp, IcCSVFile.NEXTWORD)) { return false; }
         m_iRoleAttr2 = itemp;
-        if (m_iRoleAttr2 < 0 || m_iRoleAttr2 >= (int)eRoleAttr.ATTR_MAX)
+        if (m_iRoleAttr2 < 0 || m_iRoleAttr2 >= (int)ERoleAttr.ERA_COUNT)
         {
             IcLog.LogWarning(string.Format("RoleAttr2 out of range, skillId={0}, roleAttr={1}", iTypeId, itemp));
             return false;

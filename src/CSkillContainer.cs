@@ -375,7 +375,7 @@ public class CSkillContainer
             // otherwise only the skill display is rebuilt.
             if (IcCommonUIManager.Instance.MainCityManage.LogeAtla() == null)
             {
-                IcCommonUIManager.Instance.MainCityManage.LoadAtlas(CGameWorld.MainRole().GetAttr((int)eRoleAttr.ATTR_ID_ROLEPROFESSION));
+                IcCommonUIManager.Instance.MainCityManage.LoadAtlas(CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_METIER));
             }
             else
             {

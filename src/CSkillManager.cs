@@ -166,7 +166,7 @@ public class CSkillManager
 
             // 读取技能数据
             int itemp = 0;
-            for (int i = 0; i < (int)eSAValid.MAX; i++)
+            for (int i = 0; i < (int)eAttrDB.MAX; i++)
             {
                 itemp = 0;
 
@@ -207,7 +207,7 @@ public class CSkillManager
     //加载主角技能
     public bool LoadMainRoleSkillList()
     {
-        int nRoleprofession = CGameWorld.MainRole().GetAttr((int)eRoleAttr.ATTR_ID_ROLEPROFESSION);
+        int nRoleprofession = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_METIER);
         // The file name is the profession number added to the prefix with no separator, e.g.
         // profession 2 reads "skillui2".
         string filepath = "otherdata/attrres/skillui" + nRoleprofession.ToString();

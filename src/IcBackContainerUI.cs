@@ -306,7 +306,7 @@ public class IcBackContainerUI : MonoBehaviour
         bool bItemRightClassify = false;        
         // An item whose classify type differs from the shown type is not placed, yet the method
         // still returns true.
-        if (m_iGetType == (int)EClassifyType.ECT_All)
+        if (m_iGetType == (int)EItemClassifyType.EICT_All)
         {
             bItemRightClassify = true;
         }

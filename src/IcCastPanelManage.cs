@@ -127,11 +127,11 @@ public class IcCastPanelManage : MonoBehaviour
         CIsObject obj = pobj.FindPetItemByPort(EEquipPart.EEP_Weapon);
         if (obj != null)
         {
-            if (obj.m_oData.GetAttr((short)EAttId.EAI_ClsId) != (int)EClsId.EIC_MagicStone)
+            if (obj.m_oData.GetAttr((short)EAttrType.EAI_ClsId) != (int)EClsId.EIC_MagicStone)
             {
                 return;
             }
-            int iLv = obj.m_oData.GetAttr((short)EAttId.EAI_Lv_One);
+            int iLv = obj.m_oData.GetAttr((short)EAttrType.EAT_Lvl);
             if (iLv >= 10)
             {
                 if (IcCommonUIManager.Instance.CityHandUIManage != null)

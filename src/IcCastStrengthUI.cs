@@ -341,8 +341,8 @@ public class IcCastStrengthUI : MonoBehaviour
         // of the role wearing it. Items can only be applied when it is not -1.
         iRoleid = cObj.m_oData.m_iEquidIn;
 
-        int iKlvl = cObj.m_oData.GetAttr((int)EEquipDataAttr.E_Lv);
-        int iKCitiyExp = cObj.m_oData.GetAttr((int)EEquipDataAttr.E_CangzhuExp);
+        int iKlvl = cObj.m_oData.GetAttr((int)EAttrType.EAT_Lvl);
+        int iKCitiyExp = cObj.m_oData.GetAttr((int)EAttrType.EAT_ChengZhangLvl);
         // Level 20 is the cap; it also keeps the level inside the growth-experience table used
         // below.
         if (iKlvl >= 20)
@@ -393,7 +393,7 @@ public class IcCastStrengthUI : MonoBehaviour
 
         // At least one rune point is needed. Item 20055 is tried first, then the rune point
         // medicine, and 20055 is offered for sale when neither is owned.
-        if (cObj.m_oData.GetAttr((int)EEquipDataAttr.E_BLingShi) < 1)
+        if (cObj.m_oData.GetAttr((int)EAttrType.E_BLingShi) < 1)
         {
             iItemID = 20055;
             if (iRoleid == -1)
@@ -425,8 +425,8 @@ public class IcCastStrengthUI : MonoBehaviour
                 if (packet != null)
                 {
                     // 协议号
-                    packet.WriteShort((short)GAME_PROTOCAL.MCL_ITEM_OPER);
-                    packet.WriteByte((sbyte)GAME_PROTOCAL.MSG_ITEMOPER_WEEK_REQ);
+                    packet.WriteShort((short)CG_CMD.CG_CMD_OTHER);
+                    packet.WriteByte((sbyte)TO_CMD.MSG_ITEMOPER_WEEK_REQ);
                     packet.WriteInt((int)cObj.m_oId);
                     packet.WriteInt(iRoleid);
 
@@ -552,13 +552,13 @@ public class IcCastStrengthUI : MonoBehaviour
         }
 
         // 必须是武器
-        if (itemWeapon.m_oData.GetAttr((int)EEquipDataAttr.E_Weapontype) != 6)
+        if (itemWeapon.m_oData.GetAttr((int)EAttrType.EAT_Star) != 6)
         {
             return;
         }
 
         // 等级大于0才能强化
-        if (itemWeapon.m_oData.GetAttr((int)EEquipDataAttr.E_BLingShi) < 1)
+        if (itemWeapon.m_oData.GetAttr((int)EAttrType.E_BLingShi) < 1)
         {
             return;
         }
@@ -828,11 +828,11 @@ public class IcCastStrengthUI : MonoBehaviour
         if (itemWeapon != null)
         {
             // 必须是武器
-            if (itemWeapon.m_oData.GetAttr((int)EEquipDataAttr.E_Weapontype) == 6)
+            if (itemWeapon.m_oData.GetAttr((int)EAttrType.EAT_Star) == 6)
             {
                 // An equipped weapon already at level 20 leaves the slot empty, even when another
                 // item was recorded.
-                if (itemWeapon.m_oData.GetAttr((int)EEquipDataAttr.E_Lv) >= 20)
+                if (itemWeapon.m_oData.GetAttr((int)EAttrType.EAT_Lvl) >= 20)
                 {
                     return;
                 }
@@ -840,7 +840,7 @@ public class IcCastStrengthUI : MonoBehaviour
                 {
                     cObj = itemWeapon;
                 }
-                else if (cObj.m_oData.GetAttr((int)EEquipDataAttr.E_Weapontype) != 6)
+                else if (cObj.m_oData.GetAttr((int)EAttrType.EAT_Star) != 6)
                 {
                     cObj = itemWeapon;
                 }
@@ -854,7 +854,7 @@ public class IcCastStrengthUI : MonoBehaviour
             }
 
             // 必须是武器
-            if (cObj.m_oData.GetAttr((int)EEquipDataAttr.E_Weapontype) != 6)
+            if (cObj.m_oData.GetAttr((int)EAttrType.EAT_Star) != 6)
             {
                 return;
             }
@@ -1018,10 +1018,10 @@ public class IcCastStrengthUI : MonoBehaviour
         m_lvluplab.transform.parent.gameObject.SetActive(true);
 
 
-        int iLvl = data.GetAttr((int)EEquipDataAttr.E_Lv);
+        int iLvl = data.GetAttr((int)EAttrType.EAT_Lvl);
         int iNextLvl = iLvl + 1;
-        int iOldMinVal = data.GetAttr((int)EEquipDataAttr.E_Attack1);
-        int iOldMaxVal = data.GetAttr((int)EEquipDataAttr.E_Attack2);
+        int iOldMinVal = data.GetAttr((int)EAttrType.EAT_NumMax);
+        int iOldMaxVal = data.GetAttr((int)EAttrType.EAT_MaxNum);
 
         // Levels run 1-20, so the growth table index is iNextLvl - 1, from 0 to 19.
         if (iNextLvl > 0 && iNextLvl <= 20)
@@ -1316,14 +1316,14 @@ public class IcCastStrengthUI : MonoBehaviour
             return;
         }
 
-        int iLvl = data.GetAttr((int)EEquipDataAttr.E_Lv);
+        int iLvl = data.GetAttr((int)EAttrType.EAT_Lvl);
         // Every table below is indexed by the current level, so only levels 0-19 are shown.
         if (iLvl < 0 || iLvl >= 20)
         {
             return;
         }
 
-        int iCurUseCityExp = CGameWorld.MainRole().GetSaveAttr((int)ESaveAttr.E_Money);
+        int iCurUseCityExp = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_Money);
         // Gold is green when the player has enough for this level and red when short.
         Color color = (iCurUseCityExp >= EnhanceInfo.m_iMoney[iLvl]) ? Color.green : Color.red;
 
@@ -1384,7 +1384,7 @@ public class IcCastStrengthUI : MonoBehaviour
         }
 
         // 经验条设置
-        int iCurExp = data.GetAttr((int)EEquipDataAttr.E_CangzhuExp);
+        int iCurExp = data.GetAttr((int)EAttrType.EAT_ChengZhangLvl);
         int iCityMaxExp = CGameWorld.GetItemManager().g_iChengZhangExp[iLvl];
         // A zero experience requirement skips the bar, so there is no division by zero; 30 of 120
         // gives 0.25, and values above 1 or below 0 are clamped.
@@ -1420,7 +1420,7 @@ public class IcCastStrengthUI : MonoBehaviour
         }
         // Failed attempts fill the blessing bar. When it is full the shown rate becomes LuckMax
         // and a lasting effect plays until the points drop again.
-        int iCurFailNum = data.GetAttr((int)EEquipDataAttr.E_FailStrengthPoint);
+        int iCurFailNum = data.GetAttr((int)EAttrType.E_FailStrengthPoint);
         int iMaxFailNum = EnhanceInfo.m_iMaxFailNum[iLvl];
         m_ZhufuzhiSLi.value = (float)iCurFailNum / iMaxFailNum;
         m_ZhufuzhiLab.text = string.Format("{0}：[22e8a9]{1}[-]/{2}", Language.Get("Text_StrengPower"), iCurFailNum, iMaxFailNum);
@@ -1457,7 +1457,7 @@ public class IcCastStrengthUI : MonoBehaviour
         // Rune points: none shows one icon with "x0"; 1-5 show that many icons; 6 or more show one
         // icon with "xN".
         CUtil.DeleteAllChildren(m_ranDianParent);
-        int iLngshi = data.GetAttr((int)EEquipDataAttr.E_BLingShi);
+        int iLngshi = data.GetAttr((int)EAttrType.E_BLingShi);
         int iLeft = 0;
         UISprite text = NGUITools.AddSprite(m_ranDianParent, m_ranAtlas, "ran_00");
         if (text != null)

@@ -184,8 +184,8 @@ public class IcChatInfoData
         if (net != null)
         {
             CG_CmdPacket pPacket = net.BeginWrite();
-            pPacket.WriteShort((short)CommandID.COMMAND_CHAT);
-            pPacket.WriteByte((sbyte)eChatNode.eChatNodeUseHongBao);
+            pPacket.WriteShort((short)CmdDefine.c2r_chat);
+            pPacket.WriteByte((sbyte)CmdDefine.CHAT_LVL_USEGETHONGBAO);
             // Only the low byte of the event id is sent, so 300 goes out as 44.
             pPacket.WriteByte((byte)(eventId));
             net.Send(pPacket);
@@ -203,8 +203,8 @@ public class IcChatInfoData
         if (net != null)
         {
             CG_CmdPacket pPacket = net.BeginWrite();
-            pPacket.WriteShort((short)(CommandID.COMMAND_CHAT));
-            pPacket.WriteByte((sbyte)eChatNode.eChatNodeFaction);
+            pPacket.WriteShort((short)(CmdDefine.c2r_chat));
+            pPacket.WriteByte((sbyte)CmdDefine.CHAT_CHANNEL_GUILD);
             // The count is sent as one byte, so values above 255 wrap. The balance is sent as a
             // full int.
             pPacket.WriteByte((byte)(num));

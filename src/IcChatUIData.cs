@@ -154,7 +154,7 @@ public class IcChatUIData
                             if (null != star)
                             {
                                 starType = (int)YaoYanType * 10;
-                                string phyle = CGameWorld.GetUIDataManager().GetRolePhyleBylvl(star.GetAttr((int)EAttrExt.EAE_Phyle), YaoYanValue);
+                                string phyle = CGameWorld.GetUIDataManager().GetRolePhyleBylvl(star.GetAttr((int)ERoleAttr.ERA_CAMP), YaoYanValue);
                                 strCue = string.Format(Language.Get("EYaoYanType_" + starType), msg, phyle);
                             }
                         }
@@ -406,10 +406,10 @@ public class IcChatUIData
     public void SendWorldChat(CG_CmdPacket pPacket, string msg)
     {
         pPacket.WriteByte((sbyte)EChatType.EChatType_World);
-        pPacket.WriteByte(CGameWorld.MainRole().GetVipLv());
+        pPacket.WriteByte((sbyte)CGameWorld.MainRole().GetVipLv());
         pPacket.WriteString(CGameWorld.MainRole().GetName());
         pPacket.WriteInt(CGameWorld.MainRole().m_iDataId);
-        pPacket.WriteByte((sbyte)CGameWorld.MainRole().GetAttr((int)fire.pb.attr.AttrId.PHYLE));
+        pPacket.WriteByte((sbyte)CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_CAMP));
         pPacket.WriteString(msg);
     }
 
@@ -436,10 +436,10 @@ public class IcChatUIData
     public void SendPrivateChat(CG_CmdPacket pPacket, string msg, string tarName)
     {
         pPacket.WriteByte((sbyte)EChatType.EChatType_Pvt);
-        pPacket.WriteByte(CGameWorld.MainRole().GetVipLv());
+        pPacket.WriteByte((sbyte)CGameWorld.MainRole().GetVipLv());
         pPacket.WriteString(CGameWorld.MainRole().GetName());
         pPacket.WriteString(tarName);
-        pPacket.WriteInt(CGameWorld.MainRole().m_iId);
+        pPacket.WriteInt((int)CGameWorld.MainRole().m_iId);
         pPacket.WriteString(msg);
     }
     //工会
@@ -468,9 +468,9 @@ public class IcChatUIData
     public void SendGuildChat(CG_CmdPacket pPacket, string msg)
     {
         pPacket.WriteByte((sbyte)EChatType.EChatType_Union);
-        pPacket.WriteByte(CGameWorld.MainRole().GetVipLv());
+        pPacket.WriteByte((sbyte)CGameWorld.MainRole().GetVipLv());
         pPacket.WriteString(CGameWorld.MainRole().GetName());
-        pPacket.WriteInt(CGameWorld.MainRole().m_iId);
+        pPacket.WriteInt((int)CGameWorld.MainRole().m_iId);
         pPacket.WriteString(msg);
     }
     //队伍
@@ -492,9 +492,9 @@ public class IcChatUIData
     public void SendTeamChat(CG_CmdPacket pPacket, string msg)
     {
         pPacket.WriteByte((sbyte)EChatType.EChatType_Team);
-        pPacket.WriteByte(CGameWorld.MainRole().GetVipLv());
+        pPacket.WriteByte((sbyte)CGameWorld.MainRole().GetVipLv());
         pPacket.WriteString(CGameWorld.MainRole().GetName());
-        pPacket.WriteInt(CGameWorld.MainRole().m_iId);
+        pPacket.WriteInt((int)CGameWorld.MainRole().m_iId);
         pPacket.WriteString(msg);
     }
 
@@ -502,7 +502,7 @@ public class IcChatUIData
     public void SendZhouWei(CG_CmdPacket pPacket, string msg)
     {
         pPacket.WriteByte((sbyte)EChatType.EChatType_Zhou);
-        pPacket.WriteByte(CGameWorld.MainRole().GetVipLv());
+        pPacket.WriteByte((sbyte)CGameWorld.MainRole().GetVipLv());
         pPacket.WriteString(CGameWorld.MainRole().GetName());
         pPacket.WriteInt(CGameWorld.MainRole().m_iDataId);
         pPacket.WriteString(msg);
@@ -528,7 +528,7 @@ public class IcChatUIData
     public void SendSystemChat(CG_CmdPacket pPacket, string msg)
     {
         pPacket.WriteByte((sbyte)EChatType.EChatType_System);
-        pPacket.WriteByte(CGameWorld.MainRole().GetVipLv());
+        pPacket.WriteByte((sbyte)CGameWorld.MainRole().GetVipLv());
         pPacket.WriteString(CGameWorld.MainRole().GetName());
         pPacket.WriteString(msg);
     }

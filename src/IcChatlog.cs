@@ -123,11 +123,11 @@ public class IcChatlog : MonoBehaviour
                 if (string.IsNullOrEmpty(m_target))
                 {
                     // The broadcast channel shows only its channel tag with no sender name.
-                    if ((sbyte)data.m_type == (sbyte)ChatChannel.CHAT_PCBANG)
+                    if ((sbyte)data.m_type == (sbyte)EChatType.EChatType_System)
                     {
                         userName.text = string.Format("{0}", iChannel);
                     }
-                    else if ((sbyte)data.m_type == (sbyte)ChatChannel.CHAT_SCENE)
+                    else if ((sbyte)data.m_type == (sbyte)EChatType.EChatType_Zhou)
                     {
                         userName.text = string.Format("{0}[00ffff]{1}[-]: ", iChannel, m_sender);
                         m_targetName  = string.Empty;
@@ -157,7 +157,7 @@ public class IcChatlog : MonoBehaviour
 
         float x = userName.cachedTransform.localPosition.x;
         Vector3 pos = logText.cachedTransform.localPosition;
-        if ((sbyte)data.m_type == (sbyte)ChatChannel.CHAT_PCBANG) //系统喇叭框长度调整
+        if ((sbyte)data.m_type == (sbyte)EChatType.EChatType_System) //系统喇叭框长度调整
         {
             logText.cachedTransform.localPosition = new Vector3(x + userName.width, pos.y, pos.z);
         }
@@ -213,22 +213,22 @@ public class IcChatlog : MonoBehaviour
     private Color GetChatColor(sbyte iChannel)
     {
         Color color = Color.white;
-        switch ((ChatChannel)iChannel)
+        switch ((EChatType)iChannel)
         {
-            case ChatChannel.CHAT_WORLD:                          //世界
+            case EChatType.EChatType_World:                          //世界
                 color = IcColorDB.golden;
                 break;
-            case ChatChannel.CHAT_TRUMPET:                        //系统
+            case EChatType.EChatType_Pvt:                        //系统
                 color = IcColorDB.red;
                 break;
-            case ChatChannel.CHAT_GUILD:                          //公会
+            case EChatType.EChatType_Union:                          //公会
                 color = IcColorDB.green;
                 break;
-            case ChatChannel.CHAT_TEAM:                           //组队
+            case EChatType.EChatType_Team:                           //组队
                 color = IcColorDB.white;
                 break;
-            case ChatChannel.CHAT_GM:                             //GM
-            case ChatChannel.CHAT_PCBANG:
+            case EChatType.EChatType_WorldBroadcast:                             //GM
+            case EChatType.EChatType_System:
             default:
                 color = IcColorDB.red2;
                 break;
@@ -247,9 +247,9 @@ public class IcChatlog : MonoBehaviour
         // 调色盘
         Color color = new Color(252.0f / 255, 163.0f / 255, 0);
 
-        switch ((ChatChannel)iChannel)
+        switch ((EChatType)iChannel)
         {
-            case ChatChannel.CHAT_WORLD:                          //世界
+            case EChatType.EChatType_World:                          //世界
                 {
                     color = new Color(204.0f / 255, 192.0f / 255, 218.0f / 255);        //淡紫色
                     if (iPhyle == 1)                               //帝国
@@ -268,14 +268,14 @@ public class IcChatlog : MonoBehaviour
                     }
                 }
                 break;
-            case ChatChannel.CHAT_TRUMPET:                           //系统
+            case EChatType.EChatType_Pvt:                           //系统
                 {
                     color = new Color(255.0f / 255, 0, 1);                             //紫红色
                     strSign = IcColorDB.GetColorFormatStr(color, Language.Get("Text_ChatSiLiao"));
                 }
                 break;
 
-            case ChatChannel.CHAT_GUILD:                              //公会
+            case EChatType.EChatType_Union:                              //公会
                 {
                     // This colour is replaced on the next line.
                     color = new Color(0, 1, 1);
@@ -283,7 +283,7 @@ public class IcChatlog : MonoBehaviour
                     strSign = IcColorDB.GetColorFormatStr(color, Language.Get("Text_ChatGuild"));//[7DDAF9]
                 }
                 break;
-            case ChatChannel.CHAT_SCENE:                             //场景
+            case EChatType.EChatType_Zhou:                             //场景
                 {
                     color = new Color(188.0f / 255, 58.0f/255, 7.0f/255);
                     strSign = IcColorDB.GetColorFormatStr(color, "【" + Language.Get("TextAround") + "】");
@@ -309,29 +309,29 @@ public class IcChatlog : MonoBehaviour
 
         Color color = new Color(252.0f / 255, 163.0f / 255, 0);
 
-        switch ((ChatChannel)iChannel)
+        switch ((EChatType)iChannel)
         {
-            case ChatChannel.CHAT_WORLD:                          //世界
+            case EChatType.EChatType_World:                          //世界
                 {
                     color = new Color(246.0f / 255, 246.0f / 255, 246.0f / 255);
                 }
                 break;
-            case ChatChannel.CHAT_TRUMPET:                           //系统
+            case EChatType.EChatType_Pvt:                           //系统
                 {
                     color = new Color(1, 0, 1);              //紫红色       
                 }
                 break;
-            case ChatChannel.CHAT_GUILD:                              //公会
+            case EChatType.EChatType_Union:                              //公会
                 {
                     color =  IcRole.color_lanMy;
                 }
                 break;
-            case ChatChannel.CHAT_TEAM:                           //组队
+            case EChatType.EChatType_Team:                           //组队
                 {
                     color = new Color(246.0f / 255, 246.0f / 255, 246.0f / 255);
                 }
                 break;
-            case ChatChannel.CHAT_SCENE:                             //场景
+            case EChatType.EChatType_Zhou:                             //场景
                 {
                     color = new Color(188.0f / 255, 57.0f / 255, 8.0f / 255);
                 }
@@ -633,8 +633,8 @@ public class IcChatlog : MonoBehaviour
             CG_CmdPacket packet = net.BeginWrite();
             if (packet != null)
             {
-                packet.WriteShort((short)ECmd.ECmd_Hongbao);
-                packet.WriteByte((sbyte)SocketCommand.HONGBAO_GETCOMMON);
+                packet.WriteShort((short)CmdDefine.c2r_even);
+                packet.WriteByte((sbyte)CmdDefine.CSL_EVEN_HONGBAO_GET);
                 packet.WriteInt(m_pData.m_id);
                 net.Send(packet);  
             }
@@ -654,8 +654,8 @@ public class IcChatlog : MonoBehaviour
             CG_CmdPacket packet = net.BeginWrite();
             if (packet != null)
             {
-                packet.WriteShort((short)ECmd.ECmd_Hongbao);
-                packet.WriteByte((sbyte)SocketCommand.HONGBAO_GETSPECIAL);
+                packet.WriteShort((short)CmdDefine.c2r_even);
+                packet.WriteByte((sbyte)CmdDefine.CSL_EVEN_HONGBAO_TRY);
                 packet.WriteInt(m_pData.m_id);
                 net.Send(packet);  
             }
@@ -684,14 +684,14 @@ public class IcChatlog : MonoBehaviour
         {
             return;
         }
-        int mlv = CGameWorld.MainRole().GetAttr((int)RoleAttribute.ROLE_ATT_LEVEL);
+        int mlv = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
         int minlvMax = teSeActive.m_Openlvl;
         if (mlv < minlvMax)
         {
             IcMessageQueue.PushMessage(Language.Get("EToClientMsg_15"));
             return;
         }
-        int bodynum = CGameWorld.MainRole().GetAttr((int)RoleAttribute.ROLE_ATT_ROLEENERGY);
+        int bodynum = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_PO);
         int animatenum = (int)teSeActive.m_NeedActiveNum;
         if (bodynum < animatenum)
         {

@@ -101,10 +101,10 @@ public class IcCheatsPanelManage : MonoBehaviour
             return;
         }
 
-        bool isOk = CGameWorld.GetGameHandler().CheckChat((int)ChatChannel.CHAT_WORLD, text, "xx", true);
+        bool isOk = CGameWorld.GetGameHandler().CheckChat((int)EChatType.EChatType_World, text, "xx", true);
         if (isOk)
         {
-            CGameWorld.GetGameHandler().SendChat((int)ChatChannel.CHAT_WORLD, text, "xx");
+            CGameWorld.GetGameHandler().SendChat((int)EChatType.EChatType_World, text, "xx");
         }
     }
     #endregion

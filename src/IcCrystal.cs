@@ -35,7 +35,7 @@ public class IcCrystal : MonoBehaviour
             return;
         string value = string.Empty;
         CIsAttrData attr1 = new CIsAttrData();
-        attr1.SetAttr(attribute1.m_iAttrNum.Min, attribute1);
+        attr1.SetAttr(attribute1.m_iAttrNum.Min, attribute1, 0);
         if (attr1 == null)
             return;
         // SetAttr is given the attribute's own minimum, so the bonus shown is the low end of its
@@ -50,7 +50,7 @@ public class IcCrystal : MonoBehaviour
         if (attribute2 == null)
             return;
         CIsAttrData attr2 = new CIsAttrData();
-        attr2.SetAttr(attribute2.m_iAttrNum.Min, attribute2);
+        attr2.SetAttr(attribute2.m_iAttrNum.Min, attribute2, 0);
         if (attr2 == null)
             return;
         value = attr2.GetStrInfoByGem();

@@ -120,8 +120,8 @@ public class IcCrystalMosaicNew : MonoBehaviour
 		{
 			// Only an item type inside this enum range is preselected from the record kept by the
 			// common UI manager.
-			if((int)WatchingCobj.m_pItem.m_eType >= (int)EItemType.EIT_Error &&
-				(int)WatchingCobj.m_pItem.m_eType <= (int)EItemType.EIT_SpecItemManager)
+			if((int)WatchingCobj.m_pItem.m_eType >= (int)EIsType.EIS_Error &&
+				(int)WatchingCobj.m_pItem.m_eType <= (int)EIsType.EIS_Prop)
 			{
 				OnSelItemCallBack(WatchingCobj, false);
 			}
@@ -184,7 +184,7 @@ public class IcCrystalMosaicNew : MonoBehaviour
 		switch((Button)iIndex)
 		{
 		case Button.Welfare_Equip:
-			InventoryLeft(EFilterType.EFT_XQ_Xiangqian, EIsType.EIS_Error, (int)EItemType.EIT_Equ);
+			InventoryLeft(EFilterType.EFT_XQ_Xiangqian, EIsType.EIS_Error, (int)EItemClassifyType.EICT_Equip);
             break;
         case Button.Welfare_Close:
             IcCommonUIManager.Instance.m_czRecordCobj = null;
@@ -297,7 +297,7 @@ public class IcCrystalMosaicNew : MonoBehaviour
 
         m_idataIdList[m_iIndex] = cObj.m_pItem.m_iItemID;
 
-	    int sexMask = cObj.m_oData.GetAttr( iAttrType.SEX ); 
+	    int sexMask = cObj.m_oData.GetAttr( (int)EAttrType.SEX ); 
 	    if ( sexMask > 0 )
 	    {
 		    sexMask = 0;
@@ -498,8 +498,8 @@ public class IcCrystalMosaicNew : MonoBehaviour
         CG_CmdPacket cmd = net.BeginWrite();
         if (cmd != null)
         {
-            cmd.WriteShort((short)ECmdMap.ECmdMap_Execute);
-            cmd.WriteByte((sbyte)EExecuteCommand.EEC_XiangqianBaoshi);
+            cmd.WriteShort((short)CG_CMD.CG_CMD_OTHER);
+            cmd.WriteByte((sbyte)TO_CMD.EEC_XiangqianBaoshi);
             // Order of fields must match what the server reads: gem id, item object id, then the
             // equip slot value.
             cmd.WriteInt(baoshiId);
@@ -519,8 +519,8 @@ public class IcCrystalMosaicNew : MonoBehaviour
         CG_CmdPacket cmd = net.BeginWrite();
         if (cmd != null)
         {
-            cmd.WriteShort((short)ECmdMap.ECmdMap_Execute);
-            cmd.WriteByte((sbyte)EExecuteCommand.EEC_ZhaichuBaoshi);
+            cmd.WriteShort((short)CG_CMD.CG_CMD_OTHER);
+            cmd.WriteByte((sbyte)TO_CMD.EEC_ZhaichuBaoshi);
             cmd.WriteInt((int)m_cObj.m_oId);
             // The socket row index is sent as one byte, so it must stay within 0 to 255; it comes
             // from the attribute row, at most five.

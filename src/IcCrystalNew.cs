@@ -117,7 +117,7 @@ public class IcCrystalNew : MonoBehaviour
         }
 
         // Gold is checked on the client before sending; the request still goes through the server.
-        if (CGameWorld.MainRole().GetSaveAttr(iAttrType.GOLD) < m_gold )
+        if (CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_Money) < m_gold )
         {
             IcMessageQueue.PushMessage(Language.Get("EToClientMsg_201"));
             return;

@@ -205,12 +205,12 @@ public class IcDropItem : MonoBehaviour
 			{
 				return;
 			}
-			else if (item.QueryData().GetAttr(2) == (int)eItemQuality.isNew || item.QueryData().GetAttr(2) == (int)eItemQuality.isUsed)
+			else if (item.QueryData().GetAttr(2) == (int)EIsQuality.EIS_Magical || item.QueryData().GetAttr(2) == (int)EIsQuality.EIS_Rare)
 			{
 				canAdd = true;
 				lightBeamName = Item_LootLight_Yellow_Path;
 			}
-			else if (item.QueryData().GetAttr(2) == (int)eItemQuality.isGood )
+			else if (item.QueryData().GetAttr(2) == (int)EIsQuality.EIS_Set )
 			{
 				canAdd = true;
 				lightBeamName = Item_LootLight_Green_Path;

@@ -1364,7 +1364,7 @@ public class IcEffectManager
 	long m_iId = 1;
 }
 
-public delegate	void OnEffectLoaded(IcEffectBase effect, object obj);
+public delegate	void OnEffectLoaded(object obj);
 public class IcEffectCallback {
 	public OnEffectLoaded onEffectLoad;
 	public object parameters;

@@ -417,7 +417,7 @@ public class IcEquipDataManage
 					}
 
 					// Out-of-range attach nodes fall back to node 0.
-					if (effectNode < 0 || effectNode >= (int)eAvatar.Avatar_NODE_MAX)
+					if (effectNode < 0 || effectNode >= (int)eActorNode.max)
 					{
 						effectNode = 0;
 					}

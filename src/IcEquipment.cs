@@ -90,9 +90,9 @@ public class IcEquipment : MonoBehaviour
 	    if (go != null)
         {
 		    Transform trans = go.transform;
-            CUtil.AddChild(cachedTransform, trans, m_ePart == (int)EEquipPart.EEP_TAIL, false);
+            CUtil.AddChild(cachedTransform, trans, m_ePart == (int)eAvatarCombine.IPART_TAIL, false);
 
-            if(m_ePart == (int)EEquipPart.EEP_SWORD)
+            if(m_ePart == (int)eAvatarCombine.IPART_SWORD)
             {
                 // Two model ids get an equipment scale of the inverse of the role's model scale,
                 // to cancel the parent's scaling. A scale of 0 falls back to 1.
@@ -175,7 +175,7 @@ public class IcEquipment : MonoBehaviour
 		
 		// Mounts are placed on a slot rather than shown bare, so the HUD height cannot be detected
 		// and is forced after loading.
-		if ( EEquipPart.EEP_HORSE == (EEquipPart)m_ePart && owner != null)		// 由于坐骑的形象不是裸露的，放在卡槽上的，无法检查到，导致hud高度不正常，此处需要强制设置
+		if ( (int)eAvatarCombine.IPART_HORSE == m_ePart && owner != null)		// 由于坐骑的形象不是裸露的，放在卡槽上的，无法检查到，导致hud高度不正常，此处需要强制设置
 		{
 			owner.AdjustHudHeight(true);
 		}

@@ -175,8 +175,8 @@ public class IcFuHeroWar : MonoBehaviour
 	{
         if (go == null)
             return;
-        int icurVip = CGameWorld.MainRole().GetAttr((int)EntityAttDef.ENTITY_VAR_VIPLVL);
-        int ltestvip = CGameWorld.MainRole().GetValidAttr((int)EntityAttDef.ENTITY_PRO_VIPTESTLEVEL);
+        int icurVip = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_VIP_LEVEL);
+        int ltestvip = CGameWorld.MainRole().GetValidAttr((int)ERoleAttr.ERA_VIP_LEVEL);
         // Self-hire is refused with a message while the VIP level is at or above the test level
         // attribute.
         if (icurVip >= ltestvip)

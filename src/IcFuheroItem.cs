@@ -184,7 +184,7 @@ public class IcFuheroItem : MonoBehaviour
 
         // Negative attribute values are clamped to 0 so the star grid and level text never show
         // negatives.
-        int iStar = pdate.GetAttr((int)EFujiangAttr.EFA_Star);
+        int iStar = pdate.GetAttr((int)ERoleAttr.ERA_STAR);
         if (iStar < 0)
         {
             iStar = 0;
@@ -194,7 +194,7 @@ public class IcFuheroItem : MonoBehaviour
         string sRes = string.Format("uipic/Servant/{0}", sIcon);
         MyTxtResources.GetTmpPicCopy(sRes, m_icon);
 
-        int iLvl = pdate.GetAttr((int)ERoleAttr.ERA_Level);
+        int iLvl = pdate.GetAttr((int)ERoleAttr.ERA_LEVEL);
         if (iLvl < 0)
         {
             iLvl = 0;
@@ -245,7 +245,7 @@ public class IcFuheroItem : MonoBehaviour
 			bool bHaveRemindServantWeapon = false;
 			bool bRemind = false;
 			
-			int iServantLvl = m_fujiangInfo.GetAttr((int)ERoleAttr.ERA_Level);
+			int iServantLvl = m_fujiangInfo.GetAttr((int)ERoleAttr.ERA_LEVEL);
 			// An experience reminder only applies while the servant's level is below the player's
 			// level. A servant at or above the player's level never gets one.
 			if(iServantLvl < iMainPlayerLvl)
@@ -274,16 +274,16 @@ public class IcFuheroItem : MonoBehaviour
 				CIsObject zhuangbei = pBox.FindPetItemByPort(EEquipPart.EEP_Weapon);
 				if(zhuangbei != null)
 				{
-					int iDaoju = zhuangbei.m_oData.GetAttr ((int)IsObjectAttr.ISOA_Type);
+					int iDaoju = zhuangbei.m_oData.GetAttr ((int)EAttrType.EAI_ClsId);
 					if(iDaoju == (int)EITEMEQUIPTYPE.C_IETWEAPON)
 					{
-						int suozhuangbeitype_index = zhuangbei.m_oData.GetAttr ((int)IsObjectAttr.ISOA_ItemID);
+						int suozhuangbeitype_index = zhuangbei.m_oData.GetAttr ((int)EAttrType.EAT_Lvl);
 						
 						// Index is bounds-checked to 1..19 before indexing g_iChengZhangExp; item
 						// ids outside that range never raise the weapon reminder.
 						if(suozhuangbeitype_index > 0 && suozhuangbeitype_index < 20)
 						{
-							int mydaoju_chengzhangExp = zhuangbei.m_oData.GetAttr((int)IsObjectAttr.ISOA_HmLvlExp);
+							int mydaoju_chengzhangExp = zhuangbei.m_oData.GetAttr((int)EAttrType.EAT_ChengZhangLvl);
 							int bijiaoChengzhangExp = CGameWorld.GetItemManager().g_iChengZhangExp[suozhuangbeitype_index];
 							// The weapon reminder fires when the weapon's growth exp reaches the
 							// table threshold for its item id.
@@ -381,7 +381,7 @@ public class IcFuheroItem : MonoBehaviour
 	    Clear();
         m_fujiangInfo = pdate;
 
-        int iStar = pdate.GetAttr((int)EFujiangAttr.EFA_Star);
+        int iStar = pdate.GetAttr((int)ERoleAttr.ERA_STAR);
         if (iStar < 0)
         {
             iStar = 0;
@@ -391,7 +391,7 @@ public class IcFuheroItem : MonoBehaviour
         string sRes = string.Format("uipic/Servant/{0}", sIcon);
         MyTxtResources.GetTmpPicCopy(sRes, m_icon);
 
-        int iLvl = pdate.GetAttr((int)ERoleAttr.ERA_Level);
+        int iLvl = pdate.GetAttr((int)ERoleAttr.ERA_LEVEL);
         if (iLvl < 0)
         {
             iLvl = 0;

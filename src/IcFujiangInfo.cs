@@ -226,7 +226,7 @@ public class IcFujiangInfo : MonoBehaviour {
             return;
         }
         m_role = prole;
-        int iphyle = prole.GetAttr((int)ERoleAttr.ERA_Phyle);
+        int iphyle = prole.GetAttr((int)ERoleAttr.ERA_CAMP);
         if (iphyle < 0)
         {
             iphyle = 0;
@@ -253,7 +253,7 @@ public class IcFujiangInfo : MonoBehaviour {
         {
             return;
         }
-        int iMaxStar = prole.GetValidAttr((int)EFujiangAttr.EFA_Star);
+        int iMaxStar = prole.GetValidAttr((int)ERoleAttr.ERA_STAR);
         // At 7 or more stars the bar is shown full with MAX instead of a shard count.
         if (iMaxStar >= 7)
         {
@@ -336,10 +336,10 @@ public class IcFujiangInfo : MonoBehaviour {
         {
             prole = m_role;
         }
-        int iNextCurhp = prole.GetValidAttr((int)ERoleAttr.ERA_Hp);
-        int iNextMaxHp = prole.GetValidAttr((int)ERoleAttr.ERA_Max_Hp);
+        int iNextCurhp = prole.GetValidAttr((int)ERoleAttr.ERA_HP);
+        int iNextMaxHp = prole.GetValidAttr((int)ERoleAttr.ERA_MAX_HP);
         // Format type 1 prints max/current, so the max HP comes first.
-        m_AllshuxingLab[0].text = ShuxingStr(GetColStr(CRoleDefine.GetRoleAttrString((int)ERoleAttr.ERA_Hp)), iNextMaxHp, iNextCurhp, 1);
+        m_AllshuxingLab[0].text = ShuxingStr(GetColStr(CRoleDefine.GetRoleAttrString((int)ERoleAttr.ERA_HP)), iNextMaxHp, iNextCurhp, 1);
     }
     /// <summary>
     /// 设置等级和经验
@@ -350,8 +350,8 @@ public class IcFujiangInfo : MonoBehaviour {
         {
             return;
         }
-        int ilvl = m_role.GetValidAttr((int)ERoleAttr.ERA_Level);
-        m_lvlLab.text = string.Format("{0}: {1}", GetColStr(CRoleDefine.GetRoleAttrString((int)ERoleAttr.ERA_Level)), ilvl);
+        int ilvl = m_role.GetValidAttr((int)ERoleAttr.ERA_LEVEL);
+        m_lvlLab.text = string.Format("{0}: {1}", GetColStr(CRoleDefine.GetRoleAttrString((int)ERoleAttr.ERA_LEVEL)), ilvl);
         int iExp = m_role.GetValidAttr((int)ERoleAttr.ERA_Experience);
         int iMaxExp = CGameWorld.GetRoleManager().GetPetLevelExe(ilvl);
         m_expLab.text = string.Format("{0}: {1}/{2}", GetColStr(CRoleDefine.GetRoleAttrString((int)ERoleAttr.ERA_Experience)), iExp, iMaxExp);
@@ -364,20 +364,20 @@ public class IcFujiangInfo : MonoBehaviour {
     {
         SetHp();
 
-        int iQuality = m_role.GetAttr((int)EFujiangAttr.EFA_Quality);
-        int iPropery = m_role.GetAttr((int)EFujiangAttr.EFA_Development);
+        int iQuality = m_role.GetAttr((int)ERoleAttr.ERA_QUALITY);
+        int iPropery = m_role.GetAttr((int)ERoleAttr.ERA_PROPERTY_POINT);
 
         // Development is stored in hundredths. 250 shows as 2.50.
         float value = (float)iPropery / 100;
         string valueStr = string.Format("{0:F}", value);
-        m_AllshuxingLab[1].text = string.Format("{0}：{1}", GetColStr(CRoleDefine.GetRoleAttrString((int)EFujiangAttr.EFA_Development)), valueStr);
+        m_AllshuxingLab[1].text = string.Format("{0}：{1}", GetColStr(CRoleDefine.GetRoleAttrString((int)ERoleAttr.ERA_PROPERTY_POINT)), valueStr);
         m_JieduanSpr.spriteName = string.Format("Zhizi_{0}", iQuality);
 
         //攻击
         int iAtkLessen = m_role.GetValidAttr((int)ERoleAttr.ERA_Min_Atk);
         int iAtkMore = m_role.GetValidAttr((int)ERoleAttr.ERA_Max_Atk);
         int iAttrPos = 0;
-        int iphyle = m_role.GetAttr((int)ERoleAttr.ERA_Phyle);
+        int iphyle = m_role.GetAttr((int)ERoleAttr.ERA_CAMP);
         // Phyle 1 and 2 label the attack row with the magic-attack name; others use the defence
         // name. The values are always min/max attack.
         if (iphyle == 1 || iphyle == 2)
@@ -511,17 +511,17 @@ public class IcFujiangInfo : MonoBehaviour {
         {
             case FightBtn_Type.REST:
                 {
-                    pPacket.WriteShort((int)GameMsg.C_I_SERVANT_RUNTIME_COMMAND);
+                    pPacket.WriteShort((int)CmdDefine.c2r_pet_command);
                     // Rest is keyed by data id, while fight below is keyed by type id sent as a
                     // short.
-                    pPacket.WriteByte((sbyte)ECharacterCommandSub.ECCS_Servant_CallBack);
+                    pPacket.WriteByte((sbyte)CmdDefine.PET_DELETE);
                     pPacket.WriteInt(m_role.m_iDataId);
                     CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeMecenary);
                     pNet.SendNew(pPacket, EWaitType.EWaitTypeNone);
                 }break;
             case FightBtn_Type.FIGHT:
                 {
-                    int xiuxisi = CGameWorld.GetApp().serverTime - CGameWorld.MainRole().GetSaveAttr((int)CHARACTORSAVEATTR.SEG_LIANJIESHIJIAN);
+                    int xiuxisi = CGameWorld.GetApp().serverTime - CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_ServantRestTime);
                     // Within 30 seconds of the saved timestamp, deploying is refused and the
                     // remaining wait is shown. Example: 12 seconds elapsed means 18 seconds left.
                     if (xiuxisi > 0 && xiuxisi < 30)
@@ -535,14 +535,14 @@ public class IcFujiangInfo : MonoBehaviour {
 
                     // Maps with the InfiniteLevel_Limit state attribute forbid deploying a
                     // companion.
-                    if (map != null && map.IsStateAttr((long)MapConfig.InfiniteLevel_Limit))
+                    if (map != null && map.IsStateAttr((long)EMapState.InfiniteLevel_Limit))
                     { 
                         IcMessageQueue.PushMessage(Language.Get("Tips_CantUseServantInMap"));
                         return;
                     }
 
-                    pPacket.WriteShort((int)GameMsg.C_I_SERVANT_RUNTIME_COMMAND);
-                    pPacket.WriteByte((sbyte)ECharacterCommandSub.ECCS_Servant_Recall);
+                    pPacket.WriteShort((int)CmdDefine.c2r_pet_command);
+                    pPacket.WriteByte((sbyte)CmdDefine.PET_CALL);
                     pPacket.WriteShort((short)m_role.GetTypeId());
                     pNet.SendNew(pPacket, EWaitType.EWaitTypeNone);
                     CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeMecenary);
@@ -563,8 +563,8 @@ public class IcFujiangInfo : MonoBehaviour {
             return;
         }
         CG_CmdPacket pPacket = pNet.BeginWrite();
-        pPacket.WriteShort((int)GameMsg.C_I_SERVANT_RUNTIME_COMMAND);
-        pPacket.WriteByte((sbyte)ECharacterCommandSub.ECCS_Servant_ModeActive);
+        pPacket.WriteShort((int)CmdDefine.c2r_pet_command);
+        pPacket.WriteByte((sbyte)CmdDefine.PET_ATTACK);
         pPacket.WriteInt(m_role.m_iDataId);
         pNet.SendNew(pPacket, EWaitType.EWaitTypeNone);
     }
@@ -580,8 +580,8 @@ public class IcFujiangInfo : MonoBehaviour {
             return;
         }
         CG_CmdPacket pPacket = pNet.BeginWrite();
-        pPacket.WriteShort((int)GameMsg.C_I_SERVANT_RUNTIME_COMMAND);
-        pPacket.WriteByte((sbyte)ECharacterCommandSub.ECCS_Servant_ModeStay);
+        pPacket.WriteShort((int)CmdDefine.c2r_pet_command);
+        pPacket.WriteByte((sbyte)CmdDefine.PET_STOP);
         pPacket.WriteInt(m_role.m_iDataId);
         pNet.SendNew(pPacket, EWaitType.EWaitTypeNone);
     }
@@ -597,8 +597,8 @@ public class IcFujiangInfo : MonoBehaviour {
             return;
         }
         CG_CmdPacket pPacket = pNet.BeginWrite();
-        pPacket.WriteShort((int)GameMsg.C_I_SERVANT_RUNTIME_COMMAND);
-        pPacket.WriteByte((sbyte)ECharacterCommandSub.ECCS_Servant_ModeFollow);
+        pPacket.WriteShort((int)CmdDefine.c2r_pet_command);
+        pPacket.WriteByte((sbyte)CmdDefine.PET_FOLLOW);
         pPacket.WriteInt(m_role.m_iDataId);
         pNet.SendNew(pPacket, EWaitType.EWaitTypeNone);
     }

@@ -112,14 +112,14 @@ public class IcFujianglvlUp : MonoBehaviour
         // do not carry over.
         Clear();
         m_role = prole;
-        int lvl = prole.GetAttr((int)AttributeName.ATTRIBUTE_ROLE_LEVEL);
+        int lvl = prole.GetAttr((int)ERoleAttr.ERA_LEVEL);
         // A negative level attribute is shown as 0.
         if (lvl < 0)
         {
             lvl = 0;
         }
         m_lvllab.text = string.Format("{0}: {1}", GetColStr(Language.Get("ROLE_ATTR_22")), lvl);
-        int iNowExp = prole.GetAttr((int)AttributeName.ATTRIBUTE_ROLE_EXP);
+        int iNowExp = prole.GetAttr((int)ERoleAttr.ERA_Experience);
         int max_exp = CGameWorld.GetRoleManager().GetPetLevelExe(lvl);
         m_expLab.text = string.Format("{0}/{1}", iNowExp, max_exp);
         // max_exp comes from the level table; a zero entry would make this a float division by
@@ -314,9 +314,9 @@ public class IcFujianglvlUp : MonoBehaviour
             return;
         }
         //进行判断
-        m_iMainlvl = CGameWorld.MainRole().GetAttr((int)AttributeName.ATTRIBUTE_ROLE_LEVEL);
-        m_iServantlvl = m_role.GetAttr((int)AttributeName.ATTRIBUTE_ROLE_LEVEL);
-        m_iNowExp = m_role.GetAttr((int)AttributeName.ATTRIBUTE_ROLE_EXP);
+        m_iMainlvl = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
+        m_iServantlvl = m_role.GetAttr((int)ERoleAttr.ERA_LEVEL);
+        m_iNowExp = m_role.GetAttr((int)ERoleAttr.ERA_Experience);
         // Checked on both press and release, so at equal rank a release returns before the item
         // use and Clear.
         if (m_iServantlvl >= m_iMainlvl)
@@ -400,7 +400,7 @@ public class IcFujianglvlUp : MonoBehaviour
     {
         int iAllExp = iEatExp;
         int isub = 0;
-        int iplvl = CGameWorld.MainRole().GetAttr((int)AttributeName.ATTRIBUTE_ROLE_LEVEL);
+        int iplvl = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
         int needExp_total = 0;
         if (iplvl <= m_iServantlvl)
         {
@@ -410,7 +410,7 @@ public class IcFujianglvlUp : MonoBehaviour
         {
             // isub is the servant's level threshold minus its level attribute, not minus its
             // current experience; needExp_total is the accumulated preview gain minus that.
-            isub = CGameWorld.GetRoleManager().GetPetLevelExe(m_iServantlvl) - m_role.GetAttr((int)AttributeName.ATTRIBUTE_ROLE_LEVEL);
+            isub = CGameWorld.GetRoleManager().GetPetLevelExe(m_iServantlvl) - m_role.GetAttr((int)ERoleAttr.ERA_LEVEL);
             needExp_total = iAllExp - isub;
             //判断部下是否将升到最高级
             if (needExp_total > 0 && m_iUseItem == 1)

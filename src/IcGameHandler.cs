@@ -414,7 +414,7 @@ public class IcGameHandler : MonoBehaviour
 			return true;
 		}
 		
-		if (net.GetTcpState() != ENetState.NET_CONNECTED)
+		if (net.GetTcpState() != ENetState.NET_STATE_CONNECTED)
 		{
 			// When disconnected this starts a reconnect and returns false. The caller must retry
 			// the selection.
@@ -493,7 +493,7 @@ public class IcGameHandler : MonoBehaviour
 			return false;
 		}
 		
-		if (net.GetTcpState() != ENetState.NET_CONNECTED)
+		if (net.GetTcpState() != ENetState.NET_STATE_CONNECTED)
 		{
 			IcMessageQueue.PushMessage("Koneksi Anda Terputus/Tidak stabil. Coba Beberapa saat lagi.");
 			CGameWorld.GetApp().ConnectLoginServer(CGameWorld.GetApp().ServerIp, CGameWorld.GetApp().ServerPort);
@@ -1121,7 +1121,7 @@ public class IcGameHandler : MonoBehaviour
 			string cmd = string.Format("/goto {0} {1}", serverPosX, serverPosY);
 
 			// 传送用的,通过聊天指令发送
-			CGameWorld.GetGameHandler().SendChat((sbyte)IcConfig.enumChatChannel.ChatWorld, cmd, null);
+			CGameWorld.GetGameHandler().SendChat((sbyte)EChatType.EChatType_World, cmd, null);
 		}
 	}
 	#region JoyStickDir && PotionCoolDown func
@@ -2077,7 +2077,7 @@ public class IcGameHandler : MonoBehaviour
 			return false;
 		}
 		
-		if (channel == (int)IcConfig.enumChatChannel.ChatWorld)
+		if (channel == (int)EChatType.EChatType_World)
 		{
 			// 检查时间间隔
 			float secs =  Time.time- m_iWorldChannelSayTime;
@@ -2111,7 +2111,7 @@ public class IcGameHandler : MonoBehaviour
 		}
 		
 		// 私聊
-		if (string.IsNullOrEmpty(targetName) && channel == (sbyte)IcConfig.enumChatChannel.ChatToOne)
+		if (string.IsNullOrEmpty(targetName) && channel == (sbyte)EChatType.EChatType_Pvt)
 		{
 			IcMessageQueue.PushMessage(Language.Get("Text_SiLiaoDuiXiang"));
 			return false;
@@ -2129,7 +2129,7 @@ public class IcGameHandler : MonoBehaviour
 		// "|N" or "|Y" suffix from the ShowPlayerVIP preference, where the default 1 gives "|N".
 		if (msg.StartsWith("/"))
 		{
-			channel = (sbyte)IcConfig.enumChatChannel.ChatGM;
+			channel = (sbyte)EChatType.EChatType_WorldBroadcast;
 		}
         else
         {
@@ -2209,21 +2209,21 @@ public class IcGameHandler : MonoBehaviour
 							
 					switch (channel)
 					{
-					case (int)IcConfig.enumChatChannel.ChatWorld:
+					case (int)EChatType.EChatType_World:
 						uiData.SendWorldChat(packet, msg);
 						break;
-					case (int)IcConfig.enumChatChannel.ChatToOne:
+					case (int)EChatType.EChatType_Pvt:
 						uiData.SendPrivateChat(packet,msg,targetName);
 						break;
-					case (int)IcConfig.enumChatChannel.ChatGuild:
+					case (int)EChatType.EChatType_Union:
 						uiData.SendGuildChat(packet,msg);
 						break;
-                    case (int)IcConfig.enumChatChannel.ChatTeam:
-                    case (int)IcConfig.enumChatChannel.ChatHorse:
+                    case (int)EChatType.EChatType_Team:
+                    case (int)EChatType.EChatType_Zhou:
 						uiData.SendZhouWei(packet,msg);
 						break;
 				
-					case (int)IcConfig.enumChatChannel.ChatSystem://工作室 跑马灯
+					case (int)EChatType.EChatType_System://工作室 跑马灯
 						uiData.SendSystemChat(packet, msg);
 						break;
 					default:
@@ -2232,7 +2232,7 @@ public class IcGameHandler : MonoBehaviour
 				}
 				net.Send(packet);
 				// The world channel cooldown starts only after a packet has actually been sent.
-				if (channel == (sbyte)IcConfig.enumChatChannel.ChatWorld)
+				if (channel == (sbyte)EChatType.EChatType_World)
 				{
 					m_iWorldChannelSayTime = Time.time;
 				}

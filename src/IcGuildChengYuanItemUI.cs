@@ -292,15 +292,15 @@ public class IcGuildChengYuanItemUI : MonoBehaviour
         string strff = string.Empty;
         switch (iZhiWei)
         {
-            case (int)IcGameDefine.GuildPower.GuildPower_VicePresident:
+            case (int)EGuildFighting.Herald:
                 m_roleFlag.cachedTransform.localPosition = new Vector3(0, 0, -1);
                 strff = "qizhi02";
                 break;
-            case (int)IcGameDefine.GuildPower.GuildPower_Manager:
+            case (int)EGuildFighting.LiangGong:
                 m_roleFlag.cachedTransform.localPosition = new Vector3(0, 0, -1);
                 strff = "qizhi03";
                 break;
-            case (int)IcGameDefine.GuildPower.GuildPower_Leader:
+            case (int)EGuildFighting.Head_Of_Team:
                 m_roleFlag.cachedTransform.localPosition = new Vector3(0, 5, -1);
                 strff = "qizhi04";
                 break;

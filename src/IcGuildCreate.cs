@@ -281,7 +281,7 @@ public class IcGuildCreate : MonoBehaviour
         }
 
         int lvLimit = CGameWorld.GetRoleManager().GetLevelLimitByPanel(EMaterialDefault.EMD_GongHui);
-        if (mainRole.GetAttr(RoleAttr.EA_LEVEL) < lvLimit)
+        if (mainRole.GetAttr((int)ERoleAttr.ERA_LEVEL) < lvLimit)
         {
             IcMessageQueue.PushMessage(Language.Get("EToClientMsg_15"));
             return;

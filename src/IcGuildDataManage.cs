@@ -2336,6 +2336,16 @@ public class IcGuildDataManage
 		public int[] m_iNeed = new int[4];
 	}
 
+	/// <summary>
+	/// Declare-war failures shown by ShowMsg, as the XUANZHAN_* codes.
+	/// </summary>
+	public enum GuildWarMsg
+	{
+		UnReach = XUANZHAN_MY_NOLVL,
+		Protectime = XUANZHAN_MY_STOPFIGHT,
+		PowerLess = XUANZHAN_NO_MONEY
+	}
+
 	public enum OpenDatingUi
 	{
 		Dating_guanli,

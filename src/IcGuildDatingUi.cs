@@ -460,7 +460,7 @@ public class IcGuildDatingUi : MonoBehaviour
     void GetGongxian()
     {
         // Shows the main role's contribution attribute formatted with separators.
-        m_Gongxian.text = CRoleDefine.GetNumBySeparator(CGameWorld.MainRole().GetSaveAttr((int)ROLE_ATTR.ROLE_ATTR_CONTRIBUTE)).ToString();
+        m_Gongxian.text = CRoleDefine.GetNumBySeparator(CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_GongXian)).ToString();
     }
 
     void DestroyPanel()
@@ -790,7 +790,7 @@ public class IcGuildDatingUi : MonoBehaviour
             IcMessageQueue.PushMessage(Language.Get("POSTION_INSUFFICIENT"));
             return;
         }
-        if (BcProData.IsGuildAttr(2, (int)EGuildFightAttr.MianZhan))
+        if (BcProData.IsGuildAttr(2, (int)IcGuildDataManage.GUILD_VALUE_CONFIG_MIANZHAN))
         {
             IcMessageQueue.PushMessage(Language.Get("Tips_GuildInfo_2"));
             return;
@@ -1197,7 +1197,7 @@ public class IcGuildDatingUi : MonoBehaviour
                 // The guild command id goes first, followed by the truce sub-command byte.
                 packet.WriteShort(1092);
 
-                packet.WriteByte((sbyte)GUILD_CHILD_CMD.GUILD_MIANZHAN);
+                packet.WriteByte((sbyte)CmdDefine.GUILD_EVENT_MIANZHAN);
 
                 net.Send(packet);
 

@@ -53,7 +53,7 @@ public class IcGuildDuoChengFightUI : MonoBehaviour
 		// here, so a player who is not leader keeps whatever state Awake left.
 		if(curMap.m_iId == 521)
 		{
-			if(CGameWorld.MainRole().m_iGuildZhiWei == (int)EGuildZiZhi.EGZZ_HuiZhang)
+			if(CGameWorld.MainRole().m_iGuildZhiWei == (int)EGuildFighting.Head_Of_Team)
 			{
 				m_assignButton.SetActive(true);
 			}
@@ -85,7 +85,7 @@ public class IcGuildDuoChengFightUI : MonoBehaviour
 	{
 		// Rank is checked again on click, since the button's visibility was decided only when the
 		// reply came in.
-		if((int)EGuildZiZhi.EGZZ_HuiZhang != CGameWorld.MainRole().m_iGuildZhiWei)
+		if((int)EGuildFighting.Head_Of_Team != CGameWorld.MainRole().m_iGuildZhiWei)
 		{ 
 			IcMessageQueue.PushMessage(Language.Get("Text_OnlyHuiZhangCanOperate"));
 			return;

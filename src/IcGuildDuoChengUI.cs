@@ -454,7 +454,7 @@ public class IcGuildDuoChengUI : MonoBehaviour
             msg = Language.Get("TextYouDontAddGuild");
             return false;
         }
-        if ((int)EGuildZiZhi.EGZZ_HuiZhang != CGameWorld.MainRole().m_iGuildZhiWei)
+        if ((int)EGuildFighting.Head_Of_Team != CGameWorld.MainRole().m_iGuildZhiWei)
         {
             msg = Language.Get("GuildDuoChengXuanZhanCondition");
             return false;
@@ -468,7 +468,7 @@ public class IcGuildDuoChengUI : MonoBehaviour
             return false;
         }
 
-        int moneyCost = CGameWorld.MainRole().GetSaveAttr((int)EAttr.EAttr_Money);
+        int moneyCost = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_Money);
         // Declaring war needs at least 500000 money. The checked value is what the player holds,
         // despite the name moneyCost.
         if(moneyCost < 500000)

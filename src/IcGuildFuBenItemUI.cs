@@ -204,7 +204,7 @@ public class IcGuildFuBenItemUI : MonoBehaviour
         }
  
 		//如果玩家等级低于活动要求等级 显示限制等级活动时间
-		int iRoleLv	=  CGameWorld.FightRole().GetAttr((int)ERoleAttr.ROLE_ATT_LEVEL);
+		int iRoleLv	=  CGameWorld.FightRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
 		
 		// A negative role level is clamped to 0 so the comparisons below treat it as the lowest
 		// level.

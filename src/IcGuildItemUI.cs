@@ -116,7 +116,7 @@ public class IcGuildItemUI : MonoBehaviour {
         }
 
         //人物等级不满足条件
-        if (CGameWorld.MainRole().GetAttr((int)THUMB_SLOT_INDEX.TSI_LEVEL) < 20)
+        if (CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL) < 20)
         {
             IcMessageQueue.PushMessage(Language.Get("EToClientMsg_15"));
             return;

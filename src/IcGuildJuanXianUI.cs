@@ -136,7 +136,7 @@ public class IcGuildJuanXianUI : MonoBehaviour {
         // the resource type id for that index.
         if (index == (int)ButtonType.BT_JuanXianMoney)
         {
-            totalNum = CGameWorld.MainRole().GetSaveAttr((int)THUMB_SLOT_INDEX.TSI_MONEY);
+            totalNum = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_Money);
         }
         else
         {
@@ -311,7 +311,7 @@ public class IcGuildJuanXianUI : MonoBehaviour {
         int iLvl = data.m_iJZInfo[0];
         GuildLvl = string.Format("Lv.{0}", iLvl);
 
-        int iExp = data.m_iAttrs[(int)FixEventContent.PLAYER_INT_TYPE.T_Exp];
+        int iExp = data.m_iAttrs[(int)IcGuildDataManage.GUILD_ATTR_EXP];
         // iTotalExp is always 0, so the progress label is never written.
         int iTotalExp = 0;
         if (iTotalExp > 0)

@@ -167,7 +167,7 @@ public class IcGuildListUI : MonoBehaviour {
         {
             // Creation needs role level 20. The check only runs once the creation panel has
             // loaded; before that the click does nothing.
-            if (CGameWorld.MainRole().GetAttr((int)THUMB_SLOT_INDEX.TSI_LEVEL) < 20)
+            if (CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL) < 20)
             {
                 IcMessageQueue.PushMessage(Language.Get("Tips_CantCreateGuild"));
                 return;

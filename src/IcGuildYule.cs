@@ -264,7 +264,7 @@ public class IcGuildYule : MonoBehaviour {
         string strmoney = CRoleDefine.GetNumBySeparator(m_pPlayer.GetVipMoney());
         m_TopLab[1].text = strmoney;
 
-        string strgold = CRoleDefine.GetNumBySeparator(m_pPlayer.GetSaveAttr(MONEYITEMIDS.MONEY_ID_GOLD));
+        string strgold = CRoleDefine.GetNumBySeparator(m_pPlayer.GetSaveAttr((int)EPlayerSaveAttr.EPSA_Money));
         m_TopLab[0].text = strgold;
     }
 

@@ -342,7 +342,7 @@ public class IcHechengUi : MonoBehaviour
         
         if (iresult == 1)
         {//成功-显示强化成功
-            pQianghuaResult =  CGameWorld.GetEffectManager().AddEffectPosition(5007,m_effectParent.transform.position, 2);
+            pQianghuaResult =  CGameWorld.GetEffectManager().AddEffectPosition(5007,m_effectParent.transform.position, 2, Quaternion.identity);
             if (pQianghuaResult != null)
             {
                 pQianghuaResult.CreateEffect();

@@ -304,8 +304,8 @@ public class IcItemInfoUI : MonoBehaviour
                 }
                 // Non-weapons equip at once. For weapons, EDIF_AUTOMATE and above also equip
                 // directly.
-                int iDiffilet = m_pObj.m_oData.GetAttr((int)EAttribute.EATTR_DIFLEVEL);
-                if (iDiffilet >= (int)EDifLevel.EDIF_AUTOMATE)
+                int iDiffilet = m_pObj.m_oData.GetAttr((int)EAttrType.EAT_Star);
+                if (iDiffilet >= (int)EIsQuality.EIS_Red)
                 {
                     OnEquipUse();   // 黄钻以上自动更换
                 }
@@ -323,10 +323,10 @@ public class IcItemInfoUI : MonoBehaviour
                     {
                         OnEquipUse(); return;
                     }
-                    int iZhiyeLevel = cObj.m_oData.GetAttr((int)EAttribute.EATTR_DIFLEVEL);
+                    int iZhiyeLevel = cObj.m_oData.GetAttr((int)EAttrType.EAT_Star);
                     // The growth-weapon flow applies only when the worn weapon is EDIF_AUTOMATE.
                     // Any other worn weapon is simply replaced.
-                    if (iZhiyeLevel != (int)EDifLevel.EDIF_AUTOMATE)
+                    if (iZhiyeLevel != (int)EIsQuality.EIS_Red)
                     {
                         OnEquipUse();   //已装备的为普通武器，且该武器为黄钻武器时，直接穿戴武器
                     }
@@ -379,9 +379,9 @@ public class IcItemInfoUI : MonoBehaviour
                         {
                             int fenjie_count = 0;
                             int itemLv = m_pItem.m_iUseLvl;
-                            int itemDiflevel = m_pObj.QueryData().GetAttr((int)EAttribute.EATTR_DIFLEVEL);
-                            int itemAttrNum = m_pObj.QueryData().GetAttr((int)EAttribute.EATTR_LVLIMIT);
-                            if (itemDiflevel < (int)EDifLevel.EDIF_VIP)
+                            int itemDiflevel = m_pObj.QueryData().GetAttr((int)EAttrType.EAT_Star);
+                            int itemAttrNum = m_pObj.QueryData().GetAttr((int)EAttrType.EAT_Lvl);
+                            if (itemDiflevel < (int)EIsQuality.EIS_Rare)
                             {
                                 if (itemAttrNum == 0)
                                 {
@@ -399,7 +399,7 @@ public class IcItemInfoUI : MonoBehaviour
                                     bDecompose = 25090;
                                 }
                             }
-                            else if (itemDiflevel == (int)EDifLevel.EDIF_VIP)
+                            else if (itemDiflevel == (int)EIsQuality.EIS_Rare)
                             {
                                 bDecompose = 25090;
                                 if (itemAttrNum == 0)
@@ -413,12 +413,12 @@ public class IcItemInfoUI : MonoBehaviour
                                     fenjie_count = 1 + itemAttrNum;
                                 }
                             }
-                            else if (itemDiflevel > (int)EDifLevel.EDIF_VIP && itemDiflevel <= (int)EDifLevel.EDIF_ZIZUAN)
+                            else if (itemDiflevel > (int)EIsQuality.EIS_Rare && itemDiflevel <= (int)EIsQuality.EIS_Legend)
                             {
                                 bDecompose = m_pItem.m_bDecompose;
                                 fenjie_count = 1;
                             }
-                            else if (itemDiflevel == (int)EDifLevel.EDIF_AUTOMATE)
+                            else if (itemDiflevel == (int)EIsQuality.EIS_Red)
                             {
                                 bDecompose = 25090;
                                 fenjie_count = 1;
@@ -487,9 +487,9 @@ public class IcItemInfoUI : MonoBehaviour
                 {
                     IcCommonUIManager.Instance.CloseItemInfo();
                     IcCommonUIManager.Instance.DeleteAllWindowExpectMain();
-                    int x = m_pObj.QueryData().GetAttr( (int)EAttribute.EATTR_XPOSITION );
-                    int z = m_pObj.QueryData().GetAttr((int)EAttribute.EATTR_YPOSITION);
-                    int iSceneId = m_pObj.QueryData().GetAttr((int)EAttribute.EATTR_Beijing);
+                    int x = m_pObj.QueryData().GetAttr( (int)EAttrType.EATTR_XPOSITION );
+                    int z = m_pObj.QueryData().GetAttr((int)EAttrType.EATTR_YPOSITION);
+                    int iSceneId = m_pObj.QueryData().GetAttr((int)EAttrType.EATTR_Beijing);
                     int iMapId = CGameWorld.GetMapId();
                     // The item is recorded before navigation starts so it can be found once the
                     // player arrives.
@@ -511,8 +511,8 @@ public class IcItemInfoUI : MonoBehaviour
                     }
                     else
                     {
-                        bool bSell = m_pItem.IsSell();
-                        if (bSell)
+                        bool bCanSell = m_pItem.IsSell();
+                        if (bCanSell)
                         {
                             string strinfo = String.Format(Language.Get("TipsSellTips"), m_pObj.GetPrice());
                             IcMessageBox.ShowMessage(strinfo, Language.Get("OK"), Language.Get("Cancel"), new IcMessageBox.Callback(ConfirmFenJie));
@@ -600,10 +600,10 @@ public class IcItemInfoUI : MonoBehaviour
                 IcCommonUIManager.Instance.CloseItemInfo();
                 IcCommonUIManager.Instance.DeleteAllWindowExpectMain();
 
-                int Metier = m_pObj.m_oData.GetAttr((int)EAttribute.EATTR_DIFLEVEL);
+                int Metier = m_pObj.m_oData.GetAttr((int)EAttrType.EAT_Star);
                 // Growth (EDIF_AUTOMATE) equipment upgrades in the cast panel; everything else
                 // uses ItemStrengthenPlane.
-                if ((int)Metier == (int)EDifLevel.EDIF_AUTOMATE)
+                if ((int)Metier == (int)EIsQuality.EIS_Red)
                 {
                     IcCommonUIManager.Instance.OpenWindow("castpanel", false, true);
                 }
@@ -849,7 +849,7 @@ public class IcItemInfoUI : MonoBehaviour
         if (m_itemPanel != null)
         {
             m_itemPanel.gameObject.SetActive(true);
-            m_itemPanel.SetItems(EFilterType.EFT_USE_VIPITEM, EIsType.EIS_Error, m_pObj);
+            m_itemPanel.SetItems(EFilterType.EFT_USE_VIPITEM, EIsType.EIS_Error, m_pObj, (int)EItemClassifyType.EICT_Prop);
         }
     }
 
@@ -863,7 +863,7 @@ public class IcItemInfoUI : MonoBehaviour
         if (bSel)
         {
             int nEquidIn = cObj.m_oData.m_iEquidIn;
-            int nLv = cObj.m_oData.GetAttr((int)EAttribute.EATTR_LVLIMIT);
+            int nLv = cObj.m_oData.GetAttr((int)EAttrType.EAT_Lvl);
 
             // The level indexes g_iChengZhangExp, so only 0 to 19 are accepted. Any other level
             // silently ignores the pick.
@@ -872,7 +872,7 @@ public class IcItemInfoUI : MonoBehaviour
                 return;
             }
 
-            int nNowExp = cObj.m_oData.GetAttr((int)EAttribute.EATTR_PWEAPONEXP);
+            int nNowExp = cObj.m_oData.GetAttr((int)EAttrType.EAT_ChengZhangLvl);
             int nMaxExp = CGameWorld.GetItemManager().g_iChengZhangExp[nLv];
 
             // An experience item on a weapon already at the level's maximum is refused. Other item
@@ -1281,7 +1281,7 @@ public class IcItemInfoUI : MonoBehaviour
         {
             IcCommonUIManager.Instance.m_czRecordRole = CGameWorld.MainRole();
         }
-        iPlayerLv = IcCommonUIManager.Instance.m_czRecordRole.GetAttr((int)EAttribute.EATTR_LEVEL);
+        iPlayerLv = IcCommonUIManager.Instance.m_czRecordRole.GetAttr((int)ERoleAttr.ERA_LEVEL);
         // A use level above the role's level is shown in red. For example, role 30 and item 35
         // shows "Lv.35" with 35 in red.
         if (iPlayerLv >= iItemPartLv)
@@ -1387,7 +1387,7 @@ public class IcItemInfoUI : MonoBehaviour
                     {
                         BBeEquipOperPart = true;
                         Bzhanshi = true;
-                        int nDifLevel = isData.GetAttr((int)EAttribute.EATTR_DIFLEVEL);
+                        int nDifLevel = isData.GetAttr((int)EAttrType.EAT_Star);
                         // Slot 7 is EBT_EquipQiangHua and slot 8 is EBT_EquipQiangHuaChenhzhang.
                         GameObject change = m_allButtons[7];
                         GameObject updata = m_allButtons[8];
@@ -1397,7 +1397,7 @@ public class IcItemInfoUI : MonoBehaviour
                             {
                                 // For worn weapons the upgrade button shows only on growth
                                 // weapons. Other worn gear always shows it.
-                                if (nDifLevel == (int)EDifLevel.EDIF_AUTOMATE)
+                                if (nDifLevel == (int)EIsQuality.EIS_Red)
                                 {
                                     change.SetActive(true);
                                 }
@@ -1426,8 +1426,8 @@ public class IcItemInfoUI : MonoBehaviour
                         // two shows, depending on whether the item is EDIF_AUTOMATE.
                         GameObject obj2 = m_allButtons[6];
                         GameObject obj3 = m_allButtons[3];
-                        int nDifLevel = isData.GetAttr((int)EAttribute.EATTR_DIFLEVEL);
-                        if (nDifLevel != (int)EDifLevel.EDIF_AUTOMATE)
+                        int nDifLevel = isData.GetAttr((int)EAttrType.EAT_Star);
+                        if (nDifLevel != (int)EIsQuality.EIS_Red)
                         {
                             obj2.SetActive(false);
                             obj3.SetActive(true);
@@ -1679,7 +1679,7 @@ public class IcItemInfoUI : MonoBehaviour
         {
             IcCommonUIManager.Instance.m_czRecordRole = CGameWorld.MainRole();
         }
-        iMePlayer = IcCommonUIManager.Instance.m_czRecordRole.GetAttr((int)EAttribute.EATTR_Metier);
+        iMePlayer = IcCommonUIManager.Instance.m_czRecordRole.GetAttr((int)ERoleAttr.ERA_METIER);
 
         int iZhiye = m_pItem.m_iMetier;       //装备职业类型
         // A class value of 0 means any class. A mismatched class is shown in red.
@@ -1707,7 +1707,7 @@ public class IcItemInfoUI : MonoBehaviour
             BJiChuNextZhanLiCompare = false;
         }
 
-        int iPlayerLv = CGameWorld.MainRole().GetAttr( (int)EAttribute.EATTR_LEVEL );
+        int iPlayerLv = CGameWorld.MainRole().GetAttr( (int)ERoleAttr.ERA_LEVEL );
         // Gem inlay appears only from level OPEN_ZHUANZHONGBAO upward.
         if (iPlayerLv < (int)EOpenModular.OPEN_ZHUANZHONGBAO)
         {
@@ -1754,7 +1754,7 @@ public class IcItemInfoUI : MonoBehaviour
             EEquipPart iPost = m_pItem.m_ePart;                          //获取本身装备位置
             // Only parts from Helmet to Horse can be compared. For other parts the method returns
             // and the arrow sprite stays as it was.
-            if ((int)iPost < (int)EEquipPart.EEP_Helmet || (int)iPost > (int)EEquipPart.EEP_Horse)
+            if ((int)iPost < (int)EEquipPart.EEP_Cap || (int)iPost > (int)EEquipPart.EEP_Ride)
             {
                 return;
             }
@@ -1882,10 +1882,10 @@ public class IcItemInfoUI : MonoBehaviour
             return;
         }
 
-        int iDiffilet = isData.GetAttr( (int)EAttribute.EATTR_DIFLEVEL );
+        int iDiffilet = isData.GetAttr( (int)EAttrType.EAT_Star );
         // Growth data appears only for EDIF_AUTOMATE items; other items hide it and widen the
         // class label.
-        if (iDiffilet != (int)EDifLevel.EDIF_AUTOMATE)
+        if (iDiffilet != (int)EIsQuality.EIS_Red)
         {
             m_ranDianObj.SetActive(false);
             m_glowExpObj.SetActive(false);
@@ -1895,7 +1895,7 @@ public class IcItemInfoUI : MonoBehaviour
         else
         {
             m_glowExpObj.SetActive(true);
-            int iRanDian = isData.GetAttr((int)EAttribute.EATTR_REMINPOINT);
+            int iRanDian = isData.GetAttr((int)EAttrType.E_BLingShi);
             if (iRanDian > 0)
             {
                 CUtil.DeleteAllChildren(m_ranDianParent);
@@ -1964,15 +1964,15 @@ public class IcItemInfoUI : MonoBehaviour
                 m_linrandian.text = "0";
             }
 
-            int itemLv = isData.GetAttr((int)EAttribute.EATTR_LVLIMIT);
+            int itemLv = isData.GetAttr((int)EAttrType.EAT_Lvl);
             // The level is clamped to EIML_Max − 1 so it stays a valid index into
             // g_iChengZhangExp.
-            if (itemLv >= (int)EIsMachLv.EIML_Max)
+            if (itemLv >= (int)EEquipLvl.EEL_Max)
             {
-                itemLv = ((int)EIsMachLv.EIML_Max - 1);
+                itemLv = ((int)EEquipLvl.EEL_Max - 1);
             }
 
-            int itemNowExp = isData.GetAttr((int)EAttribute.EATTR_PWEAPONEXP);
+            int itemNowExp = isData.GetAttr((int)EAttrType.EAT_ChengZhangLvl);
             int itemMaxExp = CGameWorld.GetItemManager().g_iChengZhangExp[itemLv];
             // A positive cap guards the division. For example, 30 of 120 gives a slider of 0.25
             // and the text "30/120".
@@ -2060,9 +2060,9 @@ public class IcItemInfoUI : MonoBehaviour
         }
         else if (m_pItem.m_eType == EIsType.EIS_BaoMap)     //宝图
         {
-            int x = m_pObj.QueryData().GetAttr((int)EAttribute.EATTR_XPOSITION);
-            int z = m_pObj.QueryData().GetAttr((int)EAttribute.EATTR_YPOSITION);
-            int iMapId = m_pObj.QueryData().GetAttr((int)EAttribute.EATTR_Beijing);
+            int x = m_pObj.QueryData().GetAttr((int)EAttrType.EATTR_XPOSITION);
+            int z = m_pObj.QueryData().GetAttr((int)EAttrType.EATTR_YPOSITION);
+            int iMapId = m_pObj.QueryData().GetAttr((int)EAttrType.EATTR_Beijing);
             // The map id comes from the EATTR_Beijing attribute. If no such map setting exists,
             // the description is left empty.
             if (CGameWorld.GetSceneManager().GetMapSetting(iMapId) == null)
@@ -2102,7 +2102,7 @@ public class IcItemInfoUI : MonoBehaviour
             CBaseSkill iSill = skillMag.FindSkill(iSkill);
             // A book for another class gets that warning first. A class of 0 or below fits any
             // class.
-            if (m_pItem.m_iMetier > 0 && (m_pItem.m_iMetier != CGameWorld.MainRole().GetAttr((int)EAttribute.EATTR_Metier)))
+            if (m_pItem.m_iMetier > 0 && (m_pItem.m_iMetier != CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_METIER)))
             {
                 ItemPhyle = "[FF0000]" + Language.Get("EToClientMsg_56");
             }
@@ -2156,7 +2156,7 @@ public class IcItemInfoUI : MonoBehaviour
         else if (m_pItem.m_eType == EIsType.EIS_MON_PIC)         //小兵头像
         {
             BItemJieduanShow = true;
-            int iCredentials = m_pObj.m_oData.GetAttr((int)EAttribute.EATTR_EXPERIENCE);
+            int iCredentials = m_pObj.m_oData.GetAttr((int)EAttrType.EATTR_EXPERIENCE);
             // The stored value is in hundredths and shown with two decimals. For example, 1234
             // shows as 12.34.
             float fCredential = (float)iCredentials / 100.0f;
@@ -2296,7 +2296,7 @@ public class IcItemInfoUI : MonoBehaviour
         // 战力属性比较战力已加上宝石属性
         if (m_pItem.m_eType == EIsType.EIS_Necklace || m_pItem.m_eType == EIsType.EIS_Amulets)
         {
-            int iOtherAttack = isData.GetAttr((int)EAttribute.EATTR_YOULIPOWER);
+            int iOtherAttack = isData.GetAttr((int)EAttrType.EATTR_YOULIPOWER);
             // The stored value is multiplied by 3 before display.
             iOtherAttack *= 3; //注意客户端，服务器端A立场双倍问题
             OtherAttack = string.Format("[FFD34B]" + Language.Get("PotencyAttack") + "[-]", iOtherAttack);
@@ -2359,10 +2359,10 @@ public class IcItemInfoUI : MonoBehaviour
 
         }
 
-        string[] endAttr = new string[ICObject.MAX_WEAR_NUM];
+        string[] endAttr = new string[(int)EQUIP_END_ATTRS.EEA_COUNT];
         // Extra attributes are read only when the count is between 1 and MAX_WEAR_NUM. Otherwise
         // the array stays null-filled.
-        if (isData.m_iCountEndAttr > 0 && isData.m_iCountEndAttr <= ICObject.MAX_WEAR_NUM)
+        if (isData.m_iCountEndAttr > 0 && isData.m_iCountEndAttr <= (int)EQUIP_END_ATTRS.EEA_COUNT)
         {
             for (int i = 0; i < isData.m_iCountEndAttr; i++)
             {
@@ -2377,7 +2377,7 @@ public class IcItemInfoUI : MonoBehaviour
         }
         string[] strTaozhuang = new string[CIsEquipmentBox.MAX_TAOZHUANG_ATTR]; //套装属性描述
         string strName = string.Empty;  //套装的名字
-        int iTaozhuangId = isData.GetAttr((int)EAttribute.EATTR_SUIT_ID);   //套装Id
+        int iTaozhuangId = isData.GetAttr((int)EAttrType.EAT_TwinId);   //套装Id
         if (iTaozhuangId > 0)   //有套装
         {
             stTaoZhuang staTaoZhing = CGameWorld.GetItemManager().GetTaoZhuang(iTaozhuangId);
@@ -2455,7 +2455,7 @@ public class IcItemInfoUI : MonoBehaviour
             // Rows 0–2 fill the left column. Rows 3–5 reuse the y of rows 0–2 in the right column,
             // so attribute 4 lines up beside attribute 1.
             iPos = new int[attrNums];   //保存每一行的位置
-            if (isData.m_iCountEndAttr <= ICObject.MAX_WEAR_NUM)
+            if (isData.m_iCountEndAttr <= (int)EQUIP_END_ATTRS.EEA_COUNT)
             {
                 for (int i = 0; i < attrNums; i++)
                 {
@@ -2646,7 +2646,7 @@ public class IcItemInfoUI : MonoBehaviour
         if (equipmentBox != null)
         {
             EEquipPart iPost = m_pItem.m_ePart;                          //获取本身装备位置
-            if ((int)iPost < (int)EEquipPart.EEP_Helmet || (int)iPost > (int)EEquipPart.EEP_Horse)
+            if ((int)iPost < (int)EEquipPart.EEP_Cap || (int)iPost > (int)EEquipPart.EEP_Ride)
             {
                 return;
             }
@@ -2694,10 +2694,10 @@ public class IcItemInfoUI : MonoBehaviour
                 }
                 else
                 {
-                    int attrValue1 = m_pObj.m_oData.GetAttr((int)EAttribute.EATTR_PARAM0 );
-                    int attrValue2 = m_pObj.m_oData.GetAttr( (int)EAttribute.EATTR_PARAM1 );
-                    int cmpAttrValue1 = cEquipObj.m_oData.GetAttr( (int)EAttribute.EATTR_PARAM0 );
-                    int cmpAttrValue2 = cEquipObj.m_oData.GetAttr( (int)EAttribute.EATTR_PARAM1 );
+                    int attrValue1 = m_pObj.m_oData.GetAttr((int)EAttrType.EAT_NumMax );
+                    int attrValue2 = m_pObj.m_oData.GetAttr( (int)EAttrType.EAT_MaxNum );
+                    int cmpAttrValue1 = cEquipObj.m_oData.GetAttr( (int)EAttrType.EAT_NumMax );
+                    int cmpAttrValue2 = cEquipObj.m_oData.GetAttr( (int)EAttrType.EAT_MaxNum );
 
                     int iFirst = 0;
                     int iSecond = 0;

@@ -31,7 +31,7 @@ public class IcItemSof : MonoBehaviour {
 		{
 			return;
 		}
-		string classnames = CGameWorld.GetUIDataManager().GetRolePhyle((EMetierType)cis.m_iMetier, true);
+		string classnames = CGameWorld.GetUIDataManager().GetRolePhyle(cis.m_iMetier, true);
 		// Text reads like "Name（Class Lv.30）" built from the item's quality name, class and use
 		// level.
 		m_data.text = string.Format("{0}（{1} Lv.{2}）", cis.QualityName, classnames, cis.m_iUseLvl);

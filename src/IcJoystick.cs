@@ -275,13 +275,13 @@ public class IcJoystick : MonoBehaviour
                     if (!lockPosition)
                         backTrans.localPosition = relativepos;
                     boundary.center = backTrans.localPosition;
-                    // Intersect lets the thumb centre reach the background edge. Tangent keeps the
+                    // Intersect lets the thumb centre reach the background edge. Inscribe keeps the
                     // thumb inside, and any other style lets it stick out beyond the edge. For
                     // example, a 200 px background with an 80 px thumb gives radius 100, 60 or
                     // 140.
                     if (style == eJoyStickStyle.Intersect)
                         boundary.radius = background.width * 0.5f;
-                    else if (style == eJoyStickStyle.Tangent)
+                    else if (style == eJoyStickStyle.Inscribe)
                         boundary.radius = (background.width - thumb.width) * 0.5f;
                     else
                         boundary.radius = (background.width + thumb.width) * 0.5f;

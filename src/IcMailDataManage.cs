@@ -109,8 +109,8 @@ public class IcMailDataManage
             CG_CmdPacket packet = net.BeginWrite();
             if (null != packet)
             {
-                packet.WriteShort((short)cmdKind.app_appsrv);
-                packet.WriteByte((sbyte)appsrvsub.AppSrv_SubType_Mail);
+                packet.WriteShort((short)CmdDefine.c2l_even);
+                packet.WriteByte((sbyte)CmdDefine.CSL_LOOK_LIPININFO);
 
                 net.Send(packet);
             }
@@ -138,8 +138,8 @@ public class IcMailDataManage
                 CG_CmdPacket packet = loginNet.BeginWrite();
                 if (null != packet)
                 {
-                    packet.WriteShort((short)cmdKind.app_appsrv);
-                    packet.WriteByte((sbyte)appsrvsub.AppSrv_SubType_CheckMail);
+                    packet.WriteShort((short)CmdDefine.c2l_even);
+                    packet.WriteByte((sbyte)CmdDefine.CSL_LOOK_LIPIN);
 
                     loginNet.Send(packet);
                 }
@@ -225,8 +225,8 @@ public class IcMailDataManage
             CG_CmdPacket packet = net.BeginWrite();
             if (null != packet)
             {
-                packet.WriteShort((short)cmdKind.app_query);
-                packet.WriteByte((sbyte)querysub.AppGame_SubType_LiPinChange);
+                packet.WriteShort((short)CmdDefine.c2r_even);
+                packet.WriteByte((sbyte)CmdDefine.CSL_LOOK_GETLIPIN);
                 packet.WriteInt(iId);
                 // The wait indicator starts only when the send succeeds, so a failed send cannot
                 // leave it showing.

@@ -163,7 +163,7 @@ public class IcMapPanelManager : MonoBehaviour
     }
     private void SetMainRoleFlag()
     {
-        int iFactionId = CGameWorld.MainRole().GetAttr((int)RoleAttr.ATTR_FACTIONID);
+        int iFactionId = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_CAMP);
 
         // A faction outside 1..4 falls back to 1, so the sprite name is always one of role_01 to
         // role_04.
@@ -545,7 +545,7 @@ public class IcMapPanelManager : MonoBehaviour
 			{
 				if(m_oTeamIcon[i] != null)
 				{
-					int iFactionId = pRole.GetAttr((int)RoleAttr.ATTR_FACTIONID);
+					int iFactionId = pRole.GetAttr((int)ERoleAttr.ERA_CAMP);
 					if(iFactionId < 1 || iFactionId > 4)
 					{
 						iFactionId = 1;

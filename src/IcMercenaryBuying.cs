@@ -206,7 +206,7 @@ public class IcMercenaryBuying : MonoBehaviour
         CG_CmdPacket packet = mapNet.BeginWrite();
         if (packet != null)
         {
-            packet.WriteShort((short)CmdID.CMDID_ASKSHOPBUY);
+            packet.WriteShort((short)CmdDefine.c2r_shop_item);
             // The packet body order is command, int 0, shop type byte, slot byte; it must match
             // what the server reads.
             packet.WriteInt(0);

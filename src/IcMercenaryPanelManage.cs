@@ -175,7 +175,7 @@ public class IcMercenaryPanelManage : MonoBehaviour
                     if (null != m_backContainerUI)
                     {
                         m_backContainerUI.gameObject.SetActive(true);
-                        int iPackSize = m_pRole.GetAttr(ERoleAttr.ERA_MAX_BAG_SIZE);
+                        int iPackSize = m_pRole.GetAttr((int)ERoleAttr.ERA_MAX_BAG_SIZE);
                         // The bag size comes from the selected role's ERA_MAX_BAG_SIZE, so the
                         // equipment view matches that hero's capacity. Refresh repeats the same
                         // call.
@@ -345,7 +345,7 @@ public class IcMercenaryPanelManage : MonoBehaviour
     public void StarUpBack(CG_CmdPacket pPacket)
     {
         EToClientMsg eReply = (EToClientMsg)pPacket.ReadSByte();
-        if (eReply != EToClientMsg.ETCM_NO_ERROR)
+        if (eReply != EToClientMsg.Msg_Sys_OK)
         {
             Language.ShowToClientMsg(eReply);
             return;
@@ -485,8 +485,8 @@ public class IcMercenaryPanelManage : MonoBehaviour
         //设置已继承属性
         if (iDoType == 1)
         {
-            role.SetAttr(ERoleAttr.ERA_BACK_PACK_RESTRICT, 1);
-            role.SetAttr(ERoleAttr.ERA_PROPERTY_POINT, 0);
+            role.SetAttr((int)ERoleAttr.ERA_BACK_PACK_RESTRICT, 1);
+            role.SetAttr((int)ERoleAttr.ERA_PROPERTY_POINT, 0);
         }
         else if (iDoType == 2)
         {
@@ -494,8 +494,8 @@ public class IcMercenaryPanelManage : MonoBehaviour
         }
         else if (iDoType == 3)
         {
-            role.SetAttr(ERoleAttr.ERA_BACK_PACK_RESTRICT, 1);
-            role.SetAttr(ERoleAttr.ERA_PROPERTY_POINT, 0);
+            role.SetAttr((int)ERoleAttr.ERA_BACK_PACK_RESTRICT, 1);
+            role.SetAttr((int)ERoleAttr.ERA_PROPERTY_POINT, 0);
             role.SetAttr(ERoleAttr.ERA_LEVEL, 1);
 
         }
@@ -543,7 +543,7 @@ public class IcMercenaryPanelManage : MonoBehaviour
 
         if (null != m_backContainerUI && m_backContainerUI.gameObject.activeSelf)
         {
-            int iPackSize = m_pRole.GetAttr(ERoleAttr.ERA_MAX_BAG_SIZE);
+            int iPackSize = m_pRole.GetAttr((int)ERoleAttr.ERA_MAX_BAG_SIZE);
             m_backContainerUI.UpdateBackPack(6, iPackSize);
             m_backContainerUI.SetBContainerBg(true);
         }
@@ -776,7 +776,7 @@ public class IcMercenaryPanelManage : MonoBehaviour
 
     private void SetMoney()
     {
-        m_Money.text = CRoleDefine.GetNumBySeparator(CGameWorld.MainRole().GetSaveAttr(CRoleAttr.MONEY));
+        m_Money.text = CRoleDefine.GetNumBySeparator(CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_Money));
         m_Zhuanshi.text = CRoleDefine.GetNumBySeparator(CGameWorld.MainRole().GetVipMoney());
     }
 
@@ -1101,14 +1101,14 @@ public class IcMercenaryPanelManage : MonoBehaviour
                     //佣兵经验提示———获得佣兵经验
                     if (0 == i)
                     {
-                        int iType = pRole.m_oData.GetAttr(EItemAttr.EIA_TYPE);
+                        int iType = pRole.m_oData.GetAttr((int)EAttrType.EAT_Star);
                         if (6 != iType)
                         {
                             m_Remind.transform.localPosition = new Vector3(9999f, -65f, 0);
                             continue;
                         }
                         //佣兵等级
-                        int ilevel = pRole.m_oData.GetAttr(EItemAttr.EIA_LEVEL);
+                        int ilevel = pRole.m_oData.GetAttr((int)EAttrType.EAT_Lvl);
                         // The threshold table is indexed by level. Levels outside 0 to 19 are
                         // skipped and the hint keeps its previous position.
                         if (ilevel < 0 || ilevel >= 20)
@@ -1116,7 +1116,7 @@ public class IcMercenaryPanelManage : MonoBehaviour
                             continue;
                         }
                         //经验值
-                        int iExp = pRole.m_oData.GetAttr(EItemAttr.EIA_CHENGZHANG_EXP);
+                        int iExp = pRole.m_oData.GetAttr((int)EAttrType.EAT_ChengZhangLvl);
                         //下一级
                         int iNextExp = CGameWorld.GetItemManager().g_iChengZhangExp[ilevel];
                         if (iExp >= iNextExp)

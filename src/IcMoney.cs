@@ -125,12 +125,12 @@ public class IcMoney : MonoBehaviour
     }
     public void UpdatMoneyInfo()
     {
-        m_ohuobiLab[0].text = CRoleDefine.GetNumBySeparator(CGameWorld.MainRole().GetSaveAttr(ERoleAttr.ERA_GOLD));
+        m_ohuobiLab[0].text = CRoleDefine.GetNumBySeparator(CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_Money));
         m_ohuobiLab[1].text = CRoleDefine.GetNumBySeparator(CGameWorld.MainRole().GetVipMoney());
-        m_chouma.text = CRoleDefine.GetNumBySeparator(CGameWorld.MainRole().GetSaveAttr(ERoleAttr.ERA_DISK_COIN));
+        m_chouma.text = CRoleDefine.GetNumBySeparator(CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_RongYu));
         // The shop label and the second grid entry both show the premium balance.
         m_shangChengMoney.text = CRoleDefine.GetNumBySeparator(CGameWorld.MainRole().GetVipMoney());
-        m_fUMoMoney.text = CRoleDefine.GetNumBySeparator(CGameWorld.MainRole().GetSaveAttr(ERoleAttr.ERA_DATURE));
+        m_fUMoMoney.text = CRoleDefine.GetNumBySeparator(CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_GongXian));
     }
 
 

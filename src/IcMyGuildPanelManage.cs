@@ -713,7 +713,7 @@ public class IcMyGuildPanelManage : MonoBehaviour
 		int paihangId = pData.m_iGuildPaiHangIndex;
 		GuildLvl = string.Format(Language.Get("Text_GuildLv"), lvl, paihangId);	//等级
 		
-		int exp = pData.GetAttr((int)guildAttrType.GAT_GuildBanner);
+		int exp = pData.GetAttr((int)IcGuildDataManage.GUILD_ATTR_EXP);
 		int max = 0;
 		
 		// The exp text and slider are written only when max is positive.
@@ -814,7 +814,7 @@ public class IcMyGuildPanelManage : MonoBehaviour
 				// must keep gold and the three following resources in the same order as m_iNeed.
 				for(int j = 0; j < 4; ++j)
 				{
-					int guildM = pData.GetAttr(j + (int)guildAttrType.GAT_Gold);
+					int guildM = pData.GetAttr(j + (int)IcGuildDataManage.GUILD_ATTR_MONEY);
 					int gNeed = nextCinfo.m_iNeed[j];
 					//建设不用关心j值为0的情况
 					if(j!=0 && gNeed >=9999999)
@@ -938,10 +938,10 @@ public class IcMyGuildPanelManage : MonoBehaviour
 		{
 			return;
 		}
-		GuildGold = data.GetAttr((int)guildAttrType.GAT_Gold).ToString();
-		GuildWood = data.GetAttr((int)guildAttrType.GAT_Wood).ToString();
-		GuildStone = data.GetAttr((int)guildAttrType.GAT_Stone).ToString();
-		GuildCrystal = data.GetAttr((int)guildAttrType.GAT_Crystal).ToString();
+		GuildGold = data.GetAttr((int)IcGuildDataManage.GUILD_ATTR_MONEY).ToString();
+		GuildWood = data.GetAttr((int)IcGuildDataManage.GUILD_ATTR_WOOD).ToString();
+		GuildStone = data.GetAttr((int)IcGuildDataManage.GUILD_ATTR_STOE).ToString();
+		GuildCrystal = data.GetAttr((int)IcGuildDataManage.GUILD_ATTR_SUIJIN).ToString();
 	}
 	
 	
@@ -1446,7 +1446,7 @@ public class IcMyGuildPanelManage : MonoBehaviour
 		
 	private void SetTip()
 	{
-		if(CGameWorld.MainRole().m_iGuildZhiWei == (int)EGuildPower.Guild_Leader)
+		if(CGameWorld.MainRole().m_iGuildZhiWei == (int)EGuildFighting.Head_Of_Team)
 		{
 			GuanLITipEnable=CGameWorld.GetUIDataManager().IsHasGuildRequestMsg;
 		}

@@ -244,7 +244,7 @@ public class IcNpcShopPanelManager : MonoBehaviour
     void InitTrigger()
     {
         //当前职业
-        int currentMetier = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_Metier);
+        int currentMetier = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_METIER);
         // The inverse of the mapping in TriggerButtonEvent: class 1 picks button index 4 and class
         // 4 picks index 7. A class of 5 or more gives an index past the last tab and is not
         // selected.
@@ -526,7 +526,7 @@ public class IcNpcShopPanelManager : MonoBehaviour
                     }
                 }
             }
-            if (pItem.GetItemClassifyType() == (int)EquipType.Euiqp)
+            if (pItem.GetItemClassifyType() == (int)EItemClassifyType.EICT_Equip)
             {
                 ItemDesc = string.Empty;
                 // A description of "0" means there is no text. For equipment, the text goes in the

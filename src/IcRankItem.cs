@@ -194,7 +194,7 @@ public class IcRankItem : MonoBehaviour {
 			m_VipLvlObj.SetActive(false);
 		}
 		
-		int Color_1 = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_Country);
+		int Color_1 = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_CAMP);
 		// The stored faction is 1-based; any value outside the colour range after the decrement is
 		// treated as red.
 		Color_1--;
@@ -206,15 +206,15 @@ public class IcRankItem : MonoBehaviour {
 		switch (iIndex)
 		{
 		case (int)IcRankingPanelManage.Button_Type.BT_LvlRank :
-			m_MoneyOrLvl.text = string.Format("Lv：{0}", GetYellowColStr(CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_Level).ToString()));
+			m_MoneyOrLvl.text = string.Format("Lv：{0}", GetYellowColStr(CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL).ToString()));
 			m_Zhanli.text = string.Format("{0}：{1}", Language.Get("ZhanLi"), GetYellowColStr(CGameWorld.MainRole().GetZhanLi().ToString()));
 			break;
 		case (int)IcRankingPanelManage.Button_Type.BT_MoneyRank:
-			m_MoneyOrLvl.text = string.Format("{0}：{1}",Language.Get("Gold"), GetYellowColStr(CRoleDefine.GetNumBydUnit(CGameWorld.MainRole().GetSaveAttr((int)ERoleAttr.ERA_Money))));
+			m_MoneyOrLvl.text = string.Format("{0}：{1}",Language.Get("Gold"), GetYellowColStr(CRoleDefine.GetNumBydUnit(CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_Money))));
 			m_Zhanli.text = string.Format("{0}：{1}", Language.Get("ZhanLi"), GetYellowColStr(CGameWorld.MainRole().GetZhanLi().ToString()));
 			break;
 		case (int)IcRankingPanelManage.Button_Type.BT_ZhanLiRank:
-			m_Zhanli.text = string.Format("Lv：{0}", GetYellowColStr(CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_Level).ToString()));
+			m_Zhanli.text = string.Format("Lv：{0}", GetYellowColStr(CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL).ToString()));
 			m_MoneyOrLvl.text = string.Format("{0}：{1}", Language.Get("ZhanLi"), GetYellowColStr(CGameWorld.MainRole().GetZhanLi().ToString()));
 			break;
 		case (int)IcRankingPanelManage.Button_Type.BT_JingJiRank:
@@ -232,7 +232,7 @@ public class IcRankItem : MonoBehaviour {
 				m_junxianSpr.spriteName = "jun_"+junxian.iId;
 			}
 			m_MoneyOrLvl.text = string.Format("{0}", junxian.strName);
-			m_Zhanli.text = string.Format("{0}：{1}", Language.Get("ShengWang"), GetYellowColStr(CGameWorld.MainRole().GetSaveAttr((int)ERoleAttr.ERA_RongYu).ToString()));
+			m_Zhanli.text = string.Format("{0}：{1}", Language.Get("ShengWang"), GetYellowColStr(CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_ShengWang).ToString()));
 			break;
 		}
 	}

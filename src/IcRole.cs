@@ -1472,11 +1472,11 @@ public class IcRole : CBaseCreature, IFollowTarget
         }
 
         EEquipPart ipart = obj.QueryItem().m_ePart;
-        if (ipart < EEquipPart.EEP_None || ipart >= EEquipPart.EEP_Count)
+        if (ipart < EEquipPart.EEP_NULL || ipart >= EEquipPart.EEP_COUNT)
         {
             return false;
         }
-        if (ipart == EEquipPart.EEP_None)
+        if (ipart == EEquipPart.EEP_NULL)
         {
             if (this == CGameWorld.MainRole())
             {
@@ -1747,7 +1747,7 @@ public class IcRole : CBaseCreature, IFollowTarget
     public bool IsCanStrength()
     {
         CIsObject[] inObjArr = GetEquipBox().GetAllItem();
-        for (int i = 0; i < (int)EEquipPart.EEP_Count; i++)
+        for (int i = 0; i < (int)EEquipPart.EEP_COUNT; i++)
         {
             CIsObject inObj = inObjArr[i];
             if (inObj != null)
@@ -4850,7 +4850,7 @@ public class IcRole : CBaseCreature, IFollowTarget
         {
             return null;
         }
-        return m_equipManager.GetEquipment((int)EEquipPart.EEP_Ride) as IcRide;
+        return m_equipManager.GetEquipment((int)eAvatarCombine.IPART_HORSE) as IcRide;
     }
 
     public bool HasRide()

@@ -360,7 +360,7 @@ public class IcRolePanelManage : MonoBehaviour
         // Reads must follow the packet layout: result sbyte, prior power int, star sbyte, skill id
         // short. Any other result shows its message and stops before reading the rest.
         EToClientMsg eType = (EToClientMsg)pPacket.ReadSByte();
-		if (eType != EToClientMsg.CM_TOCLIENTMESSAGE_SUCCEED)
+		if (eType != EToClientMsg.Msg_Sys_OK)
         {
             Language.ShowToClientMsg(eType);
             return;

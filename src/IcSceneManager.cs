@@ -351,7 +351,7 @@ public class IcSceneManager : MonoBehaviour
         // These steps run only after CreateMap, so cleanup and the switch to the main UI see the
         // new map.
         CGameWorld.GetRoleManager().DestroyErrorRoles();
-        IcCommonUIManager.Instance.SetGameBackground();
+        IcCommonUIManager.Instance.SetGameBackground(0.0f, false);
         CGameWorld.GetUIManager().ChangeToMain(bClient);
         CGameWorld.GetAssetManager().PurgeAsset();
         // Asset purge and unload come after the old map is gone, so its resources are no longer

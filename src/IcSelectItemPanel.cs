@@ -6,6 +6,16 @@ public class IcSelectItemPanel : MonoBehaviour
 {
     public const int MAX_TOGGLE_NUM = 8;
 
+    /// <summary>
+    /// What the listed entries show (IcSelectItemUI.UpdateItem): 1 an equipment entry with its stats,
+    /// 2 a material entry with its description.
+    /// </summary>
+    public enum EChooseItemType
+    {
+        EIT_QiangHua = 1,
+        EIT_XiLian = 2,
+    }
+
     [SerializeField]
     private GameObject m_closeButton = null;
 

@@ -102,9 +102,9 @@ public class IcSelectItemUI : MonoBehaviour {
     //部件
     private GameObject m_itemSlot = null;
     //物品实例	
-    private IsObject.CIsObject m_cObj = null;
+    private CIsObject m_cObj = null;
     //已经选中的物品实例
-    private IsObject.CIsObject m_cSelObj = null;
+    private CIsObject m_cSelObj = null;
     //药水镶嵌
     private IcAutoSetPotionUI m_potionUI = null;
 
@@ -131,12 +131,12 @@ public class IcSelectItemUI : MonoBehaviour {
     /// <summary>
     /// 用于外面刷新点击道具时候的回调
     /// </summary>
-    public delegate void OnCallBack(IsObject.CIsObject cObj, bool bSel);
+    public delegate void OnCallBack(CIsObject cObj, bool bSel);
     public event OnCallBack onCallBack;
     /// <summary>
     /// 更新选中的饰品信息
     /// </summary>
-    public void UpdateItem( IsObject.CIsObject cObj, IsObject.CIsObject cSelObj, IsObject.CIsObject cCompareObj, int itypeId) {
+    public void UpdateItem( CIsObject cObj, CIsObject cSelObj, CIsObject cCompareObj, int itypeId) {
         BCancelBtnEnable = false;
         m_cObj = cObj;
         m_cSelObj = cSelObj;
@@ -157,9 +157,9 @@ public class IcSelectItemUI : MonoBehaviour {
         SetInfobyEquip( itypeId );
         // Adds a new slot child on every call.
         GameObject goItemSlot = CUtil.AddChild(m_parent, m_itemSlot);
-        IsControl.IcSlot item = null;
+        IcSlot item = null;
         if (goItemSlot != null) {
-            item = goItemSlot.GetComponent<IsControl.IcSlot>();
+            item = goItemSlot.GetComponent<IcSlot>();
             if (item != null) {
                 item.ServedObj = cObj;
                 // The slot only displays the item; clicks are handled by this element's OnClick.
@@ -244,7 +244,7 @@ public class IcSelectItemUI : MonoBehaviour {
         CompareShuxing(cCompareObj);
     }
     // 与已装备物品比较（将两件物品的主属性进行比较）
-    private void CompareShuxing(IsObject.CIsObject cCompareObj) {
+    private void CompareShuxing(CIsObject cCompareObj) {
         if (cCompareObj == null) {
             BShuxingCompare = false;
         }
@@ -259,8 +259,8 @@ public class IcSelectItemUI : MonoBehaviour {
             int difference = 0;
             // Only items whose main stats are power min and power max get a compare icon; any
             // other stat pair hides it.
-            if (this.m_cObj.m_pItem.m_iRoleAttr1 == (int)EPlayerAttr.enPowerMin
-                && this.m_cObj.m_pItem.m_iRoleAttr2 == (int)EPlayerAttr.enPowerMax) {
+            if (this.m_cObj.m_pItem.m_iRoleAttr1 == (int)ERoleAttr.ERA_Min_Atk
+                && this.m_cObj.m_pItem.m_iRoleAttr2 == (int)ERoleAttr.ERA_Max_Atk) {
                 // Compares the midpoints of the two power ranges with integer division: 10~20
                 // against 8~14 gives 15 - 11 = 4, a better item. A tie hides the icon.
                 difference = (attr1 + attr2) / 2 - (attr3 + attr4) / 2;
@@ -298,17 +298,17 @@ public class IcSelectItemUI : MonoBehaviour {
     /// </summary>
     /// <param name="itype"></param>
     private void SetInfobyEquip( int itype ) {
-        IsItem.CIsItem item = m_cObj.QueryItem();
+        CIsItem item = m_cObj.QueryItem();
         if (item == null) {
             return;
         }
-        IsData.CIsData data = m_cObj.QueryData();
+        CIsData data = m_cObj.QueryData();
         if (data == null) {
             return;
         }
 
         ItemName = m_cObj.QualityName;
-        int value = CGameWorld.MainRole().GetAttr((int)EPlayerAttr.enLvl);
+        int value = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
         int needlv = item.m_iUseLvl;
         // The required level turns red when the main role's level is below it.
         m_itemLv.color = value >= needlv ? Color.white : Color.red;
@@ -320,7 +320,7 @@ public class IcSelectItemUI : MonoBehaviour {
 
 
             //主属性
-            if (item.m_iRoleAttr1 == (int)EPlayerAttr.enPowerMin && item.m_iRoleAttr2 == (int)EPlayerAttr.enPowerMax) {
+            if (item.m_iRoleAttr1 == (int)ERoleAttr.ERA_Min_Atk && item.m_iRoleAttr2 == (int)ERoleAttr.ERA_Max_Atk) {
                 int max = 0;
                 int min = 0;
                 bool isChange = data.GetAttrNumTow(out min, out max, item);
@@ -478,9 +478,9 @@ public class IcSelectItemUI : MonoBehaviour {
 
         IcRole icrole = null;
         //遍历主角装备
-        IsObject.CIsEquipmentBox equipBox = CGameWorld.MainRole().GetEquipBox();
+        CIsEquipmentBox equipBox = CGameWorld.MainRole().GetEquipBox();
         if (equipBox != null) {
-            IsObject.CIsObject[] msObject = equipBox.GetAllItem();
+            CIsObject[] msObject = equipBox.GetAllItem();
             for (int i = 0; i < msObject.Length; i++) {
                 if (msObject[i] == m_cObj) {
                     isHave = true;
@@ -494,8 +494,8 @@ public class IcSelectItemUI : MonoBehaviour {
             //遍历董事装备
             listIcServant = CGameWorld.MainRole().GetServantList(true);
             for (int j = 0; j < listIcServant.Count; j++) {
-                IsObject.CIsEquipmentBox equipBox1 = listIcServant[j].GetEquipBox();
-                IsObject.CIsObject[] msObject = equipBox1.GetAllItem();
+                CIsEquipmentBox equipBox1 = listIcServant[j].GetEquipBox();
+                CIsObject[] msObject = equipBox1.GetAllItem();
                 for (int i = 0; i < msObject.Length; i++) {
                     if (msObject[i] == m_cObj) {
                         isHave = true;
@@ -535,11 +535,11 @@ public class IcSelectItemUI : MonoBehaviour {
     }
 	//刷新符文
 	private void SetRandian(){
-		IsItem.CIsItem item = m_cObj.QueryItem();
+		CIsItem item = m_cObj.QueryItem();
 		if ( item == null ) {
 			return;
 		}
-		IsData.CIsData data = m_cObj.QueryData();
+		CIsData data = m_cObj.QueryData();
 		if ( data == null ) {
 			return;
 		}
@@ -698,23 +698,23 @@ public class IcSelectItemUI : MonoBehaviour {
     }
 
     void ShowTaozhuangInfo() {
-        IsItem.CIsItem item = m_cObj.QueryItem();
+        CIsItem item = m_cObj.QueryItem();
         if (item == null) {
             return;
         }
-        IsData.CIsData data = m_cObj.QueryData();
+        CIsData data = m_cObj.QueryData();
         if (data == null) {
             return;
         }
         int TaozhuangVal = data.GetAttr(7);
         if (TaozhuangVal > 0) {
-            CItemManager.stTaoZhuang taoZhuang = CGameWorld.GetItemManager().GetTaoZhuang(TaozhuangVal);
+            stTaoZhuang taoZhuang = CGameWorld.GetItemManager().GetTaoZhuang(TaozhuangVal);
             if (taoZhuang != null) {
 
                 m_TaozhuangAttr[0].text = IcColorDB.GetColorFormatStr(Color.green, taoZhuang.m_strName);
                 //计算套装装备个数
                 int buleCount = 0;
-                IsObject.CIsEquipmentBox equipBox = CGameWorld.MainRole().GetEquipBox();
+                CIsEquipmentBox equipBox = CGameWorld.MainRole().GetEquipBox();
                 if (equipBox != null) {
                     // Subtracting 2 and adding 1 nets to minus 1, so with 3 set pieces worn the
                     // first two bonus lines turn green and the rest grey.

@@ -150,7 +150,7 @@ public class IcShowChatOperateUI : MonoBehaviour
                 break;
 
             case Button_type.BT_YouJi:
-                if (CGameWorld.MainRole().GetAttr((int)RoleAttribute.ROLE_ATT_LEVEL) < 30)
+                if (CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL) < 30)
                 {
                     IcMessageQueue.PushMessage(Language.Get("TipsJiaoYiHangLv"));
                     return;
@@ -208,8 +208,8 @@ public class IcShowChatOperateUI : MonoBehaviour
             CG_CmdPacket packet = net.BeginWrite();
             if (packet != null)
             {
-                packet.WriteShort((short)ECmd.ECmd_Staff);
-                packet.WriteShort((short)SocketCommand.GM_SPEAK);
+                packet.WriteShort((short)CmdDefine.c2l_gm_command);
+                packet.WriteShort((short)CmdDefine.GM_COMMAND_CHAT_FORBID_ROLENAME);
                 packet.WriteString(m_strName);
                 // Mute length is typed in seconds and sent times 1000. Non-numeric input makes
                 // Int32.Parse throw.
@@ -226,8 +226,8 @@ public class IcShowChatOperateUI : MonoBehaviour
             CG_CmdPacket packet = net.BeginWrite();
             if (packet != null)
             {
-                packet.WriteShort((short)ECmd.ECmd_Staff);
-                packet.WriteShort((short)SocketCommand.GM_CUTLINE);
+                packet.WriteShort((short)CmdDefine.c2l_gm_command);
+                packet.WriteShort((short)CmdDefine.GM_COMMAND_PLAYER_KICK_OFFLINE_NAME);
                 packet.WriteString(m_strName);
                 net.Send(packet);
             }
@@ -241,8 +241,8 @@ public class IcShowChatOperateUI : MonoBehaviour
             CG_CmdPacket packet = net.BeginWrite();
             if (packet != null)
             {
-                packet.WriteShort((short)ECmd.ECmd_Staff);
-                packet.WriteShort((short)SocketCommand.GM_SEALACCOUNT);
+                packet.WriteShort((short)CmdDefine.c2l_gm_command);
+                packet.WriteShort((short)CmdDefine.GM_COMMAND_ROLENAME_BLOCK);
                 packet.WriteString(m_strName);
                 // Ban length is sent as typed, without scaling.
                 packet.WriteInt(Int32.Parse(m_input.value));
@@ -265,7 +265,7 @@ public class IcShowChatOperateUI : MonoBehaviour
         IcFriendData ifriend = CGameWorld.GetSocialityData().FindFriendByName(szName);
         if (ifriend != null)
         {
-            if (ifriend.m_iState == (int)FriendState.FS_BLACK)
+            if (ifriend.m_iState == (int)CmdDefine.FRIEND_BLACK)
             {
                 return true;
             }
@@ -295,7 +295,7 @@ public class IcShowChatOperateUI : MonoBehaviour
         {
             return;
         }
-        int iPhyle = CGameWorld.MainRole().GetAttr((int)RoleAttribute.ROLE_ATT_PHYLE);
+        int iPhyle = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_CAMP);
         // Adding a friend is allowed only for players of the same faction who are not already on
         // the friend list.
         if (m_iPhyle != iPhyle)
@@ -318,8 +318,8 @@ public class IcShowChatOperateUI : MonoBehaviour
         // Only a guild chairman or vice chairman can use the guild invite.
         if (iGuildId > 0)
         {
-            if (CGameWorld.MainRole().m_iGuildZhiWei == (int)ServerGuildRight.RIGHT_CHAIRMAN||
-                CGameWorld.MainRole().m_iGuildZhiWei == (int)ServerGuildRight.RIGHT_VICECHAIRMAN)
+            if (CGameWorld.MainRole().m_iGuildZhiWei == (int)EGuildFighting.Head_Of_Team||
+                CGameWorld.MainRole().m_iGuildZhiWei == (int)EGuildFighting.Herald)
             {
                 CGameWorld.GetUIDataManager().SetSpritesAtlas(button, false);
                 m_allColliders[(int)Button_type.BT_Guild].enabled = true;
@@ -358,8 +358,8 @@ public class IcShowChatOperateUI : MonoBehaviour
             CG_CmdPacket packet = net.BeginWrite();
             if (packet != null)
             {
-                packet.WriteShort((short)ECmd.ECmd_Pk);
-                packet.WriteByte((sbyte)SocketCommand.PK_VIEW);
+                packet.WriteShort((short)CmdDefine.c2l_even);
+                packet.WriteByte((sbyte)CmdDefine.CSL_EVENT_PAIHANG_EQUIPBOX);
                 packet.WriteString(m_strName);
                 net.Send(packet);
                 // Starts a wait state for the view-player reply; it is started only when a packet
@@ -391,7 +391,7 @@ public class IcShowChatOperateUI : MonoBehaviour
 
     void TriggerChatButton(GameObject go)
     {
-        int iPhyle = CGameWorld.MainRole().GetAttr((int)RoleAttribute.ROLE_ATT_PHYLE);
+        int iPhyle = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_CAMP);
         // Faction 0 on the target skips the faction check for private chat.
         if (0 != m_iPhyle && iPhyle != m_iPhyle)
         {

@@ -68,7 +68,7 @@ public class IcSkillScene : CBaseSkill
         }
 	    
 	    //填充攻击者攻血魔
-	    AddLifeMpFirst(m_caster);
+	    AddLifeMpFirst(m_caster, null);
             
         SetSkill_StartTime(Time.time);
             

@@ -464,7 +464,7 @@ public class IcSlot :MonoBehaviour
 
         if (null != m_slotNum)
         {
-            int num = dataAttr.GetAttr(EIsAttr.EIA_Number);
+            int num = dataAttr.GetAttr((int)EAttrType.EAT_Num);
 
             // A weapon's stack count is always treated as 1, so no count text is shown for it.
             if (cItem.m_eType == EIsType.EIS_Weapon)
@@ -483,7 +483,7 @@ public class IcSlot :MonoBehaviour
             m_slotNum.text = string.Empty;
         }
 
-        StrengthLvl = dataAttr.GetAttr(EIsAttr.EIA_Strengthen);
+        StrengthLvl = dataAttr.GetAttr((int)EAttrType.EAT_Lvl);
 
         BNewFlag = cObj.m_bNewFlag;
     }
@@ -669,7 +669,7 @@ public class IcSlot :MonoBehaviour
 
         MyTxtResources.GetTmpPicCopy(cItem.GetDisplayPic(), m_mainTexture);  // icon
 
-        int exp = dataAttr.GetAttr(EIsAttr.EIA_LEV);
+        int exp = dataAttr.GetAttr((int)EAttrType.EAT_Lvl);
         // The shine effect shows for any item with a positive level, or for items flagged to
         // always shine.
         if (exp > 0 || cItem.IsShowLiuGuang())
@@ -690,7 +690,7 @@ public class IcSlot :MonoBehaviour
         CIsData dataAttr = cObj.QueryData();
         if (dataAttr == null)
             return;
-        EIsQuality eIsQuality = (EIsQuality)dataAttr.GetAttr(EIsAttr.EIA_Quality);
+        EIsQuality eIsQuality = (EIsQuality)dataAttr.GetAttr((int)EAttrType.EAT_Star);
         // Quality is clamped to the Normal..Legend range so the sprite names built below always
         // exist.
         if ((int)eIsQuality < (int)EIsQuality.EIS_Normal)

@@ -494,8 +494,8 @@ public class IcSocialityPanelManage : MonoBehaviour
                         CG_CmdPacket netPacket = pNet.BeginWrite();
                         if (netPacket != null)
                         {
-                            netPacket.WriteShort((short)LoginNetCmdType.LC_CustomShout);
-                            netPacket.WriteByte((sbyte)CG_CustomShout.BrocastType.Type_QueryRecomLS);
+                            netPacket.WriteShort((short)CmdDefine.c2l_friend_command);
+                            netPacket.WriteByte((sbyte)CmdDefine.FRIEND_SELECT_FRIEND);
                             
                             if (pNet.Send(netPacket))
                             {
@@ -646,8 +646,8 @@ public class IcSocialityPanelManage : MonoBehaviour
             CG_CmdPacket netPacket = pNet.BeginWrite();
             if (netPacket != null)
             {
-                netPacket.WriteShort((short)LoginNetCmdType.LC_CustomShout);
-                netPacket.WriteByte((sbyte)CG_CustomShout.BrocastType.Type_SelectLS);
+                netPacket.WriteShort((short)CmdDefine.c2l_friend_command);
+                netPacket.WriteByte((sbyte)CmdDefine.FRIEND_SELECT_FRIEND_LIST);
                 netPacket.WriteString(name);
                 if (pNet.Send(netPacket))
                 {
@@ -1149,8 +1149,8 @@ public class IcSocialityPanelManage : MonoBehaviour
 			CG_CmdPacket netPacket = pNet.BeginWrite();
 			if (netPacket != null)
 			{
-				netPacket.WriteShort((short)LoginNetCmdType.LC_CustomShout);
-				netPacket.WriteByte((sbyte)CG_CustomShout.BrocastType.Type_DragFriend);
+				netPacket.WriteShort((short)CmdDefine.c2l_friend_command);
+				netPacket.WriteByte((sbyte)CmdDefine.FRIEND_GOTO);
 				netPacket.WriteInt(m_pNowFriend.m_iDataId);
 				pNet.Send(netPacket);
 			}
@@ -1188,7 +1188,7 @@ public class IcSocialityPanelManage : MonoBehaviour
 			// attribute matches it.
 			if (stMapLev.m_iPhyle > 0)
 			{
-				int iPhyle = CGameWorld.MainRole().GetAttr(ROLEATTRIBUTE.PHYLE);
+				int iPhyle = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_CAMP);
 				if (stMapLev.m_iPhyle != iPhyle )
 				{
 					IcMessageQueue.PushMessage(Language.Get("SocialityNoCall"));
@@ -1211,8 +1211,8 @@ public class IcSocialityPanelManage : MonoBehaviour
 			CG_CmdPacket netPacket = pNet.BeginWrite();
 			if (netPacket != null)
 			{
-				netPacket.WriteShort((short)LoginNetCmdType.LC_CustomShout);
-				netPacket.WriteByte((sbyte)CG_CustomShout.BrocastType.Type_InviteOther);
+				netPacket.WriteShort((short)CmdDefine.c2l_friend_command);
+				netPacket.WriteByte((sbyte)CmdDefine.FRIEND_SUMMER);
 				netPacket.WriteInt(m_pNowFriend.m_iDataId);
 				pNet.Send(netPacket);
 			}
@@ -1253,8 +1253,8 @@ public class IcSocialityPanelManage : MonoBehaviour
 			CG_CmdPacket ip = Network.BeginWrite();
 			if (ip != null)
 			{
-				ip.WriteShort((short)MapNetCmdType.MC_PlayerEvent);
-				ip.WriteByte((sbyte)eLMapPlayerEventType.RLME_LookPlayer);
+				ip.WriteShort((short)EGameCmd.MSG_PLAYUI_OP);
+				ip.WriteByte((sbyte)EPlayOpType.EM_PlayOp_LookPlayer);
 				ip.WriteInt(m_pNowFriend.m_iDataId);
 				Network.Send(ip);
 				// The look-player wait has no callback.
@@ -1315,7 +1315,7 @@ public class IcSocialityPanelManage : MonoBehaviour
 		IcFriendData addFriend = CGameWorld.GetSocialityData().FindFriend(m_pNowFriend.m_iDataId);
 		// Someone already in the player's own blacklist gets a message instead of a second
 		// request.
-		if (addFriend != null && addFriend.m_iState == (int)FriendMsgResultType.InYourBlackList)//2表示，你已经把他加入到黑名单
+		if (addFriend != null && addFriend.m_iState == (int)CmdDefine.FRIEND_BLACK)//2表示，你已经把他加入到黑名单
 		{
 			IcMessageQueue.PushMessage(Language.Get("Text_DuiFangAlreadyInYourNameList"));
 			return;
@@ -1348,7 +1348,7 @@ public class IcSocialityPanelManage : MonoBehaviour
 		}
 		// The count can go no higher than what the player can afford: funds divided by 1,000,000.
 		// For example, 3,500,000 allows 3.
-		int count = CGameWorld.MainRole().GetSaveAttr(ROLESAVEATTRIBUTE.CHOUMA);
+		int count = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_Money);
 		int iMaxcishu = count/CHOUMA_PRICE;
 		if (m_iBuyCishu >= iMaxcishu)
 		{
@@ -1437,7 +1437,7 @@ public class IcSocialityPanelManage : MonoBehaviour
 		// Funds are checked again at purchase time, since the balance can change after the count
 		// was chosen.
 		int iMaxNum = CHOUMA_PRICE * m_iBuyCishu;
-		int iHaveNum = CGameWorld.MainRole().GetSaveAttr(ROLESAVEATTRIBUTE.CHOUMA);
+		int iHaveNum = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_Money);
 		
 		if (iMaxNum > iHaveNum)
 		{
@@ -1455,8 +1455,8 @@ public class IcSocialityPanelManage : MonoBehaviour
 			CG_CmdPacket netPacket = pNet.BeginWrite();
 			if (netPacket != null)
 			{
-				netPacket.WriteShort((short)LoginNetCmdType.LC_CustomShout);
-				netPacket.WriteByte((sbyte)CG_CustomShout.BrocastType.Type_SongHuaLS);
+				netPacket.WriteShort((short)CmdDefine.c2l_friend_command);
+				netPacket.WriteByte((sbyte)CmdDefine.FRIEND_CMD_UPDATE_HEART);
 				netPacket.WriteInt(m_pNowFriend.m_iDataId);
 				// The count is sent as one byte, which holds 100 at most.
 				netPacket.WriteByte((byte)m_iBuyCishu);
@@ -1529,7 +1529,7 @@ public class IcSocialityPanelManage : MonoBehaviour
 			m_Name.text = obj.QualityName;
 			ShowPrice();
 		}
-		int iHaveNum = CGameWorld.MainRole().GetSaveAttr(ROLESAVEATTRIBUTE.CHOUMA);
+		int iHaveNum = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_Money);
 		m_HaveNumLab.text = string.Format(Language.Get("Tips_HasItemNum"), CRoleDefine.GetNumBydUnit(iHaveNum));
 	}
 

@@ -246,7 +246,7 @@ public class IcTaozhuangHc : MonoBehaviour
                 // Packet layout: short 1006, operation-mode byte, int 0, then one int object id
                 // per chosen piece. The receiver must read it in this order.
                 pPacket.WriteShort((short)1006);
-                pPacket.WriteByte((sbyte)EOM_OperationMode.EOM_Suit_Compose);
+                pPacket.WriteByte((sbyte)TO_CMD.EOM_Suit_Compose);
                 pPacket.WriteInt(0);
 
                 // Empty choice slots are skipped, so the packet carries as many ids as there are
@@ -542,7 +542,7 @@ public class IcTaozhuangHc : MonoBehaviour
                 m_IconSlot[0].IsEnable = true;
 
                 m_ChooseSlot[0] = m_IconSlot[0];   // 记录对应的道具
-                m_istrenghLvl[0] = PHcItem.m_NowCisObj.QueryData().GetAttr((int)ENpcAttrInt.ENA_StrengthLvl);
+                m_istrenghLvl[0] = PHcItem.m_NowCisObj.QueryData().GetAttr((int)EAttrType.EAT_Lvl);
                 m_bHaveIcon[0] = true;
                 m_iBeginType = (int)type;
             }
@@ -565,7 +565,7 @@ public class IcTaozhuangHc : MonoBehaviour
 
                 m_ChooseSlot[iindex] = m_IconSlot[iindex]; // 记录对应的道具
                 m_bHaveIcon[iindex] = true;
-                m_istrenghLvl[iindex] = PHcItem.m_NowCisObj.QueryData().GetAttr((int)ENpcAttrInt.ENA_StrengthLvl);
+                m_istrenghLvl[iindex] = PHcItem.m_NowCisObj.QueryData().GetAttr((int)EAttrType.EAT_Lvl);
                 PHcItem.m_bchoose = !PHcItem.m_bchoose;
                 PHcItem.ShowGouOrNot(PHcItem.m_bchoose);
             }
@@ -646,7 +646,7 @@ public class IcTaozhuangHc : MonoBehaviour
             m_iCailiaoIndex = 1;
         }
 
-        int havemoney = CGameWorld.MainRole().GetSaveAttr((int)EBaseAttrInt.EBA_Money);
+        int havemoney = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_Money);
         // The money is only coloured here. It is actually checked and spent by TryUseTongBan on
         // compose.
         if (havemoney >= TzhOne.m_money)
@@ -676,7 +676,7 @@ public class IcTaozhuangHc : MonoBehaviour
         ShowIcon(0, TzhOne.m_HCcailiaoId[2], TzhOne.m_HCcailiaoNum[2]);
         ShowIcon(1, TzhOne.m_HCcailiaoId[m_iCailiaoIndex], TzhOne.m_HCcailiaoNum[m_iCailiaoIndex]);
 
-        int havemoney = CGameWorld.MainRole().GetSaveAttr((int)EBaseAttrInt.EBA_Money);
+        int havemoney = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_Money);
         if (havemoney >= TzhOne.m_money)
         {
             m_NeedMoneylab.color = Color.green;
@@ -965,7 +965,7 @@ public class IcTaozhuangHc : MonoBehaviour
                         }
                         // The level is written onto the freshly built display object, not onto the
                         // chosen backpack items.
-                        cObj.QueryData().SetAttr((int)ENpcAttrInt.ENA_StrengthLvl, istrenghLvl);
+                        cObj.QueryData().SetAttr((int)EAttrType.EAT_Lvl, istrenghLvl);
                         icon.ServedObj = cObj;
                     }
                 }

@@ -41,13 +41,13 @@ public class IcTaskPanelManager : MonoBehaviour
     private void Start()
     {
         InitButton();
-        int iLevel = CGameWorld.MainRole().GetAttr((int)RoleAttribute.ROLE_ATT_LEVEL);
+        int iLevel = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
         // The level is forced to 80 only while the list is built, so GetAccessTask sees quests
         // above the player's level, then the real level is put back. Any exception in InitTaskList
         // would leave it at 80.
-        CGameWorld.MainRole().SetAttr((int)RoleAttribute.ROLE_ATT_LEVEL, 80);
+        CGameWorld.MainRole().SetAttr((int)ERoleAttr.ERA_LEVEL, 80);
         InitTaskList();
-        CGameWorld.MainRole().SetAttr((int)RoleAttribute.ROLE_ATT_LEVEL, iLevel);
+        CGameWorld.MainRole().SetAttr((int)ERoleAttr.ERA_LEVEL, iLevel);
     }
 
     void InitButton()
@@ -75,7 +75,7 @@ public class IcTaskPanelManager : MonoBehaviour
 
         // The list can include quests above the player's level (see Start), so travel is refused
         // here until the level is reached.
-        int iLevel = CGameWorld.MainRole().GetAttr((int)RoleAttribute.ROLE_ATT_LEVEL);//判断等级
+        int iLevel = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);//判断等级
         if (iLevel < m_pTask.m_level)
         {
             IcMessageQueue.PushMessage("等级未到，不能接取");
@@ -386,7 +386,7 @@ public class IcTaskPanelManager : MonoBehaviour
             }
         }
 
-        int iAwardMetier = CGameWorld.MainRole().GetAttr((int)RoleAttribute.ROLE_ATT_METIER);     // 玩家职业
+        int iAwardMetier = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_METIER);     // 玩家职业
         iAwardMetier -= 1;      // 数组从0开始，职业从1开始
         // e.g. metier 3 maps to index 2; metier 0 or 5 fall back to index 0.
         if ((iAwardMetier >= 4) || (iAwardMetier < 0))      // 数组大小是4，所以4也是不对的。

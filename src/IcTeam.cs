@@ -173,8 +173,8 @@ public class IcTeam
             int mp = pPacket.ReadInt();
             Vector2 pos = new Vector2(x, y);
             role.SetTeamPosition(pos);
-            role.SetAttr(RoleAttributes.ATTR_HP, hp);
-            role.SetAttr(RoleAttributes.ATTR_MP, mp);
+            role.SetAttr((int)ERoleAttr.ERA_HP, hp);
+            role.SetAttr((int)ERoleAttr.ERA_MP, mp);
         }
     }
 
@@ -214,7 +214,7 @@ public class IcTeam
 
             role.Init(tp);
             role.m_iDataId = dataId;
-            role.SetAttr(RoleAttributes.ATTR_LEVEL, level);
+            role.SetAttr((int)ERoleAttr.ERA_LEVEL, level);
             role.SetName(name);
             role.m_iGuildId = guid;
             role.guildName = guildName;

@@ -79,7 +79,7 @@ public class IcTeamInfoText : MonoBehaviour
         m_pRole = role;
 
         m_Name.text = role.GetName();
-        m_Level.text = role.GetAttr((int)RoleAttribute.ROLE_ATT_LEVEL).ToString();
+        m_Level.text = role.GetAttr((int)ERoleAttr.ERA_LEVEL).ToString();
 
         IcRoleInfo pRoleInfo = CGameWorld.GetRoleManager().FindCreatureTP(role.GetTypeId());
         if (pRoleInfo != null)

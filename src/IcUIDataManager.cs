@@ -1519,7 +1519,7 @@ public class IcUIDataManager
         {
             iIndex = (int)EIsQuality.EIQ_Default;
         } else {
-            iIndex = CGameWorld.MainRole().GetAttr((int)RoleAttribute.ROLE_ATT_LEVEL);
+            iIndex = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
         }
         switch (iPhyle)
         {

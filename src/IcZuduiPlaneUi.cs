@@ -117,7 +117,7 @@ public class IcZuduiPlaneUi : MonoBehaviour
     private void GoinToSprite(int iRunJiaoben)
     {
         // Entry is blocked when the event's open level is above the player's level attribute.
-        int iLv = CGameWorld.MainRole().GetAttr(ConstAttr.ZHULINGJILV);
+        int iLv = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
         int iNeedActive = m_pdate.m_iOpenLvl;
         if (iNeedActive > iLv)
         {

@@ -163,7 +163,7 @@ public class Iccommodity : MonoBehaviour {
                     attr1 = string.Format("[ceb089]{0}:[-]{1}~{2}", CRoleDefine.GetRoleAttrString(m_pItem.m_iRoleAttr1), iMin, iMax);
                 }
                 // Item types above ITEM_Shield_Copper get an empty stats label for this pair.
-                if (m_pItem.m_eType > EGoodsType.ITEM_Shield_Copper)
+                if (m_pItem.m_eType > EIsType.EIS_WeaponScript)
                 {
                     attr1 = string.Empty;
                 }

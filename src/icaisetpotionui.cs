@@ -130,7 +130,7 @@ public class IcAiSetPotionUi : MonoBehaviour
 			// level-gated; below level 25 the click is rejected and the toggle forced off before
 			// it is saved.
 			if (iIndex > 0 && iIndex < (int) EAutoItemButton.EJingYing && 
-                CGameWorld.MainRole().GetAttr(ENPCPart.ENPCPart_ExpLevel) < 25)
+                CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL) < 25)
 			{	
 				IcMessageQueue.PushMessage(string.Format(Language.Get("TipsLevelOpen"), 25));
 				uiToggle.value = false;

@@ -149,7 +149,7 @@ public class IcAutoSetPotionUI : MonoBehaviour
 		{
             // Every toggle except EZiDong is silently forced off below level 25, and the off value
             // is what gets saved.
-            if (iIndex > 0 && CGameWorld.MainRole().GetAttr(ENPCPart.ENPCPart_ExpLevel) < 25)
+            if (iIndex > 0 && CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL) < 25)
 			{	
 				uiToggle.value = false;
 			}
@@ -168,7 +168,7 @@ public class IcAutoSetPotionUI : MonoBehaviour
 		if (m_itemPanel != null)
 		{
 			m_itemPanel.gameObject.SetActive(true);
-			m_itemPanel.SetItems(EFilterType.EFT_EType, eType, m_currentObj[iIndex], (int) ECurrencyType.ECT_Coin, false, 0, 0);	
+			m_itemPanel.SetItems(EFilterType.EFT_EType, eType, m_currentObj[iIndex], (int) EItemClassifyType.EICT_Prop, false, 0, 0);	
 		}	
 	}
 	
@@ -437,7 +437,7 @@ public class IcAutoSetPotionUI : MonoBehaviour
 		IcSelectItemPanel comp = item.GetComponent<IcSelectItemPanel>();
 		if (comp != null)
 		{
-			comp.SetItems(m_filter, m_eType, m_selCobj, (int) ECurrencyType.ECT_Coin, false, 0, 0);
+			comp.SetItems(m_filter, m_eType, m_selCobj, (int) EItemClassifyType.EICT_Prop, false, 0, 0);
 			comp.AddCallBack(UpdateItemState);
 		}	
 	}

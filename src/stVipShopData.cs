@@ -38,7 +38,7 @@ public class stVipShopData
 		int num3 = m_iNeedMoney * iBuyNum;
 		switch (m_iMoneyType)
 		{
-		case EShopMoneyType.EShopMoneyType_VipMoney:
+		case EShopMoneyType.EShopMoneyType_Vip:
 			if (!CGameWorld.MainRole().TryUseVipMoney(num3, false))
 			{
 				Language.ShowToClientMsg(EToClientMsg.Msg_Err_Gem);

@@ -1,0 +1,211 @@
+// Stand-in for the Unity engine: the base of every engine object (Object), with Unity's rule that a
+// destroyed object compares equal to null, Instantiate, Destroy and the object queries.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        static int s_nextId;
+        int m_id = System.Threading.Interlocked.Increment(ref s_nextId);
+        string m_name = "";
+        internal bool m_destroyed;
+
+        public virtual string name { get { return m_name; } set { m_name = value; } }
+
+        public int GetInstanceID() { return m_id; }
+
+        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+
+        static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_destroyed; }
+
+        public static implicit operator bool(Object o) { return !IsNull(o); }
+
+        public static bool operator ==(Object a, Object b)
+        {
+            bool an = IsNull(a), bn = IsNull(b);
+            if (an || bn) return an && bn;
+            return ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b) { return !(a == b); }
+
+        public override bool Equals(object other)
+        {
+            if (other == null) return IsNull(this);
+            Object o = other as Object;
+            return !ReferenceEquals(o, null) && this == o;
+        }
+
+        public override int GetHashCode() { return m_id; }
+
+        // ---- Instantiate ----
+        public static Object Instantiate(Object original) { return Clone(original, null); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
+        public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent); }
+
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            return Instantiate(original, position, rotation, null);
+        }
+
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
+        {
+            Object copy = Clone(original, parent, true);
+            Transform t = copy is GameObject ? ((GameObject)copy).transform : copy is Component ? ((Component)copy).transform : null;
+            if (t != null)
+            {
+                t.position = position;
+                t.rotation = rotation;
+            }
+            EngineLoop.Activate(t != null ? t.gameObject : null);
+            return copy;
+        }
+
+        static Object Clone(Object original, Transform parent, bool deferActivation = false)
+        {
+            if (IsNull(original))
+                throw new ArgumentException("The Object you want to instantiate is null.");
+            GameObject go = original as GameObject;
+            Component comp = original as Component;
+            if (go == null && comp != null) go = comp.gameObject;
+            if (go == null)
+            {
+                Object copy = (Object)original.MemberwiseClone();
+                copy.m_id = System.Threading.Interlocked.Increment(ref s_nextId);
+                copy.m_name = original.name + "(Clone)";
+                return copy;
+            }
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+            GameObject root = CloneTree(go, map);
+            root.name = go.name + "(Clone)";
+            foreach (KeyValuePair<Object, Object> pair in map)
+                if (pair.Value is Component && !(pair.Value is Transform))
+                    CopyFields((Component)pair.Key, (Component)pair.Value, map);
+            if (parent != null) root.transform.Attach(parent);
+            if (!deferActivation) EngineLoop.Activate(root);
+            return comp != null ? map[comp] : root;
+        }
+
+        static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
+        {
+            GameObject dst = new GameObject(src.name, src.activeSelf);
+            dst.layer = src.layer;
+            dst.tag = src.tag;
+            map[src] = dst;
+            Transform st = src.transform, dt = dst.transform;
+            map[st] = dt;
+            dt.localPosition = st.localPosition;
+            dt.localRotation = st.localRotation;
+            dt.localScale = st.localScale;
+            foreach (Component c in src.m_components)
+            {
+                if (c is Transform) continue;
+                Component n = (Component)Activator.CreateInstance(c.GetType(), true);
+                dst.Attach(n);
+                map[c] = n;
+            }
+            for (int i = 0; i < st.childCount; i++)
+            {
+                GameObject child = CloneTree(st.GetChild(i).gameObject, map);
+                child.transform.Attach(dt);
+            }
+            return dst;
+        }
+
+        // Copies what the engine would keep of a component: its serialized fields (public or
+        // [SerializeField]), and every field of the stand-ins' own classes; references into the copied
+        // tree are pointed at their copies.
+        static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
+        {
+            for (Type t = src.GetType(); t != typeof(Behaviour) && t != typeof(Component) && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                string asm = t.Assembly.GetName().Name;
+                bool standIn = asm == "UnityEngine" || asm == "Plugins";
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) && !standIn) continue;
+                    if (!standIn && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+                    f.SetValue(dst, Remap(f.GetValue(src), map));
+                }
+            }
+        }
+
+        static object Remap(object value, Dictionary<Object, Object> map)
+        {
+            Object o = value as Object;
+            if (!ReferenceEquals(o, null))
+            {
+                Object n;
+                return map.TryGetValue(o, out n) ? n : o;
+            }
+            Array arr = value as Array;
+            if (arr != null)
+            {
+                Array copy = (Array)arr.Clone();
+                for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map), i);
+                return copy;
+            }
+            IList list = value as IList;
+            if (list != null && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
+            {
+                IList copy = (IList)Activator.CreateInstance(value.GetType());
+                foreach (object item in list) copy.Add(Remap(item, map));
+                return copy;
+            }
+            return value;
+        }
+
+        // ---- Destroy ----
+        public static void Destroy(Object obj) { Destroy(obj, 0f); }
+
+        public static void Destroy(Object obj, float t)
+        {
+            if (IsNull(obj)) return;
+            EngineLoop.ScheduleDestroy(obj, t);
+        }
+
+        public static void DestroyImmediate(Object obj)
+        {
+            if (IsNull(obj)) return;
+            EngineLoop.DestroyNow(obj);
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject;
+            if (go == null && target is Component) go = ((Component)target).gameObject;
+            if (go != null) go.transform.root.gameObject.m_dontDestroyOnLoad = true;
+        }
+
+        // ---- queries over the loaded objects ----
+        public static Object FindObjectOfType(Type type)
+        {
+            Object[] all = FindObjectsOfType(type);
+            return all.Length > 0 ? all[0] : null;
+        }
+
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            List<Object> found = new List<Object>();
+            foreach (GameObject go in EngineLoop.s_gameObjects.ToArray())
+            {
+                if (go.m_destroyed || !go.activeInHierarchy) continue;
+                if (type.IsInstanceOfType(go)) found.Add(go);
+                foreach (Component c in go.m_components)
+                    if (type.IsInstanceOfType(c)) found.Add(c);
+            }
+            Array arr = Array.CreateInstance(type, found.Count);
+            for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
+            return (Object[])arr;
+        }
+
+        public static T[] FindObjectsOfType<T>() where T : Object { return (T[])FindObjectsOfType(typeof(T)); }
+    }
+}
