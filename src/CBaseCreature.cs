@@ -272,7 +272,7 @@ public class CBaseCreature : IcSlotObject
     {
         if (this.m_PlayerType != ERoleType.EROLE_PLAYER) { return; }
         if (this.m_pSkillpack == null) { return; }
-        if (iIndex < 0 || iIndex >= (int)eAttrDB.ESA_COUNT) { return; }
+        if (iIndex < 0 || iIndex >= (int)eAttrDB.NUM_ROLEATTR) { return; }
         CBaseSkill pSkill = null;
         pSkill = this.m_pSkillpack.FindSkill(iSkillId);
         if (pSkill == null) { return; }
@@ -1191,7 +1191,7 @@ public class CBaseCreature : IcSlotObject
                     pSkill.SetCoolDown(pSkill.GetCoolDown(), 0);
                     // The start time is backdated so that exactly iTime milliseconds of cooldown
                     // remain. Example: countdown 10000 ms and iTime 4000 ms give a start 6 s ago.
-                    pSkill.SetSkill_StartTime(Time.time - (pSkill.GetValidAttr((int)eAttrDB.ESA_COUNTDOWN) - iTime) / 1000.0f);
+                    pSkill.SetSkill_StartTime(Time.time - (pSkill.GetValidAttr((int)eAttrDB.SkillCoolDown) - iTime) / 1000.0f);
                 }
             }
 

@@ -238,6 +238,7 @@ public class CBaseMap
 
         // 加载寻路图和高度图
         LoadGridGraph();
+        LoadDynamicObstacles();
         IcLog.Log("initmap 4", null);
         LoadHeightMap();
         IcLog.Log("initmap 5", null);
@@ -1387,7 +1388,7 @@ public class CBaseMap
 		        }
                 if (data.useFlag == 1)
                 {
-                    role.SetAttr((int)ERoleAttr.ROLE_ATT_ZHENGYIN, data.zhengYin);
+                    role.SetAttr((int)ERoleAttr.ERA_CAMP, data.zhengYin);
                 }
                 role.SetEntityData(data);
                 if (role.IsMonster(true) || role.IsTrap()||role.IsPathNpc())

@@ -22,6 +22,12 @@ public class CompByCoolDown : IComparer<CBaseSkill>
 /// </summary>
 public class CBaseSkill : IcSlotObject
 {
+    /// <summary>Skill id stand-ins a skill button is given with its skill (no id of its own).</summary>
+    public enum ESkillFlags
+    {
+        ESkillFlags_UnActiveSkill = 0,
+    }
+
     public CBaseSkill()
     {
     }

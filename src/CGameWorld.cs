@@ -1013,7 +1013,7 @@ public class CGameWorld : MonoBehaviour {
     private CLoginNet m_loginNet = new CLoginNet();
 
     private string m_strUserName = "demo_user";
-    private string m_ShowName = "demo_user";
+    private string m_ShowName = string.Empty;
     private string m_strUserPwd = "PASSWORD_PLACEHOLDER";
     private sbyte m_loginType = 1;
 
@@ -1188,7 +1188,7 @@ public class CGameWorld : MonoBehaviour {
                 return;
             }
             IcStatement statement = IcCmdParser.instance.currentStatement;
-            if (statement == null || statement.next == null || statement.next.semantic != default(Ic_Semantic))
+            if (statement == null || statement.next == null || statement.next.semantic != default(IcStatement.Semantic))
             {
                 IcDemoUIManage.Instance.Close();
             }
@@ -1254,7 +1254,7 @@ public class CGameWorld : MonoBehaviour {
     {
         if (pBtnEffect == null)
         {
-            pBtnEffect = GetEffectManager().AddEffectPosition(5015, Parent.transform.position, 0.0f);
+            pBtnEffect = GetEffectManager().AddEffectPosition(5015, Parent.transform.position, 0.0f, Quaternion.identity);
             if (pBtnEffect != null)
             {
                 pBtnEffect.SetPosition(Vector3.zero);

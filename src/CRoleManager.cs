@@ -546,7 +546,7 @@ public class CRoleManager
 						continue;
 					
 					if(!((eSkillType == eSkillEffectType.Cure && role.CanCureBy(my))
-						|| (eSkillType == eSkillEffectType.Attack && role.CanAttackBy(my, false))
+						|| (eSkillType == eSkillEffectType.Damage && role.CanAttackBy(my, false))
 						|| (eSkillType == eSkillEffectType.DoubleEdge && (role.CanCureBy(my) || role.CanAttackBy(my, false)))
 					))
 					{
@@ -591,7 +591,7 @@ public class CRoleManager
 					// even behind the caster.
 					if (distance < 1)
 					{
-						if (eSkillType == eSkillEffectType.Attack)
+						if (eSkillType == eSkillEffectType.Damage)
 						{
 							// Attack targets rank by normalized distance; a smaller key sorts
 							// first, so nearer roles are preferred when maxCount trims the list.
@@ -612,7 +612,7 @@ public class CRoleManager
 						float targetAngle = Vector3.Angle(myForward, vDiff);
 						if (targetAngle <= halfAngle)
 						{
-							if (eSkillType == eSkillEffectType.Attack)
+							if (eSkillType == eSkillEffectType.Damage)
 							{
 								distance = CUtil.ConvertAndClamp01(distance, 0, fRadiusPower);
 
@@ -706,7 +706,7 @@ public class CRoleManager
 					continue;
 
 				if (!((eSkillType == eSkillEffectType.Cure && role.CanCureBy(my))
-					|| (eSkillType == eSkillEffectType.Attack && role.CanAttackBy(my, false))
+					|| (eSkillType == eSkillEffectType.Damage && role.CanAttackBy(my, false))
 					|| (eSkillType == eSkillEffectType.DoubleEdge && (role.CanCureBy(my) || role.CanAttackBy(my, false)))
 				))
 				{
@@ -740,7 +740,7 @@ public class CRoleManager
 				bool isOn = cross.sqrMagnitude < newWidth * newWidth && dot > 0 && Mathf.Abs(dot) < newLength;
 				if (isOn)
 				{
-					if (eSkillType == eSkillEffectType.Attack)
+					if (eSkillType == eSkillEffectType.Damage)
 					{
 						// Attack targets rank by squared distance scaled against the rectangle
 						// diagonal squared, so nearer roles sort first.
@@ -2104,7 +2104,7 @@ public class CRoleManager
             tmpInfo.m_iId = tmpNum;
 
             // Each NPC row carries an (mapId, x, z) triple for every MapType, read in that order.
-            for (int i = 0; i < (int)MapType.MapType.Num; ++i)
+            for (int i = 0; i < (int)ECharacterCamp.ECC_MapCampCount; ++i)
             {
                 if (!csvFile.TextGetInt(out tmpNum, IcCSVFile.NEXTWORD))
                     return false;

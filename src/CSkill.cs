@@ -54,7 +54,7 @@ public class CSkillInfo
 
     public CSkillInfo()
     {
-        m_newAttr = new int[(int)eAttrDB.MAX];
+        m_newAttr = new int[(int)eAttrDB.NUM_ROLEATTR];
     }
 
     // 获取技能名称
@@ -100,7 +100,7 @@ public class CSkillInfo
 
         // The cooldown display adds a step bonus by level threshold: 2 at level 10 or more, 5 at
         // 20, 10 at 30 and 20 at 40. Lower thresholds are overwritten, not summed.
-        if (attr == (int)eAttrDB.CDTIMER)
+        if (attr == (int)eAttrDB.SkillCoolDown)
         {
             int ireduce = 0;
             if (ilvl >= 10)
@@ -129,7 +129,7 @@ public class CSkillInfo
     {
 
         // An out-of-range index returns -1, which callers cannot tell apart from a stored -1.
-        if (attr < 0 || attr >= (int)eAttrDB.MAX)
+        if (attr < 0 || attr >= (int)eAttrDB.NUM_ROLEATTR)
         {
             return -1;
         }
@@ -185,7 +185,7 @@ public class CSkillInfo
         m_szSkillName = stemp;
 
         if (!csv.TextGetInt(out itemp, IcCSVFile.NEXTWORD)) { return false; }
-        if (itemp < 0 || itemp >= (int)eEffectObject.EFFECT_END)
+        if (itemp < 0 || itemp >= (int)eEffectObject.EFFECT_MAX)
         {
             IcLog.LogWarning(string.Format("EffectObject out of range, skillId={0} effectObject={1}", iTypeId, itemp));
             return false;
@@ -196,7 +196,7 @@ public class CSkillInfo
         // The cast happens before the range check, but on failure the method returns false, so the
         // bad value is never used.
         m_eAttackAttr = (eAttackAttr)itemp;
-        if (itemp < 0 || itemp >= (int)eAttackAttr.MAX)
+        if (itemp < 0 || itemp >= (int)eAttackAttr.ATTACK_ATTR_MAX)
         {
             IcLog.LogWarning(string.Format("AttackAttr out of range, skillId={0} AttackAttr={1}", iTypeId, itemp));
             return false;
@@ -251,7 +251,7 @@ public class CSkillInfo
         // 客户端效果类型
         if (!csv.TextGetInt(out itemp, IcCSVFile.NEXTWORD)) { return false; }
         if (!csv.TextGetInt(out itemp, IcCSVFile.NEXTWORD)) { return false; }
-        if (itemp < 0 || itemp >= (int)eEffectObjectClient.MAX)
+        if (itemp < 0 || itemp >= (int)eEffectObjectClient.EFFECT_MAX)
         {
             IcLog.LogWarning(string.Format("EffectObjectClient out of range, skillId={0} effectObjectClient={1}", iTypeId, itemp));
             return false;
@@ -259,7 +259,7 @@ public class CSkillInfo
         m_eEffectObjectClient = (eEffectObjectClient)itemp;
 
         if (!csv.TextGetInt(out itemp, IcCSVFile.NEXTWORD)) { return false; }
-        if (itemp < 0 || itemp >= (int)eSkillGestureType.gest_count)
+        if (itemp < 0 || itemp >= (int)eSkillGestureType.Max)
         {
             IcLog.LogWarning(string.Format("SkillGesture out of range, skillId={0} skillGesture={1}", iTypeId, itemp));
             return false;

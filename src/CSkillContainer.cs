@@ -8,7 +8,7 @@ using UnityEngine;
 public class CSkillContainer
 {
     private IcRole m_owner;
-    public  CBaseSkill[] m_skillOfGesture= new CBaseSkill[(int)eSkillGestureType.gest_count];
+    public  CBaseSkill[] m_skillOfGesture= new CBaseSkill[(int)eSkillGestureType.Max];
 
     // 技能列表
     private Dictionary<int, CBaseSkill> m_oSkill = new Dictionary<int, CBaseSkill>();

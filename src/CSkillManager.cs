@@ -166,7 +166,7 @@ public class CSkillManager
 
             // 读取技能数据
             int itemp = 0;
-            for (int i = 0; i < (int)eAttrDB.MAX; i++)
+            for (int i = 0; i < (int)eAttrDB.NUM_ROLEATTR; i++)
             {
                 itemp = 0;
 

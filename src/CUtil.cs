@@ -49,7 +49,7 @@ public static class CUtil
     /// Clones the prefab under parent with an identity local transform; bSetLayer gives the clone
     /// and its children the parent's layer.
     /// </summary>
-    public static GameObject AddChild(GameObject parent, GameObject prefab, bool bSetLayer = true)
+    public static GameObject AddChild(GameObject parent, UnityEngine.Object prefab, bool bSetLayer = true)
     {
         if (prefab == null)
             return null;
@@ -125,6 +125,12 @@ public static class CUtil
             children[i].transform.parent = null;
             UnityEngine.Object.Destroy(children[i]);
         }
+    }
+
+    public static void DeleteAllChildren(Transform parent)
+    {
+        if (parent != null)
+            DeleteAllChildren(parent.gameObject);
     }
 
     public static void Destroy(UnityEngine.Object obj, float fDelay = 0.0f)
@@ -330,7 +336,7 @@ public static class CUtil
     /// <summary>
     /// Maps value from [min, max] onto [0, 1], clamped.
     /// </summary>
-    public static float ConvertAndClamp01(float value, float min, float max)
+    public static float ConvertAndClamp01(this float value, float min, float max)
     {
         if (max - min == 0.0f)
             return 0.0f;
@@ -492,9 +498,9 @@ public static class CUtil
     }
 
     //------------------------------------------------------------------ time
-    public static long TimeSpanInMilliseconds(DateTime end, DateTime start)
+    public static int TimeSpanInMilliseconds(DateTime end, DateTime start)
     {
-        return (long)(end - start).TotalMilliseconds;
+        return (int)(end - start).TotalMilliseconds;
     }
 
     public static int UnixTime()

@@ -72,7 +72,7 @@ public class CbuttonInfo : MonoBehaviour
     //判断是活动该不该显示
     private void ComnpareInfo()
     {
-        int level = CGameWorld.MainRole().GetAttr((int)enumPLAYER_ATTRIBUTE.ATTR_LEVEL);
+        int level = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
         // Below the opening level no badge is shown, whatever the counts are.
         if (level < m_pActiveInfo.m_iOpenLvl)
         {

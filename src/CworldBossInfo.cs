@@ -124,7 +124,7 @@ public class CworldBossInfo : MonoBehaviour
         if (bossId == 6512)//这个任务是存在因为等级关系 要挑转
         {
             //取职业
-            int job = CGameWorld.MainRole().GetAttr((int)enumPLAYER_ATTRIBUTE.ATTR_JOB);
+            int job = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_METIER);
             if (job == 2)
             {
                 bossId = 6516;

@@ -82,6 +82,7 @@ public enum EPlayerSaveAttr
     EPSA_VipExp = 12,
     EPSA_ShengWang = 14,
     EPSA_RongYu = 15,
+    EPSA_GuildBossHp = 16,
     EPSA_FengStone = 20,
     EPSA_ProtectExpTime = 24,
     EPSA_GongXian = 26,
@@ -100,6 +101,7 @@ public enum EPlayerSaveAttr
     EPSA_WarVal = 43,
     EPSA_TongBanType = 44,
     EPSA_YuanLiGongJi = 45,
+    EPSA_HuoLi = 46,
     EPSA_MAX = 48,
 }
 

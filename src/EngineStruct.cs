@@ -146,6 +146,7 @@
 		eMapType_city,
 		eMapType_dungeon,
 		eMapType_dungeon_team,
+		eMapType_LiGei,
 	}
 	public enum eMapTypeSub
 	{

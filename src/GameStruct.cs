@@ -11,6 +11,9 @@
 		CS_OTHER,
 		CS_LIFE,
 		CS_MAX,
+		NUM = CS_OTHER,
+		CS_ACTIVE = CS_MAGIC,
+		Item = CS_MAX,
 	}
 	/// <summary>
 	/// Shared names sit at different numbers here than in eScreenText (Continus is 9 vs 1), so

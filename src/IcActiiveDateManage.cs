@@ -54,22 +54,6 @@ public class IcActiiveDateManage
         public stItemInfo[] m_iAwards = new stItemInfo[5];
         public string m_JieshaoStr = string.Empty;
     }
-    //在store添加年轻人节日活动数据
-    public class StJieRiActive
-    {
-        public int m_iActiveId;
-        public string m_activeName;
-        public int m_iOpenLvl;
-        public int[] m_iGetnpcId = new int[2];
-        public string m_ActiveMubiaoName;
-        public string m_leftSpriteName;
-        public stItemInfo[] m_iAwards = new stItemInfo[5];
-        public int m_iOpen;
-        public int m_iCishuNum; //次数开关 
-        public string m_JieshaoStr = string.Empty; //界面简介
-        public string m_ActiveNamePicName; //活动名字图片
-    }
-
     public class CHechengData
     {
         public int m_ItemId;
@@ -775,7 +759,7 @@ public class IcActiiveDateManage
     //根据职业加载技能书信息
     public bool LoadstExChangeSkillBook()
     {
-        int iZhiyeid = CGameWorld.MainRole().GetAttr((int)ENTITY_ATTR_DEF.ENTITY_ATTR_CURR_CONFIG);
+        int iZhiyeid = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_METIER);
         // Reloads only when the player's config value changes; a repeat call with the same value
         // returns false without touching the list.
         if (this.m_iInitZhiyeId == iZhiyeid)
@@ -866,7 +850,7 @@ public class IcActiiveDateManage
         stExChangeSkillBook pStruct = null;
         CIsItem pSkillBook = null;
 
-        int level = CGameWorld.MainRole().GetAttr((int)ENTITY_ATTR_DEF.ENTITY_ATTR_LEVEL);
+        int level = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
         CSkillContainer pSkillCtn = CGameWorld.MainRole().GetPSkill();
         if (pSkillCtn == null)
         {

@@ -128,6 +128,6 @@ public class IcAidePanelManager : MonoBehaviour
 	{
 		// The map window is shown again after this panel is removed.
 		IcCommonUIManager.Instance.DeleteWindow("aidepanel", true);
-		IcCommonUIManager.Instance.SetWindowState(IcCommonUIManager.Instance.GetMapType(), bIsActive: true);
+		IcCommonUIManager.Instance.SetWindowState(IcCommonUIManager.Instance.GetMapType(), bState: true);
 	}
 }

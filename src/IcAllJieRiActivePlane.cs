@@ -198,7 +198,7 @@ public class IcAllJieRiActivePlane : MonoBehaviour
 
         // The level gate runs before any routing, so a player below the unlock level is never sent
         // anywhere and the panel stays open.
-        int iCurLvl = CGameWorld.MainRole().GetAttr((int)eAttributeFLAG.ATTR_LV);
+        int iCurLvl = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
         int iOpenLvl = m_pdata.m_iOpenLvl;
         if (iCurLvl < iOpenLvl)
         {
@@ -207,7 +207,7 @@ public class IcAllJieRiActivePlane : MonoBehaviour
         }
         // The face attribute is 1-based, so it is shifted to a 0-based index before GetNpcId looks
         // up the per-face target.
-        int iFaceId = CGameWorld.MainRole().GetAttr((int)eAttributeFLAG.ATTR_FACE) - 1;
+        int iFaceId = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_CAMP) - 1;
 
         // A first entry of 1 marks a monster target and is used as is; any other value is replaced
         // by the face-specific target.
@@ -355,7 +355,7 @@ public class IcAllJieRiActivePlane : MonoBehaviour
         m_otherActivePanel.SetActive(true);
         m_GoBtn.SetActive(true);
 
-        int iFaceId = CGameWorld.MainRole().GetAttr((int)eAttributeFLAG.ATTR_FACE) - 1;
+        int iFaceId = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_CAMP) - 1;
         int iGetNpc = m_pdata.m_iGetnpcId[0];
 
         if (iGetNpc != 1)
@@ -424,7 +424,7 @@ public class IcAllJieRiActivePlane : MonoBehaviour
             return;
         }
         bool isEnoughDay = false;
-        int login = CGameWorld.MainRole().GetSaveAttr((int)ESaveAttrIndex.LOGIN_DAY);
+        int login = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_LoginDay);
         // Only the last two decimal digits of the saved value are the login day count. For
         // example, 305 gives 5, so days 0 to 4 count as reached.
         int CountDay = (int)(login % 100);
@@ -494,7 +494,7 @@ public class IcAllJieRiActivePlane : MonoBehaviour
         }
 
         int iOpenLvl = pdata.m_iOpenLvl;
-        int iCurLvl = CGameWorld.MainRole().GetAttr((int)eAttributeFLAG.ATTR_LV);
+        int iCurLvl = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
         if (iCurLvl >= iOpenLvl)
 		{
             // StopAllCoroutines also stops WaitTime if its 0.3 s delay has not ended yet. It also

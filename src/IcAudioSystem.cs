@@ -198,7 +198,7 @@ public class IcAudioSystem : MonoBehaviour
 		ChangeState(eAudioType.Sound, true);
 	}
 
-    public void PlaySound(string fileName, float volume, bool loop)
+    public void PlaySound(string fileName, float volume = 1f, bool loop = false)
     {
         if (m_muteSound)
         {

@@ -288,7 +288,7 @@ public class IcBillboard : MonoBehaviour
         list.AddLast(node);
     }
 
-    public static void PushMessage(string text, Priority prior, int repeatCount)
+    public static void PushMessage(string text, Priority prior, int repeatCount = 1)
     {
         if (mInstance != null)
         {

@@ -442,7 +442,7 @@ public class IcCaiquanActive : MonoBehaviour
         OpenAndClose(index);
         if (iNum != 0)
         {
-            IcShowGetAward.GetreadyOne(iNum);
+            IcShowGetAward.GetreadyOne(iNum, 1);
         }
     }
 

@@ -1019,7 +1019,7 @@ public class IcCityHandleUI : MonoBehaviour
 		case 1:
 			if (IcCommonUIManager.Instance.ActiveJoinManage == null)
 			{
-				CGameWorld.GetUIManager().AddWindow("ActiveJoinPanel", 0f, bCanLeft: false);
+				CGameWorld.GetUIManager().AddWindow("ActiveJoinPanel", 0f, false);
 			}
 			break;
 		case 2:
@@ -1060,7 +1060,7 @@ public class IcCityHandleUI : MonoBehaviour
 		case 5:
 			if (IcCommonUIManager.Instance.WorldAnswerManage != null)
 			{
-				IcCommonUIManager.Instance.WorldAnswerManage.ShowGaObj(show: true);
+				IcCommonUIManager.Instance.WorldAnswerManage.ShowGaObj(true);
 			}
 			else
 			{
@@ -1382,8 +1382,8 @@ public class IcCityHandleUI : MonoBehaviour
 		}
 		if (CGameWorld.GetMap().IsMainCityMap() && CGameWorld.GetMap().IsLoaded())
 		{
-			IcCommonUIManager.Instance.SetWindowState(IcCommonUIManager.Instance.GetMapType());
-			IcCommonUIManager.Instance.OpenWindow(IcCommonUIManager.Instance.FightDeadChoose, showBg: false, needClose: true);
+			IcCommonUIManager.Instance.SetWindowState(IcCommonUIManager.Instance.GetMapType(), true);
+			IcCommonUIManager.Instance.OpenWindow(IcCommonUIManager.Instance.FightDeadChoose, false, true);
 		}
 		IcCommonUIManager.Instance.FightDeadChoose = string.Empty;
 	}
@@ -1659,14 +1659,14 @@ public class IcCityHandleUI : MonoBehaviour
 					CIsObject cIsObject = icRole.GetEquipBox().FindPetItemByPort(cIsItem.m_ePart);
 					if (cIsObject != null)
 					{
-						int zhanLi = cIsObject.GetZhanLi(isMain: true);
+						int zhanLi = cIsObject.GetZhanLi(true);
 						int attr = cIsObject.m_oData.GetAttr(1);
 						int zhanLiToLvl = m_newObject.GetZhanLiToLvl(attr);
 						num = zhanLiToLvl - zhanLi;
 					}
 					else
 					{
-						num = m_newObject.GetZhanLi(isMain: true);
+						num = m_newObject.GetZhanLi(true);
 					}
 				}
 				else
@@ -1722,7 +1722,7 @@ public class IcCityHandleUI : MonoBehaviour
 		{
 			return;
 		}
-		IcAudioSystem.Instance.PlaySound("puton.wav");
+		IcAudioSystem.Instance.PlaySound("puton.wav", 1f, false);
 		CGameWorld.GetUIDataManager().EquipSelRole = m_newRole;
 		if (backPack.QueryItemId((int)m_newObject.m_oId) != null)
 		{
@@ -1749,8 +1749,8 @@ public class IcCityHandleUI : MonoBehaviour
 						}
 						else
 						{
-							int zhanLi = cIsObject.GetZhanLi(isMain: true);
-							int zhanLi2 = m_newObject.GetZhanLi(isMain: true);
+							int zhanLi = cIsObject.GetZhanLi(true);
+							int zhanLi2 = m_newObject.GetZhanLi(true);
 							if (zhanLi > zhanLi2)
 							{
 								GoOnOnGivePetItem(m_newObject);
@@ -1760,7 +1760,7 @@ public class IcCityHandleUI : MonoBehaviour
 								IcCommonUIManager.Instance.CloseItemInfo();
 								IcCommonUIManager.Instance.DeleteAllWindowExpectMain();
 								IcCommonUIManager.Instance.gotoTarget = EMaterialDefault.EMD_Weapon_XiShou;
-								IcCommonUIManager.Instance.OpenWindow("castpanel", showBg: false, needClose: true);
+								IcCommonUIManager.Instance.OpenWindow("castpanel", false, true);
 								IcCommonUIManager.Instance.m_czRecordCobj = m_newObject;
 							}
 						}
@@ -1812,9 +1812,9 @@ public class IcCityHandleUI : MonoBehaviour
 			{
 				return;
 			}
-			if (icRole.GivePetItem(cIsObject, checkOnly: true))
+			if (icRole.GivePetItem(cIsObject, true))
 			{
-				icRole.GivePetItem(cIsObject, checkOnly: false);
+				icRole.GivePetItem(cIsObject, false);
 			}
 		}
 	}

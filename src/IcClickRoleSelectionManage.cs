@@ -204,7 +204,7 @@ public class IcClickRoleSelectionManage : MonoBehaviour
         {
             // A role whose ERA_Color differs from the main role's gets no invite, and the panel
             // just closes.
-            if (SelectRole.GetAttr(ERoleAttr.ERA_Color) != CGameWorld.MainRole().GetAttr(ERoleAttr.ERA_Color))
+            if (SelectRole.GetAttr((int)ERoleAttr.ERA_CAMP) != CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_CAMP))
             {
                 ClosePanel();
                 return;
@@ -250,7 +250,7 @@ public class IcClickRoleSelectionManage : MonoBehaviour
         IcFriendData data = CGameWorld.GetSocialityData().FindFriend (SelectRole.m_iDataId);
         // The button is only dimmed, not disabled. This happens when the role is already listed or
         // either side is below level 10. The own level comes from FightRole, not MainRole.
-        if (null != data || SelectRole.GetAttr(ERoleAttr.ERA_Level) < 10 || CGameWorld.FightRole().GetAttr(ERoleAttr.ERA_Level) < 10)
+        if (null != data || SelectRole.GetAttr((int)ERoleAttr.ERA_LEVEL) < 10 || CGameWorld.FightRole().GetAttr((int)ERoleAttr.ERA_LEVEL) < 10)
         {
             IcCommonUIManager.Instance.SetAlpha(button.transform, 0.5f);
         }

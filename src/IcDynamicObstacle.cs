@@ -29,6 +29,7 @@ public class IcDynamicObstacle : MonoBehaviour
 	{
 		if(data==null) return;
 
+		m_group = data.group;
 		Transform trans = this.transform;
 		trans.position = data.position;
 		trans.rotation = data.rotation;

@@ -273,7 +273,7 @@ public class IcEggFrenzyUI : MonoBehaviour
 
 		case (int)Buttonobj.Button_TryAgain:
                 
-                if ( CGameWorld.MainRole ().GetAttr (eCharAtt.ATT_LEVEL ) < 30)
+                if ( CGameWorld.MainRole ().GetAttr ((int)ERoleAttr.ERA_LEVEL ) < 30)
                 {
                     IcMessageQueue.PushMessage(Language.Get("Tips_HitEgg_1"));
                     return;
@@ -412,7 +412,7 @@ public class IcEggFrenzyUI : MonoBehaviour
             m_slot.ServedObj = itemObject;
         }
         m_slot.Num = itemNum;
-        int iQuality = itemObject.m_oData.GetAttr((int)eObjAtt.ATT_QUALITY);
+        int iQuality = itemObject.m_oData.GetAttr((int)EAttrType.EAT_Star);
         if (iQuality == 5)
         {
             m_isTishi = true;

@@ -23,3 +23,19 @@ public class IcFightDemoTurnData
     public float skillCostTime = 1.0f;
     public float dieAlphaTime = 1.0f;
 }
+
+/// <summary>
+/// One side of a fight demo as its table row gives it: the role type, its offset and scale, and for
+/// the player side the appear animation, weapon effect level and timing.
+/// </summary>
+public struct IcFightDemoRoleData
+{
+    public int roleType;
+    public float offX;
+    public float offY;
+    public float scale;
+    public eAnimatorState playerAppearAni;
+    public int playerWeaponLevel;
+    public float playerWeaponTimeRate;
+    public float delayAudioTime;
+}

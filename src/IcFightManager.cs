@@ -1064,7 +1064,7 @@ public class IcFightManager
                     }
 
                     if (CGameWorld.GetMap() != null)
-                        CGameWorld.GetMap().AddDropItem(item);
+                        CGameWorld.GetMap().AddDropItem(item, false);
 
                     break;
                 }

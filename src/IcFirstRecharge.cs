@@ -48,7 +48,7 @@ public class IcFirstRecharge : MonoBehaviour
             UIEventListener.Get(m_Button[i], i).onClickIndex += onClickButton;
         }
         // Shown against a fixed target of 50, e.g. a saved value of 12 reads "12/50".
-        m_num.text = string.Format("{0}/50", CGameWorld.MainRole().GetSaveAttr((int)ATTR_ID.ATTR_ID_TONGTIAN));
+        m_num.text = string.Format("{0}/50", CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_VipExp));
         m_awardData = CGameWorld.GetItemManager().GetawardData();
         // The loop bound is m_awardObj.Length, so m_slot and the award id and count arrays need at
         // least that many entries.

@@ -501,7 +501,7 @@ public class IcFuMoPKBetUIManager : MonoBehaviour
             return;
         }
 
-        if ( CGameWorld.MainRole().GetSaveAttr((uint)SaveMoney.e_saveAttrJetton) < iYaFen)
+        if ( CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_RongYu) < iYaFen)
         {
             IcMessageQueue.PushMessage("筹码不足！！！");
             return;
@@ -814,7 +814,7 @@ public class IcFuMoPKBetUIManager : MonoBehaviour
 
     private void InitYaFenTypeLabelByCoin()
     {
-        int iCoin = CGameWorld.MainRole().GetSaveAttr((uint)SaveMoney.e_saveAttrJetton);
+        int iCoin = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_RongYu);
         // Chip denominations are chosen by balance tier: up to 100000, up to 500000, or above. The
         // first denomination becomes the default.
         if ( iCoin <= 100000)
@@ -843,7 +843,7 @@ public class IcFuMoPKBetUIManager : MonoBehaviour
 
     private void SetMoFuBi()
     {
-        m_iCurrentFuMoBi = CGameWorld.MainRole().GetAttr((uint)enumATTR_INT.e_ATT_JETTON);
+        m_iCurrentFuMoBi = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_RongYu);
         MyFuMoMoney = CUtil.GetNumToWanFormat(m_iCurrentFuMoBi, true);
     }
 

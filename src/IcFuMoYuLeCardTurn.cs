@@ -36,7 +36,7 @@ public class IcFuMoYuLeCardTurn : MonoBehaviour
         }
     }
 
-    public void ShowToFront(bool bToFront, bool bEndFanPai)
+    public void ShowToFront(bool bToFront, bool bEndFanPai = false)
     {
         m_bToFront = bToFront;
         m_bEndFanPai = bEndFanPai;

@@ -231,7 +231,7 @@ public class IcFujiangInfo : MonoBehaviour {
         {
             iphyle = 0;
         }
-        m_zhiweiLab.text = string.Format("{0}: {1}", GetColStr(Language.Get("TextBtnLocation")), CGameWorld.GetUIDataManager().GetRolePhyle(iphyle));
+        m_zhiweiLab.text = string.Format("{0}: {1}", GetColStr(Language.Get("TextBtnLocation")), CGameWorld.GetUIDataManager().GetRolePhyle(iphyle, false));
 
         SetExp();
         m_jianjieLab.text = string.Format("{0}", prole.GetDesc());

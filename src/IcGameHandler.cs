@@ -199,7 +199,7 @@ public class IcGameHandler : MonoBehaviour
                 }
 			case eDelayEventType.eDelayEventCallFunc:
 				{
-					if (data.eFuncType == eDelayFuncType.attack)
+					if (data.eFuncType == eDelayFuncType.Role)
 					{
 						long id = data.iExtraValue;
 						IcRole role = CGameWorld.GetRoleManager().GetRole(id);
@@ -1307,7 +1307,7 @@ public class IcGameHandler : MonoBehaviour
 		}
         // m_mainRole is only non-null here because a non-null m_cContainer was assigned only when
         // m_mainRole was set.
-        if (m_mainRole.GetAttr(EIsAttr.ISATTR_HP) < 1)
+        if (m_mainRole.GetAttr((int)ERoleAttr.ERA_HP) < 1)
 		{
 			return;
 		}
@@ -1357,7 +1357,7 @@ public class IcGameHandler : MonoBehaviour
 			for (int i = 0, iLen = CGameWorld.MainRole().m_fightServants.Count; i < iLen; ++i)
 			{
 				IcRole pServant = CGameWorld.MainRole().m_fightServants[i];
-                if (pServant.GetAttr(EIsAttr.ISATTR_HP) < 1)
+                if (pServant.GetAttr((int)ERoleAttr.ERA_HP) < 1)
 				{
 					// A dead servant ends the whole pass with return, not continue, so servants
 					// after it get no potion this cycle and the counter is not reset on this

@@ -44,7 +44,7 @@ public class IcGrowthPlanning : MonoBehaviour
         pManage = CGameWorld.GetItemManager();
         // A saved value of 0 here means the plan has not been bought, so every row is grayed as
         // state 3.
-        int iMaxNum = CGameWorld.MainRole().GetSaveAttr((int)ATTR_ID.ATTR_ID_ZHUCHENG);
+        int iMaxNum = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_GrowthPlan);
         for (int i = 0; i < pManage.m_growthPlanDataList.Count; i++)
         {
             // Rows are created only when the list is shorter than the data and are reused on later
@@ -74,7 +74,7 @@ public class IcGrowthPlanning : MonoBehaviour
     public void Alter(int i)
     {
         //成长计划等级
-        if (pManage.m_growthPlanDataList[i].iAwardId[0] <= CGameWorld.MainRole().GetAttr((int)ATTR_ID.ATTR_ID_LEVEL))
+        if (pManage.m_growthPlanDataList[i].iAwardId[0] <= CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL))
         {
             //未领取
             if (CGameWorld.MainRole().IsGrowthPlanning(i) == false)

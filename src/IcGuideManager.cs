@@ -97,7 +97,7 @@ public class IcGuideManager
         // are replaced by the saved progress of the role.
         if (m_iId < 100)
         {
-            m_iId = CGameWorld.MainRole().GetSaveAttr((int)EntityAttr.ENTITY_ATTR_YINDAOID);
+            m_iId = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_YIN_DAO);
         }
 
         // The early chain only starts at level 3 or below, before id 7, and only when the table
@@ -677,7 +677,7 @@ public class IcGuideManager
     {
         // An id of zero or less falls back to the saved progress of the role.
         if (id <= 0)
-            m_iId = CGameWorld.MainRole().GetSaveAttr((int)EntityAttr.ENTITY_ATTR_YINDAOID);
+            m_iId = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_YIN_DAO);
         else
             m_iId = id;
     }

@@ -700,7 +700,7 @@ public class IcHud : MonoBehaviour
 
     public void ShowIndictor(eIndictor eType)
     {
-        if (eType == eIndictor.eNone)
+        if (eType == eIndictor.None)
         {
             if (indictor != null)
                 CUtil.Destroy(indictor.gameObject);

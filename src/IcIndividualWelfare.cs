@@ -235,7 +235,7 @@ public class IcIndividualWelfare : MonoBehaviour
         }
         switch (m_Welfare)
         {
-            case Welfare.Welfare_LOGIN:   //礼包领取界面1-10
+            case Welfare.Welfare_DAY:   //礼包领取界面1-10
                 {
                     // Sign-in days go to the server 1-based, so index 0 is sent as day 1.
                     SendGetDayAward((sbyte)(m_iNum + 1));

@@ -6,7 +6,8 @@ public enum EItemUiMove
 {
     EItem_Money,
     EItem_Exp,
-    EItem_ZhanLi
+    EItem_ZhanLi,
+    EItem_Item
 }
 
 public class IcItemUiMoveManage

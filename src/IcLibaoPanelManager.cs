@@ -522,7 +522,7 @@ public class IcLibaoPanelManager : MonoBehaviour
 			if (packet != null)
 			{
 				packet.WriteShort((short)ECmdGame.ECmd_DailyAward);
-				packet.WriteByte((sbyte)Protocol.ECmdDailyAward.ECmdDailyAward_TakeDayAward);
+				packet.WriteByte((sbyte)ECmdDailyAward.ECmdDailyAward_TakeDayAward);
 				// Day is sent as a signed byte, so day numbers must stay within 127.
 				packet.WriteByte(iDay);
 			}
@@ -576,7 +576,7 @@ public class IcLibaoPanelManager : MonoBehaviour
 			if (m_stars != null && m_stars.Length > 0)
 			{
 				// Star count is the assign attribute plus 1.
-				int iStarLevel = _roleInfo.GetAttr((int)EBaseAttr.assign) + 1;
+				int iStarLevel = _roleInfo.GetAttr((int)ERoleAttr.ERA_STAR) + 1;
 
 				int iMaxStarNum = m_stars.Length;
 				

@@ -638,7 +638,7 @@ public class IcMainCityManage : MonoBehaviour
             case Button_Down_Type.BDT_DaZhao:
                 // The BDT_MINGKE entry is only offered from level 50. The background width is set
                 // to fit 3 or 4 entries (240 or 320).
-                if (CGameWorld.MainRole().GetAttr((int)IcRole.ERoleAttr.ERA_LEVEL) < 50)
+                if (CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL) < 50)
                 {
                     m_allBdtButtons[(int)Button_Down_Type.BDT_MINGKE].SetActive(false);
                     m_beijinSp.width = 240;
@@ -697,7 +697,7 @@ public class IcMainCityManage : MonoBehaviour
                 break;
             case Button_Down_Type.BDT_HaoYou:
                 {
-                    int iLvl = CGameWorld.MainRole().GetAttr((int)IcRole.ERoleAttr.ERA_LEVEL);
+                    int iLvl = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
                     // The friends panel needs level 10. The level is passed into the tip text.
                     if (iLvl < 10)
                     {
@@ -743,7 +743,7 @@ public class IcMainCityManage : MonoBehaviour
                         IcCommonUIManager.Instance.OpenWindow("ShoppingMallUI");
                         break;
                     }
-                    if (CGameWorld.MainRole().GetAttr((int)IcRole.ERoleAttr.ERA_LEVEL) < 30)
+                    if (CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL) < 30)
                     {
                         IcMessageQueue.PushMessage(Language.Get("TipsJiaoYiHangLv"));
                         break;
@@ -1074,7 +1074,7 @@ public class IcMainCityManage : MonoBehaviour
 
 		// This placeholder value is overwritten with the real combat power by SetInfo.
 		IcCommonUIManager.Instance.TaskStateUI.RoleZhanLi = 62;
-        LoadAtlas(CGameWorld.MainRole().GetAttr((int)IcRole.ERoleAttr.ERA_RACE));       //加载技能Atlas
+        LoadAtlas(CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_METIER));       //加载技能Atlas
         if (!IcOpActivityData.HasActivity(eOperatingActivity.JieRiActive))
         {
             // Index 5 is BTop_JieRiHuoDong. It is hidden by disabling the sprite and collider, not
@@ -1147,7 +1147,7 @@ public class IcMainCityManage : MonoBehaviour
         // LoadAtlas builds them once the atlas is loaded.
         if (LogeAtla() == null)
         {
-            LoadAtlas(CGameWorld.MainRole().GetAttr((int)IcRole.ERoleAttr.ERA_RACE));
+            LoadAtlas(CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_METIER));
         }
         else
         {
@@ -1167,7 +1167,7 @@ public class IcMainCityManage : MonoBehaviour
 
 
         // The first-recharge button is hidden from level 50 or when the activity is off.
-        if (CGameWorld.MainRole().GetSaveAttr((int)ERoleSaveAttr.ERA_LEVEL) >= 50 || !IcOpActivityData.HasActivity(eOperatingActivity.TheFirstFlush))
+        if (CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL) >= 50 || !IcOpActivityData.HasActivity(eOperatingActivity.TheFirstFlush))
         {
             m_allRightTopBdtButtons[(int)Button_Top_Type.BTop_ShouChong].GetComponent<UISprite>().enabled = false;      //首充界面
             m_allRightTopBdtButtons[(int)Button_Top_Type.BTop_ShouChong].GetComponent<BoxCollider>().enabled = false;   //首充界面
@@ -1205,7 +1205,7 @@ public class IcMainCityManage : MonoBehaviour
       
         if(LogeAtla() == null)
         {
-            LoadAtlas(CGameWorld.MainRole().GetAttr((int)IcRole.ERoleAttr.ERA_RACE));
+            LoadAtlas(CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_METIER));
         }
         else
         {
@@ -1833,7 +1833,7 @@ public class IcMainCityManage : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.B))
         {
-            CGameWorld.GetGameHandler().SendChat(5, "/additem 11001");
+            CGameWorld.GetGameHandler().SendChat(5, "/additem 11001", null);
         }
         
         if (Input.GetKeyDown(KeyCode.N))
@@ -1886,8 +1886,8 @@ public class IcMainCityManage : MonoBehaviour
         }
         float fRate = 0;
         int iRate = 0;
-        int iValue = m_mainRole.GetAttr((int)IcRole.ERoleAttr.ERA_HP);
-        int iMax = m_mainRole.GetValidAttr((int)IcRole.ERoleAttr.ERA_MAX_HP);
+        int iValue = m_mainRole.GetAttr((int)ERoleAttr.ERA_HP);
+        int iMax = m_mainRole.GetValidAttr((int)ERoleAttr.ERA_MAX_HP);
         if (iMax > 0)
         {
             // Integer percentage capped at 100, e.g. 37/120 gives 30.
@@ -1911,8 +1911,8 @@ public class IcMainCityManage : MonoBehaviour
             HpRate = string.Format("{0}%", iRate);
         }
 
-        iValue = m_mainRole.GetAttr((int)IcRole.ERoleAttr.ERA_MP);
-        iMax = m_mainRole.GetValidAttr((int)IcRole.ERoleAttr.ERA_MAX_MP);
+        iValue = m_mainRole.GetAttr((int)ERoleAttr.ERA_MP);
+        iMax = m_mainRole.GetValidAttr((int)ERoleAttr.ERA_MAX_MP);
         if (iMax > 0)
         {
             iRate = iValue * 100 / iMax;
@@ -1967,7 +1967,7 @@ public class IcMainCityManage : MonoBehaviour
     /// </summary>
     private void UpdateRoleExp()
     {
-        int iLvl = m_mainRole.GetAttr((int)IcRole.ERoleAttr.ERA_LEVEL);
+        int iLvl = m_mainRole.GetAttr((int)ERoleAttr.ERA_LEVEL);
         if (m_iOldLvl != iLvl)
         {
             
@@ -1976,7 +1976,7 @@ public class IcMainCityManage : MonoBehaviour
             m_bUpdateAddExp = false;                    //更新玩家等级升级瞬间停止经验条增加，定值在更新经验
         }
                 
-        int iExp = m_mainRole.GetAttr((int)IcRole.ERoleAttr.ERA_EXP);
+        int iExp = m_mainRole.GetAttr((int)ERoleAttr.ERA_Experience);
 
         if (m_iOldExp != iExp)
         {
@@ -2072,7 +2072,7 @@ public class IcMainCityManage : MonoBehaviour
 						m_iAddExpLvl = iLvl;
 						m_iOldExp = 0;
 						RoleExp = 0;
-						iExp = m_mainRole.GetAttr((int)IcRole.ERoleAttr.ERA_EXP);
+						iExp = m_mainRole.GetAttr((int)ERoleAttr.ERA_Experience);
 						StartAddExp(iExp);	
 					}
                 }
@@ -2826,7 +2826,7 @@ public class IcMainCityManage : MonoBehaviour
                     strState = string.Format(Language.Get("TipsTaskOpenLv"), pTask.m_level);
                 }
 
-                int doeventnum = IcCommonUIManager.Instance.GetDoEventNum((int)IcRole.ERoleAttr.ERA_LEVEL, (int)IcGuide.EGuide.EGuide_FuLao);
+                int doeventnum = IcCommonUIManager.Instance.GetDoEventNum((int)ERoleAttr.ERA_LEVEL, (int)IcGuide.EGuide.EGuide_FuLao);
                 if (doeventnum == 0)
                 {
                    
@@ -2904,7 +2904,7 @@ public class IcMainCityManage : MonoBehaviour
                 }
                 else
                 {
-                    if (pTask.IsType((int)IcTask.ETaskType.ETT_DOING))
+                    if (pTask.IsType((int)TaskType.ETT_DOING))
                     {
                         strState = pTask.GetTaskState();
 
@@ -3290,7 +3290,7 @@ public class IcMainCityManage : MonoBehaviour
                 return;
             }
             // On no-fly maps only collection tasks and task 805 may still be tracked.
-            if (pTask.m_type != (int)IcTask.ETaskType.ETT_COLLECTION && pTask.m_id != 805)
+            if (pTask.m_type != (int)TaskType.ETT_COLLECTION && pTask.m_id != 805)
             {
                 IcMessageQueue.PushMessage(Language.Get("Tips_MainCity_4"));
                 return;
@@ -3329,7 +3329,7 @@ public class IcMainCityManage : MonoBehaviour
             {
                 return;
             } 
-            if (pTask.m_type != (int)IcTask.ETaskType.ETT_COLLECTION && !pTask.CheckFinished(1))
+            if (pTask.m_type != (int)TaskType.ETT_COLLECTION && !pTask.CheckFinished(1))
             {
                 int iKillId = pTask.m_iKillType[0];
                 if(iKillId != 8037 && iKillId != 8038)
@@ -3505,12 +3505,12 @@ public class IcMainCityManage : MonoBehaviour
 			MyTxtResources.GetTmpPicCopy(iconsp, tarIconTexture);
         }
 
-        int iRoleLvl = targetRole.GetAttr((int)IcRole.ERoleAttr.ERA_LEVEL);
+        int iRoleLvl = targetRole.GetAttr((int)ERoleAttr.ERA_LEVEL);
         TarRoleLvl = string.Format("{0}", iRoleLvl);
         
         float fRate = 0;
-        int iValue = targetRole.GetAttr((int)IcRole.ERoleAttr.ERA_HP);
-        int iMax = targetRole.GetValidAttr((int)IcRole.ERoleAttr.ERA_MAX_HP);
+        int iValue = targetRole.GetAttr((int)ERoleAttr.ERA_HP);
+        int iMax = targetRole.GetValidAttr((int)ERoleAttr.ERA_MAX_HP);
         if (iMax > 0)
         {
             fRate = (float)iValue / iMax;
@@ -3562,8 +3562,8 @@ public class IcMainCityManage : MonoBehaviour
             return;
         }
         float fRate = 0;
-        int iValue = targetRole.GetAttr((int)IcRole.ERoleAttr.ERA_HP);
-        int iMax = targetRole.GetValidAttr((int)IcRole.ERoleAttr.ERA_MAX_HP);
+        int iValue = targetRole.GetAttr((int)ERoleAttr.ERA_HP);
+        int iMax = targetRole.GetValidAttr((int)ERoleAttr.ERA_MAX_HP);
         if (m_iTarOldAttr == iValue)
         {
             return;
@@ -3640,14 +3640,14 @@ public class IcMainCityManage : MonoBehaviour
                         IcRole pRole = CGameWorld.GetRoleManager().GetRole(kPet.m_iId);
                         if (pRole != null)
                         {
-                            kPet.SetAttr((int)IcRole.ERoleAttr.ERA_HP, pRole.GetAttr((int)IcRole.ERoleAttr.ERA_HP));
+                            kPet.SetAttr((int)ERoleAttr.ERA_HP, pRole.GetAttr((int)ERoleAttr.ERA_HP));
                         }
-                        if (kPet.GetAttr((int)IcRole.ERoleAttr.ERA_HP) != petInfo.m_iHp)
+                        if (kPet.GetAttr((int)ERoleAttr.ERA_HP) != petInfo.m_iHp)
                         {
-                            int iMax = kPet.GetValidAttr((int)IcRole.ERoleAttr.ERA_MAX_HP);
+                            int iMax = kPet.GetValidAttr((int)ERoleAttr.ERA_MAX_HP);
                             if (iMax > 0)
                             {
-                                fRate = (float)kPet.GetAttr((int)IcRole.ERoleAttr.ERA_HP) / iMax;
+                                fRate = (float)kPet.GetAttr((int)ERoleAttr.ERA_HP) / iMax;
                                 if (fRate > 1f)
                                 {
                                     fRate = 1f;
@@ -3661,7 +3661,7 @@ public class IcMainCityManage : MonoBehaviour
                             IcRole trueRole = CGameWorld.GetRoleManager().GetRole(kPet.m_iId);
                             if (trueRole != null)
                             {
-                                trueRole.SetAttr((int)IcRole.ERoleAttr.ERA_HP, kPet.GetAttr((int)IcRole.ERoleAttr.ERA_HP));
+                                trueRole.SetAttr((int)ERoleAttr.ERA_HP, kPet.GetAttr((int)ERoleAttr.ERA_HP));
                             }
                         }
 
@@ -3776,7 +3776,7 @@ public class IcMainCityManage : MonoBehaviour
         CG_CmdPacket writer = mapNet.BeginWrite();
         
         writer.WriteShort((short)ECmdType.ECmd_HeroAttackChange);
-        writer.WriteByte((sbyte)IcRole.EAttackModel.EAM_ATTACK);
+        writer.WriteByte((sbyte)EAttackModel.EAM_ATTACK);
         writer.WriteInt(pet.m_iDataId);
 
         mapNet.SendNew(writer, EWaitType.EWaitTypeNone);
@@ -3796,7 +3796,7 @@ public class IcMainCityManage : MonoBehaviour
 
         CG_CmdPacket writer = mapNet.BeginWrite();
         writer.WriteShort((short)ECmdType.ECmd_HeroAttackChange);
-        writer.WriteByte((sbyte)IcRole.EAttackModel.EAM_AVOID_ATTACK);
+        writer.WriteByte((sbyte)EAttackModel.EAM_AVOID_ATTACK);
         writer.WriteInt(pet.m_iDataId);
 
         mapNet.SendNew(writer, EWaitType.EWaitTypeNone);
@@ -3816,7 +3816,7 @@ public class IcMainCityManage : MonoBehaviour
 
         CG_CmdPacket writer = mapNet.BeginWrite();
         writer.WriteShort((short)ECmdType.ECmd_HeroAttackChange);
-        writer.WriteByte((sbyte)IcRole.EAttackModel.EAM_FOLLOW_HOST);
+        writer.WriteByte((sbyte)EAttackModel.EAM_FOLLOW_HOST);
         writer.WriteInt(pet.m_iDataId);
         mapNet.SendNew(writer, EWaitType.EWaitTypeNone);
     }
@@ -3938,12 +3938,12 @@ public class IcMainCityManage : MonoBehaviour
                         {
                             teamInfo.SetIconColor(false, true);
                         }
-                        if (kTeamRole.GetAttr((int)IcRole.ERoleAttr.ERA_HP) != teamInfo.m_iHp)
+                        if (kTeamRole.GetAttr((int)ERoleAttr.ERA_HP) != teamInfo.m_iHp)
                         {
                             int iMax = kTeamRole.GetValidAttr((int)ERoleAttr.ERA_MAX_HP);
                             if (iMax > 0)
                             {
-                                fRate = (float)kTeamRole.GetAttr((int)IcRole.ERoleAttr.ERA_HP) / iMax;
+                                fRate = (float)kTeamRole.GetAttr((int)ERoleAttr.ERA_HP) / iMax;
                                
                                 if (fRate > 1f)
                                 {
@@ -4180,7 +4180,7 @@ public class IcMainCityManage : MonoBehaviour
             {
                 continue;
             }
-            if (!m_pSelRole.IsNpcDoType((int)IcAiScript.ENpcDo.ENpcDo_ReadingTask))
+            if (!m_pSelRole.IsNpcDoType((int)E_NpcDoType.ED_NPC_Reading))
             {
                 continue;
             }
@@ -4190,7 +4190,7 @@ public class IcMainCityManage : MonoBehaviour
             }
             if (CGameWorld.GetTaskManager().AddReadingTask(pTask.m_id, m_pSelRole.m_iId))
             {
-                if (m_pSelRole.IsNpcDoType((int)IcAiScript.ENpcDo.ENpcDo_ReadingTask) && m_pSelRole.GetRoleInfo() != null)
+                if (m_pSelRole.IsNpcDoType((int)E_NpcDoType.ED_NPC_Reading) && m_pSelRole.GetRoleInfo() != null)
                 {
                     int otherAction = m_pSelRole.GetTeShuNum();
                     if (otherAction > 0)
@@ -4353,7 +4353,7 @@ public class IcMainCityManage : MonoBehaviour
 	public void AllPvpBdtButtonClick(GameObject go, int iIndex)
 	{
 		// PK modes unlock at level 30, which also blocks opening the dropdown below it.
-		if (CGameWorld.MainRole().GetAttr((int)IcRole.ERoleAttr.ERA_LEVEL) < 30)
+		if (CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL) < 30)
 		{
 			IcMessageQueue.PushMessage(Language.Get("Tips_MainCity_9"));
 			return; 
@@ -4425,7 +4425,7 @@ public class IcMainCityManage : MonoBehaviour
     /// </summary>
     public void ShowDoubelExpTime()
     {
-        int m_iTime = CGameWorld.MainRole().GetSaveAttr((int)IcRole.ERoleAttr.ERA_PROTECTEXPTIME);
+        int m_iTime = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_ProtectExpTime);
 
         if (m_iTime > 0)
         {
@@ -4440,7 +4440,7 @@ public class IcMainCityManage : MonoBehaviour
                 m_iShengyuTime = 0;
                 m_DoubelExpTimeLab.transform.parent.gameObject.SetActive(false);
                 m_iAllDoubleExpTime = 0;
-                CGameWorld.MainRole().SetSaveAttr((int)IcRole.ERoleAttr.ERA_PROTECTEXPTIME, 0);
+                CGameWorld.MainRole().SetSaveAttr((int)EPlayerSaveAttr.EPSA_ProtectExpTime, 0);
                 return;
             }
             m_DoubelExpTimeLab.transform.parent.gameObject.SetActive(true);
@@ -4515,7 +4515,7 @@ public class IcMainCityManage : MonoBehaviour
             }
             m_StartOnlineAwardBtn.transform.parent.gameObject.SetActive(true);
 
-            int iTen = CGameWorld.MainRole().GetSaveAttr((int)ERoleSaveAttr.ERSA_SHANGGUO);
+            int iTen = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_ShangGuo);
             int iThis = CGameWorld.GetApp().serverTime;
             if (iThis > iTen)
             {

@@ -23,6 +23,7 @@ public class IcMallQuotaManager : MonoBehaviour
 
     public void OnEnable()
     {
+        IcCommonUIManager.Instance.mallQuatoManager = this;
         ShowMallQuotaItems();
     }
 

@@ -866,7 +866,7 @@ public class IcMapPanelManager : MonoBehaviour
             m_miniPlayer.parent.localPosition = m_referenceVector;
             UpdateMapInfo(m_mapTexture, MapColliderSize);
         }
-        int iSaveFlyTime = CGameWorld.MainRole().GetSaveAttr((int)SaveAttr.ATTR_FLY_TIME);
+        int iSaveFlyTime = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_FlyCount);
         this.RemainTime = string.Format("{0}:    {1}", Language.Get("TextLastFlyTime"), iSaveFlyTime);
     }
 

@@ -362,7 +362,7 @@ public class IcMercenaryPanelManage : MonoBehaviour
         sbyte starcount = pPacket.ReadSByte();
         // The star count is stored in ERA_LEVEL. ShowFujiangInfo reads stars from that same
         // attribute, so the change shows up on Refresh.
-        role.SetAttr(ERoleAttr.ERA_LEVEL, starcount);
+        role.SetAttr((int)ERoleAttr.ERA_LEVEL, starcount);
         role.CountAttr();
         int rolefight = role.GetZhanLi();
 
@@ -446,7 +446,7 @@ public class IcMercenaryPanelManage : MonoBehaviour
         {
             return;
         }
-        role.SetAttr(ERoleAttr.ERA_QUALITY, iquality);
+        role.SetAttr((int)ERoleAttr.ERA_QUALITY, iquality);
         role.CountAttr();
 
         int iZhanli=m_pRole.GetZhanLi();
@@ -490,13 +490,13 @@ public class IcMercenaryPanelManage : MonoBehaviour
         }
         else if (iDoType == 2)
         {
-            role.SetAttr(ERoleAttr.ERA_LEVEL, 1);
+            role.SetAttr((int)ERoleAttr.ERA_LEVEL, 1);
         }
         else if (iDoType == 3)
         {
             role.SetAttr((int)ERoleAttr.ERA_BACK_PACK_RESTRICT, 1);
             role.SetAttr((int)ERoleAttr.ERA_PROPERTY_POINT, 0);
-            role.SetAttr(ERoleAttr.ERA_LEVEL, 1);
+            role.SetAttr((int)ERoleAttr.ERA_LEVEL, 1);
 
         }
         role.CountAttr();
@@ -912,7 +912,7 @@ public class IcMercenaryPanelManage : MonoBehaviour
             return;
         }
 
-        int ilevel = m_pRole.GetAttr(ERoleAttr.ERA_QUALITY);
+        int ilevel = m_pRole.GetAttr((int)ERoleAttr.ERA_QUALITY);
         if (ilevel < 0)
         {
             ilevel = 0;
@@ -927,7 +927,7 @@ public class IcMercenaryPanelManage : MonoBehaviour
         RoleFight = string.Format("{0} {1}",GetXitongColStr(Language.Get("ZhanLi") + "："), m_pRole.GetZhanLi());
         IcCommonUIManager.Instance.TaskStateUI.RoleZhanLi = m_pRole.GetZhanLi();
 
-        int iStarlevel = m_pRole.GetAttr(ERoleAttr.ERA_LEVEL);
+        int iStarlevel = m_pRole.GetAttr((int)ERoleAttr.ERA_LEVEL);
         m_Star.ShowStars(iStarlevel);
 
         // Each list item is refreshed against a fresh servant list by position. This assumes the
@@ -1016,7 +1016,7 @@ public class IcMercenaryPanelManage : MonoBehaviour
         {
             return;
         }
-        m_roleShow = CGameWorld.GetShowManager().CreateRoleShow(role.GetTypeId(), role, ShowType.WINDOW);
+        m_roleShow = CGameWorld.GetShowManager().CreateRoleShow(role.GetTypeId(), role, (int)ShowType.WINDOW);
         m_modeView.RefreshView(m_roleShow);
         if (m_roleShow != null)
         {

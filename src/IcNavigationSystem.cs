@@ -37,7 +37,7 @@ public class IcNavigationSystem
             NPCPOSINFO stPosData;
             if (takePosData.Get(npcId, out stPosData) && stPosData != null)
             {
-                int iRoleChgId = CGameWorld.MainRole().GetAttr(ROLE_ATTR.ROLE_ATT_HUANID) - 1;
+                int iRoleChgId = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_HUANID) - 1;
                 if (iRoleChgId < 0 || iRoleChgId > 1)
                 {
                     iRoleChgId = 0;

@@ -143,7 +143,7 @@ public class IcNewGuideManagerUI : MonoBehaviour
         int lv = CGameWorld.MainRole().GetLevel();
         // Players above level 5, or whose saved guide progress is at 7 or higher, are taken out of
         // the tutorial.
-        if (lv > 5 || CGameWorld.MainRole().GetSaveAttr((int)ENuOperationData.enOpData_QianGuide) >= 7)
+        if (lv > 5 || CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_YIN_DAO) >= 7)
         {
             IsInNewGuild = false;
             CGameWorld.GetGuideManager().KeyId = 0;

@@ -74,7 +74,7 @@ public class IcNpcSpecialUI : MonoBehaviour
         this.m_modeView.transform.localPosition = new Vector3(-260.0f, -321.0f, -525.0f);
         ClearRoleShow();
 
-        this.m_roleShow = CGameWorld.GetShowManager().CreateRoleShow(role.GetTypeId(), role, (int)eModeShowType.eMST_UI);
+        this.m_roleShow = CGameWorld.GetShowManager().CreateRoleShow(role.GetTypeId(), role, (int)ShowType.WINDOW);
         this.m_modeView.transform.localPosition += new Vector3(0.0f, (1.0f-role.GetRoleShowData().modelTaskY)*150.0f, 0.0f);
         this.m_modeView.RefreshView(this.m_roleShow);
         if(null!=this.m_roleShow)

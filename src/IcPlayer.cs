@@ -605,7 +605,7 @@ public class IcPlayer : IcRole
         ClearAllSkill();
         RemoveTapEffect();
         DeselectRole();
-        SetPkState((int)PKModel.PEACE);  //清空player pk状态
+        SetPkState((int)IcRole.EPkModel.EPM_PEACE);  //清空player pk状态
     }
     void ClearInfo()
     {
@@ -1214,7 +1214,7 @@ public class IcPlayer : IcRole
             CG_CmdPacket pPackage = pNet.BeginWrite();
             if (pPackage != null)
             {
-                pPackage.WriteShort((short)eMapCommand.MapCommand_Item);
+                pPackage.WriteShort((short)CmdDefine.c2r_do_item);
                 pPackage.WriteByte((sbyte)CItemCmd_CS.ChangePart);
                 pPackage.WriteInt(pItem.m_iItemID);
                 return pNet.Send(pPackage);
@@ -1232,8 +1232,8 @@ public class IcPlayer : IcRole
             CG_CmdPacket pPackage = pNet.BeginWrite();
             if (pPackage != null)
             {
-                pPackage.WriteShort((short)eMapCommand.MapCommand_Item);
-                pPackage.WriteByte((sbyte)CItemCmd_CS.XiShouLianHua);
+                pPackage.WriteShort((short)CmdDefine.c2r_do_item);
+                pPackage.WriteByte((sbyte)CmdDefine.CMD_ITEM_XISHOU);
                 pPackage.WriteInt(iid);            //道具ID
                 pPackage.WriteInt(iEquadIn);        //装备处于第几格
                 pPackage.WriteInt(iXiId);           //装备和技能匹配
@@ -1597,7 +1597,7 @@ public class IcPlayer : IcRole
 
         // Death keeps auto fight on only when advanced auto fight is active and the
         // iTERMINATION_AI config bit is set.
-        if (!(m_bAutoFightGaoJi && IcSystemConfig.GiveItemGet((int)CGiveBit.iTERMINATION_AI)))
+        if (!(m_bAutoFightGaoJi && IcSystemConfig.GiveItemGet((int)ESmartAuto.iTERMINATION_AI)))
         {
             SetAutoFight(false);
         }
@@ -1619,14 +1619,14 @@ public class IcPlayer : IcRole
                     // manager's cached map monsters.
                     if (type == 1)//1为原地复活
                     {
-                        ReliveMode = (sbyte)CCreatureDeath.ResurrenceMode.LOCALITY;
+                        ReliveMode = (sbyte)CmdDefine.RELIVE_CMD_YUANDI;
                     }
                     else
                     {
                         CGameWorld.GetTaskManager().m_oAllMapMon.Clear();
                     }
 
-                    pPackage.WriteShort((short)eMapCommand.MapCommand_Creature);
+                    pPackage.WriteShort((short)CmdDefine.c2r_relive);
                     pPackage.WriteByte(ReliveMode);
                     pNet.Send(pPackage);
                 }
@@ -1656,7 +1656,7 @@ public class IcPlayer : IcRole
             CG_CmdPacket pPackage = pNet.BeginWrite();
             if (pPackage != null)
             {
-                pPackage.WriteShort((short)eMapCommand.MapCommand_Chat);
+                pPackage.WriteShort((short)CmdDefine.c2r_attack_state);
                 pPackage.WriteByte((sbyte)IcChatMessageCmd_CS.ChangePKModel);
                 pPackage.WriteByte((sbyte)state);
                 pNet.Send(pPackage);
@@ -1692,7 +1692,7 @@ public class IcPlayer : IcRole
             m_bAutoFightGaoJi = false;
         }
 
-        if(m_bAutoFightGaoJi && IcSystemConfig.GiveItemGet((int)CGiveBit.iFORBID_1)) 
+        if(m_bAutoFightGaoJi && IcSystemConfig.GiveItemGet((int)ESmartAuto.Return)) 
         {
             IcCommonUIManager.Instance.IsBackFirst = false; 
         }
@@ -2102,10 +2102,10 @@ public class IcPlayer : IcRole
                         }
                         return;
                     }
-                    else if (role.IsPlayerOrServant() && GetPkState() != (int)PKModel.SLAUGHTER)
+                    else if (role.IsPlayerOrServant() && GetPkState() != (int)IcRole.EPkModel.EPM_EVIL)
                     {
                         CBaseMap tmepMapId = CGameWorld.GetMap();
-                        if (tmepMapId != null && !tmepMapId.IsStateAttr((long)StateAttr.PKBalk))
+                        if (tmepMapId != null && !tmepMapId.IsStateAttr((long)EMapState.PKBalk))
                         {
                             bDone2 = true;
                             IcRole pr = CGameWorld.g_ScriptRole;
@@ -2167,7 +2167,7 @@ public class IcPlayer : IcRole
                             else
                             {
                                 // 处理传送NPC
-                                if (role.IsNpcDoType((int)CNewServantInfo.ENpcDoType.TRANSFERNPC))
+                                if (role.IsNpcDoType((int)E_NpcDoType.TRANSFERNPC))
                                 {
                                     if (CGameWorld.GetTaskManager().IsTaskkillTarReading()  && IcCommonUIManager.Instance.MainCityManage != null)
                                     {
@@ -2262,7 +2262,7 @@ public class IcPlayer : IcRole
         if (pRole != null)
         {
             CG_CmdPacket pPack = CGameWorld.GetApp().MapNet.BeginWrite();
-            pPack.WriteShort((short)eMapCommand.MapCommand_Npc);
+            pPack.WriteShort((short)CmdDefine.c2r_attack);
             pPack.WriteByte((sbyte)NpcCmd_CS.ATTACK);
             pPack.WriteInt((int)pRole.m_iId);
             CGameWorld.GetApp().MapNet.Send(pPack);

@@ -90,7 +90,7 @@ public class IcRecharge : MonoBehaviour
     {
         for (int i = 0; i < 7; i++)
         {
-            if (i == 0 && CGameWorld.MainRole().GetSaveAttr((int)eRoleAttr.eAttr_Inapp) > 0)
+            if (i == 0 && CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_Inapp) > 0)
                 continue;
 
             money[i] = Instantiate(m_Icmoney) as IcDiamond;
@@ -140,7 +140,7 @@ public class IcRecharge : MonoBehaviour
             m_VipLvl = m_viplv0 + 1;
         else
             m_VipLvl = m_viplv0;
-        int vipExp = CGameWorld.MainRole().GetSaveAttr((int)eRoleAttr.EAttrVipExp);
+        int vipExp = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_VipExp);
         int iNextLvVipExp = CGameWorld.GetItemManager().GetVipPower(m_VipLvl).m_iVipExp;
 
         if (iNextLvVipExp < 1)

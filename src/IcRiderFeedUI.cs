@@ -1203,7 +1203,7 @@ public class IcRiderFeedUI : MonoBehaviour
         {
             m_itemPanel.gameObject.SetActive(true);
             //--加载背包数据源--//
-            m_itemPanel.SetItems(EFilterType.EFT_XQ_Baoshi, EIsType.EIS_Baolie_PSTONE, null);
+            m_itemPanel.SetItems(EFilterType.EFT_XQ_Baoshi, EIsType.EIS_Baolie_PSTONE, null, 1);
         }
     }
 

@@ -209,7 +209,7 @@ public class IcRiderInfoManager : MonoBehaviour {
 			return;
 		}
 
-		int iLvl = cData.GetAttr( (int)ICsItemAttr.ICE_ITEM_LEVEL );
+		int iLvl = cData.GetAttr( (int)EAttrType.EAT_Lvl );
 
 		// Above level 14 the preview button is hidden.
 		if( iLvl > 14 && null != m_viewButtonTweenPos )
@@ -581,7 +581,7 @@ public class IcRiderInfoManager : MonoBehaviour {
 			return;
 		}
 
-		int iRealLvl = cData.GetAttr( (int)ICsItemAttr.ICE_ITEM_LEVEL );
+		int iRealLvl = cData.GetAttr( (int)EAttrType.EAT_Lvl );
 
 		int iType = 0;
 

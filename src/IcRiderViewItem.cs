@@ -138,7 +138,7 @@ public class IcRiderViewItem : MonoBehaviour
         CIsData pData = m_pObj.QueryData();
         CIsItem pItem = m_pObj.QueryItem();
         if (pData == null || pItem == null) { return; }
-        int currentJie = m_iJieNum == m_iNowRideJie ? pData.GetAttr(EAttributes.EATTR_JIE) : m_iLevel;
+        int currentJie = m_iJieNum == m_iNowRideJie ? pData.GetAttr((int)EAttrType.EAT_EvoLvl) : m_iLevel;
     }
 
     private void SetNameType(int iNameIndex, int iLvl)
@@ -350,7 +350,7 @@ public class IcRiderViewItem : MonoBehaviour
         if (m_pObj == null) { return; }
         CIsData pData = m_pObj.QueryData();
         if (pData == null) { return; }
-        m_iNowRideJie = pData.GetAttr(EAttributes.EATTR_JIE);
+        m_iNowRideJie = pData.GetAttr((int)EAttrType.EAT_EvoLvl);
         // 获得当前阶
         if (m_iNowRideJie > 14)
         {
@@ -503,7 +503,7 @@ public class IcRiderViewItem : MonoBehaviour
         if (m_pObj == null) { return; }
         CIsData pData = m_pObj.QueryData();
         if (pData == null) { return; }
-        m_iNowRideJie = pData.GetAttr(EAttributes.EATTR_JIE);
+        m_iNowRideJie = pData.GetAttr((int)EAttrType.EAT_EvoLvl);
         // 获得当前阶
         if (m_iNowRideJie > 14)
         {

@@ -6,6 +6,15 @@ using UnityEngine;
 
 public class IcRole : CBaseCreature, IFollowTarget
 {
+    /// <summary>PK modes as GetPkState returns them: 3 the guild mode, 4 peace.</summary>
+    public enum EPkModel
+    {
+        EPM_GROUP = 0,
+        EPM_EVIL = 1,
+        EPM_GANG = 3,
+        EPM_PEACE = 4,
+    }
+
     protected float m_bDeleteTime = float.MaxValue;                                         // 延迟删除时间
 
     private int m_aiState = -1;                                                             // AI思考状态
@@ -42,7 +51,7 @@ public class IcRole : CBaseCreature, IFollowTarget
 
     public bool m_bFightServant;                                // 是否是战斗状态的宝宝
 
-    protected IcHitCounter m_hitCounter;
+    protected IcDamageCounter m_hitCounter;
     protected bool m_bDelete;
     #region Hud
     public IcRoleHud m_hud;
@@ -297,7 +306,7 @@ public class IcRole : CBaseCreature, IFollowTarget
     {
         if (m_hitCounter == null)
         {
-            m_hitCounter = new IcHitCounter();
+            m_hitCounter = new IcDamageCounter();
         }
     }
 
@@ -455,7 +464,7 @@ public class IcRole : CBaseCreature, IFollowTarget
         }
     }
 
-    public void ShowSkillAttackAreaEffect(CBaseSkill skill, Vector3 myPosition, Vector3 enemyPosition, Vector3 dir, float duration)
+    public void ShowSkillAttackAreaEffect(CBaseSkill skill, Vector3 myPosition, Vector3 enemyPosition, Vector3 dir, float duration = 1.0f)
     {
         if (m_roleEffect != null)
         {
@@ -1669,7 +1678,7 @@ public class IcRole : CBaseCreature, IFollowTarget
             if (cmd != null)
             {
                 cmd.WriteShort(1 * 1000 + 13);
-                cmd.WriteByte((sbyte)ECmdSub.TYPE_OTHER_GIVE_ITEM);
+                cmd.WriteByte((sbyte)CmdDefine.PET_GIVE_ITEM);
                 cmd.WriteInt(iPetId);
                 cmd.WriteInt((int)pObj.m_oId);
 
@@ -1698,7 +1707,7 @@ public class IcRole : CBaseCreature, IFollowTarget
             if (cmd != null)
             {
                 cmd.WriteShort(1 * 1000 + 13);
-                cmd.WriteByte((sbyte)ECmdSub.TYPE_OTHER_GET_ITEM);
+                cmd.WriteByte((sbyte)CmdDefine.PET_GET_ITEM);
                 cmd.WriteInt(iPetId);
                 cmd.WriteByte((sbyte)(int)iPort);
                 if (network.Send(cmd))
@@ -2439,7 +2448,7 @@ public class IcRole : CBaseCreature, IFollowTarget
             PlayAudio(skill.GetSkillInfo().m_szSkillHitSound, eRoleAudio.Beaten);
         }
 
-        if (hitState == CMD.HIT_18_PAIJI)
+        if (hitState == CmdDefine.HIT_GEDANG)
         {
             if (HasAnimatorState(eAnimatorState.parry))
             {
@@ -2628,11 +2637,11 @@ public class IcRole : CBaseCreature, IFollowTarget
                 {
                     AddDamageUIText(eDamageType.shao_mp, num, hpEvent.caster);
                 }
-                else if (hpEvent.hitState == CMD.HIT_25_ZHI_LIAO)
+                else if (hpEvent.hitState == CmdDefine.HIT_GOOD_END_FIGHT)
                 {
                     AddDamageUIText(eDamageType.FightAddHp, num, hpEvent.caster);
                 }
-                else if (hpEvent.hitState == CMD.HIT_12_BAOJI_ZHILIAO)
+                else if (hpEvent.hitState == CmdDefine.HIT_SKILL_GOOD_DOUBLE)
                 {
                     AddDamageUIText(eDamageType.FightAddHp_d, num, hpEvent.caster);
                 }
@@ -2645,19 +2654,19 @@ public class IcRole : CBaseCreature, IFollowTarget
             {
                 if (!CmdDefine.IsHitGoodState(hpEvent.hitState))
                 {
-                    if (hpEvent.hitState == CMD.HIT_20_XISHOU)
+                    if (hpEvent.hitState == CmdDefine.HIT_XISHOU)
                     {
                         AddDamageUIText(eDamageType.XiShou, num, hpEvent.caster);
                     }
-                    else if (hpEvent.hitState == CMD.HIT_24_WUDI)
+                    else if (hpEvent.hitState == CmdDefine.HIT_IMMUNE)
                     {
                         AddDamageUIText(eDamageType.Immune, num, hpEvent.caster);
                     }
-                    else if (hpEvent.hitState == CMD.HIT_22_WUDI_P)
+                    else if (hpEvent.hitState == CmdDefine.HIT_IMMUNE_PHYSICS)
                     {
                         AddDamageUIText(eDamageType.Immune_p, num, hpEvent.caster);
                     }
-                    else if (hpEvent.hitState == CMD.HIT_23_WUDI_M)
+                    else if (hpEvent.hitState == CmdDefine.HIT_IMMUNE_MAGIC)
                     {
                         AddDamageUIText(eDamageType.Immune_m, num, hpEvent.caster);
                     }
@@ -2682,7 +2691,7 @@ public class IcRole : CBaseCreature, IFollowTarget
                 {
                     AddDamageUIText(eDamageType.CriticalStrike, num, hpEvent.caster);
                 }
-                else if (hpEvent.hitState == CMD.HIT_18_PAIJI)
+                else if (hpEvent.hitState == CmdDefine.HIT_GEDANG)
                 {
                     AddDamageUIText(eDamageType.gedang, num, hpEvent.caster);
                 }
@@ -2728,7 +2737,7 @@ public class IcRole : CBaseCreature, IFollowTarget
             }
 
             // 击杀
-            if (hpEvent.hitState == CMD.HIT_3_ATT_DIE)
+            if (hpEvent.hitState == CmdDefine.HIT_DEAD)
             {
                 bool bOnline_Death = CGameWorld.IsGameOnline() && CGameWorld.GetMap() != null && !CGameWorld.GetMap().IsClientDungeonMap();
                 if (bOnline_Death)
@@ -4629,7 +4638,7 @@ public class IcRole : CBaseCreature, IFollowTarget
         return null;
     }
 
-    public bool IsInAttackRange(IcRole target, CBaseSkill pSkill)
+    public bool IsInAttackRange(IcRole target, CBaseSkill pSkill = null)
     {
         if (target == null)
         {
@@ -4670,7 +4679,7 @@ public class IcRole : CBaseCreature, IFollowTarget
             return;
         }
 
-        if (!IcSystemConfig.GiveItemGet((int)eGiveItemGet.EGIF_Auto_Jiefen))
+        if (!IcSystemConfig.GiveItemGet((int)ESmartAuto.EGIF_Auto_Jiefen))
         {
             return;
         }
@@ -4704,7 +4713,7 @@ public class IcRole : CBaseCreature, IFollowTarget
             return true;
         }
 
-        if (!IcSystemConfig.GiveItemGet((int)eGiveItemGet.EGIF_Cannot_Up))
+        if (!IcSystemConfig.GiveItemGet((int)ESmartAuto.EGIF_Cannot_Up))
         {
             return false;
         }
@@ -4878,7 +4887,7 @@ public class IcRole : CBaseCreature, IFollowTarget
 
         if (CGameWorld.GetMap() != null)
         {
-            if (CGameWorld.GetMap().GetMapType() != EMapType.EMT_LiGei)
+            if (CGameWorld.GetMap().GetMapType() != eMapType.eMapType_LiGei)
             {
                 Light light = CGameWorld.GetResources().FightRoleLight;
                 if (light != null)

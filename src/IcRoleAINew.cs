@@ -138,7 +138,7 @@ public class IcRoleAINew  {
         // reassigned below.
         if (task.CheckFinished(1))                 //完成则不接受
         {
-            if (CGameWorld.GetTaskManager().GetTaskIndex(task.m_id) != ETaskStart.Id)
+            if (CGameWorld.GetTaskManager().GetTaskIndex(task.m_id) != ETaskIndex.Main)
             {
                 m_pNowTask = null;
                 m_iTaskState = EAITaskState.none;
@@ -161,7 +161,7 @@ public class IcRoleAINew  {
         time = 1.0f; //等1秒才做任务，防止，接任务做一些其他特殊动作
         // The task is only driven automatically when requested or when it is the starting task;
         // otherwise auto fight runs without a task.
-        if (bAuto || CGameWorld.GetTaskManager().GetTaskIndex(task.m_id) == ETaskStart.Id)
+        if (bAuto || CGameWorld.GetTaskManager().GetTaskIndex(task.m_id) == ETaskIndex.Main)
         {
             m_pNowTask = task;
         }
@@ -378,7 +378,7 @@ public class IcRoleAINew  {
     {
         if (skill1 == null || skill2 == null)
             return 0;
-        if (skill1.GetAttr(EActorAttribType.COOLDOWN_TIME_LEFT) < skill2.GetAttr(EActorAttribType.COOLDOWN_TIME_LEFT))
+        if (skill1.GetAttr((int)eAttrDB.SkillCoolDown) < skill2.GetAttr((int)eAttrDB.SkillCoolDown))
             return 1;
         return -1;
     }
@@ -391,7 +391,7 @@ public class IcRoleAINew  {
         foreach (CBaseSkill skill in skills.Values)
         {
             // Only type ids above 1000 qualify here, while Update itself scans ids above 400.
-            if (skill.m_iTypeId > 1000 && skill.m_bAutoUseSkill && skill.m_eClassType < EClassType.Item)
+            if (skill.m_iTypeId > 1000 && skill.m_bAutoUseSkill && skill.m_eClassType < eClassType.Item)
             {
                 m_oUseSkill.Add(skill);
             }
@@ -424,12 +424,12 @@ public class IcRoleAINew  {
                 if (iServantId == 0)
                 {
                     iServantId = servantList[i].GetTypeId();
-                    iServantPos = servantList[i].GetAttr(EActorAttribType.Pos);
+                    iServantPos = servantList[i].GetAttr((int)ERoleAttr.ERA_POSY);
                 }
-                else if (servantList[i].GetAttr(EActorAttribType.Pos) > iServantPos)
+                else if (servantList[i].GetAttr((int)ERoleAttr.ERA_POSY) > iServantPos)
                 {
                     iServantId = servantList[i].GetTypeId();
-                    iServantPos = servantList[i].GetAttr(EActorAttribType.Pos);
+                    iServantPos = servantList[i].GetAttr((int)ERoleAttr.ERA_POSY);
                 }
             }
         }
@@ -487,9 +487,9 @@ public class IcRoleAINew  {
 	                if (m_iReliveTime < 1 || CGameWorld.GetApp().serverTime - m_iReliveTime > 600)
 	                {
 	                    CIsContainer pack = CGameWorld.MainRole().GetItemContainer(EItemContainer.ITEM_PACK);
-	                    if (pack != null && pack.Count((int)EItemId.ITEM_COPYRELIVE) > 0)
+	                    if (pack != null && pack.Count((int)EItemSpecialId.ITEM_ID_QUICK_RELIVE_ITEM) > 0)
 	                    {
-	                        CGameWorld.MainRole().OnResurrect((int)EResurrectType.ERT_COPY);
+	                        CGameWorld.MainRole().OnResurrect((int)ResurrectType.ERT_COPY);
                             IcCommonUIManager.Instance.DeleteWindow("resurrectpanel");
                             IcCommonUIManager.Instance.SetWindowState(IcCommonUIManager.Instance.GetMapType(), true, false, false);
                             m_iReliveTime = CGameWorld.GetApp().serverTime;
@@ -594,9 +594,9 @@ public class IcRoleAINew  {
             // The first usable skill in dictionary order is used, not the sorted m_oUseSkill list.
             foreach (CBaseSkill skill in skills.Values)
             {
-                if (skill.m_iTypeId > 400 && skill.m_bAutoUseSkill && skill.m_eClassType < EClassType.Item)
+                if (skill.m_iTypeId > 400 && skill.m_bAutoUseSkill && skill.m_eClassType < eClassType.Item)
                 {
-                    if (skill.TryUseSkill(m_owner, true) == SkillReturn.Skill_CanUse)
+                    if (skill.TryUseSkill(m_owner, true) == (int)EErrorType.SkillSuccess)
                     {
                         UseSkill = skill;
                         bUseSkill = true;
@@ -621,7 +621,7 @@ public class IcRoleAINew  {
         if (m_fCallPetTime < 0.1f && m_owner.m_bAutoFightGaoJi && IcSystemConfig.GiveItemGet((int)ESmartAuto.CallServant))
         {
 			//调用宠物
-			int changePetTime = CGameWorld.GetApp().serverTime - CGameWorld.MainRole().GetSaveAttr(EActorAttribType.DESCEND_GHOST);
+			int changePetTime = CGameWorld.GetApp().serverTime - CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_PetTime);
             CBaseMap pstMap = CGameWorld.GetMap();
             // Skips summoning within 30 s of the last pet change.
             if (changePetTime <= 0 || changePetTime > 30)
@@ -637,8 +637,8 @@ public class IcRoleAINew  {
                             if (pstNet == null)
                                 return;
                             CG_CmdPacket packet = pstNet.BeginWrite();
-                            packet.WriteShort((short)PacketDefine.CMD_CG_CHANGE_SERVANT);            // command
-                            packet.WriteByte((sbyte)ECS_Cmd.ECS_CHANGE_FIGHT_SERVNAT);    // subcmd
+                            packet.WriteShort((short)CmdDefine.c2r_pet_command);            // command
+                            packet.WriteByte((sbyte)CmdDefine.PET_CALL);    // subcmd
                             packet.WriteShort((short)iServantId);
                             pstNet.SendNew(packet, EWaitType.EWaitTypeNone);
                             m_fCallPetTime = 5.0f;
@@ -650,8 +650,8 @@ public class IcRoleAINew  {
                         if (pstNet == null)
                             return;
                         CG_CmdPacket packet = pstNet.BeginWrite();
-                        packet.WriteShort((short)PacketDefine.CMD_CG_CHANGE_SERVANT);            // command
-                        packet.WriteByte((sbyte)ECS_Cmd.ECS_CHANGE_FIGHT_SERVNAT);    // subcmd
+                        packet.WriteShort((short)CmdDefine.c2r_pet_command);            // command
+                        packet.WriteByte((sbyte)CmdDefine.PET_CALL);    // subcmd
                         packet.WriteShort((short)1274);    // 设置成门神
                         pstNet.SendNew(packet, EWaitType.EWaitTypeNone);
                         m_fCallPetTime = 5.0f;
@@ -675,7 +675,7 @@ public class IcRoleAINew  {
                 {
                     // Return radius is 15 when mounted as EMT_SAOBIAN, otherwise 5; the owner
                     // walks back before picking a new target.
-                    int iRadius = (m_owner.GetAttr(EActorAttribType.MOUNT) == (int)EMountType.EMT_SAOBIAN ? 15 : 5);
+                    int iRadius = (m_owner.GetAttr((int)ERoleAttr.ERA_HUANID) == (int)EMountType.EMT_SAOBIAN ? 15 : 5);
                     if (Mathf.Abs(Vector3.Distance(m_owner.actorTransform.position, m_vPlayerStartPos)) > iRadius)
                     {
                         m_owner.MoveTo(m_vPlayerStartPos, true, true);

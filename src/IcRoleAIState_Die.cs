@@ -10,7 +10,7 @@ public class IcRoleAIState_Die : IcRoleAIState
     private	static	IcRoleAIState_Die	m_instance;
     public IcRoleAIState_Die()
     {
-        m_aiState = (uint)eRoleAIState.die;
+        m_aiState = (int)eRoleAIState.die;
     }
     public static IcRoleAIState_Die Instance()
     {
@@ -38,13 +38,13 @@ public class IcRoleAIState_Die : IcRoleAIState
         owner.ClearStateAttr();
 
 		// 死亡时, 速度为0
-        owner.SetAttr((int)eRoleAttr.speed, 0);
+        owner.SetAttr((int)ERoleAttr.ERA_SPEED, 0);
         // Both the base and the temporary speed are zeroed so neither can move the role after
         // death.
-        owner.SetTmpAttr((int)eRoleAttr.speed, 0);
+        owner.SetTmpAttr((int)ERoleAttr.ERA_SPEED, 0);
 		
 		// 商城中的人物不需要
-		if (owner.IsStateAttr(eRoleStateAttr.inModelView))
+		if (owner.IsStateAttr((long)ERoleState.inModelView))
 		{
 			owner.RestoreAppearance();			
 		}

@@ -11,7 +11,7 @@ public class IcRoleAIState_KeepMove : IcRoleAIState
 
     public IcRoleAIState_KeepMove()
     {
-        m_aiState = (uint)eRoleAIState.keepMove;
+        m_aiState = (int)eRoleAIState.keepMove;
     }
 
     public static IcRoleAIState_KeepMove Instance()

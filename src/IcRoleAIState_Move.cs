@@ -11,7 +11,7 @@ public class IcRoleAIState_Move : IcRoleAIState
 
 	public IcRoleAIState_Move()
 	{
-		m_aiState = (uint)eRoleAIState.move;
+		m_aiState = (int)eRoleAIState.move;
 	}
 
 	public static IcRoleAIState_Move Instance()

@@ -11,7 +11,7 @@ public class IcRoleAIState_UseSkill : IcRoleAIState
 
     public IcRoleAIState_UseSkill()
     {
-        m_aiState = (uint)eRoleAIState.useSkill;
+        m_aiState = (int)eRoleAIState.useSkill;
     }
 
     public static IcRoleAIState_UseSkill Instance()

@@ -66,7 +66,7 @@ public class IcRoleCollect
             return;
         }
 
-        if (m_mine.GetAttr(EActorAttribType.HP) <= 0 || !m_mine.IsExist())
+        if (m_mine.GetAttr((int)ERoleAttr.ERA_HP) <= 0 || !m_mine.IsExist())
         {
             m_owner.StopCollect();
             return;

@@ -44,7 +44,7 @@ public class IcRoleCollectMy : IcRoleCollect
 
         if (mine.GetPlayerType() == ERoleType.EROLE_MINE)
         {
-            if (mine.GetAttr(EActorAttribType.HP) <= 0)
+            if (mine.GetAttr((int)ERoleAttr.ERA_HP) <= 0)
             {
                 return false;
             }
@@ -56,7 +56,7 @@ public class IcRoleCollectMy : IcRoleCollect
                 return false;
             }
 
-            int skillLevel = mine.GetAttr(EActorAttribType.COLLECT_SKILL_LEVEL);
+            int skillLevel = mine.GetAttr((int)ERoleAttr.ERA_LEVEL);
             if (collectSkill.m_iLevel < skillLevel)
             {
                 IcMessageQueue.PushMessage(string.Format(Language.Get("Info_LifeSkillLevelNotEnough"), skillLevel));
@@ -139,7 +139,7 @@ public class IcRoleCollectMy : IcRoleCollect
                 return;
             }
 
-            if (m_mine.GetAttr(EActorAttribType.HP) <= 0 || !m_mine.IsExist())
+            if (m_mine.GetAttr((int)ERoleAttr.ERA_HP) <= 0 || !m_mine.IsExist())
             {
                 m_owner.StopCollect();
                 return;
@@ -177,7 +177,7 @@ public class IcRoleCollectMy : IcRoleCollect
             
             if (!m_bClientCollect)
             {
-                SendCollect((sbyte)ECollectCmd.ECollectStartRequest);
+                SendCollect((sbyte)CmdDefine.LIFESKILL_COLLECT_START);
             }
         }
         else if (UpdateCollectRate())
@@ -187,7 +187,7 @@ public class IcRoleCollectMy : IcRoleCollect
 
             if (!m_bClientCollect)
             {
-                SendCollect((sbyte)ECollectCmd.ECollectSuccessEndRequest);
+                SendCollect((sbyte)CmdDefine.LIFESKILL_COLLECT_FINISH);
             }
             else
             {
@@ -244,20 +244,20 @@ public class IcRoleCollectMy : IcRoleCollect
             return false;
         }
 
-        if (cmd == (int)ECollectCmd.ECollectStartResult)
+        if (cmd == (int)CmdDefine.LIFESKILL_COLLECT_START)
         {
             // Gains skill experience only while the skill level is below the mine's required level
             // plus 2.
-            if (m_skill.m_iLevel < m_mine.GetAttr(EActorAttribType.COLLECT_SKILL_LEVEL) + 2)
+            if (m_skill.m_iLevel < m_mine.GetAttr((int)ERoleAttr.ERA_LEVEL) + 2)
             {
                 m_skill.ExpPlusPlus();
             }
 
             m_startCollectTime = Time.time;
 
-            SendCollect((sbyte)ECollectCmd.ECollectStartRequest);
+            SendCollect((sbyte)CmdDefine.LIFESKILL_COLLECT_START);
         }
-        else if (cmd == (int)ECollectCmd.ECollectStop)
+        else if (cmd == (int)CmdDefine.LIFESKILL_COLLECT_FAILD)
         {
             m_owner.StopCollect();
         }
@@ -284,7 +284,7 @@ public class IcRoleCollectMy : IcRoleCollect
             return false;
         }
 
-        packet.WriteShort((short)PacketDefine.CMD_CG_COLLECT);
+        packet.WriteShort((short)CmdDefine.c2r_lifeskill);
         packet.WriteByte(cmd);
         packet.WriteInt((int)m_mine.GetId());
 
@@ -395,7 +395,7 @@ public class IcRoleCollectMy : IcRoleCollect
         CBaseSkill skill = null;
         if (null != owner && null != mine)
         {
-            int skillId = mine.GetAttr(EActorAttribType.COLLECT_SKILL_ID);
+            int skillId = mine.GetAttr((int)ERoleAttr.ERA_METIER);
             skill = owner.FindSkill(skillId);
         }
 

@@ -446,7 +446,7 @@ public class IcRoleEffect
 
                 if(effectManager != null && root != null)
                 {
-                    IcEffectDecal decal = effectManager.AddEffectDecal((int)DRCSRef.EffectIDs.ROLE_SHADOW, m_owner, false);
+                    IcEffectDecal decal = effectManager.AddEffectDecal((int)EffectIDs.ROLE_SHADOW, m_owner, false, 0f);
 
                     // m_shadow is set before the null check, so a failed creation leaves it null
                     // and a later call tries again.
@@ -558,11 +558,11 @@ public class IcRoleEffect
         // object, so such a skill also hides any earlier marker.
         RemoveSkillAttackAreaEffect();
 
-        if(skill.GetEffectObject() == eEffectObject.EFFECT_NULL) {
+        if(skill.GetEffectObject() == eEffectObject.EFFECT_MAX) {
             return;
         }
 
-        float serverSectorAngle = skill.GetAttr((int)ESkillAttr.ESKILLATTR_ATTACK_ANGLE);
+        float serverSectorAngle = skill.GetAttr((int)eAttrDB.ESKILLATTR_ATTACK_ANGLE);
         float serverRadius = skill.GetAttackRange();
 
         bool isRectangle = false;
@@ -583,8 +583,8 @@ public class IcRoleEffect
             }
         }
 
-        if (skill.GetEndDo() == (int)eEndDo.ENDDO_CONTACT_ATTACK
-            || skill.GetEndDo() == (int)eEndDo.ENDDO_LINE_EFFECT)
+        if (skill.GetEndDo() == (int)eSkillEndDo.ENDDO_CONTACT_ATTACK
+            || skill.GetEndDo() == (int)eSkillEndDo.ENDDO_LINE_EFFECT)
         {
             isRectangle = true;
         }
@@ -650,7 +650,7 @@ public class IcRoleEffect
 
         // An invisible role shows skill effects only when it is the main role and the skill is a
         // hide-move skill. Everyone else sees nothing.
-        if(m_owner.IsStateAttr ((int)eRoleStateType.YinShen)) {
+        if(m_owner.IsStateAttr ((int)ERoleState.YinShen)) {
             if(m_owner != (IcRole)CGameWorld.MainRole()) {
                 return;
             }
@@ -660,11 +660,11 @@ public class IcRoleEffect
             }
         }
         
-        int effectId = skill.GetAttr((int)ESkillAttr.ESKILLATTR_SKILLEFFECTID);
+        int effectId = skill.GetAttr((int)eAttrDB.ESKILLATTR_SKILLEFFECTID);
         if(effectId > 0) {
             IcEffectBase effect = null;
 
-            bool followTarget = skill.GetAttr((int)ESkillAttr.ESKILLATTR_SKILLEFFECT_FOLLOW) != 0 ? true : false;
+            bool followTarget = skill.GetAttr((int)eAttrDB.ESKILLATTR_SKILLEFFECT_FOLLOW) != 0 ? true : false;
 
             if(followTarget) {
                 IcEffectParam effectParam = CGameWorld.GetEffectManager().GetEffectParam(effectId);

@@ -150,7 +150,7 @@ public class IcRoleEquipModel : MonoBehaviour
         }
         // The faction is taken as an offset from PHYLE_BEGIN. Anything outside 0..1 falls back to
         // the first icon.
-        int nPhyle = m_pRole.GetAttr(24) - ( int )KKSG.PHYLE.PHYLE_BEGIN;
+        int nPhyle = m_pRole.GetAttr(24) - ( int )ECharacterCamp.ECC_Court;
         if (nPhyle < 0 || nPhyle > 1)
         {
             nPhyle = 0;

@@ -245,7 +245,7 @@ public class IcRoleFight
 
         // AI
         if (m_owner != null
-            && m_owner.GetAIState() == (int)eAI.s_report)
+            && m_owner.GetAIState() == IcRoleAIState.HALT)
         {
             return false;
         }
@@ -478,7 +478,7 @@ public class IcRoleFight
             {
                 // For roles other than the main role, the attack range attribute is stored in
                 // hundredths. For example, 250 becomes 2.5.
-                attackRange = role.GetValidAttr((int)eROLEATTR.RA_ATTACKRANGE) / 100.0f;
+                attackRange = role.GetValidAttr((int)ERoleAttr.ERA_ATTACKRANGE) / 100.0f;
             }
         }
 
@@ -595,8 +595,8 @@ public class IcRoleFight
             return;
         }
 
-        m_owner.SetShowTypeFilter((int)CRoleBase.EnumShowType.RT_MOUNT, true);
-        m_owner.SetShowTypeDirectly((int)CRoleBase.EnumShowType.RT_MOUNT, 0, 0);
+        m_owner.SetShowTypeFilter((int)eAvatarCombine.IPART_HORSE, true);
+        m_owner.SetShowTypeDirectly((int)eAvatarCombine.IPART_HORSE, 0, 0);
     }
 
     private void ShowRide()
@@ -606,7 +606,7 @@ public class IcRoleFight
             return;
         }
 
-        m_owner.SetShowTypeFilter((int)CRoleBase.EnumShowType.RT_MOUNT, false);
+        m_owner.SetShowTypeFilter((int)eAvatarCombine.IPART_HORSE, false);
     }
 
     /// <summary>
@@ -788,7 +788,7 @@ public class IcRoleFight
             case eEffectObject.EFFECT_SINGLE_FRIEND:
                 if (m_skill.IsPathSkill())
                 {
-                    int effectId = m_skill.GetAttr((int)eAttrGroup.WX);
+                    int effectId = m_skill.GetAttr((int)eAttrDB.WX);
 
                     if (m_skill.GetEffectObjectClient() == eEffectObjectClient.EFFECT_NORMAL
                         || m_skill.GetEffectObjectClient() == eEffectObjectClient.EFFECT_MISSILE)
@@ -836,7 +836,7 @@ public class IcRoleFight
                                 // the missile branch.
                                 Vector3 dstPos = srcPos + srcForward * pathSkill.GetDamageRange();
 
-                                int effId = pathSkill.GetAttr((int)eAttrGroup.FX);
+                                int effId = pathSkill.GetAttr((int)eAttrDB.FX);
 
                                 IcEffectBase pathEffect = null;
                                 if (target == null)
@@ -887,11 +887,11 @@ public class IcRoleFight
                             {
                                 Vector3 srcForward = m_owner.GetForward();
 
-                                int emitCount = pathSkill.GetAttr((int)eAttrGroup.CS);
-                                float maxAngle = pathSkill.GetAttr((int)eAttrGroup.GEXJ);
+                                int emitCount = pathSkill.GetAttr((int)eAttrDB.CS);
+                                float maxAngle = pathSkill.GetAttr((int)eAttrDB.GEXJ);
                                 maxAngle = AdjustEmitAngle(maxAngle, m_owner, targets);
 
-                                int effId = pathSkill.GetAttr((int)eAttrGroup.FX);
+                                int effId = pathSkill.GetAttr((int)eAttrDB.FX);
                                 pathSkill.mEffect = CGameWorld.GetEffectManager().AddEffectEmission(effectId, sourceObject,
                                     pathSkill.GetDamageRange(), srcForward, emitCount, maxAngle,
                                     pathSkill.GetFlySpeed(), effId);
@@ -936,7 +936,7 @@ public class IcRoleFight
                                 m_fightData.SetUsedHitCount(hitIndex + 1);
                             }
 
-                            int targetEffect = pathSkill.GetAttr((int)eAttrGroup.TRS);
+                            int targetEffect = pathSkill.GetAttr((int)eAttrDB.TRS);
 
                             eActorNode sourceNode = pathSkill.GetSkillInfo().m_actorNode;
                             
@@ -1045,7 +1045,7 @@ public class IcRoleFight
 	                        pathSkill.mCasterId = m_owner.GetId();
                             pathSkill.mHitIndex = hitIndex;
 
-                            float maxAngle = pathSkill.GetAttr((int)eAttrGroup.GEXJ);
+                            float maxAngle = pathSkill.GetAttr((int)eAttrDB.GEXJ);
                             maxAngle = AdjustEmitAngle(maxAngle, m_owner, targets);
                             // Everything else launches the equipped flying swords. The fly time is
                             // clipped so the swords land before the skill ends.
@@ -1144,7 +1144,7 @@ public class IcRoleFight
             // chance value%. Above 100 it gives the strong shake with chance (value - 100)%. For
             // example, -40 is a 40% default shake, 80 is an 80% light shake and 130 is a 30%
             // strong shake.
-            int shakeParam = m_skill.GetAttr((int)eAttrGroup.YSCS);
+            int shakeParam = m_skill.GetAttr((int)eAttrDB.YSCS);
             bool seriousShake = (shakeParam > 100);
             int shakePercent = Mathf.Abs(shakeParam);
             if (seriousShake)

@@ -45,8 +45,8 @@ public class IcRoleInfo : IcSlotObject
     /// Base attributes indexed by EBasisAttr; m_tmpAttr holds additions kept apart so GetValidAttr
     /// can sum the two.
     /// </summary>
-    private int[] m_attr = new int[(int)EBasisAttr.EBA_MAXNUM];
-    private int[] m_tmpAttr = new int[(int)EBasisAttr.EBA_MAXNUM];
+    private int[] m_attr = new int[(int)ERoleAttr.ERA_COUNT];
+    private int[] m_tmpAttr = new int[(int)ERoleAttr.ERA_COUNT];
 
     private int m_iTypeId;
     private string m_name;
@@ -500,11 +500,11 @@ public class IcRoleInfo : IcSlotObject
         // camp, the rest in the player's camp.
         if (m_PlayerType >= ERoleType.EROLE_MONSTER)
         {
-            SetAttr((int)EBasisAttr.EBA_CAMP, (int)ECharacterCamp.ECC_Enemy);
+            SetAttr((int)ERoleAttr.ERA_CAMP, (int)ECharacterCamp.ECC_Enemy);
         }
         else
         {
-            SetAttr((int)EBasisAttr.EBA_CAMP, (int)ECharacterCamp.ECC_Myself);
+            SetAttr((int)ERoleAttr.ERA_CAMP, (int)ECharacterCamp.ECC_Myself);
         }
 
         // metier
@@ -532,7 +532,7 @@ public class IcRoleInfo : IcSlotObject
             }
         }
 
-        SetAttr((int)EBasisAttr.EBA_METIER, iValue);
+        SetAttr((int)ERoleAttr.ERA_METIER, iValue);
 
         // m_iNpcDoType
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
@@ -560,7 +560,7 @@ public class IcRoleInfo : IcSlotObject
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_LEVEL, iValue);
+        SetAttr((int)ERoleAttr.ERA_LEVEL, iValue);
 
         // hp
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
@@ -574,29 +574,29 @@ public class IcRoleInfo : IcSlotObject
             IcLog.LogWarning(string.Format("Load Role failed, typeId={0} hp={1}", m_iTypeId, iValue));
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_MAXHP, iValue);
-        SetAttr((int)EBasisAttr.EBA_HP, iValue);
+        SetAttr((int)ERoleAttr.ERA_MAX_HP, iValue);
+        SetAttr((int)ERoleAttr.ERA_HP, iValue);
 
         // spirit
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_MAXSPIRIT, iValue);
+        SetAttr((int)ERoleAttr.ERA_MAX_MP, iValue);
 
 		// suwei
 		if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
 		{
 			return false;
 		}
-		SetAttr((int)EBasisAttr.EBA_SUWEI, iValue);
+		SetAttr((int)ERoleAttr.ERA_SUWEI, iValue);
 
 		// zi cai
 		if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
 		{
 			return false;
 		}
-		SetAttr((int)EBasisAttr.EBA_DAOHENG, iValue);
+		SetAttr((int)ERoleAttr.ERA_DAOHENG, iValue);
 
         // m_bMagicDamage
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
@@ -611,28 +611,28 @@ public class IcRoleInfo : IcSlotObject
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_ATTACKPHYSICS, iValue);
+        SetAttr((int)ERoleAttr.ERA_Min_Atk, iValue);
 
         // iAttactMagic
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_ATTACKMAGIC, iValue);
+        SetAttr((int)ERoleAttr.ERA_Min_Magic_Atk, iValue);
 
         // iDefencePhysics
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_DEFENSIVEPHYSICS, iValue);
+        SetAttr((int)ERoleAttr.ERA_Min_Def, iValue);
 
         // iDefenceMagic
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_DEFENSIVEMAGIC, iValue);
+        SetAttr((int)ERoleAttr.ERA_MAGIC_DEF, iValue);
 
 
         // m_iSupperValue
@@ -644,28 +644,28 @@ public class IcRoleInfo : IcSlotObject
         // The table value is doubled before storing, e.g. 40 in the row becomes 80.
         iValue *= 2;
 
-        SetAttr((int)EBasisAttr.EBA_POWEREFFECT, iValue);
+        SetAttr((int)ERoleAttr.ERA_POWEREFFECT, iValue);
 
         // strikeRate
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_CRITICALPROBABILITY, iValue);
+        SetAttr((int)ERoleAttr.ERA_CRITICAL, iValue);
 
         // strikeTime
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_EXTRAHURT, iValue);
+        SetAttr((int)ERoleAttr.ERA_EXTRAHURT, iValue);
 
         // m_lifeDrain
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_SUCKBLOODGRADE, iValue);
+        SetAttr((int)ERoleAttr.ERA_SUCKBLOODGRADE, iValue);
 
         // m_ivalidmisstypeHit
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
@@ -677,7 +677,7 @@ public class IcRoleInfo : IcSlotObject
         // for every type.
         if (m_PlayerType >= ERoleType.EROLE_MONSTER)
         {
-            SetAttr((int)EBasisAttr.EBA_ATTACKSPEED, iValue);
+            SetAttr((int)ERoleAttr.ERA_ATTACK_SPEED, iValue);
         }
 
         // contraban
@@ -685,56 +685,56 @@ public class IcRoleInfo : IcSlotObject
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_CANSHANGPIN, iValue);
+        SetAttr((int)ERoleAttr.ERA_CANSHANGPIN, iValue);
 
         // goldInc
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_GIVEMONEY, iValue);
+        SetAttr((int)ERoleAttr.ERA_GIVEMONEY, iValue);
 
         // silverInc
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_GIVEGOLD, iValue);
+        SetAttr((int)ERoleAttr.ERA_GIVEGOLD, iValue);
 
         // notVisualTime
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_THREATENTIME, iValue);
+        SetAttr((int)ERoleAttr.ERA_THREATENTIME, iValue);
 
         // denyMagicTime
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_SEALTIME, iValue);
+        SetAttr((int)ERoleAttr.ERA_SEALTIME, iValue);
 
         // denyPhysicsTime
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_FAINTTIME, iValue);
+        SetAttr((int)ERoleAttr.ERA_FAINTTIME, iValue);
 
         // denyMoveTime
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_SLOWTIME, iValue);
+        SetAttr((int)ERoleAttr.ERA_SLOWTIME, iValue);
 
         // star
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_STAR, iValue);
+        SetAttr((int)ERoleAttr.ERA_STAR, iValue);
 
         // section or boss
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
@@ -744,7 +744,7 @@ public class IcRoleInfo : IcSlotObject
 
         // Only NPCs carrying the HP flag read this column, where -2 means the model is hidden;
         // other roles ignore it.
-        if (IsNpcDoType((int)EImportantNpcFlag.EIMPORTANTNPC_HP))
+        if (IsNpcDoType((int)E_NpcDoType.EIMPORTANTNPC_HP))
         {
             m_bModelHide = (iValue == -2) ? true : false;
         }
@@ -755,7 +755,7 @@ public class IcRoleInfo : IcSlotObject
             return false;
         }
 
-        SetAttr((int)EBasisAttr.EBA_CONSOLE, iValue);
+        SetAttr((int)ERoleAttr.ERA_CONSOLE, iValue);
 
         // 复活时间ollet_dead_times
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
@@ -947,7 +947,7 @@ public class IcRoleInfo : IcSlotObject
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_VIPPOSTION, iValue);
+        SetAttr((int)ERoleAttr.ERA_VIP_LEVEL, iValue);
 
         // shezhi
         if (!csv.TextGetString(out strValue, IcCSVFile.NEXTWORD))
@@ -1001,7 +1001,7 @@ public class IcRoleInfo : IcSlotObject
         }
         // Stored as the temporary part of the power-effect attribute, so GetValidAttr adds it to
         // the doubled base value.
-        SetTmpAttr((int)EBasisAttr.EBA_POWEREFFECT, iValue);
+        SetTmpAttr((int)ERoleAttr.ERA_POWEREFFECT, iValue);
 
         // resource id
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
@@ -1141,7 +1141,7 @@ public class IcRoleInfo : IcSlotObject
             return false;
         }
         m_iTypeId = iValue;
-        SetAttr((int)EBasisAttr.EBA_LEVEL, m_iTypeId);
+        SetAttr((int)ERoleAttr.ERA_LEVEL, m_iTypeId);
 
         // hp
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
@@ -1154,57 +1154,57 @@ public class IcRoleInfo : IcSlotObject
             IcLog.LogWarning(string.Format("Load Role failed, typeId={0} hp={1}", m_iTypeId, iValue));
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_MAXHP, iValue);
-        SetAttr((int)EBasisAttr.EBA_HP, iValue);
+        SetAttr((int)ERoleAttr.ERA_MAX_HP, iValue);
+        SetAttr((int)ERoleAttr.ERA_HP, iValue);
 
         // spirit
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_MAXSPIRIT, iValue);
+        SetAttr((int)ERoleAttr.ERA_MAX_MP, iValue);
 
         // suwei
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_SUWEI, iValue);
+        SetAttr((int)ERoleAttr.ERA_SUWEI, iValue);
 
         // zi cai
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_DAOHENG, iValue);
+        SetAttr((int)ERoleAttr.ERA_DAOHENG, iValue);
 
         // iAttactPhysics
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_ATTACKPHYSICS, iValue);
+        SetAttr((int)ERoleAttr.ERA_Min_Atk, iValue);
 
         // iAttactMagic
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_ATTACKMAGIC, iValue);
+        SetAttr((int)ERoleAttr.ERA_Min_Magic_Atk, iValue);
 
         // iDefencePhysics
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_DEFENSIVEPHYSICS, iValue);
+        SetAttr((int)ERoleAttr.ERA_Min_Def, iValue);
 
         // iDefenceMagic
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
         {
             return false;
         }
-        SetAttr((int)EBasisAttr.EBA_DEFENSIVEMAGIC, iValue);
+        SetAttr((int)ERoleAttr.ERA_MAGIC_DEF, iValue);
 
         // m_iSupperValue
         if (!csv.TextGetInt(out iValue, IcCSVFile.NEXTWORD))
@@ -1221,7 +1221,7 @@ public class IcRoleInfo : IcSlotObject
         // setter assigned a monster type first.
         if (m_PlayerType >= ERoleType.EROLE_MONSTER)
         {
-            SetAttr((int)EBasisAttr.EBA_ATTACKSPEED, iValue);
+            SetAttr((int)ERoleAttr.ERA_ATTACK_SPEED, iValue);
         }
 
         // goldInc
@@ -1355,7 +1355,7 @@ public class IcRoleInfo : IcSlotObject
         int nCurStar = iStar;
         if (iStar < 0)
         {
-            nCurStar = GetAttr((int)EBasisAttr.EBA_STAR);
+            nCurStar = GetAttr((int)ERoleAttr.ERA_STAR);
         }
         if (nCurStar >= 6)
         {
@@ -1373,7 +1373,7 @@ public class IcRoleInfo : IcSlotObject
     //获得返回碎片数
     public int GetReturnDebrisNum()
     {
-        int nCurStar = GetAttr((int)EBasisAttr.EBA_STAR);
+        int nCurStar = GetAttr((int)ERoleAttr.ERA_STAR);
         if(nCurStar>=0 && nCurStar < g_returnStarNum.Length)
             return g_returnStarNum[nCurStar];
 
@@ -1391,7 +1391,7 @@ public class IcRoleInfo : IcSlotObject
     {
         int iZhanli = 0;
 		int iValidAttrCur = 0;
-        for (int i = 0; i < (int)EBasisAttr.EBA_MAXNUM; ++i)
+        for (int i = 0; i < (int)ERoleAttr.ERA_COUNT; ++i)
         {
 			iValidAttrCur = GetValidAttr(i);
 			if (iValidAttrCur <= 0)

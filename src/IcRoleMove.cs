@@ -413,11 +413,11 @@ public struct stMoveParam
     public IcRoleMove.OnTargetReachedCallBack m_moveTargetReachedCB;       //附加到自己本身之外的回调
     public bool m_bNavgation;
 
-    public stMoveParam(Vector3 pos, bool bSendToServer, bool bStraight)
+    public stMoveParam(Vector3 pos, bool resetCos = true, bool onlyRange = false)
     {
         m_runToWorldPos = pos;
-        m_bRunToSendToServer = bSendToServer;
-        m_bRunToStraight = bStraight;
+        m_bRunToSendToServer = resetCos;
+        m_bRunToStraight = onlyRange;
         m_moveTargetReachedCB = null;
         m_bNavgation = false;
     }

@@ -163,7 +163,7 @@ public class IcRolePanelManage : MonoBehaviour
                 }
                 if (m_backContainerUI != null && m_pRole != null)
                 {
-                    int iphyle = m_pRole.GetAttr(ROLE_ATTR.ROLE_ATTR_PHYLE);
+                    int iphyle = m_pRole.GetAttr((int)ERoleAttr.ERA_CAMP);
                     m_backContainerUI.gameObject.SetActive(true);
                     m_backContainerUI.UpdateBackPack((int)EEquipPosition.EEP_EQUIP_HERO, iphyle);
                     m_backContainerUI.SetBContainerBg(true);
@@ -340,7 +340,7 @@ public class IcRolePanelManage : MonoBehaviour
 
         if (m_backContainerUI != null && m_pRole != null)
         {
-            int iphyle = m_pRole.GetAttr(ROLE_ATTR.ROLE_ATTR_PHYLE);
+            int iphyle = m_pRole.GetAttr((int)ERoleAttr.ERA_CAMP);
             m_backContainerUI.UpdateBackPack((int)EEquipPosition.EEP_EQUIP_HERO, iphyle);
             m_backContainerUI.SetBContainerBg(true);
         }
@@ -373,7 +373,7 @@ public class IcRolePanelManage : MonoBehaviour
         if (role == null)
             return;
         sbyte sRoleStar = pPacket.ReadSByte();
-        role.SetAttr(ROLE_ATTR.ROLE_ATTR_STAR, sRoleStar);
+        role.SetAttr((int)ERoleAttr.ERA_STAR, sRoleStar);
         // Stats are recomputed after the new star is set, so the power read next reflects the
         // promotion.
         role.CountAttr();
@@ -473,7 +473,7 @@ public class IcRolePanelManage : MonoBehaviour
         }
 
         // Sex 1 or 2 becomes index 0 or 1; any other value uses index 0.
-        int iPhyleIndex = CGameWorld.MainRole().GetAttr(ROLE_ATTR.ROLE_ATTR_SEX) - 1;
+        int iPhyleIndex = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_SEX) - 1;
         if (iPhyleIndex < 0 || iPhyleIndex > 1)
         {
             iPhyleIndex = 0;

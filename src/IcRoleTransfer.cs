@@ -116,7 +116,7 @@ public class IcRoleTransfer : MonoBehaviour
 
     private void SetSli()
     {
-        int iStar = m_role.GetValidAttr(ROLE_ATTR.ROLE_ATTR_STAR);
+        int iStar = m_role.GetValidAttr((int)ERoleAttr.ERA_STAR);
         // At maximum star the bar is full and shows MAX; the fragment count is not updated.
         if (iStar >= (int)EConst.ERS_StarMax)
         {
@@ -184,15 +184,15 @@ public class IcRoleTransfer : MonoBehaviour
 			return;
 		}
 		
-        int istar = m_role.GetAttr(ROLE_ATTR.ROLE_ATTR_STAR);
-		int iphyle = m_role.GetAttr(ROLE_ATTR.ROLE_ATTR_PHYLE);
+        int istar = m_role.GetAttr((int)ERoleAttr.ERA_STAR);
+		int iphyle = m_role.GetAttr((int)ERoleAttr.ERA_CAMP);
 
 		// At minimum star the class name is text instead of a title sprite. Wing backgrounds show
 		// only above star 3, for the current and the next star.
 		if (istar == (int)EConst.ERS_StarMin)
 		{
             m_nameLab.gameObject.SetActive(true);
-            m_nameLab.text = string.Format("{0}", CGameWorld.GetUIDataManager().GetRolePhyle(m_role.GetAttr(ROLE_ATTR.ROLE_ATTR_PHYLE), false));
+            m_nameLab.text = string.Format("{0}", CGameWorld.GetUIDataManager().GetRolePhyle(m_role.GetAttr((int)ERoleAttr.ERA_CAMP), false));
             m_PhyNameIcon[0].gameObject.SetActive(false);
 		}
 		else
@@ -238,7 +238,7 @@ public class IcRoleTransfer : MonoBehaviour
 			}
         }
 
-        int iRoleStar = m_role.GetValidAttr(ROLE_ATTR.ROLE_ATTR_STAR);
+        int iRoleStar = m_role.GetValidAttr((int)ERoleAttr.ERA_STAR);
         // At maximum star there is no next title, so the current one moves to the arrow's spot and
         // the arrow is hidden.
         if (iRoleStar >= (int)EConst.ERS_StarMax)
@@ -262,7 +262,7 @@ public class IcRoleTransfer : MonoBehaviour
             // the change of their sum. Example: 100-200 to 120-240 gives (360-300)/2 = 30.
             if (i == 0)
             {
-                int m_Min = prole.GetValidAttr((int)ROLE_ATTR.ROLE_ATTR_HP);
+                int m_Min = prole.GetValidAttr((int)ERoleAttr.ERA_HP);
                 if (bisUp)
                 {
                     ShowLabel[i].text = string.Format("{0}-{1}", m_Min, m_Max);
@@ -318,7 +318,7 @@ public class IcRoleTransfer : MonoBehaviour
 			return;
 		}
 
-        int istar = m_role.GetAttr(ROLE_ATTR.ROLE_ATTR_STAR);
+        int istar = m_role.GetAttr((int)ERoleAttr.ERA_STAR);
         if (istar >= (int)EConst.ERS_StarMax)
         {
             if (m_MaxLab != null)
@@ -345,7 +345,7 @@ public class IcRoleTransfer : MonoBehaviour
 		IcRole newrole = new IcRole();
 		newrole.CopyRole(m_role);
         newrole.m_iVipLvl = m_role.GetVipLv();
-        newrole.SetAttr(ROLE_ATTR.ROLE_ATTR_STAR, istar + 1);
+        newrole.SetAttr((int)ERoleAttr.ERA_STAR, istar + 1);
 		newrole.CountAttr();
 		
 		GetShuxing(newrole, m_oNewShuxingInfo, true, false);

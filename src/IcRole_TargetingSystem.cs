@@ -66,7 +66,7 @@ public class IcRole_TargetingSystem
                     vDist.y = 0;
                     float temp = vDist.sqrMagnitude;
 
-                    var maxVal = m_owner.GetAttr(IcRoleAttrDefine.eRA_SightRange);
+                    var maxVal = m_owner.GetAttr((int)ERoleAttr.ERA_SIGHT_RANGE);
                     maxVal *= maxVal;
                     // Both terms are scaled with the same ranges as in FindNearestEnemy: the
                     // squared sight range and half of SIGHT_ANGLE.
@@ -172,7 +172,7 @@ public class IcRole_TargetingSystem
 
                     // Distance is compared against the squared sight range because temp is a
                     // squared length.
-                    var maxVal = m_owner.GetAttr(IcRoleAttrDefine.eRA_SightRange);
+                    var maxVal = m_owner.GetAttr((int)ERoleAttr.ERA_SIGHT_RANGE);
                     maxVal *= maxVal;
                     temp = temp.ConvertAndClamp01(0, maxVal);
 
@@ -212,7 +212,7 @@ public class IcRole_TargetingSystem
                     // world units.
                     if (bPlayerFirst)
                     {
-                        var maxVal = m_owner.GetAttr(IcRoleAttrDefine.eRA_SightRange);
+                        var maxVal = m_owner.GetAttr((int)ERoleAttr.ERA_SIGHT_RANGE);
                         maxVal *= maxVal;
                         temp = temp.ConvertAndClamp01(0, maxVal);
 
@@ -231,7 +231,7 @@ public class IcRole_TargetingSystem
                     float temp = IcMathUtil.SqrMagnitudeXZ(m_owner.GetPosition(), otherRole.GetPosition());
                     if (bPlayerFirst)
                     {
-                        var maxVal = m_owner.GetAttr(IcRoleAttrDefine.eRA_SightRange);
+                        var maxVal = m_owner.GetAttr((int)ERoleAttr.ERA_SIGHT_RANGE);
                         maxVal *= maxVal;
                         temp = temp.ConvertAndClamp01(0, maxVal);
 

@@ -377,7 +377,7 @@ public class IcScreenText : MonoBehaviour
 
     private void CreateSprites(ScreenTextNode node)
     {
-        if (node.type != eScreenText.None)
+        if (node.type != eScreenText.Null)
         {
             UISprite[] sprites = node.sprites;
             if (sprites != null)

@@ -222,8 +222,8 @@ public class IcSelectWeaponInfoUI : MonoBehaviour
             {
                 m_itemAttrs[0].text = string.Format("[ceb089]{0}:[-]{1}~{2}", CRoleDefine.GetRoleAttrString(IsI.m_iRoleAttr1), iMin, iMax);
             }
-            iMin = IsD.GetAttr(EnumItemAttribute.IA_STRENGTHEN_MIN);//装备强度下限
-            iMax = IsD.GetAttr(EnumItemAttribute.IA_STRENGTHEN_MAX);//装备强度上限
+            iMin = IsD.GetAttr((int)EAttrType.EAT_NumMax);//装备强度下限
+            iMax = IsD.GetAttr((int)EAttrType.EAT_MaxNum);//装备强度上限
             // Appends the base strengthen range after the computed range, e.g. "Name:10~20
             // (Base:3~5)".
             m_itemAttrs[0].text = string.Format("{0}  [ceb089]({3}:{1}~{2})[-]", m_itemAttrs[0].text, iMin, iMax, Language.Get("TextBase"));
@@ -283,8 +283,8 @@ public class IcSelectWeaponInfoUI : MonoBehaviour
             {
                 string strmin = m_itemAttrs[0].text;
                 string[] liststr = strmin.Split(':');
-                int iMin = IsD.GetAttr(EnumItemAttribute.IA_STRENGTHEN_MIN);//装备强度下限
-                int iMax = IsD.GetAttr(EnumItemAttribute.IA_STRENGTHEN_MAX);//装备强度上限
+                int iMin = IsD.GetAttr((int)EAttrType.EAT_NumMax);//装备强度下限
+                int iMax = IsD.GetAttr((int)EAttrType.EAT_MaxNum);//装备强度上限
                 // With no strengthen range, the compare label shows the range text split from the
                 // label; otherwise it recomputes the range from this item's data with the other
                 // item's definition.
@@ -367,7 +367,7 @@ public class IcSelectWeaponInfoUI : MonoBehaviour
         string[] endAttrStr = new string[3];
         string strBaoShi = string.Empty;
     
-        int iTaoZhuangId = IsD.GetAttr(EnumItemAttribute.IA_SUITID);
+        int iTaoZhuangId = IsD.GetAttr((int)EAttrType.EAT_TwinId);
         if (iTaoZhuangId > 0)
         {
             stTaoZhuang pStar = CGameWorld.GetItemManager().GetTaoZhuang(iTaoZhuangId);

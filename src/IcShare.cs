@@ -65,7 +65,7 @@ public class IcShare : MonoBehaviour
         }
         // The label prefix is hard-coded text and is not localized.
         m_server.text = string.Format("服务器:{0}",CGameWorld.GetApp().serverName);
-        m_name.text = string.Format("角色名:{0} Lv{1}", CGameWorld.MainRole().GetName(), CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_TRANSFER));
+        m_name.text = string.Format("角色名:{0} Lv{1}", CGameWorld.MainRole().GetName(), CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL));
         m_head.spriteName = CGameWorld.MainRole().IconSprite;
     }
 

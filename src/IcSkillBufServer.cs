@@ -66,11 +66,11 @@ public class IcSkillBufServer : CBaseSkill
             m_target.RestoreAppearance();
         }
 
-        int iClearEffectType = GetAttr((int)eSAValid.CLEAR_EFFECT_TYPE);
+        int iClearEffectType = GetAttr((int)eAttrDB.CLEAR_EFFECT_TYPE);
         // Clear-effect type 2 plays the configured effect at the target's node when the buff ends.
         if (m_target != null && iClearEffectType == 2)
         {
-            int iClearEffectID = GetAttr((int)eSAValid.CLEAR_EFFECT);
+            int iClearEffectID = GetAttr((int)eAttrDB.CLEAR_EFFECT);
             if (iClearEffectID != 0)
             {
                 IcEffectParam pParam = CGameWorld.GetEffectManager().GetEffectParam(iClearEffectID);
@@ -115,10 +115,10 @@ public class IcSkillBufServer : CBaseSkill
 		{
 			// The appearance changes only when the state sent by the server actually contains the
 			// monster or confusion bit.
-			bool bChangeModel = CUtil.IsBitSet(m_roleState, (int)eRoleState.ST_MONSTER) || CUtil.IsBitSet(m_roleState, (int)eRoleState.ST_CONFUSION);
+			bool bChangeModel = CUtil.IsBitSet(m_roleState, (int)ERoleState.ST_MONSTER) || CUtil.IsBitSet(m_roleState, (int)ERoleState.ST_CONFUSION);
 			if (bChangeModel)
 			{
-				int iModelId = GetAttr((int)eSAValid.CHANGE_APPEARANCE_SKILL);
+				int iModelId = GetAttr((int)eAttrDB.CHANGE_APPEARANCE_SKILL);
 				m_target.ChangeAppearance(iModelId);
 			}
 		}
@@ -127,16 +127,16 @@ public class IcSkillBufServer : CBaseSkill
 		
 		ChangeModelScale(m_target);
 		
-		int iBufferOwnerEffectId = GetAttr((int)eSAValid.BUFFER_OWNER_EFFECT);
+		int iBufferOwnerEffectId = GetAttr((int)eAttrDB.BUFFER_OWNER_EFFECT);
 		// The follow effect is not attached to a target that is already dead.
-		if (iBufferOwnerEffectId > 0 && !m_target.IsStateAttr((long)eRoleState.ST_DEAD))
+		if (iBufferOwnerEffectId > 0 && !m_target.IsStateAttr((long)ERoleState.ST_DEAD))
 		{
 			IFollowTarget followTarget = null;
 			var pParam = CGameWorld.GetEffectManager().GetEffectParam(iBufferOwnerEffectId);
 			if (pParam != null)
 			{
 				followTarget = m_target.GetNodeAsFollowTarget(pParam.m_node, true, pParam.bUseRideCenter);
-				m_followOwnerEffect = CGameWorld.GetEffectManager().AddEffectFollow(iBufferOwnerEffectId, followTarget, GetLastTime());
+				m_followOwnerEffect = CGameWorld.GetEffectManager().AddEffectFollow(iBufferOwnerEffectId, followTarget, GetLastTime(), false);
 				m_followOwnerEffect.CreateEffect();
 				m_followOwnerEffect.SetCacheType(eEffectCacheType.always);
 				m_followOwnerEffect.PlayEffect();
@@ -196,7 +196,7 @@ public class IcSkillBufServer : CBaseSkill
         if (GetSkillInfo() != null)
         {
             long recvState = GetSkillInfo().m_nAcceptState;
-            if (CUtil.IsBitSet(recvState, (int)eRoleState.ST_MONSTER) || CUtil.IsBitSet(recvState, (int)eRoleState.ST_CONFUSION))
+            if (CUtil.IsBitSet(recvState, (int)ERoleState.ST_MONSTER) || CUtil.IsBitSet(recvState, (int)ERoleState.ST_CONFUSION))
             {
                 return true;
             }
@@ -210,17 +210,17 @@ public class IcSkillBufServer : CBaseSkill
     /// </summary>
     private void SummonEscortRole()
     {
-        int iSummonType = GetAttr((int)eSAValid.SUMMON_TYPE);
+        int iSummonType = GetAttr((int)eAttrDB.SUMMON_TYPE);
         if (iSummonType != (int)eSummonType.SUMMON_ESCORT)
             return;
-        int iSummonRole = GetAttr((int)eSAValid.SUMMON_ROLE);
+        int iSummonRole = GetAttr((int)eAttrDB.SUMMON_ROLE);
         if (iSummonRole == 0 || m_target == null)
             return;
         m_summonRole = CGameWorld.GetRoleManager().CreateRole(iSummonRole);
         if (m_summonRole == null)
             return;
         
-        m_summonRole.SetAttr((int)eRoleAttr.ATTR_ID_WALKSPEED, m_target.GetAttr((int)eRoleAttr.ATTR_ID_WALKSPEED));
+        m_summonRole.SetAttr((int)ERoleAttr.ERA_SPEED, m_target.GetAttr((int)ERoleAttr.ERA_SPEED));
         CGameWorld.GetRoleManager().AddRole(m_summonRole);
         
         float followDistance = 2f;

@@ -30,7 +30,7 @@ public class IcSkillScene : CBaseSkill
     /// </summary>
     public void Init()
     {
-        int effId = GetAttr((int)SkillAttr.effectId);
+        int effId = GetAttr((int)eAttrDB.ESKILLATTR_SKILLEFFECTID);
         if (effId > 0)
         {
             // The effect is placed at mPosition rather than on the caster and given the skill's
@@ -126,10 +126,10 @@ public class IcSkillScene : CBaseSkill
     {
         // A fan of 360 degrees or more is a full circle; the fan always faces the caster's current
         // forward, not the forward at cast time.
-        int iMaxCount = GetValidAttr((int)SkillAttr.damageMaxCount);
-        float fNangle = GetAttr((int)SkillAttr.releaseangle);
+        int iMaxCount = GetValidAttr((int)eAttrDB.AttackBodyNum);
+        float fNangle = GetAttr((int)eAttrDB.ESKILLATTR_ATTACK_ANGLE);
         List<IcRole> listTargets = CGameWorld.GetRoleManager().GetTargetsInRange(mPosition, GetDamageRange(), fNangle,
-                m_caster.GetForward(), iMaxCount, m_pAttrInfo.m_eSkillEffectType, m_caster);
+                m_caster.GetForward(), iMaxCount, m_pAttrInfo.m_eSkillEffectType, m_caster, null);
 
         if (IsDrawDebug())
         {

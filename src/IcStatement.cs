@@ -720,7 +720,7 @@ public class IcStatement
                 {
                     string music = (string)parameter[0];
                     float transitionTime = (float)parameter[1];
-                    IcAudioSystem.Instance.PlayMusic(music, transitionTime);
+                    IcAudioSystem.Instance.PlayMusic(music, transitionTime, true);
                     break;
                 }
             case Semantic.RoleAnimate:
@@ -766,7 +766,7 @@ public class IcStatement
                         // both.
                         role.m_iId = level;
                         role.CreateRole();
-                        role.SetAttr((int)EActorAttr.EAA_ISCRITICAL, handleId);
+                        role.SetAttr((int)ERoleAttr.ERA_CRITICAL, handleId);
                         CGameWorld.GetRoleManager().AddRole(role);
                     }
                     break;
@@ -798,7 +798,7 @@ public class IcStatement
                         // is forced to 0.
                         float posX = (float)parameter[1] / 2;
                         float posZ = (float)parameter[2] / 2;
-                        role.MoveTo(new vector3(posX, 0, posZ));
+                        role.MoveTo(new vector3(posX, 0, posZ), false, false);
                     }
                     break;
                 }
@@ -880,7 +880,7 @@ public class IcStatement
                         // The target id uses m_iId, which RoleCreate set from the level slot.
                         fightTargetData.m_iTargetId = targetRole.m_iId;
                         fightTargetData.m_iDamageHp = hitDamage;
-                        fightTargetData.m_iHitState = (int)EHitResult.EHR_Hit;
+                        fightTargetData.m_iHitState = CmdDefine.HIT_DAMAGE;
                         fightData.AddFightTarget(fightTargetData);
                         fightData.SetMaxHitCount(1);
                     }
@@ -982,7 +982,7 @@ public class IcStatement
                     int value = (int)parameter[2];
                     // Only attribute indices from EAA_Str up to, but not including,
                     // EAA_InNormalAtk are allowed.
-                    if (attrIndex < (int)EActorAttr.EAA_Str || attrIndex >= (int)EActorAttr.EAA_InNormalAtk)
+                    if (attrIndex < (int)ERoleAttr.ERA_MAX_MP || attrIndex >= (int)ERoleAttr.ERA_COUNT)
                     {
                         IcLog.LogError(string.Format("invalid role attr index, index = {0}", attrIndex));
                         break;

@@ -8,6 +8,15 @@ using UnityEngine;
 /// </summary>
 public class IcTask
 {
+    /// <summary>
+    /// Task ids with a meaning of their own: the merchant task, and the marker the main city puts
+    /// in the side task row for the activity entry (above every valid task id).
+    /// </summary>
+    public enum ETaskConfig
+    {
+        ETaskConfig_Mine = IcTaskManager.PAOSHANGTASKID,
+        ETaskConfig_HuoYue = 1024,
+    }
 
     public bool IsType(int type)
     {

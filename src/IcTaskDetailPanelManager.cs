@@ -65,7 +65,7 @@ public class IcTaskDetailPanelManager : MonoBehaviour
 			return;
 		}
 
-        int iLevel = CGameWorld.MainRole().GetAttr((int)eRoleAttr.eRA_level);
+        int iLevel = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
 		if (iLevel < m_pTask.m_level) 
 		{
 			IcMessageQueue.PushMessage(Language.Get("Tips_LvNotEnoughToGetTask"));
@@ -208,7 +208,7 @@ public class IcTaskDetailPanelManager : MonoBehaviour
 		}
 
         //职业奖励
-        int iMetire = (CGameWorld.MainRole().GetAttr((int)eRoleAttr.eRA_teamId)) - 1;
+        int iMetire = (CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_METIER)) - 1;
         if (iMetire < 0 || iMetire >= 4)
             iMetire = 0;
         if (m_pTask.m_iMetierAwardType[iMetire] > 0)

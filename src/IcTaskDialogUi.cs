@@ -482,7 +482,7 @@ public class IcTaskDialogUi : MonoBehaviour {
 		}
 
 		//职业判断
-		int iMetierIdx = CGameWorld.MainRole().GetAttr((int)EProperty.eProp_metier)-1;		//职业顺序
+		int iMetierIdx = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_METIER)-1;		//职业顺序
 		// The class attribute is 1-based. Values outside 1 to 4 fall back to the first class so
 		// that the array index stays in range.
 		if (iMetierIdx < 0 || iMetierIdx >= 4)
@@ -517,7 +517,7 @@ public class IcTaskDialogUi : MonoBehaviour {
 		if (m_pTask == null)
 			return;
 
-		int mainLevel=CGameWorld.MainRole().GetAttr((int)(EPropertyRole.eProp_level));
+		int mainLevel=CGameWorld.MainRole().GetAttr((int)(ERoleAttr.ERA_LEVEL));
 		// The level requirement does not apply when m_bMysteriousTask is set.
 		if(!m_pTask.m_bMysteriousTask && mainLevel < m_pTask.m_level)
 		{

@@ -76,7 +76,7 @@ public class IcTaskForNpc
 
             // The team attribute is 1-based here; anything outside 1..2 falls back to index 0, so
             // m_iOverNpc is never indexed out of range.
-            int teamindex = CGameWorld.MainRole().GetAttr(RoleAttributes.ATTR_TEAM)-1;
+            int teamindex = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_CAMP)-1;
             if (teamindex < 0 || teamindex >= 2)
             {
                 teamindex = 0;
@@ -226,7 +226,7 @@ public class IcTaskForNpc
         {
             if (IcCommonUIManager.Instance.TaskDialogUIManage != null)
             {
-                IcCommonUIManager.Instance.TaskDialogUIManage.SetTaskPanelState(taskId, ETaskState.ETS_Take);
+                IcCommonUIManager.Instance.TaskDialogUIManage.SetTaskPanelState(taskId, ETaskState.ETS_Receive);
             }
         }
         else

@@ -49,7 +49,7 @@ public class IcTaskManager
     }
 
     public IcTask GetAccaptMainTask() {
-        int mLvl = CGameWorld.MainRole().GetAttr((int)CE_Attr.eCreatureAttr_Level);
+        int mLvl = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
         // The two levels of lookahead let a main task show as next when it is slightly above the
         // player's level.
         mLvl += 2;
@@ -646,7 +646,7 @@ public class IcTaskManager
         {
             return false;
         }
-        int iLevel = CGameWorld.MainRole().GetAttr((int)CE_Attr.eCreatureAttr_Level);
+        int iLevel = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
         if (iLevel < pTask.m_level)
         {
             return false;
@@ -911,7 +911,7 @@ public class IcTaskManager
             }            
         }
         // Camp 1 or 2 maps to side 0 or 1. Any other camp value falls back to side 0.
-        iPhyle = CGameWorld.MainRole().GetAttr((int)CE_Attr.eCreatureAttr_Camp) - 1;
+        iPhyle = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_CAMP) - 1;
         if (iPhyle < 0 || iPhyle > 1)
         {
             iPhyle = 0;
@@ -961,7 +961,7 @@ public class IcTaskManager
             }
         }
         // Profession 1..4 maps to index 0..3, and any other value uses index 0.
-        int phyle = CGameWorld.MainRole().GetAttr((int)CE_Attr.eCreatureAttr_Profession) - 1;
+        int phyle = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_METIER) - 1;
         if (phyle < 0 || phyle >= 4)
         {
             phyle = 0;
@@ -1062,7 +1062,7 @@ public class IcTaskManager
             award = false;
             if (award)
             {
-                IcGetSingerAward getanim = IcGetSingerAward.CreateInstance();
+                IcGetAward getanim = IcGetAward.CreateInstance();
                 if (getanim != null)
                 {
                     for (int i = 0; i < 1; ++i)
@@ -1073,7 +1073,7 @@ public class IcTaskManager
                             break;
                         }
                     }
-                    getanim.PlayAnimation(0.3f, 0.7f, 1.2f, 0.3f, false);
+                    getanim.PlayAnimation(0.3f, 0.7f, 1.2f, 0.3f);
                 }
             }
 
@@ -1251,7 +1251,7 @@ public class IcTaskManager
 
     public IcTask PATHFINDING_TASK { get; set; }
 
-    public bool GoToNpc(IcTask task, bool start)
+    public bool GoToNpc(IcTask task, bool start = true)
     {
         // The target is set before the null check, so a null task clears it.
         PATHFINDING_TASK = task;
@@ -1326,7 +1326,7 @@ public class IcTaskManager
             }
             // This local value shadows the iPhyle property and is recomputed from the camp for
             // each slot.
-            int iPhyle = CGameWorld.MainRole().GetAttr((int)CE_Attr.eCreatureAttr_Camp) - 1;
+            int iPhyle = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_CAMP) - 1;
             if (iPhyle < 0 || iPhyle >= 2)
             {
                 iPhyle = 0;
@@ -1360,7 +1360,7 @@ public class IcTaskManager
                 IcRoleInfo pInfo = CGameWorld.GetRoleManager().FindCreatureTP(iSkillId);
                 if (pInfo != null)
                 {
-                    if (pInfo.IsNpcDoType((int)ENpcDoType.ENPC_DOTYPE_COLLECT))
+                    if (pInfo.IsNpcDoType((int)E_NpcDoType.ENPC_DOTYPE_COLLECT))
                     {
                         return true;
                     }

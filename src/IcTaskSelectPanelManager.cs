@@ -25,7 +25,7 @@ public class IcTaskSelectPanelManager : MonoBehaviour
             CG_CmdPacket packet = CGameWorld.GetApp().MapNet.BeginWrite();
             packet.WriteShort((short)CMD.MODULE_NPC);
             packet.WriteByte((sbyte)NPC_CMD.NPC_CLICK);
-            packet.WriteInt(npc.m_iId);
+            packet.WriteInt((int)npc.m_iId);
             CGameWorld.GetApp().MapNet.Send(packet);
         }
     }

@@ -312,7 +312,7 @@ public class IcTaskStateUI : MonoBehaviour
             return;
         }
 
-        int time = CGameWorld.MainRole().GetSaveAttr((int)EntityAttDef.ENTITY_WAR_VAL1);
+        int time = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_WarVal);
         RemainTime = string.Format("{0}", time);
     }
 
@@ -404,6 +404,29 @@ public class IcTaskStateUI : MonoBehaviour
     }
 
     public int RoleZhanLi { get; set; }
+
+    /// <summary>
+    /// Shows the fighting power counting up from RoleZhanLi to the new value, digit by digit (the
+    /// old value padded with leading zeros to the new length). Nothing shows unless it rose.
+    /// </summary>
+    public void SetZhanLiUp(int zhanli)
+    {
+        if (zhanli <= RoleZhanLi)
+        {
+            return;
+        }
+        string strNew = zhanli.ToString();
+        string strOld = RoleZhanLi.ToString().PadLeft(strNew.Length, '0');
+        int[] iNewVal = new int[strNew.Length];
+        int[] iOldVal = new int[strNew.Length];
+        for (int i = 0; i < strNew.Length; ++i)
+        {
+            iNewVal[i] = strNew[i] - '0';
+            iOldVal[i] = strOld[strOld.Length - strNew.Length + i] - '0';
+        }
+        ZhanLiObjEnable = true;
+        SetZhanLi(iOldVal, iNewVal);
+    }
 
     bool ZhanLiObjEnable
     {

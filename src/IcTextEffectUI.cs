@@ -85,7 +85,7 @@ public class IcTextEffectUI : MonoBehaviour {
         {
             m_clone = CUtil.AddChild(gameObject, effectPrefab3);
             //升级声效
-            IcAudioSystem.Instance.PlaySound("levelup.wav");
+            IcAudioSystem.Instance.PlaySound("levelup.wav", 1f, false);
         }
     }
 

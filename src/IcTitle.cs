@@ -50,7 +50,7 @@ public class IcTitle : MonoBehaviour
 
     protected Object mAsset;
 
-    protected eInitProcess mLoadingStatus = eInitProcess.stoped;
+    protected eInitProcess mLoadingStatus = eInitProcess.none;
 
     IcAssetRequest m_assetRequest = null;
 

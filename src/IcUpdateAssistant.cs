@@ -54,7 +54,7 @@ public class IcUpdateAssistant : MonoBehaviour
 	void Start() {
 		if(Application.platform == RuntimePlatform.WindowsEditor ||
 		   Application.platform == RuntimePlatform.WindowsPlayer){
-			ZipConstants.DefaultCodePage = System.Text.Encoding.UTF8.CodePage;
+			ZipStrings.CodePage = System.Text.Encoding.UTF8.CodePage;
 		}
 		
 		CConfig pCon = CGameWorld.GetGameConfig().GetCurConfig();
@@ -68,6 +68,11 @@ public class IcUpdateAssistant : MonoBehaviour
 			IcLog.LogError("GetGameConfig is null.");
 		}
 		
+		// The setting GAME_UPDATE_URL (a folder or an address) names where the updates are.
+		string strUpdateUrl = System.Environment.GetEnvironmentVariable("GAME_UPDATE_URL");
+		if (!string.IsNullOrEmpty(strUpdateUrl)) {
+			m_strUrlPrefix = strUpdateUrl;
+		}
 		
 		FixBrokenWord();
 		StartCoroutine(this.CheckUpdate());
@@ -271,6 +276,12 @@ public class IcUpdateAssistant : MonoBehaviour
 		//wait for login window preload complete
 		while (CGameWorld.GetUIManager().PreMesPanel == null){
 			yield return null;
+		}
+		
+		// Without an update address there is nothing to update.
+		if (string.IsNullOrEmpty(m_strUrlPrefix)) {
+			this.SetPhase(UpdatePhase.Success);
+			yield break;
 		}
 		
 		this.SetPhase(UpdatePhase.None);

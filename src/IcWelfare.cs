@@ -298,7 +298,7 @@ public class IcWelfare : MonoBehaviour
         {
             // The month-card end time is compared directly against serverTime. Once serverTime
             // passes it, the card is treated as not owned and the button offers a purchase.
-            long iEndTime = CGameWorld.MainRole().GetSaveAttr((int)ERoleSaveAttr.ERSA_MONTH_CARD_TIMER);
+            long iEndTime = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_MonthCardSign);
             if (CGameWorld.GetApp().serverTime > iEndTime)
             {
                 m_MonthCardLabe.text = "立即购买";
@@ -387,7 +387,7 @@ public class IcWelfare : MonoBehaviour
             bool bShow = false;
             // Only the remainder modulo 100 of the saved login-day value counts as the day number.
             // For example, 1203 gives day 3, so rewards 1 to 3 can be shown.
-            int Day = CGameWorld.MainRole().GetSaveAttr((int)ERoleSaveAttr.ERSA_LOGIN_DAY) % 100;
+            int Day = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_LoginDay) % 100;
             m_pDayAwardList = CGameWorld.GetItemManager().m_pDayAwardList;
             for (int k = 0; k < m_pDayAwardList.Length; k++)
             {
@@ -409,7 +409,7 @@ public class IcWelfare : MonoBehaviour
         {
             bool bHongdian = false;
             bool bShow = false;
-            int Lvl = CGameWorld.MainRole().GetAttr((int)ERoleAttribute.ERA_LEVEL);
+            int Lvl = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
             m_pLvlAwardList = CGameWorld.GetItemManager().m_pLvlAwardList;
             for (int k = 0; k < m_pLvlAwardList.Length; k++)
             {
@@ -428,7 +428,7 @@ public class IcWelfare : MonoBehaviour
         else if (index == (int)Welfare.Welfare_GrowthPlanning)  //成长计划(5)
         {
             bool bHongden = false;
-            int iBuy = CGameWorld.MainRole().GetSaveAttr((int)ERoleSaveAttr.ERSA_GROWTH_PLANNING);
+            int iBuy = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_GrowthPlan);
             if (iBuy > 0)
             {
                 for (int i = 0; i < CGameWorld.GetItemManager().m_growthPlanDataList.Count; i++)
@@ -436,7 +436,7 @@ public class IcWelfare : MonoBehaviour
                     // Entry 0 of iAwardId is compared against the role's level as the level needed
                     // for that growth-plan step. The red dot appears only once the plan has been
                     // bought (iBuy > 0).
-                    if (CGameWorld.GetItemManager().m_growthPlanDataList[i].iAwardId[0] <= CGameWorld.MainRole().GetAttr((int)ERoleAttribute.ERA_LEVEL)
+                    if (CGameWorld.GetItemManager().m_growthPlanDataList[i].iAwardId[0] <= CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL)
                         && !CGameWorld.MainRole().IsGrowthPlanning(i))
                     {
                         bHongden = true;
@@ -449,7 +449,7 @@ public class IcWelfare : MonoBehaviour
         else if (index == (int)Welfare.Welfare_MonthCard)   //月卡(6)
         {
             bool bHongden = false;
-            long iEndTime = CGameWorld.MainRole().GetSaveAttr((int)ERoleSaveAttr.ERSA_MONTH_CARD_TIMER);
+            long iEndTime = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_MonthCardSign);
             if (CGameWorld.GetApp().serverTime <= iEndTime)
             {
                 int even = CGameWorld.MainRole().GetDoEven(MONTH_CARD, EVEN_MONTY_AWARD);
@@ -487,7 +487,7 @@ public class IcWelfare : MonoBehaviour
                 CloseUI();
 
                 bool isShow = false;
-                int Day = CGameWorld.MainRole().GetSaveAttr((int)ERoleSaveAttr.ERSA_LOGIN_DAY) % 100;
+                int Day = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_LoginDay) % 100;
                 m_pDayAwardList = CGameWorld.GetItemManager().m_pDayAwardList;
                 for (int i = 0; i < m_pDayAwardList.Length; i++)
                 {
@@ -557,7 +557,7 @@ public class IcWelfare : MonoBehaviour
                 CloseUI();
 
                 bool isShow = false;
-                int Lvl = CGameWorld.MainRole().GetAttr((int)ERoleAttribute.ERA_LEVEL);
+                int Lvl = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
                 m_pLvlAwardList = CGameWorld.GetItemManager().m_pLvlAwardList;
                 for (int i = 0; i < m_pLvlAwardList.Length; i++)
                 {

@@ -12,7 +12,7 @@ public class IcWindow : MonoBehaviour
     public TweenScale m_openTween;
     public TweenScale m_closeTween;
 	
-    private	eInitProcess	m_eInitProcess		= eInitProcess.initial;
+    private	eInitProcess	m_eInitProcess		= eInitProcess.none;
 	private	string			m_name				= null;
 	private	IcLoaderAsset	m_loader			= null;
 

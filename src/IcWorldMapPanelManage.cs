@@ -55,7 +55,7 @@ public class IcWorldMapPanelManage : MonoBehaviour
 
     public void RefreshTime()
     {
-        int iTime = CGameWorld.MainRole().GetSaveAttr((int)SharedDefine.SAVEATTR_INDEX.SPACE_FLAY_TIME);
+        int iTime = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_FlyCount);
         RemainTime = string.Format(Language.Get("TextLastFlyTime") + ":     {0}", iTime);
     }
 
@@ -126,7 +126,7 @@ public class IcWorldMapPanelManage : MonoBehaviour
             //BUG #30943【宛神殿】【内网】世界地图多层宛神殿图标点击无反应不能前往 
             if (ptempSetting.m_iPanelCeng != 0)
             {
-                int mainRoleBuers = CGameWorld.MainRole().GetAttr((int)SharedDefine.ROLE_ATTR.ROLE_ATTR_PHYLE);
+                int mainRoleBuers = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_CAMP);
                 // A phyle of 0 shows the level to everyone; otherwise only to players whose phyle
                 // matches.
                 if (m_mapLevels[i].m_iPhyle == 0 || m_mapLevels[i].m_iPhyle == mainRoleBuers)

@@ -81,8 +81,8 @@ public class IcachievementSmallModelUi : MonoBehaviour
         if (iInfo == null) return;
 
         // Walking there is refused while the fighting role's level is below the monster's level.
-        int iNeedLvl = iInfo.GetAttr((int)IcRoleBaseAttr.ERA_LEVEL);
-        int iMainLvl = CGameWorld.FightRole().GetAttr((int)IcRoleBaseAttr.ERA_LEVEL);
+        int iNeedLvl = iInfo.GetAttr((int)ERoleAttr.ERA_LEVEL);
+        int iMainLvl = CGameWorld.FightRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
 
         if (iMainLvl < iNeedLvl)                                          //小于这个场景等级
         {
@@ -136,11 +136,11 @@ public class IcachievementSmallModelUi : MonoBehaviour
                     //读下npc的名字、等级
                     string iName = iInfo.GetName();
 
-                    int iNpcLvl = iInfo.GetAttr((int)IcRoleBaseAttr.ERA_LEVEL);
+                    int iNpcLvl = iInfo.GetAttr((int)ERoleAttr.ERA_LEVEL);
 
                     m_DiaoluoLab.text = string.Format(Language.Get("Achieve_ItemDrop"), iName, iNpcLvl);
 
-                    int iMainLvl = CGameWorld.FightRole().GetAttr((int)IcRoleBaseAttr.ERA_LEVEL);
+                    int iMainLvl = CGameWorld.FightRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
 
                     if (iMainLvl < iNpcLvl)                                          //小于这个场景等级，显示下红色
                     {
@@ -199,7 +199,7 @@ public class IcachievementSmallModelUi : MonoBehaviour
                     {
                         // ERA_MAPSERIES 2 means battlefield. Anything else counts as the open
                         // field.
-                        int iSpecialSceneInfo = CGameWorld.MainRole().GetAttr((int)IcRoleBaseAttr.ERA_MAPSERIES) - 1;
+                        int iSpecialSceneInfo = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_CAMP) - 1;
 
                         if (iSpecialSceneInfo < 0 || iSpecialSceneInfo > 1)                                           //野外场景
                         {

@@ -157,11 +157,13 @@ public enum EBagType
 }
 
 /// <summary>
-/// Which items the backpack list shows when the caravan panel opens it (the list's type filter).
+/// Which items a backpack list shows (IcBackContainerUI.UpdateBackPack, the kinds of
+/// CIsContainer.GetItemByTypes): the caravan goods, or the equipment a hero can wear.
 /// </summary>
 public enum EBackPackStorage
 {
-    EBPStorage_Pack = 0,
+    EBPStorage_Pack = 5,
+    EBPStorage_Equip = 6,
 }
 
 /// <summary>

@@ -31,7 +31,12 @@ public enum ERoleType
 public enum ECharacterCamp
 {
     ECC_Myself = 0,
+    ECC_Court = 1,
+    ECC_Kingdom = 2,
+    ECC_Neutral = 3,
     ECC_Enemy = 4,
+    /// <summary>The camps whose maps a table row gives positions for (court and kingdom).</summary>
+    ECC_MapCampCount = 2,
 }
 
 public enum EMetier
@@ -184,6 +189,7 @@ public enum EAttackModel
     EAM_GUILD_QIZHI = 6,
     EAM_UNION_DOOR = 7,
     EAM_XINYANG_JUDIAN = 8,
+    EAM_AVOID_ATTACK = 9,
 }
 
 public enum EBeatenModel
@@ -301,12 +307,13 @@ public enum eSMEvent
 
 // ------------------------------------------------------------------ AI and combat
 
+/// <summary>AI state ids as IcRoleAIState numbers them (MOVE 1, USESKILL 21, KEEPMOVE 12, DIE 9).</summary>
 public enum eRoleAIState
 {
-    move = IcRoleAIState.MOVE,
-    useSkill = IcRoleAIState.USESKILL,
-    keepMove = IcRoleAIState.KEEPMOVE,
-    die = IcRoleAIState.DIE,
+    move = 1,
+    useSkill = 21,
+    keepMove = 12,
+    die = 9,
 }
 
 public enum EAICountState
@@ -548,3 +555,35 @@ public enum E_TaskState
 {
     ETS_FINISHCANFINISH = 2,
 }
+
+/// <summary>Skill slots a role keeps (CBaseCreature reads this many skill ids from its snapshot).</summary>
+public enum ERoleSkill
+{
+    ERSKILL_COUNT = 3,
+}
+
+/// <summary>Which attribute group IsCheckAttr compares.</summary>
+public enum ECheckAttrType
+{
+    eAttrType_Attack = 1,
+}
+
+/// <summary>Class id (EAttrType.EAI_ClsId) of a weapon.</summary>
+public enum EITEMEQUIPTYPE
+{
+    C_IETWEAPON = 1,
+}
+
+/// <summary>Backpack view of a role panel (IcBackContainerUI.UpdateBackPack: 6 the equipment).</summary>
+public enum EEquipPosition
+{
+    EEP_EQUIP_HERO = 6,
+}
+
+/// <summary>How a role show is set up (IcShowManager.CreateRoleShow's init type).</summary>
+public enum ShowType
+{
+    WINDOW = 1,
+}
+
+public delegate void VoidDelegate();

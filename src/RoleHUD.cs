@@ -129,7 +129,7 @@ public class IcRoleHud
                 // The main role's HP is not pushed here.
                 if(m_owner != CGameWorld.MainRole())
                 {
-                    m_hud.SetHp(m_owner.GetValidAttr(eRoleAttr.eRoleAttr_Hp));
+                    m_hud.SetHp(m_owner.GetValidAttr((int)ERoleAttr.ERA_HP));
                 }
             }
         }
@@ -146,7 +146,7 @@ public class IcRoleHud
             //血量、怒气
             if(m_hud.healthBar != null) 
             {
-                int hpmax = m_owner.GetValidAttr(eRoleAttr.eRoleAttr_HpMax);
+                int hpmax = m_owner.GetValidAttr((int)ERoleAttr.ERA_MAX_HP);
                 if (hpmax < 1)
                 {
                     hpmax = 1;
@@ -157,17 +157,17 @@ public class IcRoleHud
                 // Example: hp 5,000,000 of 10,000,000 gives 5,000,000 / 100,000 = 50.
                 if (hpmax < 1000000)
                 {
-                    hp = m_owner.GetAttr(eRoleAttr.eRoleAttr_Hp) * 100 / hpmax;
+                    hp = m_owner.GetAttr((int)ERoleAttr.ERA_HP) * 100 / hpmax;
                 }
                 else
                 {
-                    hp = m_owner.GetAttr(eRoleAttr.eRoleAttr_Hp) / (hpmax / 100);
+                    hp = m_owner.GetAttr((int)ERoleAttr.ERA_HP) / (hpmax / 100);
                 }
                 m_hud.hpValue = hp;              
             }
             if(m_owner != CGameWorld.MainRole())
             {
-                m_hud.UpdateShowBar(m_owner.GetAttr(eRoleAttr.eRoleAttr_Hp));
+                m_hud.UpdateShowBar(m_owner.GetAttr((int)ERoleAttr.ERA_HP));
             }
             m_hud.UpdateTextColor(m_owner);
             m_hud.UpdateChenHao();
@@ -226,7 +226,7 @@ public class IcRoleHud
                 {
                     // A non-player enemy more than 5 levels above the main role is named in red,
                     // and otherwise in orange.
-                    int _diff = m_owner.GetAttr(eRoleAttr.eRoleAttr_Level)-CGameWorld.MainRole().GetLevel();
+                    int _diff = m_owner.GetAttr((int)ERoleAttr.ERA_LEVEL)-CGameWorld.MainRole().GetLevel();
                     if( _diff > 5)
                         color = IcColorDB.RED;
                     else
@@ -254,11 +254,11 @@ public class IcRoleHud
     {
         // Enemy means a different team from the fighting role's team. Roles on the same team get
         // the green HP color.
-        int m_iMyTeam = CGameWorld.FightRole().GetAttr(eRoleAttr.eRoleAttr_Team);
+        int m_iMyTeam = CGameWorld.FightRole().GetAttr((int)ERoleAttr.ERA_CAMP);
         bool enemy = false;
         if (m_owner != null)
         {
-            enemy = ((m_owner.GetAttr(eRoleAttr.eRoleAttr_Team)) != m_iMyTeam);
+            enemy = ((m_owner.GetAttr((int)ERoleAttr.ERA_CAMP)) != m_iMyTeam);
         }
         return enemy;
     }

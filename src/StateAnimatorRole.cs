@@ -205,19 +205,19 @@ public class IcRoleStateCollect : IcRoleAnimatorState
 
         // The filter is raised on both hands before they are set directly. ShowWeapon only lowers
         // the filter again.
-        owner.SetShowTypeFilter(ROLE_ATTR.SHOW_WEAPON_LEFT, true);
-        owner.SetShowTypeFilter(ROLE_ATTR.SHOW_WEAPON_RIGHT, true);
+        owner.SetShowTypeFilter((int)eAvatarCombine.IPART_WEAPON_LEFT, true);
+        owner.SetShowTypeFilter((int)eAvatarCombine.IPART_WEAPON_RIGHT, true);
 
-        owner.SetShowTypeDirectly(ROLE_ATTR.SHOW_WEAPON_LEFT, 0, 0);
-        owner.SetShowTypeDirectly(ROLE_ATTR.SHOW_WEAPON_RIGHT, 0, 0);
+        owner.SetShowTypeDirectly((int)eAvatarCombine.IPART_WEAPON_LEFT, 0, 0);
+        owner.SetShowTypeDirectly((int)eAvatarCombine.IPART_WEAPON_RIGHT, 0, 0);
     }
     void ShowWeapon(IcRole owner)
     {
         if (owner == null)
             return;
 
-        owner.SetShowTypeFilter(ROLE_ATTR.SHOW_WEAPON_LEFT, false);
-        owner.SetShowTypeFilter(ROLE_ATTR.SHOW_WEAPON_RIGHT, false);
+        owner.SetShowTypeFilter((int)eAvatarCombine.IPART_WEAPON_LEFT, false);
+        owner.SetShowTypeFilter((int)eAvatarCombine.IPART_WEAPON_RIGHT, false);
     }
 
 }

@@ -46,14 +46,14 @@ public class stVipShopData
 			}
 			break;
 		case EShopMoneyType.EShopMoneyType_Coupon:
-			if (CGameWorld.MainRole().GetSaveAttr(EClientVarType.EVar_Coupon) < num3)
+			if (CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_GongXian) < num3)
 			{
 				IcMessageQueue.PushMessage(Language.Get("FMB_LACK"));
 				return false;
 			}
 			break;
 		case EShopMoneyType.EShopMoneyType_chouma:
-			if (CGameWorld.MainRole().GetSaveAttr(EClientVarType.Evar_ChouMa) < num3)
+			if (CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_RongYu) < num3)
 			{
 				IcMessageQueue.PushMessage(Language.Get("Tips_ChoumaNotEnough"));
 				return false;

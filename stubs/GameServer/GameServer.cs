@@ -79,7 +79,7 @@ public class GameServer
     public int MapPort { get; private set; }
     public int MapId { get; set; }
 
-    /// <summary>Ports of 0 take any free port (see LoginPort and MapPort after Start).</summary>
+    /// <summary>A port of 0 takes a free one (see LoginPort and MapPort after Start).</summary>
     public GameServer(int loginPort, int mapPort)
     {
         LoginPort = loginPort;
@@ -96,11 +96,9 @@ public class GameServer
 
     public void Start()
     {
-        m_loginListener = new TcpListener(IPAddress.Loopback, LoginPort);
-        m_loginListener.Start();
+        m_loginListener = Listen(LoginPort);
         LoginPort = ((IPEndPoint)m_loginListener.LocalEndpoint).Port;
-        m_mapListener = new TcpListener(IPAddress.Loopback, MapPort);
-        m_mapListener.Start();
+        m_mapListener = Listen(MapPort);
         MapPort = ((IPEndPoint)m_mapListener.LocalEndpoint).Port;
 
         m_running = true;
@@ -108,6 +106,28 @@ public class GameServer
         m_thread.IsBackground = true;
         m_thread.Name = "GameServer";
         m_thread.Start();
+    }
+
+    // The client reads the map port as a short, so a free port is taken below 32768.
+    private TcpListener Listen(int port)
+    {
+        int first = port != 0 ? port : m_random.Next(20000, 30000);
+        for (int p = first; ; p++)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, p);
+            try
+            {
+                listener.Start();
+                return listener;
+            }
+            catch (SocketException)
+            {
+                if (port != 0 || p >= short.MaxValue)
+                {
+                    throw;
+                }
+            }
+        }
     }
 
     public void Stop()
@@ -401,6 +421,11 @@ public class GameServer
         reply.WriteInt(Now());
         reply.WriteInt(r.CreateTime);
         s.SendPacket(reply);
+
+        // The role is in the world: the client marks its login complete.
+        CG_CmdPacket entered = Begin(CmdDefine.r2c_even);
+        entered.WriteByte((sbyte)EToClientMsg.Msg_Ghost_Model);
+        s.SendPacket(entered);
         Console.WriteLine("game server: {0} entered map {1}", r.Name, MapId);
     }
 

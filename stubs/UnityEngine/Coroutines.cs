@@ -122,13 +122,11 @@ namespace UnityEngine
             return true;
         }
 
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine, Coroutine co, string method)
+        internal static void Stop(MonoBehaviour owner, string method)
         {
             foreach (Coroutine c in s_running.ToArray())
             {
-                if (!ReferenceEquals(c.m_owner, owner)) continue;
-                if (routine != null && ReferenceEquals(c.m_routine, routine) || co != null && ReferenceEquals(c, co)
-                    || method != null && c.m_method == method)
+                if (ReferenceEquals(c.m_owner, owner) && c.m_method == method)
                 {
                     c.m_done = true;
                     s_running.Remove(c);

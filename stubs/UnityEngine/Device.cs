@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public int width { get; set; }
         public int height { get; set; }
-        public int refreshRate { get; set; }
     }
 
     public static class Screen
@@ -22,7 +21,7 @@ namespace UnityEngine
 
         public static Resolution[] resolutions
         {
-            get { return new Resolution[] { new Resolution { width = s_width, height = s_height, refreshRate = 60 } }; }
+            get { return new Resolution[] { new Resolution { width = s_width, height = s_height } }; }
         }
 
         public static void SetResolution(int width, int height, bool fullscreen)

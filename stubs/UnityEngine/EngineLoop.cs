@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the player's frame loop, run headless. It keeps the loaded objects,
-// calls the scripts' messages (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable,
+// calls the scripts' messages (Awake, OnEnable, Start, Update, LateUpdate, OnDisable,
 // OnDestroy), runs coroutines and invokes by the frame's time and destroys what was marked.
 using System;
 using System.Collections;
@@ -13,7 +13,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> s_gameObjects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
         static readonly List<KeyValuePair<Object, float>> s_pendingDestroy = new List<KeyValuePair<Object, float>>();
-        static readonly Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<Tuple<Type, string, int>, MethodInfo> s_methods = new Dictionary<Tuple<Type, string, int>, MethodInfo>();
         static bool s_started;
 
         /// <summary>Milliseconds each frame sleeps (for runs that wait on a socket); 0 by default.</summary>
@@ -79,7 +79,6 @@ namespace UnityEngine
                 object r = Call(b, "Start");
                 if (r is IEnumerator && !b.m_destroyed) b.StartCoroutine((IEnumerator)r);
             }
-            Each("FixedUpdate");
             Coroutines.Run(Coroutines.Phase.Fixed);
             Each("Update");
             Invokes.Run();
@@ -182,7 +181,7 @@ namespace UnityEngine
         // ---- messages ----
         internal static MethodInfo FindMethod(Type type, string name, int args)
         {
-            string key = type.FullName + ":" + name + ":" + args;
+            Tuple<Type, string, int> key = Tuple.Create(type, name, args);
             MethodInfo found;
             if (s_methods.TryGetValue(key, out found)) return found;
             for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)

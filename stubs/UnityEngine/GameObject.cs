@@ -15,11 +15,6 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, true) { }
 
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
-
         internal GameObject(string name, bool active)
         {
             this.name = name;
@@ -40,7 +35,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool CompareTag(string t) { return tag == t; }
 
         public bool activeSelf { get { return m_active; } }
 
@@ -79,7 +73,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        public Component GetComponent(Type type)
+        internal Component GetComponent(Type type)
         {
             foreach (Component c in m_components)
                 if (type.IsInstanceOfType(c)) return c;
@@ -88,14 +82,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_components)
-                if (c.GetType().Name == type) return c;
-            return null;
-        }
-
-        public Component[] GetComponents(Type type)
+        internal Component[] GetComponents(Type type)
         {
             List<Component> list = new List<Component>();
             Collect(type, list, false, false);
@@ -104,7 +91,7 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() { return Cast<T>(GetComponents(typeof(T))); }
 
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
+        internal Component GetComponentInChildren(Type type, bool includeInactive = false)
         {
             if (!includeInactive && !activeInHierarchy) return null;
             Component c = GetComponent(type);
@@ -122,7 +109,7 @@ namespace UnityEngine
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         }
 
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        internal Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
             List<Component> list = new List<Component>();
             Collect(type, list, true, includeInactive);
@@ -134,7 +121,7 @@ namespace UnityEngine
             return Cast<T>(GetComponentsInChildren(typeof(T), includeInactive));
         }
 
-        public Component GetComponentInParent(Type type)
+        internal Component GetComponentInParent(Type type)
         {
             for (Transform t = m_transform; t != null; t = t.parent)
             {
@@ -174,17 +161,15 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null); }
 
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        void BroadcastMessage(string methodName, object parameter)
         {
             if (!activeInHierarchy) return;
             SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
             for (int i = 0; i < m_transform.childCount; i++)
-                m_transform.GetChild(i).gameObject.BroadcastMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
+                m_transform.GetChild(i).gameObject.BroadcastMessage(methodName, parameter);
         }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 
         // A cube or sphere of size 1, with its mesh filter, renderer and collider.
         public static GameObject CreatePrimitive(PrimitiveType type)
@@ -217,22 +202,6 @@ namespace UnityEngine
                 if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in EngineLoop.s_gameObjects)
-                if (!go.m_destroyed && go.activeInHierarchy && go.tag == tag) list.Add(go);
-            return list.ToArray();
         }
     }
 

@@ -100,8 +100,6 @@ namespace UnityEngine
 
         public Plane(Vector3 inNormal, float d) { normal = inNormal.normalized; distance = d; }
 
-        public float GetDistanceToPoint(Vector3 p) { return Vector3.Dot(normal, p) + distance; }
-
         public bool Raycast(Ray ray, out float enter)
         {
             float along = Vector3.Dot(ray.direction, normal);
@@ -123,8 +121,6 @@ namespace UnityEngine
         Matrix4x4(float[] values) { m = values; }
 
         float[] M { get { return m ?? new float[16]; } }
-
-        public float this[int row, int column] { get { return M[row * 4 + column]; } }
 
         public static Matrix4x4 identity
         {
@@ -159,12 +155,6 @@ namespace UnityEngine
             float[] a = M;
             return new Vector3(a[0] * p.x + a[1] * p.y + a[2] * p.z + a[3], a[4] * p.x + a[5] * p.y + a[6] * p.z + a[7],
                 a[8] * p.x + a[9] * p.y + a[10] * p.z + a[11]);
-        }
-
-        public Vector3 MultiplyVector(Vector3 v)
-        {
-            float[] a = M;
-            return new Vector3(a[0] * v.x + a[1] * v.y + a[2] * v.z, a[4] * v.x + a[5] * v.y + a[6] * v.z, a[8] * v.x + a[9] * v.y + a[10] * v.z);
         }
 
         // Gauss-Jordan elimination; a singular matrix inverts to zero.

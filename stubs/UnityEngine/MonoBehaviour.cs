@@ -23,9 +23,7 @@ namespace UnityEngine
             return Coroutines.Start(this, routine, methodName);
         }
 
-        public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine, null, null); }
-        public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, null, routine, null); }
-        public void StopCoroutine(string methodName) { Coroutines.Stop(this, null, null, methodName); }
+        public void StopCoroutine(string methodName) { Coroutines.Stop(this, methodName); }
         public void StopAllCoroutines() { Coroutines.StopAll(this); }
 
         public void Invoke(string methodName, float time) { Invokes.Add(this, methodName, time, -1f); }
@@ -34,7 +32,5 @@ namespace UnityEngine
         public void CancelInvoke(string methodName) { Invokes.Cancel(this, methodName); }
         public bool IsInvoking() { return Invokes.Has(this, null); }
         public bool IsInvoking(string methodName) { return Invokes.Has(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -46,7 +46,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original) { return Clone(original, null); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
         public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent); }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
@@ -78,6 +77,15 @@ namespace UnityEngine
                 Object copy = (Object)original.MemberwiseClone();
                 copy.m_id = System.Threading.Interlocked.Increment(ref s_nextId);
                 copy.m_name = original.name + "(Clone)";
+                // the copy gets its own arrays, lists and dictionaries
+                for (Type t = copy.GetType(); t != typeof(Object); t = t.BaseType)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        object v = f.GetValue(copy);
+                        if (v is Array) f.SetValue(copy, ((Array)v).Clone());
+                        else if (v != null && v.GetType().IsGenericType && (v is IList || v is IDictionary))
+                            f.SetValue(copy, Activator.CreateInstance(v.GetType(), v));
+                    }
                 return copy;
             }
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
@@ -85,8 +93,16 @@ namespace UnityEngine
             root.name = go.name + "(Clone)";
             foreach (KeyValuePair<Object, Object> pair in map)
                 if (pair.Value is Component && !(pair.Value is Transform))
-                    CopyFields((Component)pair.Key, (Component)pair.Value, map);
+                {
+                    CopyFields(pair.Key, pair.Value, map);
+                    if (pair.Value is Behaviour) ((Behaviour)pair.Value).m_enabled = ((Behaviour)pair.Key).m_enabled;
+                }
             if (parent != null) root.transform.Attach(parent);
+            else
+            {
+                root.transform.localPosition = go.transform.position;
+                root.transform.localRotation = go.transform.rotation;
+            }
             if (!deferActivation) EngineLoop.Activate(root);
             return comp != null ? map[comp] : root;
         }
@@ -118,43 +134,62 @@ namespace UnityEngine
         }
 
         // Copies what the engine would keep of a component: its serialized fields (public or
-        // [SerializeField]), and every field of the stand-ins' own classes; references into the copied
-        // tree are pointed at their copies.
-        static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
+        // [SerializeField], of a type the engine serializes), and every field of the stand-ins' own
+        // classes; references into the copied tree are pointed at their copies.
+        static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
         {
-            for (Type t = src.GetType(); t != typeof(Behaviour) && t != typeof(Component) && t != typeof(MonoBehaviour); t = t.BaseType)
+            for (Type t = src.GetType(); t != typeof(Behaviour) && t != typeof(Component) && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
             {
                 string asm = t.Assembly.GetName().Name;
                 bool standIn = asm == "UnityEngine" || asm == "Plugins";
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) && !standIn) continue;
-                    if (!standIn && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
-                    f.SetValue(dst, Remap(f.GetValue(src), map));
+                    if (f.IsInitOnly) continue;
+                    if (!standIn && (f.IsDefined(typeof(NonSerializedAttribute), false) || !Serialized(f.FieldType)
+                        || !f.IsPublic && !f.IsDefined(typeof(SerializeField), false))) continue;
+                    f.SetValue(dst, Copy(f.GetValue(src), map));
                 }
             }
         }
 
-        static object Remap(object value, Dictionary<Object, Object> map)
+        static bool Serialized(Type t)
         {
+            if (t.IsArray) return t.GetArrayRank() == 1 && Serialized(t.GetElementType());
+            if (t.IsGenericType) return t.GetGenericTypeDefinition() == typeof(List<>) && Serialized(t.GetGenericArguments()[0]);
+            return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
+                || t.IsValueType && t.Namespace == "UnityEngine" || t.IsDefined(typeof(SerializableAttribute), false);
+        }
+
+        // A field's value for the copy: objects of the copied tree mapped, arrays, lists and
+        // [Serializable] classes copied.
+        static object Copy(object value, Dictionary<Object, Object> map)
+        {
+            if (value == null) return null;
             Object o = value as Object;
             if (!ReferenceEquals(o, null))
             {
                 Object n;
                 return map.TryGetValue(o, out n) ? n : o;
             }
+            Type type = value.GetType();
             Array arr = value as Array;
             if (arr != null)
             {
                 Array copy = (Array)arr.Clone();
-                for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map), i);
+                for (int i = 0; i < copy.Length; i++) copy.SetValue(Copy(copy.GetValue(i), map), i);
                 return copy;
             }
-            IList list = value as IList;
-            if (list != null && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
-                IList copy = (IList)Activator.CreateInstance(value.GetType());
-                foreach (object item in list) copy.Add(Remap(item, map));
+                IList copy = (IList)Activator.CreateInstance(type);
+                foreach (object item in (IList)value) copy.Add(Copy(item, map));
+                return copy;
+            }
+            if (type.IsClass && type != typeof(string) && !type.IsGenericType && type.IsDefined(typeof(SerializableAttribute), false)
+                && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+            {
+                object copy = Activator.CreateInstance(type, true);
+                CopyFields(value, copy, map);
                 return copy;
             }
             return value;
@@ -189,8 +224,6 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : null;
         }
 
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-
         public static Object[] FindObjectsOfType(Type type)
         {
             List<Object> found = new List<Object>();
@@ -205,7 +238,5 @@ namespace UnityEngine
             for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
             return (Object[])arr;
         }
-
-        public static T[] FindObjectsOfType<T>() where T : Object { return (T[])FindObjectsOfType(typeof(T)); }
     }
 }

@@ -8,10 +8,7 @@ namespace UnityEngine
 
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
 
         public static float timeScale
@@ -23,18 +20,16 @@ namespace UnityEngine
         internal static void Advance()
         {
             frameCount++;
-            unscaledDeltaTime = FrameSeconds;
-            unscaledTime += FrameSeconds;
+            realtimeSinceStartup += FrameSeconds;
             deltaTime = FrameSeconds * s_timeScale;
             time += deltaTime;
         }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
+            time = deltaTime = realtimeSinceStartup = 0f;
             frameCount = 0;
             s_timeScale = 1f;
-            fixedDeltaTime = 0.02f;
         }
     }
 }

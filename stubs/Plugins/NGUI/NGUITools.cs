@@ -68,9 +68,8 @@ public static class NGUITools
         UIWidget w = go.GetComponent<UIWidget>();
         if (w == null) return;
         Vector2 offset = w.pivotOffset;
-        // PENDING engine BoxCollider.center/size
-        //box.center = new Vector3((0.5f - offset.x) * w.width, (0.5f - offset.y) * w.height, 0f);
-        //box.size = new Vector3(w.width, w.height, 0f);
+        box.center = new Vector3((0.5f - offset.x) * w.width, (0.5f - offset.y) * w.height, 0f);
+        box.size = new Vector3(w.width, w.height, 0f);
     }
 
     /// <summary>The colour with its channels multiplied by its alpha.</summary>

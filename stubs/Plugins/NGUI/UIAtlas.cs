@@ -45,6 +45,6 @@ public class UIFont : MonoBehaviour
     /// <summary>True when the font's shader works with premultiplied alpha.</summary>
     public bool premultipliedAlphaShader
     {
-        get { return material != null && material.name.Contains("Premultiplied"); } // PENDING engine Material.shader
+        get { return material != null && material.shader != null && material.shader.name.Contains("Premultiplied"); }
     }
 }

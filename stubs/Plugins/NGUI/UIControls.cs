@@ -20,11 +20,14 @@ public class UIButton : UIButtonColor
     {
         get
         {
-            return enabled; // PENDING engine Collider.enabled
+            Collider c = GetComponent<Collider>();
+            return enabled && (c == null || c.enabled);
         }
         set
         {
-            enabled = value; // PENDING engine Collider.enabled
+            Collider c = GetComponent<Collider>();
+            if (c != null) c.enabled = value;
+            else enabled = value;
         }
     }
 }

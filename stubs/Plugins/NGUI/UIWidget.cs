@@ -128,8 +128,7 @@ public class UITexture : UIBasicSprite
     public override void MakePixelPerfect()
     {
         if (mainTexture == null) return;
-        // PENDING engine Texture.width/height
-        //width = mainTexture.width;
-        //height = mainTexture.height;
+        width = mainTexture.width;
+        height = mainTexture.height;
     }
 }
