@@ -139,7 +139,7 @@ public class IcChatUIData
                         if (null != Jiang)
                         {
                             // The stored count is shown plus one.
-                            strCue = string.Format(Language.Get("EYaoYanType_" + (int)YaoYanType), msg, Jiang.GetAttr((int)EAttrExt.EAE_RandCount) + 1, Jiang.GetName());
+                            strCue = string.Format(Language.Get("EYaoYanType_" + (int)YaoYanType), msg, Jiang.GetAttr((int)ERoleAttr.ERA_STAR) + 1, Jiang.GetName());
                         }
                         break;
                     case EYaoYanType.EYaoYanType_StarUp:

@@ -280,9 +280,9 @@ public class IcGuildFuBenItemUI : MonoBehaviour
             return;
         }
 		
-		// The saved-attribute key is the dungeon index offset from EuAttr.eHP, so each dungeon has
+		// The saved-attribute key is the dungeon index offset from EPSA_GuildBossHp, so each dungeon has
 		// its own slot.
-		int iFuBenId = iId + (int)EuAttr.eHP;
+		int iFuBenId = iId + (int)EPlayerSaveAttr.EPSA_GuildBossHp;
 		int iSavehp = CGameWorld.MainRole().GetSaveAttr(iFuBenId);
         IcRoleInfo icru = CGameWorld.GetRoleManager().FindCreatureTP(m_GuildFuBenData.m_ibosstype);
         if (icru == null)

@@ -215,8 +215,8 @@ public class IcGuildYule : MonoBehaviour {
     {
         // Both counts are read fresh from the role's daily counters each time, so the panel shows
         // what the counters hold rather than tracking its own.
-        iPlayCishu = CGameWorld.MainRole().GetDoEven((int)DoEvenTyp.DOEVEN_YULE, (int)DoEvenSubType.DOEVEN_TODAY_PLAY_TIMES);
-        iHuanpaiCishu = CGameWorld.MainRole().GetDoEven((int)DoEvenTyp.DOEVEN_YULE, (int)DoEvenSubType.DOEVEN_TODAY_CHANGE_TIMES);
+        iPlayCishu = CGameWorld.MainRole().GetDoEven((int)enumEVENTTYPE.EVENT_YULE, (int)DoEvenSubType.DOEVEN_TODAY_PLAY_TIMES);
+        iHuanpaiCishu = CGameWorld.MainRole().GetDoEven((int)enumEVENTTYPE.EVENT_YULE, (int)DoEvenSubType.DOEVEN_TODAY_CHANGE_TIMES);
         ShowVipMoneyOrNot(iHuanpaiCishu);
         TexStr(iPlayCishu, iHuanpaiCishu);
     }

@@ -127,7 +127,7 @@ public class IcRoleAINew  {
            return;
        }
         //目前任务只支持28类型的任务
-        if (!task.IsType((int)ETaskType.ETT_VISIT_STH))
+        if (!task.IsType((int)TaskType.ETT_VISIT_STH))
         {
             if (m_owner != null)
                 m_owner.SetAutoFight(false);
@@ -189,7 +189,7 @@ public class IcRoleAINew  {
                 m_iTaskState = EAITaskState.none;
                 return;
             }
-            // 28 is the same check as ETaskType.ETT_VISIT_STH in SetTask.
+            // 28 is the same check as TaskType.ETT_VISIT_STH in SetTask.
             if (!m_pNowTask.IsType(28))
             {
                 m_pNowTask = null;
@@ -253,7 +253,7 @@ public class IcRoleAINew  {
         {
             return;
         }
-        if (CGameWorld.GetTaskManager() != null && CGameWorld.GetTaskManager().GetNowTaskIndex(m_pNowTask.m_id) < (int)E_TaskState.ETS_FINISHCANFINISH)
+        if (CGameWorld.GetTaskManager() != null && CGameWorld.GetTaskManager().GetNowTaskIndex(m_pNowTask.m_id) < (int)ETaskState.ETS_FINISHCANFINISH)
         {
             TaskGotoNpc(m_pNowTask);
         }

@@ -165,7 +165,7 @@ public class IcRolePanelManage : MonoBehaviour
                 {
                     int iphyle = m_pRole.GetAttr((int)ERoleAttr.ERA_CAMP);
                     m_backContainerUI.gameObject.SetActive(true);
-                    m_backContainerUI.UpdateBackPack((int)EEquipPosition.EEP_EQUIP_HERO, iphyle);
+                    m_backContainerUI.UpdateBackPack((int)EBackPackStorage.EBPStorage_Equip, iphyle);
                     m_backContainerUI.SetBContainerBg(true);
                 }
                 break;
@@ -341,7 +341,7 @@ public class IcRolePanelManage : MonoBehaviour
         if (m_backContainerUI != null && m_pRole != null)
         {
             int iphyle = m_pRole.GetAttr((int)ERoleAttr.ERA_CAMP);
-            m_backContainerUI.UpdateBackPack((int)EEquipPosition.EEP_EQUIP_HERO, iphyle);
+            m_backContainerUI.UpdateBackPack((int)EBackPackStorage.EBPStorage_Equip, iphyle);
             m_backContainerUI.SetBContainerBg(true);
         }
 

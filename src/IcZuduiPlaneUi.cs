@@ -175,7 +175,7 @@ public class IcZuduiPlaneUi : MonoBehaviour
 
         //需要活力
         mNeedHuoli.text = Language.Get("Text_NeedActivityNum") + ' ';
-        int nMyhuoli = CGameWorld.MainRole().GetSaveAttr(ConstAttr.SAVE_DATA_HUOLI);
+        int nMyhuoli = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_HuoLi);
         // The stamina cost is fixed at 250 here; only the colour depends on the player's stamina,
         // green when it is enough and red when it is not.
         int nNeedhuoli = 250;

@@ -546,16 +546,6 @@ public static class RoleDefine_Globe
     public const float MIN_DISTANCE_BIAS = 0.5f;
 }
 
-public enum ETaskType
-{
-    ETT_VISIT_STH = 28,
-}
-
-public enum E_TaskState
-{
-    ETS_FINISHCANFINISH = 2,
-}
-
 /// <summary>Skill slots a role keeps (CBaseCreature reads this many skill ids from its snapshot).</summary>
 public enum ERoleSkill
 {
@@ -572,12 +562,6 @@ public enum ECheckAttrType
 public enum EITEMEQUIPTYPE
 {
     C_IETWEAPON = 1,
-}
-
-/// <summary>Backpack view of a role panel (IcBackContainerUI.UpdateBackPack: 6 the equipment).</summary>
-public enum EEquipPosition
-{
-    EEP_EQUIP_HERO = 6,
 }
 
 /// <summary>How a role show is set up (IcShowManager.CreateRoleShow's init type).</summary>
