@@ -9,5 +9,4 @@ public enum CMD_MODULE : short
     CMD_MDL_TOPUPGIFT = 7003,           // 充值礼包
     CMD_MDL_NEWMALL = 7004,             // 商城
     CMD_MDL_PLAYERINTENSIFY = 7005,     // 镶嵌强化
-    CMD_MDL_NPC = 7006,                 // NPC
 }

@@ -304,7 +304,7 @@ public class IcEggFrenzyUI : MonoBehaviour
                 StartActivity();
                 break;
 	        case (int)Buttonobj.Button_guize:
-				IcLuaEngine.ExecLuaFile(string.Format("otherdata/lua/rule/{0}", (int)IcLuaInterface.E_LuaFileID.RULE_EGGCRRZY));
+				IcLuaEngine.ExecLuaFile(string.Format("otherdata/lua/rule/{0}", (int)IcLuaConst.IcLuaConst_Rule.RULE_EGGCRRZY));
 	            break;
 
 			case (int)Buttonobj.Button_lingqu:

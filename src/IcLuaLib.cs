@@ -487,7 +487,7 @@ public static class IcLuaLib
 
         Vector3 position = pRole.GetPosition();
         pRole.StopMove();
-        pRole.SetStateAttr((long)ConstDefine.eStateAttrLock.unMove | (long)ConstDefine.eStateAttrLock.unInvincible, true);
+        pRole.SetStateAttr((long)ERoleState.ERS_STOP_COMMAND | (long)ERoleState.ERS_UNATK, true);
         IcCommonUIManager.Instance.SetWindowState(IcCommonUIManager.Instance.GetMapType(), false, false, false);
         CGameWorld.GetApp().enableProcessTouch = false;
         pRole.ShowHud(false);
@@ -509,7 +509,7 @@ public static class IcLuaLib
 
         if (fadeOutTime > 0)
         {
-            pRole.m_roleEffect.Fade(1, 0, fadeOutTime);
+            pRole.m_roleEffect.Fade(1, 0, fadeOutTime, false);
             yield return new WaitForSeconds(fadeOutTime);
         }
 
@@ -529,10 +529,10 @@ public static class IcLuaLib
         }
 
         pRole.ChangeRoleType(roleTypeId);
-        int maxHp = pRole.GetAttr((int)eAttrType.Attr_MaxHP);
+        int maxHp = pRole.GetAttr((int)ERoleAttr.ERA_MAX_HP);
         int hp = (int)(hpPercent * maxHp);
-        pRole.SetAttr((int)eAttrType.Attr_CurHP, hp);
-        pRole.SetStateAttr((long)ConstDefine.eStateAttrLock.unMove | (long)ConstDefine.eStateAttrLock.unInvincible, false);
+        pRole.SetAttr((int)ERoleAttr.ERA_HP, hp);
+        pRole.SetStateAttr((long)ERoleState.ERS_STOP_COMMAND | (long)ERoleState.ERS_UNATK, false);
         IcCommonUIManager.Instance.SetWindowState(IcCommonUIManager.Instance.GetMapType(), true, false, false);
         CGameWorld.GetApp().enableProcessTouch = true;
     }

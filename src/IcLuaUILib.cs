@@ -532,7 +532,7 @@ public static class IcLuaUILib
             int getType = lua.ToInteger(1);
             // Attribute indexes outside 0 up to the enum maximum, or a wrong argument count, yield
             // -1.
-            if (getType >= 0 && getType < (int)EFightCreAttr.EFighterCreAttrMax)
+            if (getType >= 0 && getType < (int)ERoleAttr.ERA_COUNT)
             {
                 int attrValue = CGameWorld.FightRole().GetAttr(getType);
                 lua.PushInteger(attrValue);
@@ -606,7 +606,7 @@ public static class IcLuaUILib
 
             // With two arguments, an evil attribute above 1 swaps in the alternate type, so one
             // script can name a different NPC for such players.
-            int evilType = CGameWorld.FightRole().GetAttr((int)EFightCreAttr.evil);
+            int evilType = CGameWorld.FightRole().GetAttr((int)ERoleAttr.ERA_KILLED);
             if (evilType > 1)
             {
                 npcType = type;
@@ -639,7 +639,7 @@ public static class IcLuaUILib
             int npcType = lua.ToInteger(1);
             int type = lua.ToInteger(2);
 
-            int evilType = CGameWorld.FightRole().GetAttr((int)EFightCreAttr.evil);
+            int evilType = CGameWorld.FightRole().GetAttr((int)ERoleAttr.ERA_KILLED);
             if (evilType > 1)
             {
                 npcType = type;

@@ -284,19 +284,19 @@ public class IcMailDataManage
                 tempList.Add(tempMail.m_iId);
                 // Reward ids up to the coupons attribute are treated as currencies that need no
                 // bag slot; only higher ids count toward slots.
-                if (tempMail.m_FirstiItemId > (int)EFightCreAttr.coupons)
+                if (tempMail.m_FirstiItemId > (int)EAwardType.eAward_Type_Max)
                 {
                     int itemStackNum = CGameWorld.GetItemManager().GetNeedNum(tempMail.m_FirstiItemId,tempMail.m_FirstiItemNum);
                     iNeedGrid += itemStackNum;
                 }
 
-                if (tempMail.m_SeconditemId > (int)EFightCreAttr.coupons)
+                if (tempMail.m_SeconditemId > (int)EAwardType.eAward_Type_Max)
                 {
                     int itemStackNum = CGameWorld.GetItemManager().GetNeedNum(tempMail.m_SeconditemId, tempMail.m_SeconditemNum);
                     iNeedGrid += itemStackNum;
                 }
 
-                if (tempMail.m_ThriditemId > (int)EFightCreAttr.coupons)
+                if (tempMail.m_ThriditemId > (int)EAwardType.eAward_Type_Max)
                 {
                     int itemStackNum = CGameWorld.GetItemManager().GetNeedNum(tempMail.m_ThriditemId, tempMail.m_ThriditemNum);
                     iNeedGrid += itemStackNum;

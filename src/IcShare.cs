@@ -164,7 +164,7 @@ public class IcShare : MonoBehaviour
                 CG_CmdPacket cmd = map.BeginWrite();
                 if (cmd != null)
                 {
-                    cmd.WriteShort((short)(CNetCmd.CMD_PRESENT_GIVE_AWARD));
+                    cmd.WriteShort((short)(CmdDefine.c2r_run_script));
                     cmd.WriteByte((sbyte)(2));
                     cmd.WriteInt((int)0);
                     cmd.WriteShort((short)(2));

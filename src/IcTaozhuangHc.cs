@@ -272,7 +272,7 @@ public class IcTaozhuangHc : MonoBehaviour
         {
             return;
         }
-        IcLuaEngine.ExecLuaFile(string.Format("otherdata/lua/rule/{0}", (int)LuaEnum.LuaEnum_taozhuangHecheng));
+        IcLuaEngine.ExecLuaFile(string.Format("otherdata/lua/rule/{0}", (int)IcLuaConst.IcLuaConst_Rule.LuaEnum_taozhuangHecheng));
     }
 
     // CloseClick

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using OnePF;
 using System;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Reflection;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using OnePF;
 using UnityEngine;
 using System.IO;
 using Random = UnityEngine.Random;

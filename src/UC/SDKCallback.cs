@@ -339,14 +339,14 @@ public class SDKCallback : MonoBehaviour
     {
         if (!CGameWorld.GetUIDataManager().BClickShop)
         {
-            IcCommonUIManager.Instance.SetWindowState(IcCommonUIManager.Instance.GetMapType());
+            IcCommonUIManager.Instance.SetWindowState(IcCommonUIManager.Instance.GetMapType(), false);
             IcCommonUIManager.Instance.OpenWindow("chargepanel");
             IcCommonUIManager.Instance.gotoTarget = EMaterialDefault.EMD_FuLi;
 
         }
         else
         {
-            IcCommonUIManager.Instance.SetWindowState(IcCommonUIManager.Instance.GetMapType());
+            IcCommonUIManager.Instance.SetWindowState(IcCommonUIManager.Instance.GetMapType(), false);
             IcCommonUIManager.Instance.OpenWindow("chargepanel");
 
         }

@@ -1,0 +1,54 @@
+// Stand-in for the engine's Android Java bridge (AndroidJavaClass, AndroidJavaObject, AndroidJNI,
+// AndroidJNIHelper, jvalue), answering as a machine without the Java side: no Java class is found,
+// so building an AndroidJavaClass throws and a JNI lookup returns a null reference, and the
+// callers' own fallbacks (their catch blocks and null checks) run.
+using System;
+
+namespace UnityEngine
+{
+    public struct jvalue
+    {
+    }
+
+    public class AndroidJavaObject : IDisposable
+    {
+        protected static Exception NoJava(string name)
+        {
+            return new InvalidOperationException("java.lang.ClassNotFoundException: " + name + " (no Java side on this machine)");
+        }
+
+        protected AndroidJavaObject()
+        {
+        }
+
+        public void Call(string methodName, params object[] args) { throw NoJava(methodName); }
+        public T Call<T>(string methodName, params object[] args) { throw NoJava(methodName); }
+        public void CallStatic(string methodName, params object[] args) { throw NoJava(methodName); }
+        public T CallStatic<T>(string methodName, params object[] args) { throw NoJava(methodName); }
+        public T GetStatic<T>(string fieldName) { throw NoJava(fieldName); }
+        public IntPtr GetRawObject() { return IntPtr.Zero; }
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className)
+        {
+            throw NoJava(className);
+        }
+    }
+
+    public static class AndroidJNI
+    {
+        // JNI_ERR: there is no Java VM to attach to.
+        public static int AttachCurrentThread() { return -1; }
+        public static IntPtr FindClass(string name) { return IntPtr.Zero; }
+        public static IntPtr CallObjectMethod(IntPtr obj, IntPtr methodID, jvalue[] args) { return IntPtr.Zero; }
+        public static string CallStringMethod(IntPtr obj, IntPtr methodID, jvalue[] args) { return null; }
+    }
+
+    public static class AndroidJNIHelper
+    {
+        public static IntPtr GetMethodID(IntPtr javaClass, string methodName, string signature) { return IntPtr.Zero; }
+    }
+}
