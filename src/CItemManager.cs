@@ -2639,6 +2639,11 @@ public class CItemManager
         return m_vRechargeWelfare[iIndex];
     }
 
+    public int GetRechargeWelfareCount()
+    {
+        return (m_vRechargeWelfare == null) ? 0 : m_vRechargeWelfare.Length;
+    }
+
     public ShopItem GetTopUpType(int iIndex)
     {
         for (int i = 0; i < m_vRechargeWelfare.Length; ++i)

@@ -147,10 +147,10 @@ namespace UnityEngine
         public bool playOnAwake { get; set; } = true;
         bool m_playing;
 
-        public void Play() { m_playing = true; }
-        public void Pause() { m_playing = false; }
-        public void Stop() { m_playing = false; }
-        public void Clear() { m_particles = new Particle[0]; }
+        public void Play(bool withChildren = true) { m_playing = true; }
+        public void Pause(bool withChildren = true) { m_playing = false; }
+        public void Stop(bool withChildren = true) { m_playing = false; }
+        public void Clear(bool withChildren = true) { m_particles = new Particle[0]; }
 
         // Nothing is emitted headless: the particles are those last set.
         public int GetParticles(Particle[] particles)
