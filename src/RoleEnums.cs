@@ -316,14 +316,18 @@ public enum eRoleAIState
     die = 9,
 }
 
+/// <summary>
+/// Auto-fight counters (IcRoleAINew.m_iAiCount): kills 0, elite kills 1, damage 2 (averaged each
+/// tick), money 3, as the count panel reads them; Skill is the first counted state.
+/// </summary>
 public enum EAICountState
 {
-    damage,
-    killed,
-    killed_jy,
-    addmoney,
-    Skill,
-    Count,
+    Skill = 0,
+    killed = 0,
+    killed_jy = 1,
+    damage = 2,
+    addmoney = 3,
+    Count = 4,
 }
 
 public enum eRoleInit

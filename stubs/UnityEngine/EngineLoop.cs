@@ -16,6 +16,9 @@ namespace UnityEngine
         static readonly Dictionary<Tuple<Type, string, int>, MethodInfo> s_methods = new Dictionary<Tuple<Type, string, int>, MethodInfo>();
         static bool s_started;
 
+        // The engine starts with the first object made or the first frame run.
+        static EngineLoop() { EnsureStarted(); }
+
         /// <summary>Milliseconds each frame sleeps (for runs that wait on a socket); 0 by default.</summary>
         public static int FrameSleepMs { get; set; }
 

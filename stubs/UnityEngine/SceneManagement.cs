@@ -10,12 +10,17 @@ namespace UnityEngine.SceneManagement
     {
         internal string m_name;
 
+        public string name { get { return m_name; } }
+
         public bool IsValid() { return m_name != null; }
     }
 
     public static class SceneManager
     {
         static readonly List<string> s_loaded = new List<string>();
+
+        // Raised once a scene is loaded: the host stands in for the scene's own objects here.
+        public static event System.Action<Scene, LoadSceneMode> sceneLoaded;
 
         public static Scene GetSceneByName(string name)
         {
@@ -33,6 +38,7 @@ namespace UnityEngine.SceneManagement
                 s_loaded.Clear();
             }
             if (!s_loaded.Contains(sceneName)) s_loaded.Add(sceneName);
+            if (sceneLoaded != null) sceneLoaded(new Scene { m_name = sceneName }, mode);
         }
 
         public static bool UnloadScene(Scene scene) { return s_loaded.Remove(scene.m_name); }
@@ -40,6 +46,7 @@ namespace UnityEngine.SceneManagement
         internal static void Reset()
         {
             s_loaded.Clear();
+            sceneLoaded = null;
         }
     }
 }

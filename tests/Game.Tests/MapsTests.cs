@@ -116,4 +116,103 @@ public class MapsTests
         graph.ClearDynamicBlock(3);
         Assert.True(graph.FreeTile(10, 10));
     }
+
+    // One A* search of the game's own queue (IcAstarPath) run frame by frame, as CGameWorld's update does.
+    class PathResult
+    {
+        public bool done, failed;
+        public List<Vector2> path, smooth;
+        public stDijPathTarget target;
+        public void OnComplete(bool bFailed, List<Vector2> originalPath, List<Vector2> smoothPath, stDijPathTarget t)
+        {
+            done = true; failed = bFailed; path = originalPath; smooth = smoothPath; target = t;
+        }
+    }
+
+    static void RunSearches(params PathResult[] results)
+    {
+        for (int frame = 0; frame < 100; frame++)
+        {
+            if (System.Array.TrueForAll(results, r => r.done))
+                return;
+            IcAstarPath.Instance().ProcessPathCalculation(1f / 30f);
+        }
+    }
+
+    [Fact]
+    public void AStar_FindsAPathAroundTheWallAndSmoothsItToItsCorners()
+    {
+        EngineLoop.Reset();
+        IcGridGraph graph = TownGrid();
+        PathResult r = new PathResult();
+        Assert.True(IcAstarPath.Instance().StartPath(10, 10, 30, 10, graph, r.OnComplete));
+        RunSearches(r);
+
+        Assert.True(r.done);
+        Assert.False(r.failed);
+        Assert.Equal(new Vector2(10, 10), r.path[0]);
+        Assert.Equal(new Vector2(30, 10), r.path[r.path.Count - 1]);
+        for (int i = 1; i < r.path.Count; i++)
+        {
+            Assert.True(graph.FreeTile((int)r.path[i].x, (int)r.path[i].y));
+            Assert.True(Mathf.Abs(r.path[i].x - r.path[i - 1].x) <= 1 && Mathf.Abs(r.path[i].y - r.path[i - 1].y) <= 1);
+        }
+        // The wall ends below z 30, so the way goes over its end: 20 diagonal steps up and down.
+        Assert.Contains(r.path, p => p.x == 20 && p.y >= 30);
+        Assert.Equal(41, r.path.Count);
+
+        Assert.True(r.smooth.Count < r.path.Count);
+        Assert.Equal(r.path[0], r.smooth[0]);
+        Assert.Equal(r.path[r.path.Count - 1], r.smooth[r.smooth.Count - 1]);
+        for (int i = 1; i < r.smooth.Count; i++)
+            Assert.True(graph.LineOfSightTest((int)r.smooth[i - 1].x, (int)r.smooth[i - 1].y, (int)r.smooth[i].x, (int)r.smooth[i].y));
+    }
+
+    [Fact]
+    public void AStar_RefusesBadEndsAndReportsACutOffTarget()
+    {
+        EngineLoop.Reset();
+        IcGridGraph graph = TownGrid();
+        PathResult r = new PathResult();
+        // Out of the grid, on a blocked cell, start equal to the end: no search, no callback.
+        Assert.False(IcAstarPath.Instance().StartPath(10, 10, 50, 10, graph, r.OnComplete));
+        Assert.False(IcAstarPath.Instance().StartPath(10, 10, 20, 10, graph, r.OnComplete));
+        Assert.False(IcAstarPath.Instance().StartPath(10, 10, 10, 10, graph, r.OnComplete));
+        Assert.False(IcAstarPath.Instance().StartPath(10, 10, 30, 10, graph, null));
+        Assert.False(r.done);
+
+        // A dynamic obstacle closes the gap above the wall: both sides are cut apart.
+        IcDynamicObstacleData data = new IcDynamicObstacleData();
+        data.group = 1;
+        data.type = typeof(BoxCollider).ToString();
+        data.position = new Vector3(10f, 0, 17.5f);
+        data.size = new Vector3(0.6f, 1f, 5.5f);
+        IcDynamicObstacle obstacle = new GameObject(data.GetGoName()).AddComponent<IcDynamicObstacle>();
+        obstacle.LoadData(data);
+        obstacle.AddDynamicBlock(graph);
+        Assert.True(IcAstarPath.Instance().StartPath(10, 10, 30, 10, graph, r.OnComplete));
+        RunSearches(r);
+        Assert.True(r.done);
+        Assert.True(r.failed);
+        Assert.Null(r.path);
+    }
+
+    [Fact]
+    public void Dijkstra_TakesTheTargetNearestByWayNotByLine()
+    {
+        EngineLoop.Reset();
+        IcGridGraph graph = TownGrid();
+        // Across the wall 4 cells away, or on the same side 12 cells away.
+        stDijPathTarget across = new stDijPathTarget(graph.TileNum(22, 10), null);
+        stDijPathTarget sameSide = new stDijPathTarget(graph.TileNum(6, 21), null);
+        PathResult r = new PathResult();
+        PathResult second = new PathResult();
+        Assert.True(IcAstarPath.Instance().StartDijPath(18, 10, new List<stDijPathTarget> { across, sameSide }, graph, r.OnComplete));
+        Assert.True(IcAstarPath.Instance().StartPath(18, 10, 22, 10, graph, second.OnComplete));
+        RunSearches(r, second);
+
+        Assert.False(r.failed);
+        Assert.Same(sameSide, r.target);
+        Assert.False(second.failed);
+    }
 }

@@ -1,0 +1,44 @@
+// The host's part: the objects that Unity's scene holds for this program, made in code (no scene
+// file is written). The game world's object is built inactive and woken once its components are on
+// it, as a scene wakes, so that CGameWorld.Awake finds its sibling components.
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class GameScene
+{
+    public static CGameWorld Build()
+    {
+        GameObject world = new GameObject("GameWorld");
+        world.SetActive(false);
+        CGameWorld gameWorld = world.AddComponent<CGameWorld>();
+        world.AddComponent<IcCoroutineManager>();
+        world.AddComponent<IcResources>();
+        world.AddComponent<IcAssetBundleManager>();
+        world.AddComponent<IcPreload>();
+        world.AddComponent<IcCameraManager>();
+        world.AddComponent<IcGestureHandler>();
+        gameWorld.m_uiManager = new GameObject("UIManager").AddComponent<IcUIManager>();
+        gameWorld.m_sceneManager = new GameObject("SceneManager").AddComponent<IcSceneManager>();
+        new GameObject("AudioSystem").AddComponent<IcAudioSystem>();
+        new GameObject("Weather").AddComponent<IcWeather>();
+        SceneManager.sceneLoaded += OnSceneLoaded;
+        world.SetActive(true);
+        return gameWorld;
+    }
+
+    // Each of the game's scenes has a root script that hands the scene's root object to the scene
+    // manager once it is loaded; with no scene files, the host does that for it.
+    static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+    {
+        IcSceneManager sceneManager = CGameWorld.GetSceneManager();
+        if (sceneManager == null)
+            return;
+        GameObject root = new GameObject(scene.name);
+        if (scene.name == System.IO.Path.GetFileName(IcConfig.PathLoginShow))
+            sceneManager.OnLoginShowLoadedCB(root);
+        else if (scene.name == System.IO.Path.GetFileName(IcConfig.PathWorldMap))
+            sceneManager.OnWorldMapLoadedCB(root);
+        else
+            sceneManager.OnNormalLevelWasLoadedCB(root);
+    }
+}

@@ -1,0 +1,272 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class ItemsTests
+{
+    // The program's scene (start/), run until CGameWorld.Init has made the item manager and
+    // loaded the item tables (data/otherdata/attrres).
+    static CItemManager World()
+    {
+        EngineLoop.Reset();
+        Environment.SetEnvironmentVariable("GAME_HOME", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "items_tests_home"));
+        GameScene.Build();
+        Assert.True(EngineLoop.RunUntil(() => CGameWorld.GetItemManager() != null && CGameWorld.MainRole() != null, 600));
+        return CGameWorld.GetItemManager();
+    }
+
+    // One item as the server sends it (CIsObject.ReadDataInfo): the item id, the flag byte and the
+    // fields it announces, the quality byte, then the values its type carries.
+    static void WriteItem(CG_CmdPacket p, short itemId, EIsType type, int level, int setId, sbyte quality,
+        short value1, short value2, short count, short[] endAttrs = null)
+    {
+        p.WriteShort(itemId);
+        sbyte flags = 0;
+        if (level > 0) flags |= CIsData.ItemInfo_BASE_LEVEL;
+        if (setId > 0) flags |= CIsData.ItemInfo_BASE_TaoZhuang;
+        if (endAttrs != null) flags |= CIsData.ItemInfo_BASE_END_ATTR;
+        p.WriteByte(flags);
+        if (level > 0) p.WriteShort((short)level);
+        if (setId > 0) p.WriteShort((short)setId);
+        if (endAttrs != null) p.WriteByte((sbyte)(endAttrs.Length / 2));
+        p.WriteByte(quality);
+        if (type < EIsType.EIS_TaoZhuang)
+        {
+            p.WriteShort(value1);
+            p.WriteShort(value2);
+            if (type == EIsType.EIS_Weapon) p.WriteShort(count);
+        }
+        else
+        {
+            p.WriteShort(count);
+        }
+        if (endAttrs != null)
+        {
+            foreach (short s in endAttrs) p.WriteShort(s);
+        }
+    }
+
+    static CIsObject ReadOne(CG_CmdPacket p)
+    {
+        p.BeginRead();
+        CIsObject obj = new CIsObject();
+        Assert.True(obj.ReadDataInfo(p));
+        return obj;
+    }
+
+    [Fact]
+    public void Backpack_ReadsTheItemListStacksCountsAndPricesFromTheTables()
+    {
+        CItemManager items = World();
+        CG_CmdPacket p = new CG_CmdPacket();
+        p.BeginWrite();
+        p.WriteShort(3);
+        p.WriteInt(101);
+        WriteItem(p, 13001, EIsType.EIS_HPBasic, 0, 0, 1, 0, 0, 5);
+        p.WriteInt(102);
+        WriteItem(p, 13001, EIsType.EIS_HPBasic, 0, 0, 1, 0, 0, 7);
+        p.WriteInt(103);
+        WriteItem(p, 11001, EIsType.EIS_Weapon, 2, 0, 3, 11, 16, 1, new short[] { 101, 7 });
+        p.BeginRead();
+
+        CIsContainer pack = new CIsContainer(6, 5, new IcRole(), false);
+        Assert.True(pack.ReadUpdate((int)EItemUpDateType.EIUT_Trip, p, 1));
+
+        // Potions stack: their count is attribute 0; the sword counts once.
+        Assert.Equal(12, pack.Count(13001));
+        Assert.Equal(1, pack.Count(11001));
+        Assert.True(pack.CountMax(13001, 12));
+        Assert.False(pack.CountMax(13001, 13));
+        Assert.Equal(3, pack.GetItemCount());
+
+        CIsObject potion = pack.FindObject(102);
+        Assert.Equal("Small HP Potion", potion.Name);
+        Assert.Equal(99, potion.QueryItem().m_iCapacity);
+        Assert.Equal(7 * 10, potion.GetPrice());            // count x sell price
+
+        CIsObject sword = pack.FindObject(103);
+        CIsData data = sword.QueryData();
+        Assert.Equal(2, data.GetAttr((int)EAttrType.EAT_Lvl));
+        Assert.Equal((int)EIsQuality.EIS_Rare, data.GetAttr((int)EAttrType.EAT_Star));
+        Assert.Equal(11, data.GetAttr((int)EAttrType.EAT_NumMax));
+        Assert.Equal(16, data.GetAttr((int)EAttrType.EAT_MaxNum));
+        Assert.Equal(50, sword.GetPrice());                 // equipment sells flat
+        Assert.Equal(1, data.m_iCountEndAttr);
+        Assert.Equal(7, data.m_endAttr[0].m_iValid);
+        Assert.Equal(20, data.m_endAttr[0].m_iIndex);       // is_attr row 101 adds attack
+        Assert.Equal(EEquipPart.EEP_Weapon, sword.QueryItem().m_ePart);
+        Assert.Contains("+2 Iron Sword", sword.QualityName);
+        Assert.Equal((int)EItemClassifyType.EICT_Equip, sword.QueryItem().GetItemClassifyType());
+        Assert.Equal((int)EItemClassifyType.EICT_Prop, potion.QueryItem().GetItemClassifyType());
+    }
+
+    [Fact]
+    public void Backpack_UnknownItemStopsTheListAndChangeRereadsOneItem()
+    {
+        World();
+        CIsContainer pack = new CIsContainer(6, 5, new IcRole(), false);
+        CG_CmdPacket p = new CG_CmdPacket();
+        p.BeginWrite();
+        p.WriteShort(2);
+        p.WriteInt(201);
+        WriteItem(p, 13002, EIsType.EIS_SLOW_MP, 0, 0, 1, 0, 0, 3);
+        p.WriteInt(202);
+        p.WriteShort(9999);                                 // not in the item tables
+        p.BeginRead();
+        Assert.False(pack.ReadUpdate((int)EItemUpDateType.EIUT_Trip, p, 1));
+        Assert.Equal(3, pack.Count(13002));
+        Assert.Null(pack.FindObject(202));
+
+        // A change of one item re-reads its data in place.
+        p.BeginWrite();
+        p.WriteInt(201);
+        WriteItem(p, 13002, EIsType.EIS_SLOW_MP, 0, 0, 1, 0, 0, 40);
+        p.BeginRead();
+        Assert.True(pack.ReadUpdate((int)EItemUpDateType.EIUT_Pet, p, 1));
+        Assert.Equal(40, pack.Count(13002));
+
+        // A container update needs an owner.
+        CIsContainer ownerless = new CIsContainer(6, 5, null, false);
+        p.BeginWrite();
+        p.WriteShort(0);
+        p.BeginRead();
+        Assert.False(ownerless.ReadUpdate((int)EItemUpDateType.EIUT_Trip, p, 1));
+    }
+
+    [Fact]
+    public void Equipment_WornItemsAndTheirSetAddStatsAndTakingOneOffRemovesItsShare()
+    {
+        World();
+        IcRole owner = new IcRole();
+        CIsEquipmentBox box = new CIsEquipmentBox(owner, false);
+        CG_CmdPacket p = new CG_CmdPacket();
+        p.BeginWrite();
+        for (int slot = 0; slot < (int)EEquipPart.EEP_COUNT; slot++)
+        {
+            // Slots come in any order; each item goes to its own part.
+            if (slot == 0) { p.WriteInt(301); WriteItem(p, 11002, EIsType.EIS_Weapon, 0, 1, 4, 30, 40, 1); }
+            else if (slot == 1) { p.WriteInt(302); WriteItem(p, 12001, EIsType.EIS_Cap, 0, 1, 4, 20, 0, 1); }
+            else if (slot == 2) { p.WriteInt(303); WriteItem(p, 12002, EIsType.EIS_Armor, 0, 1, 4, 25, 60, 1); }
+            else p.WriteInt(0);
+        }
+        p.BeginRead();
+        Assert.True(box.ReadLookInfo(p, null));
+
+        Assert.Equal(301, box.FindPetItemByPort(EEquipPart.EEP_Weapon).m_oId);
+        Assert.Equal(302, box.FindPetItemByPort(EEquipPart.EEP_Cap).m_oId);
+        Assert.Equal(3, box.UpTaoZhuang(1));
+        // Three pieces of set 1 give its first two bonuses: attack +5 (row 101) and max HP +20 (row
+        // 102), which also adds to max MP.
+        Assert.Equal(30 + 5, owner.GetTmpAttr((int)ERoleAttr.ERA_Min_Atk));
+        Assert.Equal(40, owner.GetTmpAttr((int)ERoleAttr.ERA_Max_Atk));
+        Assert.Equal(20, owner.GetTmpAttr((int)ERoleAttr.ERA_MAGIC_DEF));
+        Assert.Equal(25, owner.GetTmpAttr((int)ERoleAttr.ERA_Min_Def));
+        Assert.Equal(60 + 20, owner.GetTmpAttr((int)ERoleAttr.ERA_MAX_HP));
+        Assert.Equal(20, owner.GetTmpAttr((int)ERoleAttr.ERA_MAX_MP));
+
+        CIsObject cap = box.DeadDropItem(EEquipPart.EEP_Cap);
+        Assert.Equal(302, cap.m_oId);
+        Assert.Null(box.FindPetItemByPort(EEquipPart.EEP_Cap));
+        // Two pieces left: only the first bonus stays.
+        Assert.Equal(0, owner.GetTmpAttr((int)ERoleAttr.ERA_MAGIC_DEF));
+        Assert.Equal(30 + 5, owner.GetTmpAttr((int)ERoleAttr.ERA_Min_Atk));
+        Assert.Equal(60, owner.GetTmpAttr((int)ERoleAttr.ERA_MAX_HP));
+        Assert.Equal(0, owner.GetTmpAttr((int)ERoleAttr.ERA_MAX_MP));
+
+        box.DeadDropItem(EEquipPart.EEP_Armor);
+        box.DeadDropItem(EEquipPart.EEP_Weapon);
+        Assert.Equal(0, owner.GetTmpAttr((int)ERoleAttr.ERA_Min_Atk));
+        Assert.Equal(0, owner.GetTmpAttr((int)ERoleAttr.ERA_MAX_HP));
+        Assert.Null(box.DeadDropItem(EEquipPart.EEP_Weapon));
+    }
+
+    [Fact]
+    public void Strengthen_RaisesTheLevelAndExtraAttributesUpToTheCapAndAFailLowersIt()
+    {
+        World();
+        CG_CmdPacket p = new CG_CmdPacket();
+        p.BeginWrite();
+        WriteItem(p, 11001, EIsType.EIS_Weapon, 2, 0, 1, 11, 16, 1, new short[] { 101, 7 });
+        CIsObject sword = ReadOne(p);
+        CIsData data = sword.QueryData();
+
+        Assert.True(sword.QianghuaItem((int)EItemUpDateType.EIUT_QH, null, 0));
+        Assert.Equal(3, data.GetAttr((int)EAttrType.EAT_Lvl));
+        Assert.Equal(8, data.m_endAttr[0].m_iValid);       // +1 per level (row 101)
+        // The weapon enhancement table adds 15 at level 3 to both values.
+        int v1, v2;
+        Assert.True(data.GetAttrNumTow(out v1, out v2, sword.QueryItem()));
+        Assert.Equal(11 + 15, v1);
+        Assert.Equal(16 + 15, v2);
+
+        Assert.True(sword.QianghuaItem((int)EItemUpDateType.EIUT_QH, null, -1));
+        Assert.Equal(2, data.GetAttr((int)EAttrType.EAT_Lvl));
+        Assert.Equal(7, data.m_endAttr[0].m_iValid);
+
+        // At level 20 the level stays.
+        data.SetAttr((int)EAttrType.EAT_Lvl, 20);
+        sword.QianghuaItem((int)EItemUpDateType.EIUT_QH, null, 0);
+        Assert.Equal(20, data.GetAttr((int)EAttrType.EAT_Lvl));
+
+        // Armour uses the armour table by type; a level beyond no table gives the base values.
+        p.BeginWrite();
+        WriteItem(p, 12002, EIsType.EIS_Armor, 4, 0, 1, 25, 60, 1);
+        CIsObject armor = ReadOne(p);
+        Assert.True(armor.QueryData().GetAttrNumTow(out v1, out v2, armor.QueryItem()));
+        Assert.Equal(25 + 8, v1);
+        Assert.Equal(60 + 8, v2);
+    }
+
+    [Fact]
+    public void Shops_NpcShopTableMallCurrencyListsAndBagSlotsNeeded()
+    {
+        CItemManager items = World();
+        Assert.True(items.LoadNpcShop(1));
+        stNpcShop shop = items.GetNpcShop(1);
+        Assert.Equal("General Store", shop.strShopName);
+        Assert.Equal(3, shop.m_oAllItem.Count);
+        Assert.Equal(12003, shop.m_oAllItem[3].iItemId);
+        Assert.Equal(80, shop.m_oAllItem[3].iMoney);
+        Assert.False(items.LoadNpcShop(99));
+
+        Assert.Single(items.GetVipShopList(EShopMoneyType.EShopMoneyType_Coupon));
+        Assert.Equal(2, items.GetVipShopList(EShopMoneyType.EShopMoneyType_Vip).Count);
+        Assert.Null(items.GetVipShopList(EShopMoneyType.EShopMoneyType_Max));
+
+        // A stack of potions takes one slot, swords one each, award ids none.
+        Assert.Equal(1, items.GetNeedNum(13001, 10));
+        Assert.Equal(3, items.GetNeedNum(11001, 3));
+        Assert.Equal(0, items.GetNeedNum(15, 5));
+    }
+
+    [Fact]
+    public void MallQuota_ListEndsAtMinusOneAndItsVersionIsKept()
+    {
+        CItemManager items = World();
+        new GameObject("common").AddComponent<IcCommonUIManager>();
+        CG_CmdPacket p = new CG_CmdPacket();
+        p.BeginWrite();
+        p.WriteInt(42);
+        for (short i = 1; i <= 2; i++)
+        {
+            p.WriteShort(i);
+            p.WriteShort((short)(15000 + i));
+            p.WriteInt(1);
+            p.WriteInt(100 * i);
+            p.WriteByte((sbyte)3);
+            p.WriteByte((sbyte)i);
+            p.WriteByte((sbyte)EShopMoneyType.EShopMoneyType_Coupon);
+            p.WriteInt(0);
+        }
+        p.WriteShort(-1);
+        p.BeginRead();
+        items.ReadLimitShopData(p);
+
+        Assert.Equal(42, items.VipShopVersion);
+        Assert.Equal(2, items.GetAllLimitShopData().Count);
+        stVipShopData second = items.GetAllLimitShopData()[1];
+        Assert.Equal(15002, second.m_iItemId);
+        Assert.Equal(200, second.m_iNeedMoney);
+        Assert.Equal(EShopMoneyType.EShopMoneyType_Coupon, second.m_iMoneyType);
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+public class RolesScratchTests
+{
+    ITestOutputHelper m_out;
+    public RolesScratchTests(ITestOutputHelper o) { m_out = o; }
+
+    [Fact]
+    public void Scratch_RoleWorld()
+    {
+        EngineLoop.Reset();
+        Environment.SetEnvironmentVariable("GAME_HOME", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "roles_home"));
+        GameObject go = new GameObject("GameWorld");
+        go.AddComponent<IcCoroutineManager>();
+        go.AddComponent<IcResources>();
+        go.AddComponent<IcAssetBundleManager>();
+        go.AddComponent<IcPreload>();
+        IcCameraManager cm = go.AddComponent<IcCameraManager>();
+        cm.mainCamera = new GameObject("MainCamera").AddComponent<Camera>();
+        cm.uiCamera = new GameObject("UICamera").AddComponent<Camera>();
+        go.AddComponent<IcGestureHandler>();
+        new GameObject("UIRoot");
+        CGameWorld world = go.AddComponent<CGameWorld>();
+        world.m_uiManager = new GameObject("ui").AddComponent<IcUIManager>();
+        world.m_sceneManager = new GameObject("scene").AddComponent<IcSceneManager>();
+        world.m_sceneManager.m_sceneRoot = new GameObject("SceneRoot").transform;
+        EngineLoop.RunFrames(5);
+        try { m_out.WriteLine("init " + world.Init()); } catch (Exception e) { m_out.WriteLine("init: " + e); }
+        if (CGameWorld.MainRole() == null) world.InitMainRole(5);
+        IcPlayer me = CGameWorld.MainRole();
+        CGameWorld.GetRoleManager().InitRole(me, 1001);
+        me.InitContainer();
+        CGameWorld.GetRoleManager().AddRole(me);
+        IcRole wolf = CGameWorld.GetRoleManager().CreateRole(2001, 77);
+        CGameWorld.GetRoleManager().AddRole(wolf);
+        m_out.WriteLine("learn " + me.LearnSkill(1, 1));
+        try { me.SetAutoFight(true); } catch (Exception e) { m_out.WriteLine("auto: " + e); }
+        try {
+            CG_CmdPacket p = new CG_CmdPacket();
+            p.BeginWrite();
+            p.WriteInt(5); p.WriteShort(1); p.WriteByte((byte)1); p.WriteInt(77); p.WriteInt(120); p.WriteByte((byte)CmdDefine.HIT_DEAD);
+            p.BeginRead();
+            CGameWorld.GetFightManager().RecvUseSkill(p);
+            m_out.WriteLine("dead " + wolf.m_bHitStateDead + " killer " + (wolf.m_killedBy == me));
+            EngineLoop.RunFrames(160);
+            me.ExecFightData();
+        } catch (Exception e) { m_out.WriteLine("fight: " + e); }
+        m_out.WriteLine("fm " + (CGameWorld.GetFightManager() != null) + " ai " + (me.GetAiNew() != null));
+        if (me.GetAiNew() != null) m_out.WriteLine("counts " + string.Join(",", me.GetAiNew().m_iAiCount));
+    }
+}

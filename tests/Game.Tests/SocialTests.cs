@@ -1,0 +1,317 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class SocialTests
+{
+    // Runs a login-server command through the login connection's own bindings (CLoginNet.RegisterCmdFunction).
+    class LoginNetProbe : CLoginNet
+    {
+        public bool Receive(short cmdId, CG_CmdPacket packet)
+        {
+            RegisterCmdFunction();
+            packet.BeginRead();
+            return DoCmd(cmdId, packet);
+        }
+    }
+
+    // What the scene holds: CGameWorld with the components its Awake fetches, the UI manager with its
+    // message queue, and the city UI (IcCommonUIManager) that the social data reports to.
+    static IcMessageQueue World()
+    {
+        EngineLoop.Reset();
+        GameObject go = new GameObject("GameWorld");
+        go.SetActive(false);
+        CGameWorld world = go.AddComponent<CGameWorld>();
+        go.AddComponent<IcCoroutineManager>();
+        go.AddComponent<IcResources>();
+        go.AddComponent<IcAssetBundleManager>();
+        go.AddComponent<IcPreload>();
+        go.AddComponent<IcCameraManager>();
+        go.AddComponent<IcGestureHandler>();
+        world.m_uiManager = new GameObject("UIRoot").AddComponent<IcUIManager>();
+        IcMessageQueue queue = new GameObject("MessageQueue").AddComponent<IcMessageQueue>();
+        world.m_uiManager.SetMessageQueue(queue);
+        go.SetActive(true);
+        EngineLoop.RunUntil(() => CGameWorld.GetUIManager() != null, 300);
+        new GameObject("CommonUI").AddComponent<IcCommonUIManager>();
+        return queue;
+    }
+
+    static CG_CmdPacket Packet()
+    {
+        CG_CmdPacket packet = new CG_CmdPacket();
+        packet.BeginWrite();
+        return packet;
+    }
+
+    // One friend as the login server lists it (IcFriendData.ReadCmd).
+    static void WriteFriend(CG_CmdPacket p, int id, string name, sbyte line, short level, short state)
+    {
+        p.WriteInt(id);
+        p.WriteShort(1);
+        p.WriteByte(line);
+        p.WriteShort(level);
+        p.WriteInt(1000);
+        p.WriteString(name);
+        p.WriteShort(state);
+        p.WriteShort(0);
+    }
+
+    static void ReceiveFriends(params object[][] friends)
+    {
+        CG_CmdPacket p = Packet();
+        p.WriteByte((sbyte)2);
+        p.WriteByte((sbyte)friends.Length);
+        foreach (object[] f in friends)
+        {
+            WriteFriend(p, (int)f[0], (string)f[1], (sbyte)f[2], (short)f[3], (short)f[4]);
+        }
+        Assert.True(new LoginNetProbe().Receive(1104, p));
+    }
+
+    // A world chat line as the server sends it (IcChatUIData.SetChatInfo): channel, vip, sender name,
+    // sender id, camp, then the text.
+    static void ReceiveWorldChat(string sender, string text)
+    {
+        CG_CmdPacket p = Packet();
+        p.WriteByte((sbyte)EChatType.EChatType_World);
+        p.WriteByte((sbyte)0);
+        p.WriteString(sender);
+        p.WriteInt(77);
+        p.WriteByte((sbyte)1);
+        p.WriteString(text);
+        Assert.True(new LoginNetProbe().Receive(CmdDefine.l2c_chat, p));
+    }
+
+    [Fact]
+    public void Chat_ForbiddenWordIsMaskedFromItsTable()
+    {
+        World();
+        Assert.True(CForbidChat.InitAll());
+
+        // The pattern matches ignoring case; the stars are half its encoded length.
+        Assert.Equal("hello ** there", CForbidChat.SetCheckForbidChat("Hello FUCK there"));
+        Assert.Equal("你***", CForbidChat.SetCheckForbidChat("你操你妈"));
+        Assert.False(CForbidChat.CheckForbidChat("well, ShIt"));
+        Assert.True(CForbidChat.CheckForbidChat("good game"));
+    }
+
+    [Fact]
+    public void Chat_NamesWithABannedFragmentOrSignAreRefused()
+    {
+        World();
+        Assert.True(CForbidName.InitAll());
+
+        Assert.False(CForbidName.CheckForbidName("超级GM"));
+        Assert.False(CForbidName.CheckForbidName("我是管理员"));
+        // Name fragments match as written, so another case passes.
+        Assert.True(CForbidName.CheckForbidName("超级gm"));
+        Assert.True(CForbidName.CheckNameOk("勇者"));
+        Assert.False(CForbidName.CheckNameOk("勇 者"));
+        Assert.False(CForbidName.CheckNameOk("勇#者"));
+        Assert.False(CForbidName.CheckNameOk(string.Empty));
+    }
+
+    [Fact]
+    public void Chat_WorldMessageFromTheServerIsKeptByTheChatData()
+    {
+        World();
+        ReceiveWorldChat("路人甲", "大家好");
+
+        IcChatUIData chat = CGameWorld.GetUIManager().GetChatUIData();
+        List<LogData> world = chat.GetWorldList();
+        Assert.Single(world);
+        Assert.Equal("路人甲", world[0].m_sender);
+        Assert.Equal("大家好", world[0].m_msg);
+        Assert.Equal(77, world[0].m_id);
+        Assert.Equal(1, world[0].m_iPhyle);
+        Assert.Single(chat.GetChatList());
+        Assert.Empty(chat.GetSystemList());
+        Assert.Same(world[0], chat.CurrentLogData);
+    }
+
+    [Fact]
+    public void Chat_LinesFromABlacklistedSenderAreDropped()
+    {
+        World();
+        ReceiveFriends(new object[] { 21, "黑名单", (sbyte)1, (short)10, (short)CmdDefine.FRIEND_BLACK });
+        ReceiveWorldChat("黑名单", "买金币");
+        ReceiveWorldChat("路人乙", "组队吗");
+
+        List<LogData> world = CGameWorld.GetUIManager().GetChatUIData().GetWorldList();
+        Assert.Single(world);
+        Assert.Equal("路人乙", world[0].m_sender);
+    }
+
+    [Fact]
+    public void Chat_ListsHandOutOnlyTheNewestFifty()
+    {
+        IcChatUIData chat = new IcChatUIData();
+        for (int i = 0; i < 53; i++)
+        {
+            chat.SendSystem("notice " + i);
+        }
+
+        List<LogData> system = chat.GetSystemList();
+        Assert.Equal(50, system.Count);
+        Assert.Equal("notice 3", system[0].m_msg);
+        Assert.Equal((int)EChatType.EChatType_System, system[0].m_type);
+        Assert.Equal(50, chat.GetWorldList().Count);
+    }
+
+    [Fact]
+    public void Friends_ListFromTheServerPutsOnlineFirstAndKeepsTheBlacklistApart()
+    {
+        World();
+        ReceiveFriends(
+            new object[] { 11, "甲", (sbyte)0, (short)50, (short)0 },
+            new object[] { 12, "乙", (sbyte)1, (short)20, (short)0 },
+            new object[] { 13, "丙", (sbyte)1, (short)40, (short)0 },
+            new object[] { 14, "丁", (sbyte)1, (short)90, (short)CmdDefine.FRIEND_BLACK });
+
+        IcSocialityData social = CGameWorld.GetSocialityData();
+        List<IcFriendData> friends = social.GetFriendList();
+        Assert.Equal(new[] { "丙", "乙", "甲" }, friends.ConvertAll(f => f.m_strName).ToArray());
+        Assert.Equal(3, social.GetFriendCount());
+        Assert.Equal("丁", social.GetFriendList(false)[0].m_strName);
+        Assert.Equal(2, social.GetFriendList(true, true).Count);
+
+        // A new list replaces the old one.
+        ReceiveFriends(new object[] { 15, "戊", (sbyte)1, (short)10, (short)0 });
+        Assert.Null(social.FindFriend(11));
+        Assert.Equal("戊", social.FindFriend(15).m_strName);
+    }
+
+    [Fact]
+    public void Mail_GiftListFromTheServerIsKeptUntilEachIsClaimed()
+    {
+        World();
+        IcMailDataManage mail = new IcMailDataManage();
+        CG_CmdPacket p = Packet();
+        p.WriteByte((byte)2);
+        foreach (int id in new[] { 301, 302 })
+        {
+            p.WriteInt(id);
+            p.WriteInt(id == 301 ? (int)EMailRewardType.GM : 20060);
+            p.WriteInt(id == 301 ? 0 : 5);
+            p.WriteInt(1700000000);
+            p.WriteString("info " + id);
+            p.WriteString("title " + id);
+            for (int k = 0; k < 4; k++)
+            {
+                p.WriteInt(0);
+            }
+        }
+        p.FromWrite2Read();
+        mail.ReceLiPin(p);
+
+        Assert.Equal(2, mail.GetLiPinCount());
+        Assert.Equal("title 302", mail.m_oLiPin[302].m_titel);
+        Assert.Equal(5, mail.m_oLiPin[302].m_FirstiItemNum);
+        Assert.NotEqual(mail.m_oLiPin[301].GetButtonString(), mail.m_oLiPin[302].GetButtonString());
+
+        // The server confirms a claim with the mail's id.
+        CG_CmdPacket claimed = Packet();
+        claimed.WriteInt(302);
+        claimed.FromWrite2Read();
+        mail.ReceGetLiPin(claimed);
+        Assert.Equal(1, mail.GetLiPinCount());
+        Assert.False(mail.RemoveLiPin(302));
+        Assert.True(mail.m_oLiPin.ContainsKey(301));
+    }
+
+    [Fact]
+    public void Team_PartyFromTheServerIsKeptUntilDisbanded()
+    {
+        World();
+        IcTeamManager teams = new IcTeamManager();
+        CG_CmdPacket p = Packet();
+        p.WriteByte((sbyte)8);
+        p.WriteInt(9001);       // party id
+        p.WriteInt(0);          // leader
+        p.WriteByte((sbyte)1);  // exp mode
+        p.WriteByte((sbyte)0);  // loot mode
+        p.WriteShort(0);        // dungeon
+        p.WriteInt(0);          // no member follows
+        p.FromWrite2Read();
+        teams.RecvL2CTeam(p);
+        Assert.Equal(9001, teams.GetTeam().m_iId);
+        Assert.Equal(1, teams.GetTeam().m_cExpModel);
+
+        CG_CmdPacket loot = Packet();
+        loot.WriteByte((sbyte)15);
+        loot.WriteByte((sbyte)IcTeam.CONST_TEAM_ITEM_SHARE_MODEL_FREE);
+        loot.FromWrite2Read();
+        teams.RecvL2CTeam(loot);
+        Assert.Equal(IcTeam.CONST_TEAM_ITEM_SHARE_MODEL_FREE, teams.GetTeam().m_cItemModel);
+
+        CG_CmdPacket disband = Packet();
+        disband.WriteByte((sbyte)7);
+        disband.FromWrite2Read();
+        teams.RecvL2CTeam(disband);
+        Assert.Null(teams.GetTeam());
+    }
+
+    // One member as the login server lists them (stGuildMemberData.ReadInfo).
+    static void WriteMember(CG_CmdPacket p, int id, string name, sbyte line, short level, sbyte rank)
+    {
+        p.WriteShort(1);
+        p.WriteInt(id);
+        p.WriteByte(line);
+        p.WriteShort(level);
+        p.WriteString(name);
+        p.WriteByte(rank);
+        if (rank > 0)
+        {
+            p.WriteString("公会");
+            p.WriteInt(3);
+        }
+        p.WriteInt(100);
+        p.WriteInt(10);
+        p.WriteInt(5000);
+    }
+
+    [Fact]
+    public void Guild_MemberListFromTheServerIsKeptByRankThenOnlineThenLevel()
+    {
+        World();
+        IcGuildDataManage guild = new IcGuildDataManage();
+        CG_CmdPacket p = Packet();
+        WriteMember(p, 1, "新人", 1, 60, 1);
+        WriteMember(p, 2, "会长", 0, 30, (sbyte)EGuildFighting.Head_Of_Team);
+        WriteMember(p, 3, "精英甲", 0, 70, (sbyte)EGuildFighting.LiangGong);
+        WriteMember(p, 4, "精英乙", 1, 20, (sbyte)EGuildFighting.LiangGong);
+        p.WriteShort(-1);       // end of the list
+        p.FromWrite2Read();
+        guild.ReadAllGuildMemberList(p);
+
+        List<stGuildMemberData> members = guild.GetGuildMemberList();
+        Assert.Equal(new[] { 2, 4, 3, 1 }, members.ConvertAll(m => m.m_iDataId).ToArray());
+        Assert.Equal("公会", members[0].m_iGuildName);
+        Assert.Equal(5000, members[3].m_iZhanLi);
+
+        guild.DeleteGuildMemberList(4);
+        Assert.Equal(3, guild.GetGuildMemberList().Count);
+    }
+
+    [Fact]
+    public void Guild_RankPermissionsComeFromThePowerTable()
+    {
+        World();
+        IcGuildDataManage guild = new IcGuildDataManage();
+        Assert.True(guild.Load());
+
+        int head = (int)EGuildFighting.Head_Of_Team;
+        int herald = (int)EGuildFighting.Herald;
+        int elite = (int)EGuildFighting.LiangGong;
+        Assert.True(guild.BcanUsePower(head, EGuildPower.Guild_Xuanzhan));
+        Assert.True(guild.BcanUsePower(herald, EGuildPower.Guild_Kaichu));
+        Assert.True(guild.BcanUsePower(elite, EGuildPower.Guild_Zhaoshou));
+        Assert.False(guild.BcanUsePower(elite, EGuildPower.Guild_Kaichu));
+        Assert.False(guild.BcanUsePower(1, EGuildPower.Guild_Zhaoshou));
+        // A rank outside the table has no rights.
+        Assert.False(guild.BcanUsePower(9, EGuildPower.Guild_Zhaoshou));
+        Assert.Equal("会长", guild.GetCGuildPowerData(head).m_Powername);
+    }
+}
