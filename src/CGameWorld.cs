@@ -641,7 +641,7 @@ public class CGameWorld : MonoBehaviour {
 
         g_Player.m_iId = iId;
 
-        g_Player.InitContainer();
+        g_Player.InitContainer(true);
         g_FightRole = g_Player;
         g_ScriptRole = g_Player;
 

@@ -15,7 +15,13 @@ public static class GameScene
         world.AddComponent<IcResources>();
         world.AddComponent<IcAssetBundleManager>();
         world.AddComponent<IcPreload>();
-        world.AddComponent<IcCameraManager>();
+        IcCameraManager cameras = world.AddComponent<IcCameraManager>();
+        GameObject mainCamera = new GameObject("Main Camera");
+        mainCamera.tag = "MainCamera";
+        cameras.mainCamera = mainCamera.AddComponent<Camera>();
+        GameObject uiCamera = new GameObject("UICamera");
+        cameras.uiCamera = uiCamera.AddComponent<Camera>();
+        uiCamera.AddComponent<UICamera>();
         world.AddComponent<IcGestureHandler>();
         gameWorld.m_uiManager = new GameObject("UIManager").AddComponent<IcUIManager>();
         gameWorld.m_sceneManager = new GameObject("SceneManager").AddComponent<IcSceneManager>();

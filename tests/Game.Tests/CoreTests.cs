@@ -28,6 +28,7 @@ public class CoreTests
         EngineLoop.Reset();
         Home(name);
         Environment.SetEnvironmentVariable("GAME_UPDATE_URL", null);
+        MyTxtResources.m_iNowTxtCopright = 0;
         GameScene.Build();
         Assert.True(EngineLoop.RunUntil(() => CGameWorld.GetUIManager() != null && CGameWorld.GetUIManager().PreMesPanel != null, 60));
         return CGameWorld.GetUIManager();
@@ -42,6 +43,7 @@ public class CoreTests
     // A message box as the pre-message panel holds it.
     static IcMessageBox MessageBox()
     {
+        IcMessageBox.CloseMessageBox();
         GameObject go = new GameObject("messagebox");
         go.SetActive(false);
         IcMessageBox box = go.AddComponent<IcMessageBox>();
@@ -131,6 +133,196 @@ public class CoreTests
         box.m_closeButton.SendMessage("OnClick");
         Assert.Null(answer);
         Assert.False(box.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Messages_TheQueueShowsPushedTipsInTurnAndLetsThemGo()
+    {
+        Boot("queue");
+        GameObject template = new GameObject("tip");
+        IcMessageQueueNode tip = template.AddComponent<IcMessageQueueNode>();
+        GameObject text = new GameObject("text");
+        text.transform.parent = template.transform;
+        tip.richtext = text.AddComponent<IcRichText>();
+        IcMessageQueue queue = new GameObject("queue").AddComponent<IcMessageQueue>();
+        queue.nodeTemplate = template;
+        EngineLoop.RunFrames(1);
+        Assert.Same(queue, CGameWorld.GetUIManager().MessageQueue);
+
+        Language.ShowToClientMsg(EToClientMsg.Msg_Err_FullBag);
+        IcMessageQueue.PushMessage("second");
+        EngineLoop.RunFrames(1);
+        Transform nodes = queue.transform;
+        Assert.Equal(1, nodes.childCount);
+        IcMessageQueueNode first = nodes.GetChild(0).GetComponent<IcMessageQueueNode>();
+        Assert.Equal("背包已满", first.content);
+
+        // The shown tip moves up before the next one shows below it.
+        Assert.True(EngineLoop.RunUntil(() => nodes.childCount == 2, 30));
+        Assert.Equal("second", nodes.GetChild(1).GetComponent<IcMessageQueueNode>().content);
+        Assert.True(first.cachedTrans.localPosition.y > 0.0f);
+
+        // Each tip goes after delayTime + alphaTime (2.5 s).
+        Assert.True(EngineLoop.RunUntil(() => !first.visible, 90));
+        Assert.Equal(0, queue.GetMessageCount());
+    }
+
+    static byte[] Zip(params string[] nameAndText)
+    {
+        MemoryStream ms = new MemoryStream();
+        using (ZipOutputStream zip = new ZipOutputStream(ms))
+        {
+            zip.IsStreamOwner = false;
+            for (int i = 0; i < nameAndText.Length; i += 2)
+            {
+                zip.PutNextEntry(new ZipEntry(nameAndText[i]));
+                byte[] bytes = System.Text.Encoding.UTF8.GetBytes(nameAndText[i + 1]);
+                zip.Write(bytes, 0, bytes.Length);
+            }
+        }
+        return ms.ToArray();
+    }
+
+    // An update folder: update.txt names text version 1, and text.zip holds it.
+    static string UpdateFolder(string name, bool bList)
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "core-test-" + name + "-src");
+        if (Directory.Exists(dir))
+            Directory.Delete(dir, true);
+        Directory.CreateDirectory(dir);
+        if (bList)
+            WriteUpdateList(dir);
+        File.WriteAllBytes(Path.Combine(dir, "text.zip"), Zip(
+            "text/filelist.txt", "yinku,1,1\notherdata/language/tips\n",
+            "text/otherdata/language/tips.txt", "yinku,1\nOK,好\n"));
+        return dir;
+    }
+
+    static void WriteUpdateList(string dir)
+    {
+        File.WriteAllText(Path.Combine(dir, "update.txt"), Lines("[copyright]", "CodeVer=11", "SmaVer=0",
+            "TxtVer=1", "PicVer=0", "ActVer=0", "ShenHeVer=0", "UpdateUrl=" + dir));
+    }
+
+    static string TipOK()
+    {
+        IcCSVFile tips = CGameWorld.GetResources().GetCSVFile("otherdata/language/tips");
+        string text;
+        Assert.True(tips.SkipToKeyWord("OK", IcCSVFile.NEXTWORD));
+        Assert.True(tips.TextGetString(out text, IcCSVFile.NEXTWORD));
+        return text;
+    }
+
+    [Fact]
+    public void ResourceUpdate_UnpacksTheNewerTextsOfTheFolderTheSettingNames()
+    {
+        Boot("update");
+        string dir = UpdateFolder("update", true);
+        Environment.SetEnvironmentVariable("GAME_UPDATE_URL", dir);
+        try
+        {
+            new GameObject("resourceUpdatePanel").AddComponent<IcUpdateAssistant>();
+            Assert.True(EngineLoop.RunUntil(() => MyTxtResources.m_iNowTxtCopright == 1, 60));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_UPDATE_URL", null);
+        }
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "text/otherdata/language/tips.txt")));
+        // The tables are read from the update from now on.
+        Assert.Equal("好", TipOK());
+    }
+
+    [Fact]
+    public void ResourceUpdate_AMissingListIsOfferedAgainAndNoSettingUpdatesNothing()
+    {
+        Boot("update-retry");
+        IcMessageBox box = MessageBox();
+        string dir = UpdateFolder("update-retry", false);
+        Environment.SetEnvironmentVariable("GAME_UPDATE_URL", dir);
+        try
+        {
+            new GameObject("resourceUpdatePanel").AddComponent<IcUpdateAssistant>();
+            Assert.True(EngineLoop.RunUntil(() => box.gameObject.activeSelf, 30));
+            Assert.Equal("重试", box.m_okLabel.text);
+            Assert.False(box.m_cancelButton.activeSelf);
+
+            WriteUpdateList(dir);
+            box.m_okButton.SendMessage("OnClick");
+            Assert.True(EngineLoop.RunUntil(() => MyTxtResources.m_iNowTxtCopright == 1, 60));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_UPDATE_URL", null);
+        }
+
+        // Unset, there is no address: nothing is downloaded.
+        Boot("update-none");
+        new GameObject("resourceUpdatePanel").AddComponent<IcUpdateAssistant>();
+        EngineLoop.RunFrames(10);
+        Assert.Equal(0, MyTxtResources.m_iNowTxtCopright);
+        Assert.False(Directory.Exists(Path.Combine(Application.persistentDataPath, "text")));
+    }
+
+    [Fact]
+    public void TextTables_TheDownloadedListDecidesWhatTheUpdateOverrides()
+    {
+        Boot("tables");
+        IcMessageBox box = MessageBox();
+        string text = Path.Combine(Application.persistentDataPath, "text");
+        WriteFile(Path.Combine(text, "otherdata/extra.txt"), "yinku,1\n7\n");
+
+        // A name listed twice stops the load with a message.
+        WriteFile(Path.Combine(text, "filelist.txt"), "yinku,2,3\nA\nA\n");
+        Assert.False(MyTxtResources.LoadAllTmpFileNew(false));
+        Assert.Equal("1 LoadAllTmpFile line error=A", box.m_content.text);
+
+        // bReadVar reads the version alone.
+        WriteFile(Path.Combine(text, "filelist.txt"), "yinku,1,4\notherdata/extra\n");
+        Assert.True(MyTxtResources.LoadAllTmpFileNew(true));
+        Assert.Equal(4, MyTxtResources.m_iNowTxtCopright);
+        Assert.Null(CGameWorld.GetResources().GetCSVFile("otherdata/extra", false));
+
+        Assert.True(MyTxtResources.LoadAllTmpFileNew(false));
+        IcCSVFile extra = CGameWorld.GetResources().GetCSVFile("otherdata/extra");
+        int value;
+        Assert.True(extra.SkipToKeyWord("yinku", IcCSVFile.NEXTLINE));
+        Assert.True(extra.TextGetInt(out value, IcCSVFile.NEXTWORD));
+        Assert.Equal(7, value);
+
+        // A list older than the config's own texts (version 0) is ignored: the last list stays.
+        WriteFile(Path.Combine(text, "filelist.txt"), "yinku,0,-1\n");
+        Assert.True(MyTxtResources.LoadAllTmpFileNew(false));
+        Assert.NotNull(CGameWorld.GetResources().GetCSVFile("otherdata/extra"));
+    }
+
+    [Fact]
+    public void GMCommands_ACommandTableBecomesLinkedTypedStatements()
+    {
+        Boot("cmd");
+        string text = Path.Combine(Application.persistentDataPath, "text");
+        WriteFile(Path.Combine(text, "filelist.txt"), "yinku,2,1\notherdata/attrres/cmd/900\notherdata/attrres/cmd/901\n");
+        WriteFile(Path.Combine(text, "otherdata/attrres/cmd/900.txt"),
+            "yinku,2,900\n6,0.5,,,,,,\n18,1001,hello,1,2.5,,,\n");
+        // A delay that is no number fails the whole command.
+        WriteFile(Path.Combine(text, "otherdata/attrres/cmd/901.txt"), "yinku,1,901\n6,soon,,,,,,\n");
+        Assert.True(MyTxtResources.LoadAllTmpFileNew(false));
+
+        IcCommand cmd = IcCmdDatabase.instance.QueryCmd(900);
+        Assert.Equal(900, cmd.m_iCmdId);
+        Assert.Equal(2, cmd.statementCount);
+        IcStatement delay = cmd.firstStatement;
+        Assert.Equal(IcStatement.Semantic.DelayEvent, delay.semantic);
+        Assert.Equal(0.5f, (float)delay.parameter[0]);
+        Assert.Same(cmd.lastStatement, delay.next);
+        Assert.Same(delay, cmd.lastStatement.previous);
+        Assert.Equal(IcStatement.Semantic.SayTop, cmd.lastStatement.semantic);
+        Assert.Equal(1001, (int)cmd.lastStatement.parameter[0]);
+        Assert.Equal("hello", (string)cmd.lastStatement.parameter[1]);
+        Assert.Equal(2.5f, (float)cmd.lastStatement.parameter[3]);
+
+        Assert.Null(IcCmdDatabase.instance.QueryCmd(901));
+        Assert.Null(IcCmdDatabase.instance.QueryCmd(902));
     }
 
     // update.txt as IcUpdateAssistant.CheckUpdate reads it.

@@ -4,14 +4,18 @@ using Xunit;
 
 public class ItemsTests
 {
-    // The program's scene (start/), run until CGameWorld.Init has made the item manager and
-    // loaded the item tables (data/otherdata/attrres).
+    // The program's scene (start/), then CGameWorld.Init as the update panel runs it once the
+    // resources are ready: it makes the item manager and loads the item tables
+    // (data/otherdata/attrres). Init's later steps need more of the scene than the item jobs do;
+    // what it made before them is what these tests use.
     static CItemManager World()
     {
         EngineLoop.Reset();
         Environment.SetEnvironmentVariable("GAME_HOME", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "items_tests_home"));
-        GameScene.Build();
-        Assert.True(EngineLoop.RunUntil(() => CGameWorld.GetItemManager() != null && CGameWorld.MainRole() != null, 600));
+        CGameWorld world = GameScene.Build();
+        EngineLoop.RunFrames(3);
+        world.init = world.Init();
+        Assert.NotNull(CGameWorld.GetItemManager());
         return CGameWorld.GetItemManager();
     }
 
@@ -268,5 +272,63 @@ public class ItemsTests
         Assert.Equal(15002, second.m_iItemId);
         Assert.Equal(200, second.m_iNeedMoney);
         Assert.Equal(EShopMoneyType.EShopMoneyType_Coupon, second.m_iMoneyType);
+    }
+    [Fact]
+    public void ItemData_UnknownExtraAttributesAreSkippedAndTheListStopsAtItsCap()
+    {
+        World();
+        CG_CmdPacket p = new CG_CmdPacket();
+        p.BeginWrite();
+        // Eight extra attributes, one of them unknown: the unknown one still takes its four bytes,
+        // and only EEA_COUNT are kept.
+        WriteItem(p, 12002, EIsType.EIS_Armor, 1, 0, 2, 25, 60, 1,
+            new short[] { 101, 5, 999, 9, 102, 21, 201, 6, 202, 22, 301, 7, 302, 23, 401, 8 });
+        p.WriteShort(12345);                                // what follows the item
+        CIsObject armor = ReadOne(p);
+        CIsData data = armor.QueryData();
+        Assert.Equal((int)EQUIP_END_ATTRS.EEA_COUNT, data.m_iCountEndAttr);
+        Assert.Equal(101, data.m_endAttr[0].m_iId);
+        Assert.Equal(102, data.m_endAttr[1].m_iId);
+        Assert.Equal(21, data.m_endAttr[1].m_iValid);
+        Assert.Equal(12345, p.ReadShort());
+
+        // The same item read again keeps nothing of the first read.
+        p.BeginWrite();
+        WriteItem(p, 12002, EIsType.EIS_Armor, 0, 0, 1, 26, 61, 1);
+        p.BeginRead();
+        Assert.True(armor.ReadDataInfo(p));
+        Assert.Equal(0, data.m_iCountEndAttr);
+        Assert.Equal(0, data.GetAttr((int)EAttrType.EAT_Lvl));
+        Assert.Equal(26, data.GetAttr((int)EAttrType.EAT_NumMax));
+    }
+
+    [Fact]
+    public void Consignment_ListingReadsItsSellerFieldsAndItsItem()
+    {
+        World();
+        CG_CmdPacket p = new CG_CmdPacket();
+        p.BeginWrite();
+        p.WriteByte((sbyte)1);
+        p.WriteByte((sbyte)2);
+        p.WriteInt(500);
+        p.WriteInt(3600);
+        p.WriteInt(77);
+        p.WriteString("Bob");
+        WriteItem(p, 13001, EIsType.EIS_HPBasic, 0, 0, 1, 0, 0, 20);
+        p.BeginRead();
+        IcConsignmentline.CargoData cargo = new IcConsignmentline.CargoData();
+        cargo.Analysis(p);
+
+        Assert.True(cargo.m_bMy);
+        Assert.Equal(2, cargo.m_iStates);
+        Assert.Equal(500, cargo.m_iPrices);
+        Assert.Equal(3600, cargo.m_iTimeCounts);
+        Assert.Equal("Bob", cargo.m_Name);
+        Assert.Equal(77, cargo.m_cisObject.m_oData.m_iDataId);
+        Assert.Equal("Small HP Potion", cargo.m_cisObject.Name);
+        Assert.Equal(20, cargo.m_cisObject.QueryData().GetAttr((int)EAttrType.EAT_Num));
+
+        // The consignment categories come from their table as a tree of parent and child rows.
+        Assert.True(IcConsignmentline.ClassifyData());
     }
 }

@@ -40,11 +40,23 @@ public class MapsScratchTests
         bool ok = world.Init();
         m_out.WriteLine("init " + ok);
         new GameObject("CommonUI").AddComponent<IcCommonUIManager>();
+        GameObject loadingGo = new GameObject("loadingui");
+        GameObject center = new GameObject("center"); center.transform.parent = loadingGo.transform;
+        GameObject label = new GameObject("Label"); label.transform.parent = center.transform; label.AddComponent<UILabel>();
+        loadingGo.AddComponent<IcLoading>();
         SceneManager.sceneLoaded += (s, m) => { m_out.WriteLine("loaded " + s.name); CGameWorld.GetSceneManager().OnNormalLevelWasLoadedCB(new GameObject(s.name)); };
+        CGameWorld.MainRole().CreateRole();
+        EngineLoop.RunFrames(3);
+        m_out.WriteLine("main exist " + CGameWorld.MainRole().IsExist() + " fight==main " + (CGameWorld.FightRole() == CGameWorld.MainRole()));
         CGameWorld.GetSceneManager().ChangeToMap(1);
         CBaseMap map = CGameWorld.GetMap();
         m_out.WriteLine("map " + (map != null));
         bool entered = EngineLoop.RunUntil(() => map.IsEnterMap(), 300);
-        m_out.WriteLine("entered " + entered + " loaded " + map.IsLoaded());
+        m_out.WriteLine("entered " + entered + " loaded " + map.IsLoaded() + " frames " + Time.frameCount);
+        IcRole fr = CGameWorld.FightRole();
+        m_out.WriteLine("fight " + (fr != null) + " exist " + (fr != null && fr.IsExist()) + " pos " + (fr != null ? fr.GetPosition().ToString() : "") + " cmdparser " + (IcCmdParser.instance != null) + " follow " + CGameWorld.GetCameraManager().IsCameraFollow());
+        EngineLoop.RunFrames(60);
+        m_out.WriteLine("after60 exist " + (fr != null && fr.IsExist()) + " cam " + CGameWorld.GetCameraManager().mainCamera.transform.position + " fr " + (fr != null ? fr.GetPosition().ToString() : ""));
+        m_out.WriteLine("weather " + IcWeather.instance.weather + " graph " + (map.GetGridGraph() != null) + " hm " + (map.GetHeightMap() != null));
     }
 }

@@ -27,6 +27,8 @@ public class RolesScratchTests
         world.m_uiManager = new GameObject("ui").AddComponent<IcUIManager>();
         world.m_sceneManager = new GameObject("scene").AddComponent<IcSceneManager>();
         world.m_sceneManager.m_sceneRoot = new GameObject("SceneRoot").transform;
+        world.m_debugGizmos = new GameObject("gizmos").AddComponent<IcDebugGizmos>();
+        go.AddComponent<IcGameHandler>();
         EngineLoop.RunFrames(5);
         try { m_out.WriteLine("init " + world.Init()); } catch (Exception e) { m_out.WriteLine("init: " + e); }
         if (CGameWorld.MainRole() == null) world.InitMainRole(5);
@@ -37,12 +39,15 @@ public class RolesScratchTests
         IcRole wolf = CGameWorld.GetRoleManager().CreateRole(2001, 77);
         CGameWorld.GetRoleManager().AddRole(wolf);
         m_out.WriteLine("learn " + me.LearnSkill(1, 1));
+        try { me.CreateRole(); wolf.CreateRole(); EngineLoop.RunFrames(60); } catch (Exception e) { m_out.WriteLine("create: " + e); }
+        m_out.WriteLine("actor " + (me.actorTransform != null) + " wolf " + (wolf.actorTransform != null) + " ai " + me.GetAIState());
         try { me.SetAutoFight(true); } catch (Exception e) { m_out.WriteLine("auto: " + e); }
         try {
             CG_CmdPacket p = new CG_CmdPacket();
             p.BeginWrite();
-            p.WriteInt(5); p.WriteShort(1); p.WriteByte((byte)1); p.WriteInt(77); p.WriteInt(120); p.WriteByte((byte)CmdDefine.HIT_DEAD);
+            p.WriteInt((int)me.m_iId); p.WriteShort(1); p.WriteByte((byte)1); p.WriteInt(77); p.WriteInt(120); p.WriteByte((byte)CmdDefine.HIT_DEAD);
             p.BeginRead();
+            m_out.WriteLine("reg " + (CGameWorld.GetRoleManager().GetRole(me.m_iId) == me) + " fr " + (CGameWorld.FightRole() == me) + " s " + (CGameWorld.GetFightManager().GetRecvSkill(1, me, false) != null) + " len " + p.GetDataSize() + " eo " + CGameWorld.GetFightManager().GetRecvSkill(1, me, false).GetEffectObject() + " info " + (CGameWorld.GetFightManager().GetRecvSkill(1, me, false).GetSkillInfo() != null) + " pool " + (CGameWorld.GetPool().NewFightTargetData() != null));
             CGameWorld.GetFightManager().RecvUseSkill(p);
             m_out.WriteLine("dead " + wolf.m_bHitStateDead + " killer " + (wolf.m_killedBy == me));
             EngineLoop.RunFrames(160);
