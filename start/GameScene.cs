@@ -23,13 +23,37 @@ public static class GameScene
         cameras.uiCamera = uiCamera.AddComponent<Camera>();
         uiCamera.AddComponent<UICamera>();
         world.AddComponent<IcGestureHandler>();
-        gameWorld.m_uiManager = new GameObject("UIManager").AddComponent<IcUIManager>();
-        gameWorld.m_sceneManager = new GameObject("SceneManager").AddComponent<IcSceneManager>();
+        world.AddComponent<IcGameHandler>();
+        gameWorld.m_debugGizmos = world.AddComponent<IcDebugGizmos>();
+        gameWorld.m_uiManager = new GameObject("UIRoot").AddComponent<IcUIManager>();
+        IcSceneManager scene = new GameObject("SceneManager").AddComponent<IcSceneManager>();
+        scene.m_roleRoot = Root(scene, "Roles");
+        scene.m_sceneRoot = Root(scene, "Scene");
+        scene.m_audioRoot = Root(scene, "Audio");
+        scene.m_effectRoot = Root(scene, "Effects");
+        scene.m_entityRoot = Root(scene, "Entities");
+        scene.m_eventRoot = Root(scene, "Events");
+        scene.m_hudRoot = Root(scene, "Hud");
+        scene.m_shadowRoot = Root(scene, "Shadows");
+        scene.m_damageRoot = Root(scene, "Damage");
+        scene.m_debugRoot = Root(scene, "Debug");
+        scene.m_editorRoot = Root(scene, "Editor");
+        scene.m_dynamicObstaclesRoot = Root(scene, "DynamicObstacles");
+        scene.m_hideRoot = Root(scene, "Hide");
+        scene.m_mainLight = Root(scene, "MainLight").gameObject.AddComponent<Light>();
+        gameWorld.m_sceneManager = scene;
         new GameObject("AudioSystem").AddComponent<IcAudioSystem>();
         new GameObject("Weather").AddComponent<IcWeather>();
         SceneManager.sceneLoaded += OnSceneLoaded;
         world.SetActive(true);
         return gameWorld;
+    }
+
+    static Transform Root(IcSceneManager scene, string name)
+    {
+        Transform root = new GameObject(name).transform;
+        root.SetParent(scene.transform);
+        return root;
     }
 
     // Each of the game's scenes has a root script that hands the scene's root object to the scene

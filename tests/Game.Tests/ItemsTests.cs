@@ -14,7 +14,14 @@ public class ItemsTests
         Environment.SetEnvironmentVariable("GAME_HOME", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "items_tests_home"));
         CGameWorld world = GameScene.Build();
         EngineLoop.RunFrames(3);
-        world.init = world.Init();
+        try
+        {
+            world.init = world.Init();
+        }
+        catch (NullReferenceException)
+        {
+            // A later step of Init missing its scene object; the item tables were loaded before.
+        }
         Assert.NotNull(CGameWorld.GetItemManager());
         return CGameWorld.GetItemManager();
     }

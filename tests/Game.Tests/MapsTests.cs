@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -214,5 +216,250 @@ public class MapsTests
         Assert.False(r.failed);
         Assert.Same(sameSide, r.target);
         Assert.False(second.failed);
+    }
+
+    // The scene as start/ builds it (GameScene), with what Unity's scene and the UI prefabs hold
+    // besides that the maps jobs read: the cameras, the scene roots, the UI root, the gizmos, the
+    // game handler, the command parser, the hud root, the weather's rain and snow, the main city UI
+    // and the loading window. Then the game world is initialised as IcUpdateAssistant does.
+    static CGameWorld World()
+    {
+        EngineLoop.Reset();
+        Environment.SetEnvironmentVariable("GAME_HOME", Path.Combine(Path.GetTempPath(), "maps_home"));
+        CGameWorld world = GameScene.Build();
+        IcCameraManager cameras = world.GetComponent<IcCameraManager>();
+        cameras.mainCamera = new GameObject("Main Camera").AddComponent<Camera>();
+        cameras.uiCamera = new GameObject("UICamera").AddComponent<Camera>();
+        foreach (var field in typeof(IcSceneManager).GetFields())
+        {
+            if (field.FieldType == typeof(Transform))
+                field.SetValue(world.m_sceneManager, new GameObject(field.Name).transform);
+        }
+        new GameObject("UIRoot");
+        world.m_debugGizmos = new GameObject("Gizmos").AddComponent<IcDebugGizmos>();
+        world.gameObject.AddComponent<IcGameHandler>();
+        new GameObject("CmdParser").AddComponent<IcCmdParser>();
+        new GameObject("HudRoot").AddComponent<IcHudRoot>();
+        IcWeather.instance.rain = new GameObject("rain");
+        IcWeather.instance.snow = new GameObject("snow");
+        EngineLoop.RunUntil(() => CGameWorld.GetUIManager() != null, 300);
+        world.init = world.Init();
+        Assert.True(world.init);
+        new GameObject("CommonUI").AddComponent<IcCommonUIManager>();
+        GameObject loading = new GameObject("loadingui");
+        GameObject center = new GameObject("center");
+        center.transform.parent = loading.transform;
+        GameObject label = new GameObject("Label");
+        label.transform.parent = center.transform;
+        label.AddComponent<UILabel>();
+        loading.AddComponent<IcLoading>();
+        return world;
+    }
+
+    static CBaseMap EnterMap(int mapId)
+    {
+        CGameWorld.GetSceneManager().ChangeToMap(mapId);
+        CBaseMap map = CGameWorld.GetMap();
+        Assert.True(EngineLoop.RunUntil(() => map.IsEnterMap(), 300));
+        return map;
+    }
+
+    [Fact]
+    public void Map_EnteredWithItsSettingGridAndHeights()
+    {
+        World();
+        CBaseMap map = EnterMap(1);
+        IcSceneManager scenes = CGameWorld.GetSceneManager();
+
+        Assert.Equal(1, CGameWorld.GetMapId());
+        Assert.Equal("Town", map.GetName());
+        // The first character of the table's path is dropped before the file name is added.
+        Assert.Equal("scene/town/town", map.m_setting.path);
+        Assert.True(map.m_setting.m_bCanOpen);
+        Assert.True(map.GetGridGraph().FreeTile(10, 10));
+        Assert.False(map.GetGridGraph().FreeTile(20, 10));
+        Assert.Equal(3.5f, map.GetHeight(new Vector3(5f, 0, 4f), eMapHeightType.heightMap), 3);
+        Vector3 pos = scenes.GetPosition(10, 8, eMapHeightType.heightMap);
+        Assert.Equal(new Vector3(5f, 0, 4f), new Vector3(pos.x, 0, pos.z));
+        Assert.Equal(3.5f, pos.y, 3);
+        int x, z;
+        scenes.GetServerPosition(new Vector3(5.9f, 7f, 4.2f), out x, out z);
+        Assert.Equal(11, x);
+        Assert.Equal(8, z);
+        // The loaded scene is kept under the map's object, so destroying the map removes it.
+        Assert.Equal("1-Town", GameObject.Find("town").transform.parent.name);
+    }
+
+    [Fact]
+    public void Map_ChangeReplacesTheMapBorrowsItsBlockMapAndRollsItsWeather()
+    {
+        World();
+        EnterMap(1);
+        IcSceneManager scenes = CGameWorld.GetSceneManager();
+        CBaseMap field = EnterMap(2);
+
+        Assert.Null(GameObject.Find("1-Town"));
+        // Map 2 walks on map 1's block file and has no height map of its own.
+        Assert.False(field.GetGridGraph().FreeTile(20, 10));
+        Assert.Null(field.GetHeightMap());
+        Assert.Equal(0f, field.GetHeight(new Vector3(5f, 0, 4f), eMapHeightType.heightMap));
+        // Its weather mask 6 is rain or snow, picked when it loads.
+        eWeather weather = IcWeather.instance.weather;
+        Assert.True(weather == eWeather.Rainy || weather == eWeather.Snowy);
+        Assert.Equal(weather == eWeather.Rainy, IcWeather.instance.rain.activeSelf);
+        Assert.Equal(weather == eWeather.Snowy, IcWeather.instance.snow.activeSelf);
+
+        // The same map again, or a map the table does not hold, changes nothing.
+        scenes.ChangeToMap(2);
+        Assert.Same(field, CGameWorld.GetMap());
+        scenes.ChangeToMap(9);
+        Assert.Same(field, CGameWorld.GetMap());
+
+        EnterMap(1);
+        Assert.Equal(eWeather.None, IcWeather.instance.weather);
+        Assert.False(IcWeather.instance.rain.activeSelf || IcWeather.instance.snow.activeSelf);
+    }
+
+    [Fact]
+    public void MapPath_GoesThroughTheFewestMapsAndReadsTheWorldMapTable()
+    {
+        World();
+        IcSceneManager scenes = CGameWorld.GetSceneManager();
+        CMapNodeSearchManage search = scenes.GetMapPath();
+        LinkedList<stTransPos> stations = new LinkedList<stTransPos>();
+
+        // 1 -> 2 -> 3: the station of map 1 toward 2, then the one of map 2 toward 3.
+        Assert.True(search.Search(1, 3));
+        search.CalculateFinalInfo(stations);
+        Assert.Equal(new[] { 2, 3 }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(stations, s => s.m_iMapID)));
+        Assert.Equal(30f, stations.First.Value.m_iX);
+        Assert.Equal(18f, stations.Last.Value.m_iX);
+        Assert.Equal(2f, stations.Last.Value.m_iY);
+
+        Assert.True(search.Search(3, 1));
+        search.CalculateFinalInfo(stations);
+        Assert.Equal(new[] { 2, 1 }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(stations, s => s.m_iMapID)));
+
+        Assert.False(search.Search(1, 1));
+        Assert.False(search.Search(1, 9));
+
+        Assert.Equal(3, scenes.CountMapLevels());
+        Assert.Equal("Field", scenes.FindMapLevel(2).m_strName);
+        Assert.Equal(4, scenes.FindMapLevel(2).m_iPosX);
+        Assert.Null(scenes.FindMapLevel(7));
+    }
+
+    [Fact]
+    public void Trigger_CommandRunsOnceWhenTheFightRoleWalksIn()
+    {
+        World();
+        CBaseMap map = EnterMap(1);
+        Camera camera = CGameWorld.GetCameraManager().mainCamera;
+
+        // A camera shake statement in a region around the fight role (it stands at the origin), and
+        // one far away.
+        foreach (float at in new[] { 0f, 10f })
+        {
+            IcEntityData data = new IcEntityData();
+            data.entityType = eEntityType.eventTrigger;
+            data.eEventType = eTriggerEventType.eTriggerEventCommand;
+            data.position = new Vector3(at, 0, at);
+            data.SetData("semantic", ((int)IcStatement.Semantic.CameraShake).ToString());
+            data.SetData("param0", at == 0f ? "0.6" : "5");
+            data.SetData("param1", "0");
+            data.SetData("param2", "0");
+            data.SetData("param3", "0.3");
+            map.AddEntity(data);
+        }
+
+        EngineLoop.RunFrames(2);
+        Assert.NotNull(camera.GetComponent<IcCameraShake>());
+        // The shake ends after 0.3 s; the role stays inside, so the trigger does not run again.
+        EngineLoop.RunFrames(30);
+        Assert.Null(camera.GetComponent<IcCameraShake>());
+        Assert.True(camera.transform.position.magnitude < 1f);
+    }
+
+    [Fact]
+    public void Camera_ShakesForItsTimeThenRemovesItself()
+    {
+        World();
+        IcCameraManager cameras = CGameWorld.GetCameraManager();
+        Transform cam = cameras.mainCamTrans;
+        int done = 0;
+        cameras.ShakeCamera(Vector3.forward * 0.6f, 0.3f, () => done++);
+
+        EngineLoop.RunFrames(3);
+        Assert.NotEqual(Vector3.zero, cam.position);
+        Assert.Equal(0, done);
+        EngineLoop.RunFrames(10);
+        Assert.Equal(1, done);
+        Assert.Null(cam.GetComponent<IcCameraShake>());
+        // Offsets alternate in sign and fade, so the camera ends near where it began.
+        Assert.True(cam.position.magnitude < 0.7f);
+
+        // A new shake gets a new component.
+        cameras.ShakeCamera(Vector3.forward * 0.6f, 0.3f, () => done++);
+        EngineLoop.RunFrames(1);
+        Assert.NotNull(cam.GetComponent<IcCameraShake>());
+    }
+
+    [Fact]
+    public void Camera_ScriptedMoveEasesToItsTargetAndKeepsFollowOffUntilReset()
+    {
+        World();
+        IcCameraManager cameras = CGameWorld.GetCameraManager();
+        Transform cam = cameras.mainCamTrans;
+
+        cameras.MoveCamera(CameraMoveStyle.MoveTo, 12f, 6f, 12f, 1f, 0.5f, 0f);
+        EngineLoop.RunFrames(16);
+        Assert.Equal(6f, cam.position.x, 0);
+        Assert.False(cameras.IsCameraFollow());
+        // While a move runs, follow cannot be turned back on.
+        cameras.SetCameraFollow(true);
+        Assert.False(cameras.IsCameraFollow());
+        EngineLoop.RunFrames(20);
+        Assert.Equal(new Vector3(12f, 6f, 12f), cam.position);
+
+        cameras.MoveCamera(CameraMoveStyle.Reset, 0f);
+        EngineLoop.RunFrames(1);
+        Assert.True(cameras.IsCameraFollow());
+
+        // Arguments of the wrong form reset the camera at once.
+        cameras.MoveCamera(CameraMoveStyle.MoveTo, 12f, 6f, 12f, 1f, 0.5f, 0f);
+        Assert.False(cameras.IsCameraFollow());
+        cameras.MoveCamera(CameraMoveStyle.MoveTo, 1f);
+        Assert.True(cameras.IsCameraFollow());
+    }
+
+    [Fact]
+    public void Effect_PlaysForItsTimeThenWaitsInThePoolForReuse()
+    {
+        World();
+        IcEffectManager effects = CGameWorld.GetEffectManager();
+        // The effect table row: scale, asset path, duration and actor node.
+        IcEffectParam param = effects.GetEffectParam(1);
+        Assert.Equal("effects/common/hit.prefab", param.m_assetPath);
+        Assert.Equal(eActorNode.center, param.m_node);
+        Assert.Equal(1f, effects.AddEffectPosition(1, Vector3.zero).duration);
+        Assert.Null(effects.AddEffectPosition(99, Vector3.zero));
+
+        GameObject prefab = new GameObject("fx");
+        IcEffectFixPosition fx = effects.AddEffectPosition(prefab, new Vector3(3f, 0, 4f), 0.5f, Quaternion.identity);
+        fx.CreateEffect();
+        fx.SetCacheType(eEffectCacheType.always);
+        fx.PlayEffect();
+        Assert.True(fx.IsAlive());
+        Assert.Equal(new Vector3(3f, 0, 4f), GameObject.Find("effect_fx").transform.position);
+
+        EngineLoop.RunFrames(20);
+        Assert.True(fx.terminated);
+        Assert.False(GameObject.Find("effect_fx") != null);
+
+        IcEffectFixPosition again = effects.AddEffectPosition(prefab, new Vector3(6f, 0, 8f), 0.5f, Quaternion.identity);
+        Assert.Same(fx, again);
+        again.PlayEffect();
+        Assert.True(again.IsAlive());
+        Assert.Equal(new Vector3(6f, 0, 8f), GameObject.Find("effect_fx").transform.position);
     }
 }

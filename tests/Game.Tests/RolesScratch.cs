@@ -23,6 +23,8 @@ public class RolesScratchTests
         cm.uiCamera = new GameObject("UICamera").AddComponent<Camera>();
         go.AddComponent<IcGestureHandler>();
         new GameObject("UIRoot");
+        new GameObject("AudioSystem").AddComponent<IcAudioSystem>();
+        new GameObject("Weather").AddComponent<IcWeather>();
         CGameWorld world = go.AddComponent<CGameWorld>();
         world.m_uiManager = new GameObject("ui").AddComponent<IcUIManager>();
         world.m_sceneManager = new GameObject("scene").AddComponent<IcSceneManager>();
@@ -31,7 +33,8 @@ public class RolesScratchTests
         go.AddComponent<IcGameHandler>();
         EngineLoop.RunFrames(5);
         try { m_out.WriteLine("init " + world.Init()); } catch (Exception e) { m_out.WriteLine("init: " + e); }
-        if (CGameWorld.MainRole() == null) world.InitMainRole(5);
+        world.InitMainRole(5);
+        new GameObject("CommonUI").AddComponent<IcCommonUIManager>();
         IcPlayer me = CGameWorld.MainRole();
         CGameWorld.GetRoleManager().InitRole(me, 1001);
         me.InitContainer();
@@ -53,6 +56,23 @@ public class RolesScratchTests
             EngineLoop.RunFrames(160);
             me.ExecFightData();
         } catch (Exception e) { m_out.WriteLine("fight: " + e); }
+        try {
+            IcRole wolf2 = CGameWorld.GetRoleManager().CreateRole(2001, 78);
+            CGameWorld.GetRoleManager().AddRole(wolf2);
+            CG_CmdPacket q = new CG_CmdPacket();
+            q.BeginWrite(); q.WriteInt(78); q.WriteByte((byte)CmdDefine.HIT_DAMAGE); q.WriteInt(50); q.WriteInt((int)me.m_iId);
+            q.BeginRead();
+            CGameWorld.GetFightManager().RecvSkillHp(q);
+            EngineLoop.RunFrames(1);
+            wolf2.ShowDamage();
+            m_out.WriteLine("hp2 " + wolf2.GetAttr((int)ERoleAttr.ERA_HP));
+            q.BeginWrite(); q.WriteInt(78); q.WriteByte((byte)CmdDefine.HIT_SKILL_GOOD); q.WriteInt(80);
+            q.BeginRead();
+            CGameWorld.GetFightManager().RecvSkillHp(q);
+            EngineLoop.RunFrames(1);
+            wolf2.ShowDamage();
+            m_out.WriteLine("hp3 " + wolf2.GetAttr((int)ERoleAttr.ERA_HP));
+        } catch (Exception e) { m_out.WriteLine("hp: " + e); }
         m_out.WriteLine("fm " + (CGameWorld.GetFightManager() != null) + " ai " + (me.GetAiNew() != null));
         if (me.GetAiNew() != null) m_out.WriteLine("counts " + string.Join(",", me.GetAiNew().m_iAiCount));
     }

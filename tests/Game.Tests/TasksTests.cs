@@ -100,6 +100,7 @@ public class TasksTests
         }
         KillUpdate(2002);
         Assert.Equal(5, task.m_iKillNum[0]);
+        Assert.Equal("Wolf:(5/5)", task.GetTaskState());
         Assert.True(tasks.CheckFinished(2, 3001));
         Assert.False(tasks.CheckFinished(2, 3002));
 
@@ -145,6 +146,34 @@ public class TasksTests
         Assert.True(tasks.TryAddTask(3, 3001));
         CGameWorld.MainRole().SetAttr((int)ERoleAttr.ERA_LEVEL, 0);
         Assert.False(tasks.TryAddTask(3, 3001));
+    }
+
+    [Fact]
+    public void TaskDetail_ShowsTheSideTaskWithItsNpcsAndTheScriptedTarget()
+    {
+        World();
+        TaskReply(EToClientMsg.Msg_Task_Accept, 3);
+
+        GameObject go = new GameObject("TaskDetail");
+        go.SetActive(false);
+        IcTaskDetailPanelManager panel = go.AddComponent<IcTaskDetailPanelManager>();
+        UILabel name = Widget<UILabel>("Name");
+        UILabel take = Widget<UILabel>("Take");
+        UILabel target = Widget<UILabel>("Target");
+        SetField(panel, "m_taskName", name);
+        SetField(panel, "m_taskTakeNpc", take);
+        SetField(panel, "m_taskTarget", target);
+        GameObject bgs = new GameObject("bgs");
+        bgs.transform.parent = go.transform;
+        Widget<UILabel>("lab_title").transform.parent = bgs.transform;
+        Widget<UILabel>("lab_Award").transform.parent = bgs.transform;
+        go.SetActive(true);
+        EngineLoop.RunFrames(1);
+
+        Assert.Equal("Elf Tears", name.text);
+        Assert.Equal("接取NPC：Elder", take.text);
+        // From otherdata/attrres/task/info/dotype.lua, do-type 3.
+        Assert.Equal("任务目标：Collect two Elf Tears.", target.text);
     }
 
     [Fact]
@@ -303,10 +332,12 @@ public class TasksTests
         // vippower.txt: level 12 needs 1200.
         Assert.Equal("0/1200", Field<UILabel>(panel, "m_myVip_fillRate").text);
         Assert.Equal("num_2", Field<UISprite>(panel, "m_toVip_num1").spriteName);
+        Assert.Equal("再充值1200钻石", Field<UILabel>(panel, "m_toVip_text").text);
 
         CGameWorld.MainRole().m_iVipLvl = 15;
         panel.UpdateCharge();
         Assert.Equal(1f, Field<UISlider>(panel, "m_vip_progress").value);
         Assert.False(Field<Transform>(panel, "m_toVip_root").gameObject.activeSelf);
+        Assert.Equal("已达到最高VIP等级", Field<UILabel>(panel, "m_toVip_text").text);
     }
 }
