@@ -121,13 +121,16 @@ public class CG_TCPSession
         {
             return false;
         }
+        // ConnectCallback can run on another thread before BeginConnect returns, so the state
+        // is set first and the callback's state is not overwritten.
+        m_state = ENetState.NET_STATE_CONNECTING;
+        m_connTime = DateTime.Now;
         if (m_socket.BeginConnect(strRemote, port, new AsyncCallback(ConnectCallback)))
         {
-            m_state = ENetState.NET_STATE_CONNECTING;
-            m_connTime = DateTime.Now;
             return true;
         }
 
+        m_state = ENetState.NET_STATE_ZERO;
         return false;
     }
     public bool SendPacket(CG_CmdPacket packet)

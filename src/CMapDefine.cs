@@ -30,6 +30,14 @@ enum Button_StrType
 	choose,
 	max,
 }
+enum ButtonBty
+{
+	DeleteMail = 0,
+	OneJianGet,
+	GetMail,
+	Max
+}
+
 enum Button_type
 {
 	NONE = -1,

@@ -2,15 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 
-/// <summary>
-/// 邮件按钮
-/// </summary>
-public enum ButtonBty
-{
-    GetMail,	       //领取
-    OneJianGet,        //一键领取
-    DeleteMail	       //删除
-}
 
 
 public class IcMailPanelManage : MonoBehaviour

@@ -5,24 +5,16 @@ using Xunit;
 public class ItemsTests
 {
     // The program's scene (start/), then CGameWorld.Init as the update panel runs it once the
-    // resources are ready: it makes the item manager and loads the item tables
-    // (data/otherdata/attrres). Init's later steps need more of the scene than the item jobs do;
-    // what it made before them is what these tests use.
+    // resources are ready: it makes the item manager, loads the item tables
+    // (data/otherdata/attrres) and makes the main role with its backpack and equipment box.
     static CItemManager World()
     {
         EngineLoop.Reset();
         Environment.SetEnvironmentVariable("GAME_HOME", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "items_tests_home"));
         CGameWorld world = GameScene.Build();
         EngineLoop.RunFrames(3);
-        try
-        {
-            world.init = world.Init();
-        }
-        catch (NullReferenceException)
-        {
-            // A later step of Init missing its scene object; the item tables were loaded before.
-        }
-        Assert.NotNull(CGameWorld.GetItemManager());
+        world.init = world.Init();
+        Assert.True(world.init);
         return CGameWorld.GetItemManager();
     }
 

@@ -219,25 +219,14 @@ public class MapsTests
     }
 
     // The scene as start/ builds it (GameScene), with what Unity's scene and the UI prefabs hold
-    // besides that the maps jobs read: the cameras, the scene roots, the UI root, the gizmos, the
-    // game handler, the command parser, the hud root, the weather's rain and snow, the main city UI
-    // and the loading window. Then the game world is initialised as IcUpdateAssistant does.
+    // besides that the maps jobs read: the command parser, the hud root, the weather's rain and
+    // snow, the main city UI and the loading window. Then the game world is initialised as
+    // IcUpdateAssistant does.
     static CGameWorld World()
     {
         EngineLoop.Reset();
         Environment.SetEnvironmentVariable("GAME_HOME", Path.Combine(Path.GetTempPath(), "maps_home"));
         CGameWorld world = GameScene.Build();
-        IcCameraManager cameras = world.GetComponent<IcCameraManager>();
-        cameras.mainCamera = new GameObject("Main Camera").AddComponent<Camera>();
-        cameras.uiCamera = new GameObject("UICamera").AddComponent<Camera>();
-        foreach (var field in typeof(IcSceneManager).GetFields())
-        {
-            if (field.FieldType == typeof(Transform))
-                field.SetValue(world.m_sceneManager, new GameObject(field.Name).transform);
-        }
-        new GameObject("UIRoot");
-        world.m_debugGizmos = new GameObject("Gizmos").AddComponent<IcDebugGizmos>();
-        world.gameObject.AddComponent<IcGameHandler>();
         new GameObject("CmdParser").AddComponent<IcCmdParser>();
         new GameObject("HudRoot").AddComponent<IcHudRoot>();
         IcWeather.instance.rain = new GameObject("rain");
@@ -461,5 +450,47 @@ public class MapsTests
         again.PlayEffect();
         Assert.True(again.IsAlive());
         Assert.Equal(new Vector3(6f, 0, 8f), GameObject.Find("effect_fx").transform.position);
+    }
+
+    [Fact]
+    public void WorldMap_FlyingNeedsAFlyLeftAndSomeDistance()
+    {
+        World();
+        EnterMap(1);
+        IcSceneManager scenes = CGameWorld.GetSceneManager();
+        IcPlayer main = CGameWorld.MainRole();
+        stMapLevel field = scenes.FindMapLevel(2);
+
+        main.SetSaveAttr((int)EPlayerSaveAttr.EPSA_FlyCount, 0);
+        Assert.False(scenes.SendToMapServer(field, true));
+        main.SetSaveAttr((int)EPlayerSaveAttr.EPSA_FlyCount, 2);
+        Assert.True(scenes.SendToMapServer(field, true));
+        // The town's point (10, 10) is within 20 cells of the role, who stands at (0, 0).
+        Assert.False(scenes.SendToMapServer(scenes.FindMapLevel(1), true));
+        Assert.True(scenes.SendToMapServer(field, false));
+    }
+
+    [Fact]
+    public void Audio_PoolsFinishedSourcesAndMutedSoundsPlayNothing()
+    {
+        World();
+        IcAudioSystem audio = IcAudioSystem.Instance;
+        // A source counts as busy while its clip loads (up to 2 s), so two sounds need two sources.
+        audio.PlaySound("a.wav");
+        audio.PlaySound("b.wav");
+        Assert.Equal(2, audio.transform.childCount);
+        // Once they are done both are taken again; looping music keeps its source busy.
+        EngineLoop.RunFrames(70);
+        audio.PlayMusic("m.mp3", 1f, true);
+        audio.PlaySound("c.wav");
+        Assert.Equal(2, audio.transform.childCount);
+
+        // Muting sounds stops the playing sound, whose source is free again; muted sounds play
+        // nothing.
+        audio.SetMute(eAudioType.Sound, true);
+        Assert.True(audio.GetMute(eAudioType.Sound));
+        audio.PlayMusic("n.mp3", 1f, true);
+        audio.PlaySound("d.wav");
+        Assert.Equal(2, audio.transform.childCount);
     }
 }

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -15,27 +17,17 @@ public class SocialTests
         }
     }
 
-    // What the scene holds: CGameWorld with the components its Awake fetches, the UI manager with its
-    // message queue, and the city UI (IcCommonUIManager) that the social data reports to.
-    static IcMessageQueue World()
+    // The program's scene (start/), CGameWorld.Init as the update panel runs it once the resources
+    // are ready (it makes the social, mail, guild and team managers and loads their tables), and the
+    // city UI (IcCommonUIManager) that the social data reports to.
+    static void World()
     {
         EngineLoop.Reset();
-        GameObject go = new GameObject("GameWorld");
-        go.SetActive(false);
-        CGameWorld world = go.AddComponent<CGameWorld>();
-        go.AddComponent<IcCoroutineManager>();
-        go.AddComponent<IcResources>();
-        go.AddComponent<IcAssetBundleManager>();
-        go.AddComponent<IcPreload>();
-        go.AddComponent<IcCameraManager>();
-        go.AddComponent<IcGestureHandler>();
-        world.m_uiManager = new GameObject("UIRoot").AddComponent<IcUIManager>();
-        IcMessageQueue queue = new GameObject("MessageQueue").AddComponent<IcMessageQueue>();
-        world.m_uiManager.SetMessageQueue(queue);
-        go.SetActive(true);
+        Environment.SetEnvironmentVariable("GAME_HOME", Path.Combine(Path.GetTempPath(), "social_tests_home"));
+        CGameWorld world = GameScene.Build();
         EngineLoop.RunUntil(() => CGameWorld.GetUIManager() != null, 300);
-        new GameObject("CommonUI").AddComponent<IcCommonUIManager>();
-        return queue;
+        Assert.True(world.Init());
+        world.m_uiManager.gameObject.AddComponent<IcCommonUIManager>();
     }
 
     static CG_CmdPacket Packet()
@@ -187,8 +179,8 @@ public class SocialTests
     public void Mail_GiftListFromTheServerIsKeptUntilEachIsClaimed()
     {
         World();
-        IcMailDataManage mail = new IcMailDataManage();
         CG_CmdPacket p = Packet();
+        p.WriteByte((sbyte)EToClientMsg.Msg_GiveThing_Present);
         p.WriteByte((byte)2);
         foreach (int id in new[] { 301, 302 })
         {
@@ -203,13 +195,15 @@ public class SocialTests
                 p.WriteInt(0);
             }
         }
-        p.FromWrite2Read();
-        mail.ReceLiPin(p);
+        Assert.True(new LoginNetProbe().Receive(2004, p));
 
+        IcMailDataManage mail = CGameWorld.GetMailDataManage();
         Assert.Equal(2, mail.GetLiPinCount());
         Assert.Equal("title 302", mail.m_oLiPin[302].m_titel);
         Assert.Equal(5, mail.m_oLiPin[302].m_FirstiItemNum);
-        Assert.NotEqual(mail.m_oLiPin[301].GetButtonString(), mail.m_oLiPin[302].GetButtonString());
+        // A GM notice carries no item: its button deletes, a reward's gets.
+        Assert.Equal(Language.Get("TextDelete"), mail.m_oLiPin[301].GetButtonString());
+        Assert.Equal(Language.Get("TextGet"), mail.m_oLiPin[302].GetButtonString());
 
         // The server confirms a claim with the mail's id.
         CG_CmdPacket claimed = Packet();
@@ -221,36 +215,58 @@ public class SocialTests
         Assert.True(mail.m_oLiPin.ContainsKey(301));
     }
 
+    // One party member as the login server lists them (IcTeam.ReadTeamMemberInfo).
+    static void WriteTeamMember(CG_CmdPacket p, int id, string name, short level)
+    {
+        p.WriteInt(id);
+        p.WriteShort(1001);     // the hero's type (data/otherdata/attrres/roleinfo)
+        p.WriteShort(level);
+        p.WriteString(name);
+        p.WriteInt(0);          // no guild
+    }
+
+    static void ReceiveTeam(CG_CmdPacket p)
+    {
+        Assert.True(new LoginNetProbe().Receive(2024, p));
+    }
+
     [Fact]
     public void Team_PartyFromTheServerIsKeptUntilDisbanded()
     {
         World();
-        IcTeamManager teams = new IcTeamManager();
         CG_CmdPacket p = Packet();
         p.WriteByte((sbyte)8);
         p.WriteInt(9001);       // party id
-        p.WriteInt(0);          // leader
+        p.WriteInt(502);        // leader
         p.WriteByte((sbyte)1);  // exp mode
         p.WriteByte((sbyte)0);  // loot mode
         p.WriteShort(0);        // dungeon
-        p.WriteInt(0);          // no member follows
-        p.FromWrite2Read();
-        teams.RecvL2CTeam(p);
-        Assert.Equal(9001, teams.GetTeam().m_iId);
-        Assert.Equal(1, teams.GetTeam().m_cExpModel);
+        WriteTeamMember(p, 501, "队员", 12);
+        WriteTeamMember(p, 502, "队长", 30);
+        p.WriteInt(0);          // no third member
+        ReceiveTeam(p);
 
-        CG_CmdPacket loot = Packet();
-        loot.WriteByte((sbyte)15);
-        loot.WriteByte((sbyte)IcTeam.CONST_TEAM_ITEM_SHARE_MODEL_FREE);
-        loot.FromWrite2Read();
-        teams.RecvL2CTeam(loot);
-        Assert.Equal(IcTeam.CONST_TEAM_ITEM_SHARE_MODEL_FREE, teams.GetTeam().m_cItemModel);
+        IcTeam team = CGameWorld.GetTeamManager().GetTeam();
+        Assert.Equal(9001, team.m_iId);
+        Assert.Equal(1, team.m_cExpModel);
+        Assert.True(team.IsLeader(502));
+        Assert.Equal("队员", team.GetAvatarRole(501).GetName());
+        Assert.Equal(12, team.GetAvatarRole(501).GetAttr((int)ERoleAttr.ERA_LEVEL));
+        Assert.Null(team.GetAllAvatarRole()[2]);
+
+        // The leader leaves and hands the lead on.
+        CG_CmdPacket leave = Packet();
+        leave.WriteByte((sbyte)5);
+        leave.WriteInt(502);
+        leave.WriteInt(501);
+        ReceiveTeam(leave);
+        Assert.Null(team.GetAvatarRole(502));
+        Assert.True(team.IsLeader(501));
 
         CG_CmdPacket disband = Packet();
         disband.WriteByte((sbyte)7);
-        disband.FromWrite2Read();
-        teams.RecvL2CTeam(disband);
-        Assert.Null(teams.GetTeam());
+        ReceiveTeam(disband);
+        Assert.Null(CGameWorld.GetTeamManager().GetTeam());
     }
 
     // One member as the login server lists them (stGuildMemberData.ReadInfo).
@@ -276,15 +292,16 @@ public class SocialTests
     public void Guild_MemberListFromTheServerIsKeptByRankThenOnlineThenLevel()
     {
         World();
-        IcGuildDataManage guild = new IcGuildDataManage();
         CG_CmdPacket p = Packet();
+        p.WriteByte((sbyte)EToClientMsg.MSG_GUILD_COMMAND_ALLMEMBER_EVENT);
         WriteMember(p, 1, "新人", 1, 60, 1);
         WriteMember(p, 2, "会长", 0, 30, (sbyte)EGuildFighting.Head_Of_Team);
         WriteMember(p, 3, "精英甲", 0, 70, (sbyte)EGuildFighting.LiangGong);
         WriteMember(p, 4, "精英乙", 1, 20, (sbyte)EGuildFighting.LiangGong);
         p.WriteShort(-1);       // end of the list
-        p.FromWrite2Read();
-        guild.ReadAllGuildMemberList(p);
+        Assert.True(new LoginNetProbe().Receive(1103, p));
+
+        IcGuildDataManage guild = CGameWorld.GetGuildDataManage();
 
         List<stGuildMemberData> members = guild.GetGuildMemberList();
         Assert.Equal(new[] { 2, 4, 3, 1 }, members.ConvertAll(m => m.m_iDataId).ToArray());
@@ -299,8 +316,8 @@ public class SocialTests
     public void Guild_RankPermissionsComeFromThePowerTable()
     {
         World();
-        IcGuildDataManage guild = new IcGuildDataManage();
-        Assert.True(guild.Load());
+        // CGameWorld.Init loaded the power table (data/otherdata/attrres/guild/power).
+        IcGuildDataManage guild = CGameWorld.GetGuildDataManage();
 
         int head = (int)EGuildFighting.Head_Of_Team;
         int herald = (int)EGuildFighting.Herald;
