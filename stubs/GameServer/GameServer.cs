@@ -175,7 +175,6 @@ public class GameServer
             s.Server = this;
             s.IsMap = isMap;
             s.Attach(listener.AcceptSocket());
-            Console.WriteLine("DBG accepted map=" + isMap);
             s.SendSeed(m_random.Next(1, int.MaxValue));
             m_sessions.Add(s);
         }
@@ -184,7 +183,6 @@ public class GameServer
     private void Answer(Session s, CG_CmdPacket packet)
     {
         short cmd = packet.ReadShort();
-        Console.WriteLine("DBG server got " + cmd + " map " + s.IsMap);
         if (s.IsMap && cmd == CmdDefine.c2r_login)
         {
             MapLogin(s, packet);

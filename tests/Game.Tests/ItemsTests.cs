@@ -330,4 +330,108 @@ public class ItemsTests
         // The consignment categories come from their table as a tree of parent and child rows.
         Assert.True(IcConsignmentline.ClassifyData());
     }
+    [Fact]
+    public void Equip_FromTheBackpackTakesTheSlotAndPutsTheOldPieceBack()
+    {
+        World();
+        IcPlayer player = CGameWorld.MainRole();
+        player.SetAttr((int)ERoleAttr.ERA_LEVEL, 10);
+        CIsContainer pack = player.GetBackPack();
+        CIsEquipmentBox box = player.GetEquipBox();
+        CG_CmdPacket p = new CG_CmdPacket();
+        p.BeginWrite();
+        p.WriteShort(3);
+        p.WriteInt(401);
+        WriteItem(p, 11001, EIsType.EIS_Weapon, 0, 0, 1, 10, 15, 1);
+        p.WriteInt(402);
+        WriteItem(p, 11001, EIsType.EIS_Weapon, 0, 0, 2, 12, 18, 1);
+        p.WriteInt(403);
+        WriteItem(p, 12005, EIsType.EIS_Necklace, 0, 0, 3, 50, 0, 1);
+        p.BeginRead();
+        Assert.True(pack.ReadUpdate((int)EItemUpDateType.EIUT_Trip, p, (int)EItemContainer.ITEM_PACK));
+        int atk = player.GetTmpAttr((int)ERoleAttr.ERA_Min_Atk);
+
+        CIsObject first = pack.FindObject(401);
+        Assert.True(box.GivePetItem(first, true, false));   // a try changes nothing
+        Assert.NotNull(pack.FindObject(401));
+        Assert.True(box.GivePetItem(first, false, false));
+        Assert.Null(pack.FindObject(401));
+        Assert.Same(first, box.FindPetItemByPort(EEquipPart.EEP_Weapon));
+        Assert.Equal(atk + 10, player.GetTmpAttr((int)ERoleAttr.ERA_Min_Atk));
+
+        // The second sword takes the slot; the first goes back to the backpack with its bonus.
+        Assert.True(box.GivePetItem(pack.FindObject(402), false, false));
+        Assert.Equal(402, box.FindPetItemByPort(EEquipPart.EEP_Weapon).m_oId);
+        Assert.Same(first, pack.FindObject(401));
+        Assert.Equal(atk + 12, player.GetTmpAttr((int)ERoleAttr.ERA_Min_Atk));
+
+        // The necklace needs level 20.
+        Assert.False(box.GivePetItem(pack.FindObject(403), false, false));
+        Assert.NotNull(pack.FindObject(403));
+        Assert.Null(box.FindPetItemByPort(EEquipPart.EEP_Necklace));
+    }
+
+    [Fact]
+    public void Warehouse_ListFillsTheStorageSlotsAndMarksItsItems()
+    {
+        World();
+        CIsContainer store = CGameWorld.MainRole().GetItemContainer(EItemContainer.ITEM_STORAGE);
+        CG_CmdPacket p = new CG_CmdPacket();
+        p.BeginWrite();
+        p.WriteShort(2);
+        p.WriteInt(501);
+        WriteItem(p, 15002, EIsType.EIS_Stuff_ATTR, 0, 0, 3, 0, 0, 4);
+        p.WriteInt(502);
+        WriteItem(p, 12003, EIsType.EIS_Glove, 0, 0, 1, 5, 0, 1);
+        p.BeginRead();
+        Assert.True(store.ReadUpdate((int)EItemUpDateType.EIUT_Trip, p, (int)EItemContainer.ITEM_STORAGE));
+
+        // 30 slots plus the bought ones; the items fill the first of them.
+        Assert.Equal(30 + CGameWorld.MainRole().GetAddStoreCount(), store.GetWarehouseItemList().Count);
+        Assert.Equal(501, store.GetWarehouseItemList()[0].m_oId);
+        Assert.Equal(502, store.GetWarehouseItemList()[1].m_oId);
+        Assert.Null(store.GetWarehouseItemList()[2]);
+        Assert.Equal((int)EBagType.BGE_WARE, store.FindObject(501).m_oData.m_iEquidIn);
+        Assert.Equal(4, store.Count(15002));
+    }
+    [Fact]
+    public void Strengthen_TryNeedsARedWeaponWithPointsAndExpDistinctElfTearsAndTheMoney()
+    {
+        CItemManager items = World();
+        IcPlayer player = CGameWorld.MainRole();
+        CIsContainer pack = player.GetBackPack();
+        CG_CmdPacket p = new CG_CmdPacket();
+        p.BeginWrite();
+        p.WriteShort(3);
+        p.WriteInt(601);
+        WriteItem(p, 11001, EIsType.EIS_Weapon, 2, 0, (sbyte)EIsQuality.EIS_Red, 10, 15, 1);
+        p.WriteInt(602);
+        WriteItem(p, 15001, EIsType.EIS_ELF_TEAR, 0, 0, 2, 0, 0, 3);
+        p.WriteInt(603);
+        WriteItem(p, 13001, EIsType.EIS_HPBasic, 0, 0, 1, 0, 0, 3);
+        p.BeginRead();
+        Assert.True(pack.ReadUpdate((int)EItemUpDateType.EIUT_Trip, p, (int)EItemContainer.ITEM_PACK));
+        CIsData data = pack.FindObject(601).QueryData();
+        data.SetAttr((int)EAttrType.E_BLingShi, 1);
+        data.SetAttr((int)EAttrType.EAT_ChengZhangLvl, items.g_iChengZhangExp[2]);
+        // Level 2 costs the third entry of the weapon enhancement table.
+        player.SetSaveAttr((int)EPlayerSaveAttr.EPSA_Money, 3000);
+
+        Assert.True(items.TryQiangHuaItem(601, -1, new int[] { 602, 0, 0, 0 }));
+        Assert.False(items.TryQiangHuaItem(601, -1, new int[] { 602, 602, 0, 0 }));
+        Assert.False(items.TryQiangHuaItem(601, -1, new int[] { 601, 0, 0, 0 }));
+        Assert.False(items.TryQiangHuaItem(601, -1, new int[] { 603, 0, 0, 0 }));
+        Assert.False(items.TryQiangHuaItem(601, -1, new int[] { 602, 0, 0 }));
+
+        player.SetSaveAttr((int)EPlayerSaveAttr.EPSA_Money, 2999);
+        Assert.False(items.TryQiangHuaItem(601, -1, new int[] { 0, 0, 0, 0 }));
+        player.SetSaveAttr((int)EPlayerSaveAttr.EPSA_Money, 3000);
+        Assert.True(items.TryQiangHuaItem(601, -1, new int[] { 0, 0, 0, 0 }));
+
+        data.SetAttr((int)EAttrType.EAT_ChengZhangLvl, items.g_iChengZhangExp[2] - 1);
+        Assert.False(items.TryQiangHuaItem(601, -1, new int[] { 0, 0, 0, 0 }));
+        data.SetAttr((int)EAttrType.EAT_ChengZhangLvl, items.g_iChengZhangExp[2]);
+        data.SetAttr((int)EAttrType.EAT_Star, (int)EIsQuality.EIS_Legend);
+        Assert.False(items.TryQiangHuaItem(601, -1, new int[] { 0, 0, 0, 0 }));
+    }
 }

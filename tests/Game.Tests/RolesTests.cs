@@ -4,33 +4,14 @@ using Xunit;
 
 public class RolesTests
 {
-    // The scene's part (as start/GameScene builds it, with the fields the scene holds), then the
-    // world's own Init, which loads the role and skill tables from data/. The main role gets an id
-    // that fits the int ids of the fight packets.
+    // The scene (start's GameScene), then the world's Init as the update assistant runs it, which
+    // loads the role and skill tables from data/. The main role gets an id that fits the int ids of
+    // the fight packets; the common UI is the scene's UI root script.
     static IcPlayer World()
     {
         EngineLoop.Reset();
         Environment.SetEnvironmentVariable("GAME_HOME", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "roles_home"));
-        GameObject go = new GameObject("GameWorld");
-        go.SetActive(false);
-        CGameWorld world = go.AddComponent<CGameWorld>();
-        go.AddComponent<IcCoroutineManager>();
-        go.AddComponent<IcResources>();
-        go.AddComponent<IcAssetBundleManager>();
-        go.AddComponent<IcPreload>();
-        IcCameraManager cameras = go.AddComponent<IcCameraManager>();
-        cameras.mainCamera = new GameObject("MainCamera").AddComponent<Camera>();
-        cameras.uiCamera = new GameObject("UICamera").AddComponent<Camera>();
-        go.AddComponent<IcGestureHandler>();
-        go.AddComponent<IcGameHandler>();
-        world.m_uiManager = new GameObject("UIManager").AddComponent<IcUIManager>();
-        world.m_sceneManager = new GameObject("SceneManager").AddComponent<IcSceneManager>();
-        world.m_sceneManager.m_sceneRoot = new GameObject("SceneRoot").transform;
-        world.m_debugGizmos = new GameObject("DebugGizmos").AddComponent<IcDebugGizmos>();
-        new GameObject("UIRoot");
-        new GameObject("AudioSystem").AddComponent<IcAudioSystem>();
-        new GameObject("Weather").AddComponent<IcWeather>();
-        go.SetActive(true);
+        CGameWorld world = GameScene.Build();
         EngineLoop.RunFrames(5);
         world.init = world.Init();
         Assert.True(world.init);
