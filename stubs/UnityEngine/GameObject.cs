@@ -15,13 +15,19 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, true) { }
 
-        internal GameObject(string name, bool active)
+        internal GameObject(string name, bool active, bool inScene = true)
         {
             this.name = name;
             m_active = active;
             m_transform = new Transform();
             Attach(m_transform);
-            EngineLoop.s_gameObjects.Add(this);
+            if (inScene) EngineLoop.s_gameObjects.Add(this);
+        }
+
+        // A prefab that no file holds: an empty object outside the scene, named after its path.
+        internal static GameObject Placeholder(string path)
+        {
+            return new GameObject(System.IO.Path.GetFileNameWithoutExtension(path), true, false);
         }
 
         internal void Attach(Component c)

@@ -52,7 +52,10 @@ namespace UnityEngine
 
         public static Object Load(string path, Type systemTypeInstance)
         {
-            if (string.IsNullOrEmpty(path) || !systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
+            if (string.IsNullOrEmpty(path)) return null;
+            // No prefab or art is shipped: a prefab is a blank placeholder object, kept out of the scene.
+            if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
+                return systemTypeInstance.IsAssignableFrom(typeof(GameObject)) ? GameObject.Placeholder(path) : null;
             string root = Application.Data;
             foreach (string ext in s_extensions)
             {
@@ -60,7 +63,7 @@ namespace UnityEngine
                 if (File.Exists(file))
                     return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(path) };
             }
-            return null;
+            return systemTypeInstance.IsAssignableFrom(typeof(GameObject)) ? GameObject.Placeholder(path) : null;
         }
 
         public static ResourceRequest LoadAsync(string path, Type type)

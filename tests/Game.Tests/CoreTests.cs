@@ -79,10 +79,13 @@ public class CoreTests
         ui.AddWindow("bagpanel");
         IcWindow win = ui.GetWindow("bagpanel");
         Assert.Equal("bagpanel", win.GetName());
-        EngineLoop.RunFrames(5);
-        // ui/window/bagpanel/bagpanel is not shipped: the window stays an empty, unloaded root.
         Assert.False(win.IsLoaded());
-        Assert.Equal(0, win.transform.childCount);
+        EngineLoop.RunFrames(5);
+        // ui/window/bagpanel/bagpanel is not shipped: the window holds a copy of the blank prefab
+        // the engine hands on, drawn through a panel of its own.
+        Assert.True(win.IsLoaded());
+        Assert.Equal(1, win.transform.childCount);
+        Assert.NotNull(win.transform.GetChild(0).GetComponent<UIPanel>());
 
         // Adding it again shows the same window.
         ui.HideAllWindow();

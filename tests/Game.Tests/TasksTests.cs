@@ -15,32 +15,14 @@ public class TasksTests
         }
     }
 
-    // What the scene holds: CGameWorld with the components its Awake fetches, the cameras, the scene
-    // root, the UI root with the common UI and the message queue; then the game world's Init, as
-    // the update panel runs it, loads the tables and makes the main role.
+    // The scene as start/ builds it, with the message queue that the UI registers; then the game
+    // world's Init, as the update panel runs it, loads the tables and makes the main role.
     static IcMessageQueue World()
     {
         EngineLoop.Reset();
-        GameObject go = new GameObject("GameWorld");
-        go.SetActive(false);
-        CGameWorld world = go.AddComponent<CGameWorld>();
-        go.AddComponent<IcCoroutineManager>();
-        go.AddComponent<IcResources>();
-        go.AddComponent<IcAssetBundleManager>();
-        go.AddComponent<IcPreload>();
-        IcCameraManager cams = go.AddComponent<IcCameraManager>();
-        cams.mainCamera = new GameObject("Main Camera").AddComponent<Camera>();
-        cams.uiCamera = new GameObject("UICamera").AddComponent<Camera>();
-        cams.uiCamera.gameObject.AddComponent<UICamera>();
-        go.AddComponent<IcGestureHandler>();
-        go.AddComponent<IcGameHandler>();
-        world.m_uiManager = new GameObject("UIRoot").AddComponent<IcUIManager>();
-        world.m_sceneManager = new GameObject("Scene").AddComponent<IcSceneManager>();
-        world.m_sceneManager.m_sceneRoot = new GameObject("SceneRoot").transform;
-        world.m_debugGizmos = new GameObject("Gizmos").AddComponent<IcDebugGizmos>();
+        CGameWorld world = GameScene.Build();
         IcMessageQueue queue = new GameObject("MessageQueue").AddComponent<IcMessageQueue>();
         world.m_uiManager.SetMessageQueue(queue);
-        go.SetActive(true);
         EngineLoop.RunUntil(() => CGameWorld.GetUIManager() != null, 300);
         Assert.True(world.Init());
         world.m_uiManager.gameObject.AddComponent<IcCommonUIManager>();
