@@ -290,14 +290,15 @@ public static class IcAnimatorState
     }
 }
 
-/// <summary>Timer event types of the role model table; they stay below IcRoleAnimatorState.EventType_Max.</summary>
+/// <summary>Timer event types of the role model table: the same numbers the animator states dispatch
+/// on (IcRoleAnimatorState.EventType_*), so a hit event of the table is the one that calls OnHit.</summary>
 public enum eAnimatorTimerEventType
 {
-    atOnHit = 0,
-    atBackMoveStart = 1,
-    atBackMoveEnd = 2,
-    atCancel = 3,
-    atHpShow = 4,
+    atCancel = IcRoleAnimatorState.EventType_OnFinish,
+    atOnHit = IcRoleAnimatorState.EventType_OnHit,
+    atHpShow = IcRoleAnimatorState.EventType_OnBleed,
+    atBackMoveStart = IcRoleAnimatorState.EventType_OnMoveStart,
+    atBackMoveEnd = IcRoleAnimatorState.EventType_OnMoveEnd,
 }
 
 public enum eSMEvent

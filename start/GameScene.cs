@@ -42,11 +42,36 @@ public static class GameScene
         scene.m_hideRoot = Root(scene, "Hide");
         scene.m_mainLight = Root(scene, "MainLight").gameObject.AddComponent<Light>();
         gameWorld.m_sceneManager = scene;
+        scene.m_hudRoot.gameObject.AddComponent<IcHudRoot>();
+        new GameObject("CmdParser").AddComponent<IcCmdParser>();
         new GameObject("AudioSystem").AddComponent<IcAudioSystem>();
-        new GameObject("Weather").AddComponent<IcWeather>();
+        IcWeather weather = new GameObject("Weather").AddComponent<IcWeather>();
+        weather.rain = new GameObject("Rain");
+        weather.rain.transform.SetParent(weather.transform);
+        weather.snow = new GameObject("Snow");
+        weather.snow.transform.SetParent(weather.transform);
         SceneManager.sceneLoaded += OnSceneLoaded;
         world.SetActive(true);
         return gameWorld;
+    }
+
+    // What the windows' prefabs would add once the boot has asked for them (no prefab is shipped,
+    // so each loads as a blank placeholder): the main UI's common UI manager and message queue
+    // under the UI root, and the end of the resource update with nothing to update, which runs
+    // CGameWorld.Init (IcUpdateAssistant.DoStartGame).
+    public static bool StartGame(CGameWorld world)
+    {
+        if (!EngineLoop.RunUntil(() => CGameWorld.GetUIManager() != null
+            && CGameWorld.GetUIManager().GetWindow("resourceUpdatePanel") != null, 300))
+            return false;
+        GameObject commonUI = new GameObject("CommonUI");
+        commonUI.transform.SetParent(world.m_uiManager.transform);
+        commonUI.AddComponent<IcCommonUIManager>();
+        GameObject queue = new GameObject("MessageQueue");
+        queue.transform.SetParent(commonUI.transform);
+        queue.AddComponent<IcMessageQueue>();
+        world.init = world.Init();
+        return world.init && EngineLoop.RunUntil(() => CGameWorld.GetUIManager().MessageQueue != null, 5);
     }
 
     static Transform Root(IcSceneManager scene, string name)

@@ -1,5 +1,7 @@
 // The host's part: builds the scene, then runs the engine stand-in's frame loop headless until
-// GAME_FRAMES frames have run (default 300) or the game quits.
+// GAME_FRAMES frames have run (default 300) or the game quits. With GAME_ACCOUNT set, the game logs
+// in as the login windows would have it (GAME_PASSWORD, and GAME_ROLE for a new role's name), at the
+// server that the shipped server list names, and goes on to the map.
 using System;
 using UnityEngine;
 
@@ -10,9 +12,50 @@ public static class Program
         int frames;
         if (!int.TryParse(Environment.GetEnvironmentVariable("GAME_FRAMES"), out frames))
             frames = 300;
-        GameScene.Build();
+        CGameWorld world = GameScene.Build();
+        string account = Environment.GetEnvironmentVariable("GAME_ACCOUNT");
+        if (!string.IsNullOrEmpty(account))
+        {
+            if (!EnterMap(world, account, Environment.GetEnvironmentVariable("GAME_PASSWORD") ?? "",
+                Environment.GetEnvironmentVariable("GAME_ROLE") ?? account))
+                return 1;
+        }
         int ran = EngineLoop.RunFrames(frames);
         IcLog.Log(string.Format("start: {0} frames run", ran));
         return 0;
+    }
+
+    // The player's part of the login windows: the account and the server go into the game world,
+    // LoginGame connects; then a new role is created, or the first role of the list is selected.
+    static bool EnterMap(CGameWorld app, string account, string password, string roleName)
+    {
+        if (!GameScene.StartGame(app))
+            return false;
+        AccountManager accounts = new AccountManager();
+        int index;
+        AccountData server = accounts.InitServerList(IcServerSelection.PathPointFile)
+            ? accounts.GetDataByServerId(0, out index) : null;
+        if (server == null)
+            return false;
+        app.UserName = account;
+        app.UserPwd = CUtil.Md5(password);
+        EngineLoop.FrameSleepMs = 2;
+        // A login closer than half a second to the last one is dropped (CGameWorld.CanClick).
+        EngineLoop.RunUntil(() =>
+        {
+            app.LoginGame(app.UserName, app.UserPwd, server.serverIp, server.serverPort, server.Id);
+            return app.LoginNet.GetState() != ENetState.NET_STATE_ZERO;
+        }, 100);
+        if (!EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole
+            || app.NextGameStatus == EGameStatusType.EGameStatusSelectRole, 900))
+            return false;
+        if (app.NextGameStatus == EGameStatusType.EGameStatusCreateRole)
+            CGameWorld.GetGameHandler().CreateRole(roleName, 2, 0, 1);
+        else
+            CGameWorld.GetGameHandler().SelectRole(0);
+        if (!EngineLoop.RunUntil(() => app.LoginAllOk, 900))
+            return false;
+        IcLog.Log(string.Format("start: {0} entered map {1}", CGameWorld.MainRole().GetName(), CGameWorld.MainRole().m_iMapId));
+        return true;
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Net;
 using UnityEngine;
 using Xunit;
 
@@ -121,5 +123,147 @@ public class NetTests
         bad[0] = 0xff;
         bad[1] = 0xff;
         Assert.Equal(-1, new CG_NetPacket().BeginRead(bad, 0, bad.Length));
+    }
+
+    // The program's scene, booted, with the scene's UI singletons; then what the resource-update
+    // panel does when it is done (IcUpdateAssistant.DoStartGame), since its window is a blank
+    // placeholder headless.
+    static CGameWorld StartWorld()
+    {
+        EngineLoop.Reset();
+        Environment.SetEnvironmentVariable("GAME_HOME", Path.Combine(Path.GetTempPath(), "game-net-test"));
+        CGameWorld world = GameScene.Build();
+        Assert.True(EngineLoop.RunUntil(() => CGameWorld.GetUIManager() != null
+            && CGameWorld.GetUIManager().GetWindow("resourceUpdatePanel") != null, 300));
+        new GameObject("CommonUI").AddComponent<IcCommonUIManager>();
+        new GameObject("CmdParser").AddComponent<IcCmdParser>();
+        new GameObject("HudRoot").AddComponent<IcHudRoot>();
+        world.init = world.Init();
+        Assert.True(world.init);
+        // The message queue that the UI registers when its window loads.
+        IcMessageQueue queue = new GameObject("MessageQueue").AddComponent<IcMessageQueue>();
+        Assert.True(EngineLoop.RunUntil(() => CGameWorld.GetUIManager().MessageQueue == queue, 5));
+        EngineLoop.FrameSleepMs = 2;
+        return world;
+    }
+
+    // What the login window does: the account goes into the game world, then LoginGame. A login
+    // closer than half a second to the last click is dropped (CGameWorld.CanClick), so it is
+    // repeated until the connection starts.
+    static void Login(CGameWorld app, GameServer server, string name, string password)
+    {
+        app.UserName = name;
+        app.UserPwd = CUtil.Md5(password);
+        Assert.True(EngineLoop.RunUntil(() =>
+        {
+            app.LoginGame(app.UserName, app.UserPwd, IPAddress.Loopback.ToString(), server.LoginPort, 1);
+            return app.LoginNet.GetState() != ENetState.NET_STATE_ZERO;
+        }, 100));
+    }
+
+    [Fact]
+    public void Login_ReachesRoleCreationAndAWrongPasswordIsRefused()
+    {
+        CGameWorld app = StartWorld();
+        // The server list that the login window reads names the server on this machine.
+        AccountManager accounts = new AccountManager();
+        Assert.True(accounts.InitServerList(IcServerSelection.PathPointFile));
+        int index;
+        AccountData data = accounts.GetDataByServerId(0, out index);
+        Assert.Equal("127.0.0.1", data.serverIp);
+        GameServer server = new GameServer(data.serverPort, 0);
+        server.Start();
+        try
+        {
+            Login(app, server, "tester", "secret");
+            // A new account has no role: the next screen is role creation.
+            Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole, 600));
+            Assert.True(CGameWorld.IsGameOnline());
+            Assert.Equal(ENetState.NET_STATE_CONNECTED, app.LoginNet.GetState());
+
+            // Back to the login screen, as the role screens' return button does.
+            CGameWorld.GetGameHandler().LoginAgain();
+            int messages = CGameWorld.GetUIManager().MessageQueue.GetMessageCount();
+            Login(app, server, "tester", "wrong");
+            // The refusal closes the login connection, tells the player, and the screen stays.
+            Assert.True(EngineLoop.RunUntil(() => app.LoginNet.GetState() == ENetState.NET_STATE_ZERO, 600));
+            Assert.Equal(messages + 1, CGameWorld.GetUIManager().MessageQueue.GetMessageCount());
+            Assert.Equal(EGameStatusType.EGameStatusAccountInput, app.NextGameStatus);
+        }
+        finally
+        {
+            EngineLoop.FrameSleepMs = 0;
+            server.Stop();
+        }
+    }
+
+    [Fact]
+    public void Roles_ACreatedRoleEntersTheMapAndIsSelectedOnTheNextLogin()
+    {
+        GameServer server = new GameServer(0, 0);
+        server.Start();
+        try
+        {
+            CGameWorld app = StartWorld();
+            Login(app, server, "hero", "pw");
+            Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole, 600));
+            Assert.True(CGameWorld.GetGameHandler().CreateRole("勇士一号", 2, 0, 1));
+            // Creation selects the role, the login server sends the client to the map server, and
+            // the map login puts the main role on the map.
+            Assert.True(EngineLoop.RunUntil(() => app.LoginAllOk, 600));
+            Assert.Equal("勇士一号", CGameWorld.MainRole().GetName());
+            Assert.Equal(CmdDefine.ROLE_TYPE_BEGIN_ID + 2, CGameWorld.MainRole().GetTypeId());
+            Assert.Equal(server.MapId, CGameWorld.MainRole().m_iMapId);
+            Assert.Equal(EGameStatusType.EGameStatusPlay, app.NextGameStatus);
+
+            // Back to the login screen: the role list holds the role, and selecting it enters the
+            // map again.
+            CGameWorld.GetGameHandler().LoginAgain();
+            Login(app, server, "hero", "pw");
+            Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusSelectRole, 600));
+            IcLoginRoleInfo info = CGameWorld.GetGameHandler().m_oRoleInfo[0];
+            Assert.Equal("勇士一号", info.m_strName);
+            Assert.Equal(0, CGameWorld.GetGameHandler().m_oRoleInfo[1].m_iDataId);
+            Assert.True(CGameWorld.GetGameHandler().SelectRole(0));
+            Assert.True(EngineLoop.RunUntil(() => app.LoginAllOk, 600));
+            Assert.Equal(info.m_iDataId, CGameWorld.MainRole().m_iDataId);
+        }
+        finally
+        {
+            EngineLoop.FrameSleepMs = 0;
+            server.Stop();
+        }
+    }
+
+    [Fact]
+    public void ServerMessages_ACreationRefusalLeavesTheRoleListEmpty()
+    {
+        GameServer server = new GameServer(0, 0);
+        server.Start();
+        try
+        {
+            CGameWorld app = StartWorld();
+            Login(app, server, "first", "pw");
+            Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole, 600));
+            Assert.True(CGameWorld.GetGameHandler().CreateRole("同名角色", 0, 0, 1));
+            Assert.True(EngineLoop.RunUntil(() => app.LoginAllOk, 600));
+
+            CGameWorld.GetGameHandler().LoginAgain();
+            Login(app, server, "second", "pw");
+            Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole, 600));
+            // The name is taken: the server answers with a creation limit code, which is told to
+            // the player, and nothing is selected.
+            int messages = CGameWorld.GetUIManager().MessageQueue.GetMessageCount();
+            Assert.True(CGameWorld.GetGameHandler().CreateRole("同名角色", 0, 0, 1));
+            Assert.True(EngineLoop.RunUntil(() => CGameWorld.GetUIManager().MessageQueue.GetMessageCount() > messages, 600));
+            EngineLoop.RunFrames(30);
+            Assert.Equal(0, CGameWorld.GetGameHandler().m_oRoleInfo[0].m_iDataId);
+            Assert.Equal(ENetState.NET_STATE_ZERO, app.MapNet.GetState());
+        }
+        finally
+        {
+            EngineLoop.FrameSleepMs = 0;
+            server.Stop();
+        }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the engine's Android Java bridge (AndroidJavaClass, AndroidJavaObject, AndroidJNI,
-// AndroidJNIHelper, jvalue), answering as a machine without the Java side: no Java class is found,
-// so building an AndroidJavaClass throws and a JNI lookup returns a null reference, and the
-// callers' own fallbacks (their catch blocks and null checks) run.
+// AndroidJNIHelper, jvalue), answering as a machine without the Java side: a Java call does nothing
+// and answers the type's default (a null object, 0, false), a JNI lookup returns a null reference,
+// and the callers' own fallbacks (their null checks and catch blocks) run.
 using System;
 
 namespace UnityEngine
@@ -12,20 +12,15 @@ namespace UnityEngine
 
     public class AndroidJavaObject : IDisposable
     {
-        protected static Exception NoJava(string name)
-        {
-            return new InvalidOperationException("java.lang.ClassNotFoundException: " + name + " (no Java side on this machine)");
-        }
-
         protected AndroidJavaObject()
         {
         }
 
-        public void Call(string methodName, params object[] args) { throw NoJava(methodName); }
-        public T Call<T>(string methodName, params object[] args) { throw NoJava(methodName); }
-        public void CallStatic(string methodName, params object[] args) { throw NoJava(methodName); }
-        public T CallStatic<T>(string methodName, params object[] args) { throw NoJava(methodName); }
-        public T GetStatic<T>(string fieldName) { throw NoJava(fieldName); }
+        public void Call(string methodName, params object[] args) { }
+        public T Call<T>(string methodName, params object[] args) { return default(T); }
+        public void CallStatic(string methodName, params object[] args) { }
+        public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
+        public T GetStatic<T>(string fieldName) { return default(T); }
         public IntPtr GetRawObject() { return IntPtr.Zero; }
         public void Dispose() { }
     }
@@ -34,7 +29,6 @@ namespace UnityEngine
     {
         public AndroidJavaClass(string className)
         {
-            throw NoJava(className);
         }
     }
 
