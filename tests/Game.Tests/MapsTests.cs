@@ -218,23 +218,15 @@ public class MapsTests
         Assert.False(second.failed);
     }
 
-    // The scene as start/ builds it (GameScene), with what Unity's scene and the UI prefabs hold
-    // besides that the maps jobs read: the command parser, the hud root, the weather's rain and
-    // snow, the main city UI and the loading window. Then the game world is initialised as
-    // IcUpdateAssistant does.
+    // The scene as start/ builds it (GameScene.Build, then StartGame as the end of the resource
+    // update does), with the loading window's IcLoading (and its "center/Label") that the UI prefab
+    // would hold: CBaseMap.Preload needs it.
     static CGameWorld World()
     {
         EngineLoop.Reset();
         Environment.SetEnvironmentVariable("GAME_HOME", Path.Combine(Path.GetTempPath(), "maps_home"));
         CGameWorld world = GameScene.Build();
-        new GameObject("CmdParser").AddComponent<IcCmdParser>();
-        new GameObject("HudRoot").AddComponent<IcHudRoot>();
-        IcWeather.instance.rain = new GameObject("rain");
-        IcWeather.instance.snow = new GameObject("snow");
-        EngineLoop.RunUntil(() => CGameWorld.GetUIManager() != null, 300);
-        world.init = world.Init();
-        Assert.True(world.init);
-        new GameObject("CommonUI").AddComponent<IcCommonUIManager>();
+        Assert.True(GameScene.StartGame(world));
         GameObject loading = new GameObject("loadingui");
         GameObject center = new GameObject("center");
         center.transform.parent = loading.transform;

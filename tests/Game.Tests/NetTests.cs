@@ -125,24 +125,13 @@ public class NetTests
         Assert.Equal(-1, new CG_NetPacket().BeginRead(bad, 0, bad.Length));
     }
 
-    // The program's scene, booted, with the scene's UI singletons; then what the resource-update
-    // panel does when it is done (IcUpdateAssistant.DoStartGame), since its window is a blank
-    // placeholder headless.
+    // The program's scene, booted and taken to the end of the resource update as the start does it.
     static CGameWorld StartWorld()
     {
         EngineLoop.Reset();
         Environment.SetEnvironmentVariable("GAME_HOME", Path.Combine(Path.GetTempPath(), "game-net-test"));
         CGameWorld world = GameScene.Build();
-        Assert.True(EngineLoop.RunUntil(() => CGameWorld.GetUIManager() != null
-            && CGameWorld.GetUIManager().GetWindow("resourceUpdatePanel") != null, 300));
-        new GameObject("CommonUI").AddComponent<IcCommonUIManager>();
-        new GameObject("CmdParser").AddComponent<IcCmdParser>();
-        new GameObject("HudRoot").AddComponent<IcHudRoot>();
-        world.init = world.Init();
-        Assert.True(world.init);
-        // The message queue that the UI registers when its window loads.
-        IcMessageQueue queue = new GameObject("MessageQueue").AddComponent<IcMessageQueue>();
-        Assert.True(EngineLoop.RunUntil(() => CGameWorld.GetUIManager().MessageQueue == queue, 5));
+        Assert.True(GameScene.StartGame(world));
         EngineLoop.FrameSleepMs = 2;
         return world;
     }

@@ -2,8 +2,14 @@ using System;
 using UnityEngine;
 using Xunit;
 
-public class RolesTests
+public class RolesTests : IDisposable
 {
+    // The map tests log in as the server's game: the online flag is the world's, so it is put back.
+    public void Dispose()
+    {
+        CGameWorld.SetGameOnline(false);
+    }
+
     // The scene (start's GameScene), then the world's Init as the update assistant runs it, which
     // loads the role and skill tables from data/. The main role gets an id that fits the int ids of
     // the fight packets; the common UI is the scene's UI root script.
@@ -18,6 +24,94 @@ public class RolesTests
         world.InitMainRole(5);
         new GameObject("CommonUI").AddComponent<IcCommonUIManager>();
         return CGameWorld.MainRole();
+    }
+
+    // Logged in and on map 1 as the map server's login reply puts the player there: the main role
+    // read from the reply (IcPlayer.ReadMainRoleInitInfo: id 5, the hero row 1001, level 10, camp
+    // 1, standing at server cell (4, 4)), then the map change the reply asks for. Besides the
+    // scene, the HUD root and the loading window that Unity's scene and UI prefabs hold.
+    static IcPlayer OnMap()
+    {
+        IcPlayer me = World();
+        new GameObject("HudRoot").AddComponent<IcHudRoot>();
+        GameObject loading = new GameObject("loadingui");
+        GameObject center = new GameObject("center");
+        center.transform.parent = loading.transform;
+        new GameObject("Label").AddComponent<UILabel>().transform.parent = center.transform;
+        loading.AddComponent<IcLoading>();
+
+        CGameWorld.SetGameOnline(true);
+        CG_CmdPacket cmd = new CG_CmdPacket();
+        cmd.BeginWrite();
+        cmd.WriteInt(5);
+        cmd.WriteShort(1001);
+        cmd.WriteInt(5005);
+        cmd.WriteShort(4);
+        cmd.WriteShort(4);
+        cmd.WriteShort(10);
+        cmd.WriteString("Hero");
+        cmd.WriteByte((sbyte)0);
+        cmd.WriteByte((sbyte)ECharacterCamp.ECC_Court);
+        cmd.WriteShort(1);
+        cmd.WriteByte((sbyte)0);
+        cmd.WriteByte((sbyte)0);
+        cmd.WriteString("");
+        cmd.WriteByte((sbyte)0);
+        cmd.WriteInt(0);
+        cmd.WriteInt(0);
+        cmd.WriteInt(0);
+        cmd.BeginRead();
+        int mapId;
+        Assert.True(me.ReadMainRoleInitInfo(cmd, out mapId));
+        CGameWorld.GetSceneManager().ChangeToMap(mapId, false, false);
+        Assert.True(EngineLoop.RunUntil(() => me.IsExist(), 300));
+        return me;
+    }
+
+    // A monster of row 2001 coming into sight at a server cell (IcFightManager.RecvBeginSee, kind
+    // 1); the fight manager shows it on its turn and it loads.
+    static IcRole SeeMonster(int id, short x, short z)
+    {
+        CG_CmdPacket cmd = new CG_CmdPacket();
+        cmd.BeginWrite();
+        cmd.WriteByte((sbyte)1);
+        cmd.WriteInt(id);
+        cmd.WriteShort(2001);
+        cmd.WriteShort(x);
+        cmd.WriteShort(z);
+        cmd.WriteByte((sbyte)0);
+        cmd.WriteByte((sbyte)0);
+        cmd.WriteByte((sbyte)0);
+        cmd.WriteInt(0);
+        cmd.WriteByte((sbyte)0);
+        cmd.WriteByte((sbyte)0);
+        cmd.BeginRead();
+        Assert.True(CGameWorld.GetFightManager().RecvBeginSee(cmd));
+        IcRole role = CGameWorld.GetRoleManager().GetRole(id);
+        Assert.True(EngineLoop.RunUntil(() => role.IsExist(), 60));
+        return role;
+    }
+
+    // The server's skill result (IcFightManager.RecvUseSkill): one target, its damage and hit state.
+    static void UseSkill(IcRole caster, short skillId, IcRole target, int damage, int hitState)
+    {
+        CG_CmdPacket cmd = new CG_CmdPacket();
+        cmd.BeginWrite();
+        cmd.WriteInt((int)caster.m_iId);
+        cmd.WriteShort(skillId);
+        cmd.WriteByte((byte)1);
+        cmd.WriteInt((int)target.m_iId);
+        cmd.WriteInt(damage);
+        cmd.WriteByte((byte)hitState);
+        cmd.BeginRead();
+        CGameWorld.GetFightManager().RecvUseSkill(cmd);
+    }
+
+    static float DistanceXZ(IcRole a, IcRole b)
+    {
+        Vector3 d = a.GetPosition() - b.GetPosition();
+        d.y = 0;
+        return d.magnitude;
     }
 
     static IcRole Spawn(int typeId, long id)
@@ -248,5 +342,219 @@ public class RolesTests
         EngineLoop.RunFrames(31);
         counter.Update();
         Assert.Equal(0, counter.GetHitCount());
+    }
+
+    // AI: the server's snapshot of a monster (its speed, target and cell) walks it there: it
+    // leaves Idle for Move, turns on its target and stops at the cell.
+    [Fact]
+    public void AI_AMonsterWalksToTheCellOfTheServersSnapshot()
+    {
+        IcPlayer me = OnMap();
+        IcRole wolf = SeeMonster(77, 16, 4);
+        Assert.Equal(IcRoleAIState.IDLE, wolf.GetAIState());
+
+        CG_CmdPacket cmd = new CG_CmdPacket();
+        cmd.BeginWrite();
+        cmd.WriteInt(200);
+        cmd.WriteByte((sbyte)(eSpriteSnapShotFlag.SpriteSnapShotFlag_sSpeed | eSpriteSnapShotFlag.SpriteSnapShotFlag_sTarget));
+        cmd.WriteShort(300);
+        cmd.WriteInt((int)me.m_iId);
+        cmd.WriteShort(16);
+        cmd.WriteShort(12);
+        cmd.WriteShort(16);
+        cmd.WriteShort(12);
+        cmd.BeginRead();
+        Assert.True(wolf.ReadSnapShot(cmd));
+
+        EngineLoop.RunFrames(2);
+        Assert.Equal(IcRoleAIState.MOVE, wolf.GetAIState());
+        Assert.Same(me, wolf.GetEnemy());
+        // Three units a second from z 2 toward z 6: under way after half a second.
+        EngineLoop.RunFrames(15);
+        Assert.InRange(wolf.GetPosition().z, 2.9f, 4.1f);
+        Assert.True(EngineLoop.RunUntil(() => wolf.GetAIState() == IcRoleAIState.IDLE, 60));
+        Assert.InRange(wolf.GetPosition().z, 5.6f, 6.1f);
+        Assert.Equal(8f, wolf.GetPosition().x, 1);
+    }
+
+    // AI: a monster tapped to attack (IcPlayer.SelectedRole) is the target of the one-shot auto
+    // fight (IcRoleAINew): the hero, armed and with his ordinary skill, leaves Idle to chase it and
+    // stops within the skill's range (and the move's tolerance).
+    [Fact]
+    public void AI_ATappedMonsterIsChasedIntoSkillRange()
+    {
+        IcPlayer me = OnMap();
+        CG_CmdPacket cmd = new CG_CmdPacket();
+        cmd.BeginWrite();
+        for (int slot = 0; slot < (int)EEquipPart.EEP_COUNT; slot++)
+        {
+            cmd.WriteInt(slot == 0 ? 301 : 0);
+            if (slot == 0)
+            {
+                cmd.WriteShort(11001);
+                cmd.WriteByte((sbyte)0);
+                cmd.WriteByte((sbyte)1);
+                cmd.WriteShort(10);
+                cmd.WriteShort(15);
+                cmd.WriteShort(1);
+            }
+        }
+        cmd.BeginRead();
+        Assert.True(me.GetEquipBox().ReadLookInfo(cmd, me));
+        me.LearnSkill(1, 1);
+        me.SetAttr((int)ERoleAttr.ERA_SPEED, 300);
+        IcRole wolf = SeeMonster(77, 16, 4);
+        float range = me.GetAttackRange(me.FindSkill(1));
+        Assert.True(DistanceXZ(me, wolf) > range + 1f);
+
+        me.SelectedRole(wolf, true);
+        Assert.True(me.GetAiNew().IsAutoFightOne());
+        Assert.True(EngineLoop.RunUntil(() => me.GetAIState() == IcRoleAIState.MOVE, 30));
+        Assert.True(EngineLoop.RunUntil(() => me.GetAIState() == IcRoleAIState.IDLE, 120));
+        Assert.InRange(DistanceXZ(me, wolf), range - 0.5f, range + IcRoleMove.MOVE_TOLERANT_DISTANCE);
+        Assert.Same(wolf, me.GetSelectedRole());
+        Assert.Equal(IcRoleAIState.IDLE, wolf.GetAIState());
+    }
+
+    // Animation: the monster's animator states follow its role: await when it stands, atk0 while
+    // its bite plays; the bite's hits land at the clip's hit events (0.3 and 0.6 of a 1 s clip
+    // in the model tables), so the killing one drops the hero before the clip ends; then await.
+    [Fact]
+    public void Animation_TheBitePlaysItsClipAndItsHitsLandAtItsEvents()
+    {
+        IcPlayer me = OnMap();
+        IcRole wolf = SeeMonster(77, 8, 4);
+        Assert.Equal(eAnimatorState.await, wolf.GetAnimatorState());
+
+        UseSkill(wolf, 2, me, 500, CmdDefine.HIT_DEAD);
+        Assert.True(EngineLoop.RunUntil(() => wolf.GetAnimatorState() == eAnimatorState.atk0, 30));
+        Assert.Equal(IcRoleAIState.USESKILL, wolf.GetAIState());
+        EngineLoop.RunFrames(14);
+        Assert.True(me.IsAlive());
+        EngineLoop.RunFrames(8);
+        Assert.False(me.IsAlive());
+        Assert.Equal(eAnimatorState.atk0, wolf.GetAnimatorState());
+        Assert.True(EngineLoop.RunUntil(() => wolf.GetAnimatorState() == eAnimatorState.await, 30));
+        Assert.Equal(IcRoleAIState.IDLE, wolf.GetAIState());
+    }
+
+    // Death and resurrection: damage from the server that takes the hero's hp to 0 drops him into
+    // the Die state and opens the resurrection panel; the server's relive brings him back to
+    // Idle with full hp and closes it.
+    [Fact]
+    public void Combat_TheHeroDiesAtNoHpAndTheServersReliveRevivesHim()
+    {
+        IcPlayer me = OnMap();
+        IcRole wolf = SeeMonster(77, 8, 4);
+        CG_CmdPacket cmd = new CG_CmdPacket();
+        cmd.BeginWrite();
+        cmd.WriteInt((int)me.m_iId);
+        cmd.WriteByte((byte)CmdDefine.HIT_DAMAGE);
+        cmd.WriteInt(me.GetAttr((int)ERoleAttr.ERA_HP) + 10);
+        cmd.WriteInt((int)wolf.m_iId);
+        cmd.BeginRead();
+        CGameWorld.GetFightManager().RecvSkillHp(cmd);
+
+        Assert.True(EngineLoop.RunUntil(() => me.GetAIState() == IcRoleAIState.DIE, 10));
+        Assert.False(me.IsAlive());
+        Assert.True(EngineLoop.RunUntil(() => CGameWorld.GetUIManager().IsHasWindow("resurrectpanel"), 10));
+        Assert.False(me.IsDeadStateOk());
+        EngineLoop.RunFrames(31);
+        Assert.True(me.IsDeadStateOk());
+
+        cmd.BeginWrite();
+        cmd.WriteInt((int)me.m_iId);
+        cmd.WriteInt(1);
+        cmd.WriteShort(4);
+        cmd.WriteShort(4);
+        cmd.BeginRead();
+        CGameWorld.GetFightManager().RecvRelive(cmd);
+        Assert.Equal(IcRoleAIState.IDLE, me.GetAIState());
+        Assert.True(me.IsAlive());
+        Assert.Equal(me.GetValidAttr((int)ERoleAttr.ERA_MAX_HP), me.GetAttr((int)ERoleAttr.ERA_HP));
+        Assert.False(CGameWorld.GetUIManager().IsHasWindow("resurrectpanel"));
+    }
+
+    // HUD: a monster's health bar appears when it is hit, fills as its share of hp (150 of 200)
+    // and hides again five seconds after the last change.
+    [Fact]
+    public void Hud_TheHealthBarShowsTheHitMonstersHpThenHides()
+    {
+        IcPlayer me = OnMap();
+        IcRole wolf = SeeMonster(77, 16, 4);
+        IcHud hud = wolf.GetGameObject().GetComponent<IcHud>();
+        Assert.False(hud.IsHpVisable());
+
+        CG_CmdPacket cmd = new CG_CmdPacket();
+        cmd.BeginWrite();
+        cmd.WriteInt((int)wolf.m_iId);
+        cmd.WriteByte((byte)CmdDefine.HIT_DAMAGE);
+        cmd.WriteInt(50);
+        cmd.WriteInt((int)me.m_iId);
+        cmd.BeginRead();
+        CGameWorld.GetFightManager().RecvSkillHp(cmd);
+        EngineLoop.RunFrames(2);
+        Assert.Equal(150, wolf.GetAttr((int)ERoleAttr.ERA_HP));
+        Assert.True(hud.IsHpVisable());
+        Assert.Equal(0.75f, hud.healthBar.fillRate, 3);
+
+        EngineLoop.RunFrames(140);
+        Assert.True(hud.IsHpVisable());
+        EngineLoop.RunFrames(15);
+        Assert.False(hud.IsHpVisable());
+    }
+
+    // Companions: a servant of the hero coming into sight (RecvBeginSee, kind 2) is made the
+    // hero's servant with the level, star, hp and skills the server sends; sent again under a new
+    // id, the new one replaces it (the hero keeps one servant of a type).
+    [Fact]
+    public void Servants_TheServerFillsTheHerosServantAndANewOneReplacesIt()
+    {
+        IcPlayer me = OnMap();
+        // The server's save data: the servant guide (day flags 22, digit 2) is behind the player.
+        CG_CmdPacket cmd = new CG_CmdPacket();
+        cmd.BeginWrite();
+        cmd.WriteByte((sbyte)22);
+        cmd.WriteInt(100);
+        cmd.BeginRead();
+        Assert.True(me.UpdateSaveAttr(cmd));
+
+        foreach (int id in new[] { 900, 901 })
+        {
+            cmd.BeginWrite();
+            cmd.WriteByte((sbyte)2);
+            cmd.WriteInt(id);
+            cmd.WriteShort(4001);
+            cmd.WriteInt(7001);
+            cmd.WriteInt(1234);
+            cmd.WriteShort(12);
+            cmd.WriteShort(3);
+            cmd.WriteShort(2);
+            cmd.WriteShort(0);
+            cmd.WriteInt(250);
+            cmd.WriteByte((byte)1);
+            cmd.WriteShort(1001);
+            cmd.WriteByte((sbyte)2);
+            for (int i = 1; i < (int)ERoleSkill.ERSKILL_COUNT; i++)
+            {
+                cmd.WriteShort(0);
+                cmd.WriteByte((sbyte)0);
+            }
+            for (int slot = 0; slot < (int)EEquipPart.EEP_COUNT; slot++)
+            {
+                cmd.WriteInt(0);
+            }
+            cmd.BeginRead();
+            Assert.True(CGameWorld.GetFightManager().RecvBeginSee(cmd));
+
+            IcRole servant = me.GetServantByDataId(7001);
+            Assert.Single(me.GetServantList());
+            Assert.Equal(id, servant.m_iId);
+            Assert.Equal(ERoleType.EROLE_SERVANT, servant.GetPlayerType());
+            Assert.Equal(12, servant.GetAttr((int)ERoleAttr.ERA_LEVEL));
+            Assert.Equal(2, servant.GetAttr((int)ERoleAttr.ERA_STAR));
+            Assert.Equal(250, servant.GetAttr((int)ERoleAttr.ERA_HP));
+            Assert.Equal(2, servant.FindSkill(1001).m_iLevel);
+        }
     }
 }
