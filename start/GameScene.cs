@@ -56,8 +56,8 @@ public static class GameScene
     }
 
     // What the windows' prefabs would add once the boot has asked for them (no prefab is shipped,
-    // so each loads as a blank placeholder): the main UI's common UI manager and message queue
-    // under the UI root, and the end of the resource update with nothing to update, which runs
+    // so each loads as a blank placeholder): the main UI's common UI manager, message queue and
+    // loading window under the UI root, and the end of the resource update with nothing to update, which runs
     // CGameWorld.Init (IcUpdateAssistant.DoStartGame).
     public static bool StartGame(CGameWorld world)
     {
@@ -70,6 +70,15 @@ public static class GameScene
         GameObject queue = new GameObject("MessageQueue");
         queue.transform.SetParent(commonUI.transform);
         queue.AddComponent<IcMessageQueue>();
+        // The loading window's script with the label it reads, which a map's preload drives.
+        GameObject loading = new GameObject("loadingui");
+        loading.transform.SetParent(commonUI.transform);
+        GameObject center = new GameObject("center");
+        center.transform.SetParent(loading.transform);
+        GameObject label = new GameObject("Label");
+        label.transform.SetParent(center.transform);
+        label.AddComponent<UILabel>();
+        loading.AddComponent<IcLoading>();
         world.init = world.Init();
         return world.init && EngineLoop.RunUntil(() => CGameWorld.GetUIManager().MessageQueue != null, 5);
     }

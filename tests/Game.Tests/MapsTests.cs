@@ -227,13 +227,6 @@ public class MapsTests
         Environment.SetEnvironmentVariable("GAME_HOME", Path.Combine(Path.GetTempPath(), "maps_home"));
         CGameWorld world = GameScene.Build();
         Assert.True(GameScene.StartGame(world));
-        GameObject loading = new GameObject("loadingui");
-        GameObject center = new GameObject("center");
-        center.transform.parent = loading.transform;
-        GameObject label = new GameObject("Label");
-        label.transform.parent = center.transform;
-        label.AddComponent<UILabel>();
-        loading.AddComponent<IcLoading>();
         return world;
     }
 

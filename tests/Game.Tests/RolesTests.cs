@@ -10,30 +10,26 @@ public class RolesTests : IDisposable
         CGameWorld.SetGameOnline(false);
     }
 
-    // The scene (start's GameScene), then the world's Init as the update assistant runs it, which
-    // loads the role and skill tables from data/. The main role gets an id that fits the int ids of
-    // the fight packets; the common UI is the scene's UI root script.
+    // The scene (start's GameScene), then the game's start as the update assistant runs it
+    // (GameScene.StartGame: the main UI's scripts, then CGameWorld.Init, which loads the role and
+    // skill tables from data/). The main role gets an id that fits the int ids of the fight packets.
     static IcPlayer World()
     {
         EngineLoop.Reset();
         Environment.SetEnvironmentVariable("GAME_HOME", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "roles_home"));
         CGameWorld world = GameScene.Build();
-        EngineLoop.RunFrames(5);
-        world.init = world.Init();
-        Assert.True(world.init);
+        Assert.True(GameScene.StartGame(world));
         world.InitMainRole(5);
-        new GameObject("CommonUI").AddComponent<IcCommonUIManager>();
         return CGameWorld.MainRole();
     }
 
     // Logged in and on map 1 as the map server's login reply puts the player there: the main role
     // read from the reply (IcPlayer.ReadMainRoleInitInfo: id 5, the hero row 1001, level 10, camp
     // 1, standing at server cell (4, 4)), then the map change the reply asks for. Besides the
-    // scene, the HUD root and the loading window that Unity's scene and UI prefabs hold.
+    // scene, the loading window that its UI prefab holds (CBaseMap.Preload shows its progress).
     static IcPlayer OnMap()
     {
         IcPlayer me = World();
-        new GameObject("HudRoot").AddComponent<IcHudRoot>();
         GameObject loading = new GameObject("loadingui");
         GameObject center = new GameObject("center");
         center.transform.parent = loading.transform;
