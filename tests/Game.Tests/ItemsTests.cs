@@ -11,10 +11,7 @@ public class ItemsTests
     {
         EngineLoop.Reset();
         Environment.SetEnvironmentVariable("GAME_HOME", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "items_tests_home"));
-        CGameWorld world = GameScene.Build();
-        EngineLoop.RunFrames(3);
-        world.init = world.Init();
-        Assert.True(world.init);
+        Assert.True(GameScene.StartGame(GameScene.Build()));
         return CGameWorld.GetItemManager();
     }
 
@@ -246,7 +243,6 @@ public class ItemsTests
     public void MallQuota_ListEndsAtMinusOneAndItsVersionIsKept()
     {
         CItemManager items = World();
-        new GameObject("common").AddComponent<IcCommonUIManager>();
         CG_CmdPacket p = new CG_CmdPacket();
         p.BeginWrite();
         p.WriteInt(42);

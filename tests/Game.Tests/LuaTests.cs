@@ -15,17 +15,13 @@ public class LuaTests
         }
     }
 
-    // The scene as start/ builds it, with the message queue that the UI registers, and the Lua
-    // engine that CGameWorld.Init starts.
+    // The scene as start/ builds and starts it: the message queue that the UI registers, and the
+    // Lua engine that CGameWorld.Init starts.
     static IcMessageQueue World()
     {
         EngineLoop.Reset();
-        GameScene.Build();
-        EngineLoop.RunUntil(() => CGameWorld.GetUIManager() != null, 300);
-        IcMessageQueue queue = new GameObject("MessageQueue").AddComponent<IcMessageQueue>();
-        EngineLoop.RunUntil(() => CGameWorld.GetUIManager().MessageQueue == queue, 5);
-        IcLuaEngine.InitLuaEngine();
-        return queue;
+        Assert.True(GameScene.StartGame(GameScene.Build()));
+        return CGameWorld.GetUIManager().MessageQueue;
     }
 
     [Fact]

@@ -7,14 +7,13 @@ using Xunit;
 
 public class PlatformTests
 {
-    // The scene as start/ builds it, with the common UI that the UI prefabs hold.
+    // The scene as start/ builds and starts it (CGameWorld.Init loads the recharge table).
     static CGameWorld World()
     {
         EngineLoop.Reset();
         Environment.SetEnvironmentVariable("GAME_HOME", Path.Combine(Path.GetTempPath(), "game-platform-test"));
         CGameWorld world = GameScene.Build();
-        EngineLoop.RunUntil(() => CGameWorld.GetUIManager() != null, 300);
-        new GameObject("CommonUI").AddComponent<IcCommonUIManager>();
+        Assert.True(GameScene.StartGame(world));
         return world;
     }
 
@@ -72,11 +71,10 @@ public class PlatformTests
         Assert.Equal(60, sdk.GetIntPrice(-1, 60));
     }
 
-    // The store as the game's billing code (IAPPlatform, initialised from the recharge table) sees
-    // it; CGameWorld.Init loads that table.
+    // The store as the game's billing code (IAPPlatform, initialised from the recharge table) sees it.
     static IAPPlatform Store()
     {
-        World().Init();
+        World();
         IAPPlatform iap = PlatformScript.Instance._IAPPlatform;
         PlatformScript.Instance.initIAP();
         return iap;

@@ -25,16 +25,10 @@ public class RolesTests : IDisposable
 
     // Logged in and on map 1 as the map server's login reply puts the player there: the main role
     // read from the reply (IcPlayer.ReadMainRoleInitInfo: id 5, the hero row 1001, level 10, camp
-    // 1, standing at server cell (4, 4)), then the map change the reply asks for. Besides the
-    // scene, the loading window that its UI prefab holds (CBaseMap.Preload shows its progress).
+    // 1, standing at server cell (4, 4)), then the map change the reply asks for.
     static IcPlayer OnMap()
     {
         IcPlayer me = World();
-        GameObject loading = new GameObject("loadingui");
-        GameObject center = new GameObject("center");
-        center.transform.parent = loading.transform;
-        new GameObject("Label").AddComponent<UILabel>().transform.parent = center.transform;
-        loading.AddComponent<IcLoading>();
 
         CGameWorld.SetGameOnline(true);
         CG_CmdPacket cmd = new CG_CmdPacket();

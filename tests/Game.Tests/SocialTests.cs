@@ -24,10 +24,7 @@ public class SocialTests
     {
         EngineLoop.Reset();
         Environment.SetEnvironmentVariable("GAME_HOME", Path.Combine(Path.GetTempPath(), "social_tests_home"));
-        CGameWorld world = GameScene.Build();
-        EngineLoop.RunUntil(() => CGameWorld.GetUIManager() != null, 300);
-        Assert.True(world.Init());
-        world.m_uiManager.gameObject.AddComponent<IcCommonUIManager>();
+        Assert.True(GameScene.StartGame(GameScene.Build()));
     }
 
     static CG_CmdPacket Packet()

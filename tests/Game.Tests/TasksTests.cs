@@ -20,14 +20,9 @@ public class TasksTests
     static IcMessageQueue World()
     {
         EngineLoop.Reset();
-        CGameWorld world = GameScene.Build();
-        IcMessageQueue queue = new GameObject("MessageQueue").AddComponent<IcMessageQueue>();
-        world.m_uiManager.SetMessageQueue(queue);
-        EngineLoop.RunUntil(() => CGameWorld.GetUIManager() != null, 300);
-        Assert.True(world.Init());
-        world.m_uiManager.gameObject.AddComponent<IcCommonUIManager>();
+        Assert.True(GameScene.StartGame(GameScene.Build()));
         CGameWorld.MainRole().SetAttr((int)ERoleAttr.ERA_LEVEL, 5);
-        return queue;
+        return CGameWorld.GetUIManager().MessageQueue;
     }
 
     static CG_CmdPacket Packet()
