@@ -478,4 +478,37 @@ public class MapsTests
         audio.PlaySound("d.wav");
         Assert.Equal(2, audio.transform.childCount);
     }
+
+    [Fact]
+    public void Camera_FollowsTheFightRoleWalkingAroundTheWall()
+    {
+        World();
+        // The offline main role (role row 1001) enters map 1; the map counts as loaded once the
+        // scene and the fight role are in, and the loading window closes.
+        CGameWorld.MainRole().InitOfflineMainRole(0);
+        CGameWorld.GetSceneManager().ChangeToMap(1);
+        IcRole role = CGameWorld.FightRole();
+        Assert.True(EngineLoop.RunUntil(() => role.IsExist(), 300));
+        Assert.True(EngineLoop.RunUntil(() => !CGameWorld.GetUIManager().IsShowLoading(), 300));
+
+        Transform cam = CGameWorld.GetCameraManager().mainCamTrans;
+        Vector3 offset = cam.position - role.GetPosition();
+        Assert.True(offset.y > 5f);
+        role.SetAttr((int)ERoleAttr.ERA_SPEED, 300);
+        role.SetPosition(new Vector3(5f, 0, 5f));
+        Vector3 target = new Vector3(15f, 0, 5f);
+        Assert.True(role.MoveTo(target, false, false));
+
+        // The wall stands between: the walk goes up over its end (z 15) and down again.
+        float maxZ = 0f;
+        Assert.True(EngineLoop.RunUntil(() =>
+        {
+            maxZ = Mathf.Max(maxZ, role.GetPosition().z);
+            Vector3 d = role.GetPosition() - target;
+            return new Vector2(d.x, d.z).magnitude < 0.3f;
+        }, 900));
+        Assert.True(maxZ > 12f);
+        EngineLoop.RunFrames(15);
+        Assert.True((cam.position - role.GetPosition() - offset).magnitude < 0.1f);
+    }
 }
