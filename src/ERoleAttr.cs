@@ -83,7 +83,6 @@ public enum EPlayerSaveAttr
     EPSA_ShengWang = 14,
     EPSA_RongYu = 15,
     EPSA_GuildBossHp = 16,
-    EPSA_FengStone = 20,
     EPSA_ProtectExpTime = 24,
     EPSA_GongXian = 26,
     EPSA_VipLvlBitMask = 28,
@@ -107,8 +106,9 @@ public enum EPlayerSaveAttr
 
 /// <summary>
 /// Skill attribute ids: the columns of a skill level row (CSkillInfo.m_newAttr, read in this
-/// order), copied into CBaseSkill.m_attr. The four BASE*_FACTOR entries and their *_FACTOR growth
-/// entries keep the same order. Ids 29 to 34 are the fall and beaten rates (CDefineSkill).
+/// order), copied into CBaseSkill.m_attr. The four BASE*_FACTOR entries (35 to 38) and their
+/// growth entries from ATTACK_FACTOR (39 to 42) keep the same order. Ids 29 to 34 are the fall and
+/// beaten rates (CDefineSkill).
 /// </summary>
 public enum eAttrDB
 {
@@ -141,9 +141,6 @@ public enum eAttrDB
     BASEMENTALPOWER_FACTOR = 37,
     BASESPEED_FACTOR = 38,
     ATTACK_FACTOR = 39,
-    DEFENCE_FACTOR = 40,
-    MENTALPOWER_FACTOR = 41,
-    SPEED_FACTOR = 42,
     BUFFER_OWNER_EFFECT = 43,
     CHANGE_APPEARANCE_SKILL = 44,
     CLEAR_EFFECT = 45,

@@ -10,7 +10,6 @@ using UnityEngine.Purchasing;
 public class IAPPlatform : IStoreListener
 {
     public IStoreController m_Controller;
-    private IExtensionProvider m_Extensions;
 
     public event Action<IStoreController, IExtensionProvider> onInitializedEvent;
     public event Action<InitializationFailureReason> onInitializeFailedEvent;
@@ -38,7 +37,6 @@ public class IAPPlatform : IStoreListener
     public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
     {
         m_Controller = controller;
-        m_Extensions = extensions;
         if (onInitializedEvent != null)
         {
             onInitializedEvent(controller, extensions);

@@ -7,23 +7,23 @@ using UnityEngine;
 public class IcTrigger
 {
 	public long m_id;
-	public Vector3 position;
-	public eTriggerRegionType regionType = eTriggerRegionType.eTriggerRegionSphere;
+	public Vector3 m_position;
+	public eTriggerRegionType m_regionType = eTriggerRegionType.eTriggerRegionSphere;
 	// Full size of the region; a sphere uses half of x as its radius.
-	public Vector3 size = Vector3.one * 2f;
+	public Vector3 m_size = Vector3.one * 2f;
 	// Whether the fight role stood inside at the last update, so that entering acts once.
 	public bool m_bInside;
 
 	public bool Contains(Vector3 pos)
 	{
-		float dx = pos.x - position.x;
-		float dz = pos.z - position.z;
-		if (regionType == eTriggerRegionType.eTriggerRegionSphere)
+		float dx = pos.x - m_position.x;
+		float dz = pos.z - m_position.z;
+		if (m_regionType == eTriggerRegionType.eTriggerRegionSphere)
 		{
-			float r = size.x * 0.5f;
+			float r = m_size.x * 0.5f;
 			return dx * dx + dz * dz <= r * r;
 		}
-		return Mathf.Abs(dx) <= size.x * 0.5f && Mathf.Abs(dz) <= size.z * 0.5f;
+		return Mathf.Abs(dx) <= m_size.x * 0.5f && Mathf.Abs(dz) <= m_size.z * 0.5f;
 	}
 
 	public virtual void OnEnter()
@@ -77,8 +77,8 @@ public class IcTrigger_DropItem : IcTrigger
 	public IcTrigger_DropItem(CIsObject item, Vector3 startPt, Vector3 targetPt)
 	{
 		m_item = item;
-		position = targetPt;
-		size = Vector3.one * PICKUP_DISTANCE * 2f;
+		m_position = targetPt;
+		m_size = Vector3.one * PICKUP_DISTANCE * 2f;
 		m_dropItem = CGameWorld.GetEffectManager().AddDropItem(item, startPt, targetPt);
 		if (m_dropItem != null)
 		{
@@ -137,9 +137,9 @@ public class IcTriggerSystem
 			return 0;
 		}
 		IcTrigger_Command trigger = new IcTrigger_Command(data);
-		trigger.position = data.position;
-		trigger.regionType = data.eRegionType;
-		trigger.size = data.size * data.scale;
+		trigger.m_position = data.position;
+		trigger.m_regionType = data.eRegionType;
+		trigger.m_size = data.size * data.scale;
 		return Add(trigger);
 	}
 

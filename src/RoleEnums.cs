@@ -33,7 +33,6 @@ public enum ECharacterCamp
     ECC_Myself = 0,
     ECC_Court = 1,
     ECC_Kingdom = 2,
-    ECC_Neutral = 3,
     ECC_Enemy = 4,
     /// <summary>The camps whose maps a table row gives positions for (court and kingdom).</summary>
     ECC_MapCampCount = 2,
@@ -41,7 +40,6 @@ public enum ECharacterCamp
 
 public enum EMetier
 {
-    EMetier_NULL = 0,
     EMetier_MAXNUM = 5,
 }
 
@@ -484,18 +482,8 @@ public enum eSpriteSnapShotFlag
     SpriteSnapShotFlag_sTarget = 1 << 3,
 }
 
-public enum eItemQuality
-{
-    isNew = 1,
-    isUsed = 2,
-    isGood = 3,
-}
-
 public enum ERoleEquipType
 {
-    Weapon = 0,
-    Armor = 1,
-    Wing = 2,
     Horse = 3,
 }
 
@@ -513,7 +501,6 @@ public enum EGuideIndex
 
 public enum EMonthCardType
 {
-    MonCardType_Normal = 0,
     MonCardType_Vip = 1,
 }
 

@@ -49,7 +49,6 @@ namespace UnityEngine
         public static string dataPath { get { return Folder("Data"); } }
         public static string persistentDataPath { get { return Folder("persistent"); } }
         public static string temporaryCachePath { get { return Folder("cache"); } }
-        public static string streamingAssetsPath { get { return Path.Combine(Data, "StreamingAssets"); } }
 
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static bool isEditor { get { return false; } }

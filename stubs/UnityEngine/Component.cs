@@ -16,7 +16,7 @@ namespace UnityEngine
             set { if (m_gameObject == null) base.name = value; else m_gameObject.name = value; }
         }
 
-        public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
+        public string tag { get { return m_gameObject.tag; } }
 
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
         public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }

@@ -186,11 +186,6 @@ namespace UnityEngine
             s_entries.RemoveAll(e => ReferenceEquals(e.m_owner, owner) && (method == null || e.m_method == method));
         }
 
-        internal static bool Has(MonoBehaviour owner, string method)
-        {
-            return s_entries.Exists(e => ReferenceEquals(e.m_owner, owner) && (method == null || e.m_method == method));
-        }
-
         internal static void Clear() { s_entries.Clear(); }
     }
 }

@@ -38,7 +38,7 @@ namespace UnityEngine
         public const int SystemSetting = -2;
     }
 
-    public enum DeviceType { Unknown = 0, Handheld = 1, Console = 2, Desktop = 3 }
+    public enum DeviceType { Desktop = 3 }
 
     public static class SystemInfo
     {
@@ -64,7 +64,6 @@ namespace UnityEngine
 
         public static int vSyncCount { get; set; }
         public static int GetQualityLevel() { return s_level; }
-        public static void SetQualityLevel(int index) { s_level = index; }
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) { s_level = index; }
     }
 }

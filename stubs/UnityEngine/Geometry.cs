@@ -23,12 +23,8 @@ namespace UnityEngine
             get { return y + height; }
             set { height = value - y; }
         }
-        public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
 
         public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
-        public bool Contains(Vector3 p) { return Contains((Vector2)p); }
-
-        public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
     }
 
     public struct Bounds
@@ -81,8 +77,8 @@ namespace UnityEngine
 
         public Ray(Vector3 origin, Vector3 direction) { m_origin = origin; m_direction = direction.normalized; }
 
-        public Vector3 origin { get { return m_origin; } set { m_origin = value; } }
-        public Vector3 direction { get { return m_direction; } set { m_direction = value.normalized; } }
+        public Vector3 origin { get { return m_origin; } }
+        public Vector3 direction { get { return m_direction; } }
 
         public Vector3 GetPoint(float distance) { return m_origin + m_direction * distance; }
     }
@@ -97,8 +93,6 @@ namespace UnityEngine
             normal = inNormal.normalized;
             distance = -Vector3.Dot(normal, inPoint);
         }
-
-        public Plane(Vector3 inNormal, float d) { normal = inNormal.normalized; distance = d; }
 
         public bool Raycast(Ray ray, out float enter)
         {

@@ -43,29 +43,10 @@ namespace UnityEngine
         public override int GetHashCode() { return m_id; }
 
         // ---- Instantiate ----
-        public static Object Instantiate(Object original) { return Clone(original, null); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent); }
+        public static Object Instantiate(Object original) { return Clone(original); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original); }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Instantiate(original, position, rotation, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            Object copy = Clone(original, parent, true);
-            Transform t = copy is GameObject ? ((GameObject)copy).transform : copy is Component ? ((Component)copy).transform : null;
-            if (t != null)
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
-            EngineLoop.Activate(t != null ? t.gameObject : null);
-            return copy;
-        }
-
-        static Object Clone(Object original, Transform parent, bool deferActivation = false)
+        static Object Clone(Object original)
         {
             if (IsNull(original))
                 throw new ArgumentException("The Object you want to instantiate is null.");
@@ -97,13 +78,9 @@ namespace UnityEngine
                     CopyFields(pair.Key, pair.Value, map);
                     if (pair.Value is Behaviour) ((Behaviour)pair.Value).m_enabled = ((Behaviour)pair.Key).m_enabled;
                 }
-            if (parent != null) root.transform.Attach(parent);
-            else
-            {
-                root.transform.localPosition = go.transform.position;
-                root.transform.localRotation = go.transform.rotation;
-            }
-            if (!deferActivation) EngineLoop.Activate(root);
+            root.transform.localPosition = go.transform.position;
+            root.transform.localRotation = go.transform.rotation;
+            EngineLoop.Activate(root);
             return comp != null ? map[comp] : root;
         }
 
@@ -204,12 +181,6 @@ namespace UnityEngine
             EngineLoop.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNull(obj)) return;
-            EngineLoop.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject;
@@ -218,11 +189,6 @@ namespace UnityEngine
         }
 
         // ---- queries over the loaded objects ----
-        public static Object FindObjectOfType(Type type)
-        {
-            Object[] all = FindObjectsOfType(type);
-            return all.Length > 0 ? all[0] : null;
-        }
 
         public static Object[] FindObjectsOfType(Type type)
         {

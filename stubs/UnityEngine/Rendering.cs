@@ -8,7 +8,7 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2 }
+    public enum CameraClearFlags { Skybox = 1 }
 
     public class Camera : Behaviour
     {
@@ -197,7 +197,6 @@ namespace UnityEngine
                 if (m_mesh == null) sharedMesh = m_mesh = sharedMesh != null ? (Mesh)Instantiate(sharedMesh) : new Mesh();
                 return m_mesh;
             }
-            set { sharedMesh = m_mesh = value; }
         }
     }
 
@@ -248,7 +247,6 @@ namespace UnityEngine
         public Texture mainTexture
         {
             get { object t; return m_props.TryGetValue("_MainTex", out t) ? (Texture)t : null; }
-            set { m_props["_MainTex"] = value; }
         }
 
         public bool HasProperty(string name) { return m_props.ContainsKey(name); }
@@ -368,7 +366,7 @@ namespace UnityEngine
         public Texture2D lightmapNear { get; set; }
     }
 
-    public enum LightmapsMode { NonDirectional = 0 }
+    public enum LightmapsMode { }
 
     public static class LightmapSettings
     {
@@ -378,7 +376,7 @@ namespace UnityEngine
 
     public enum ShadowQuality { Low = 0, Medium = 1, High = 2 }
 
-    public enum FogMode { Linear = 1, ExponentialSquared = 3 }
+    public enum FogMode { ExponentialSquared = 3 }
 
     public static class RenderSettings
     {
@@ -402,8 +400,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         int m_Mask;
-
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
 
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }

@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         readonly byte[] m_bytes;
 
-        public TextAsset(string text) { m_bytes = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { m_bytes = bytes; }
 
         public byte[] bytes { get { return m_bytes; } }
@@ -24,8 +23,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(m_bytes, bom, m_bytes.Length - bom);
             }
         }
-
-        public override string ToString() { return text; }
     }
 
     public class AsyncOperation : YieldInstruction
@@ -33,7 +30,6 @@ namespace UnityEngine
         internal bool m_done = true;
 
         public bool isDone { get { return m_done; } }
-        public float progress { get { return m_done ? 1f : 0f; } }
     }
 
     public class ResourceRequest : AsyncOperation
@@ -47,8 +43,6 @@ namespace UnityEngine
         static readonly string[] s_extensions = { ".txt", ".bytes", ".csv", ".lua", ".json", "" };
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
-
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
         public static Object Load(string path, Type systemTypeInstance)
         {

@@ -27,8 +27,6 @@ namespace UnityEngine.SceneManagement
             return new Scene { m_name = s_loaded.Contains(name) ? name : null };
         }
 
-        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             if (mode == LoadSceneMode.Single)

@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4, Highest = 5 }
+    public enum ThreadPriority { Normal = 2, High = 4, Highest = 5 }
 
     public class WWW : CustomYieldInstruction, IDisposable
     {

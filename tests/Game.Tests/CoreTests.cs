@@ -3,6 +3,7 @@ using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
 public class CoreTests
 {
@@ -38,23 +39,6 @@ public class CoreTests
     {
         Directory.CreateDirectory(Path.GetDirectoryName(path));
         File.WriteAllText(path, text);
-    }
-
-    // A message box as the pre-message panel holds it.
-    static IcMessageBox MessageBox()
-    {
-        IcMessageBox.CloseMessageBox();
-        GameObject go = new GameObject("messagebox");
-        go.SetActive(false);
-        IcMessageBox box = go.AddComponent<IcMessageBox>();
-        box.m_content = new GameObject("text").AddComponent<UILabel>();
-        box.m_okLabel = new GameObject("okText").AddComponent<UILabel>();
-        box.m_cancelLabel = new GameObject("cancelText").AddComponent<UILabel>();
-        box.m_okButton = new GameObject("ok");
-        box.m_cancelButton = new GameObject("cancel");
-        box.m_closeButton = new GameObject("close");
-        go.SetActive(true);
-        return box;
     }
 
     [Fact]

@@ -9,9 +9,7 @@ public class ItemsTests
     // (data/otherdata/attrres) and makes the main role with its backpack and equipment box.
     static CItemManager World()
     {
-        EngineLoop.Reset();
-        Environment.SetEnvironmentVariable("GAME_HOME", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "items_tests_home"));
-        Assert.True(GameScene.StartGame(GameScene.Build()));
+        TestWorld.Start("items_tests_home");
         return CGameWorld.GetItemManager();
     }
 

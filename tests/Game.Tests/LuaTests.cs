@@ -4,23 +4,11 @@ using Xunit;
 
 public class LuaTests
 {
-    // Runs a server command through the map connection's own bindings (CMapNet.RegisterCmdFunction).
-    class MapNetProbe : CMapNet
-    {
-        public bool Receive(short cmdId, CG_CmdPacket packet)
-        {
-            RegisterCmdFunction();
-            packet.BeginRead();
-            return DoCmd(cmdId, packet);
-        }
-    }
-
     // The scene as start/ builds and starts it: the message queue that the UI registers, and the
     // Lua engine that CGameWorld.Init starts.
     static IcMessageQueue World()
     {
-        EngineLoop.Reset();
-        Assert.True(GameScene.StartGame(GameScene.Build()));
+        TestWorld.Start("lua_tests_home");
         return CGameWorld.GetUIManager().MessageQueue;
     }
 

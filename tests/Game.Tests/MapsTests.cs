@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
 public class MapsTests
 {
@@ -223,11 +224,7 @@ public class MapsTests
     // would hold: CBaseMap.Preload needs it.
     static CGameWorld World()
     {
-        EngineLoop.Reset();
-        Environment.SetEnvironmentVariable("GAME_HOME", Path.Combine(Path.GetTempPath(), "maps_home"));
-        CGameWorld world = GameScene.Build();
-        Assert.True(GameScene.StartGame(world));
-        return world;
+        return TestWorld.Start("maps_home");
     }
 
     static CBaseMap EnterMap(int mapId)
@@ -510,5 +507,154 @@ public class MapsTests
         Assert.True(maxZ > 12f);
         EngineLoop.RunFrames(15);
         Assert.True((cam.position - role.GetPosition() - offset).magnitude < 0.1f);
+    }
+
+    // The hero (role row 1001) standing on the town, whose ground spans 20 x 20 units: the scene's
+    // ground renderers are not shipped, so one stands at each corner (the engine stand-in gives a
+    // renderer the bounds of the point where it stands).
+    static IcRole HeroInTown()
+    {
+        World();
+        CGameWorld.MainRole().InitOfflineMainRole(0);
+        EnterMap(1);
+        IcRole hero = CGameWorld.FightRole();
+        Assert.True(EngineLoop.RunUntil(() => hero.IsExist(), 300));
+        foreach (Vector3 corner in new[] { Vector3.zero, new Vector3(20f, 0, 20f) })
+        {
+            GameObject ground = new GameObject("ground");
+            ground.layer = CUtil.GroundLayer_0_31;
+            ground.transform.position = corner;
+            ground.AddComponent<MeshFilter>();
+            ground.AddComponent<MeshRenderer>();
+        }
+        return hero;
+    }
+
+    // The map window as its prefab wires it: a 400 x 400 map picture, the NPC list, the icon layer
+    // with its atlas and font, and the hero's marker.
+    static IcMapPanelManager MapPanel()
+    {
+        GameObject go = new GameObject("mappanel");
+        go.SetActive(false);
+        IcMapPanelManager panel = go.AddComponent<IcMapPanelManager>();
+        UISprite flag = Widget<UISprite>("flag", go);
+        flag.atlas = new GameObject("atlas").AddComponent<UIAtlas>();
+        SetField(panel, "m_roleFlag", flag);
+        SetField(panel, "m_texiao", Child("texiao", go));
+        UITexture picture = Widget<UITexture>("map", go);
+        picture.gameObject.AddComponent<BoxCollider>().size = new Vector3(400f, 400f, 1f);
+        SetField(panel, "m_mapTexture", picture);
+        SetField(panel, "m_assetPath", "ui/window/mappanel/npcitem");
+        SetField(panel, "m_listParent", Widget<UIGrid>("list", go).gameObject);
+        SetField(panel, "m_miniIcons", Child("icons", go));
+        SetField(panel, "m_canZhao", Child("canzhao", go).transform);
+        SetField(panel, "m_miniPlayer", Child("me", Child("players", go)).transform);
+        UILabel remain = Widget<UILabel>("remain", go);
+        remain.bitmapFont = new GameObject("font").AddComponent<UIFont>();
+        SetField(panel, "m_remainTime", remain);
+        SetField(panel, "m_mapName", Widget<UILabel>("name", go));
+        GameObject[] buttons = { Child("cur", go), Child("world", go), Child("close", go), Child("collider", go) };
+        Widget<UILabel>("Label", buttons[1]);
+        SetField(panel, "m_allButtons", buttons);
+        Widget<UILabel>("num", Child("infos", go));
+        go.SetActive(true);
+        return panel;
+    }
+
+    [Fact]
+    public void MiniMap_ShowsTheTownsNpcsFromTheTableAndWhereTheHeroStands()
+    {
+        IcRole hero = HeroInTown();
+        IcMapPanelManager panel = MapPanel();
+        Transform list = Field<GameObject>(panel, "m_listParent").transform;
+        Assert.True(EngineLoop.RunUntil(() => list.childCount > 0, 30));
+
+        Assert.Equal("Town", Field<UILabel>(panel, "m_mapName").text);
+        // data/otherdata/attrres/task/tasknpc: of the town's five, the list takes those shown
+        // everywhere or on the right (the elder, the two guards); the map those shown everywhere or
+        // on the left (the elder, the wolf), 20 picture pixels a unit, a name 20 pixels above each.
+        Assert.Equal(3, list.childCount);
+        Transform icons = Field<GameObject>(panel, "m_miniIcons").transform;
+        Assert.Equal(4, icons.childCount);
+        UISprite elder = icons.GetChild(0).GetComponent<UISprite>();
+        Assert.Equal("2001", elder.spriteName);
+        Assert.Equal(new Vector3(120f, 80f, 0f), elder.transform.localPosition);
+        UILabel elderName = icons.GetChild(1).GetComponent<UILabel>();
+        Assert.Equal("长老", elderName.text);
+        Assert.Equal(new Vector3(120f, 100f, 0f), elderName.transform.localPosition);
+        Assert.Equal(new Vector3(320f, 200f, 0f), icons.GetChild(2).localPosition);
+        // The wolf's row has no name of its own: a monster's comes from the role table.
+        UILabel wolf = icons.GetChild(3).GetComponent<UILabel>();
+        Assert.Equal("Wolf", wolf.text);
+        Assert.Equal(Color.red, wolf.color);
+
+        hero.SetPosition(new Vector3(5f, 0, 4f));
+        EngineLoop.RunFrames(1);
+        Transform me = Field<Transform>(panel, "m_miniPlayer");
+        Assert.Equal(new Vector3(100f, 80f, 0f), me.localPosition);
+    }
+
+    [Fact]
+    public void MapNpcItem_NamesTheNpcAndAClickWalksTheHeroThere()
+    {
+        IcRole hero = HeroInTown();
+        IcMapPanelManager panel = MapPanel();
+        hero.SetAttr((int)ERoleAttr.ERA_SPEED, 300);
+        hero.SetPosition(new Vector3(3f, 0, 3f));
+        // A row of the map window's NPC list, as its item prefab holds it.
+        GameObject go = Child("npcitem", Field<GameObject>(panel, "m_listParent"));
+        go.SetActive(false);
+        IcMapNpcItemUI item = go.AddComponent<IcMapNpcItemUI>();
+        UILabel name = Widget<UILabel>("name", go);
+        SetField(item, "m_name", name);
+        go.SetActive(true);
+        NPCPOSINFO wolf;
+        Assert.True(CGameWorld.GetRoleManager().GetTaskNpcPos().Get(2001, out wolf));
+        item.SetPosInfo(wolf);
+        Assert.Equal("Wolf", name.text);
+        NPCPOSINFO elder;
+        Assert.True(CGameWorld.GetRoleManager().GetTaskNpcPos().Get(3001, out elder));
+        item.SetPosInfo(elder);
+        Assert.Equal("长老", name.text);
+
+        EngineLoop.RunFrames(1);
+        go.SendMessage("OnClick");
+        Assert.True(EngineLoop.RunUntil(() =>
+        {
+            Vector3 d = hero.GetPosition() - new Vector3(6f, 0, 4f);
+            return new Vector2(d.x, d.z).magnitude < 0.5f;
+        }, 300));
+    }
+
+    [Fact]
+    public void WorldMap_EachLevelOfTheTableIsAClickAreaAndTheFlagMarksTheHerosMap()
+    {
+        HeroInTown();
+        CGameWorld.MainRole().SetSaveAttr((int)EPlayerSaveAttr.EPSA_FlyCount, 2);
+        IcMessageBox box = MessageBox();
+        GameObject go = new GameObject("worldmappanel");
+        go.SetActive(false);
+        IcWorldMapPanelManage panel = go.AddComponent<IcWorldMapPanelManage>();
+        GameObject levels = Child("levels", go);
+        SetField(panel, "m_levels", levels);
+        UISprite flag = Widget<UISprite>("flag", go);
+        SetField(panel, "m_mapFlag", flag);
+        SetField(panel, "m_ChildCloseBtn", Child("childClose", go));
+        go.SetActive(true);
+        EngineLoop.RunFrames(1);
+
+        // data/otherdata/map/maplevel: one area a level, at its place on the picture.
+        Assert.Equal(3, levels.transform.childCount);
+        Transform field = levels.transform.GetChild(1);
+        Assert.Equal("Field", field.name);
+        Assert.Equal(new Vector3(200f, 80f, 1f), field.localPosition);
+        Assert.Equal(new Vector3(120f, 80f, 1f), field.GetComponent<BoxCollider>().size);
+        Assert.Equal(new Vector3(100f, 80f, 0f), flag.transform.localPosition);
+        Assert.Equal("1001", flag.spriteName);
+
+        // A click on the field asks before going there.
+        UIEventListener.Get(field.gameObject, 1).onClickIndex(field.gameObject, 1);
+        Assert.True(box.gameObject.activeSelf);
+        Assert.Equal(string.Format(Language.Get("Tips_SureToEnter"), "Field"), box.m_content.text);
     }
 }

@@ -128,10 +128,7 @@ public class NetTests
     // The program's scene, booted and taken to the end of the resource update as the start does it.
     static CGameWorld StartWorld()
     {
-        EngineLoop.Reset();
-        Environment.SetEnvironmentVariable("GAME_HOME", Path.Combine(Path.GetTempPath(), "game-net-test"));
-        CGameWorld world = GameScene.Build();
-        Assert.True(GameScene.StartGame(world));
+        CGameWorld world = TestWorld.Start("game-net-test");
         EngineLoop.FrameSleepMs = 2;
         return world;
     }

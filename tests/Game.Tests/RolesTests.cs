@@ -15,10 +15,7 @@ public class RolesTests : IDisposable
     // skill tables from data/). The main role gets an id that fits the int ids of the fight packets.
     static IcPlayer World()
     {
-        EngineLoop.Reset();
-        Environment.SetEnvironmentVariable("GAME_HOME", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "roles_home"));
-        CGameWorld world = GameScene.Build();
-        Assert.True(GameScene.StartGame(world));
+        CGameWorld world = TestWorld.Start("roles_home");
         world.InitMainRole(5);
         return CGameWorld.MainRole();
     }

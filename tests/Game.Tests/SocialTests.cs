@@ -3,35 +3,16 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
 public class SocialTests
 {
-    // Runs a login-server command through the login connection's own bindings (CLoginNet.RegisterCmdFunction).
-    class LoginNetProbe : CLoginNet
-    {
-        public bool Receive(short cmdId, CG_CmdPacket packet)
-        {
-            RegisterCmdFunction();
-            packet.BeginRead();
-            return DoCmd(cmdId, packet);
-        }
-    }
-
     // The program's scene (start/), CGameWorld.Init as the update panel runs it once the resources
     // are ready (it makes the social, mail, guild and team managers and loads their tables), and the
     // city UI (IcCommonUIManager) that the social data reports to.
     static void World()
     {
-        EngineLoop.Reset();
-        Environment.SetEnvironmentVariable("GAME_HOME", Path.Combine(Path.GetTempPath(), "social_tests_home"));
-        Assert.True(GameScene.StartGame(GameScene.Build()));
-    }
-
-    static CG_CmdPacket Packet()
-    {
-        CG_CmdPacket packet = new CG_CmdPacket();
-        packet.BeginWrite();
-        return packet;
+        Start("social_tests_home");
     }
 
     // One friend as the login server lists it (IcFriendData.ReadCmd).
@@ -327,5 +308,166 @@ public class SocialTests
         // A rank outside the table has no rights.
         Assert.False(guild.BcanUsePower(9, EGuildPower.Guild_Zhaoshou));
         Assert.Equal("会长", guild.GetCGuildPowerData(head).m_Powername);
+    }
+
+    // A ranking row as the ranking window's prefab holds it (IcRankItem and its widgets), inactive.
+    static IcRankItem RankRow(string name, GameObject parent)
+    {
+        GameObject go = Child(name, parent);
+        go.SetActive(false);
+        IcRankItem row = go.AddComponent<IcRankItem>();
+        GameObject portrait = Child("portrait", go);
+        portrait.AddComponent<UITexture>();
+        portrait.AddComponent<UISprite>();
+        SetField(row, "m_hero_bg", portrait);
+        SetField(row, "m_rank_bg", Widget<UITexture>("flag", go));
+        SetField(row, "m_topBgTex", Widget<UITexture>("top", go));
+        SetField(row, "m_junxianSpr", Widget<UISprite>("junxian", go));
+        SetField(row, "m_VipSpr", new[] { Widget<UISprite>("vip0", go), Widget<UISprite>("vip1", go) });
+        foreach (string part in new[] { "m_guidPart", "m_OtherdPart", "m_VipLvlObj", "m_bgquan" })
+            SetField(row, part, Child(part, go));
+        foreach (string label in new[] { "m_txt_rank", "m_name", "m_Zhanli", "m_MoneyOrLvl" })
+            SetField(row, label, Widget<UILabel>(label, go));
+        return row;
+    }
+
+    // The ranking window as its prefab wires it; it opens on the level tab.
+    static IcRankingPanelManage RankingPanel()
+    {
+        GameObject go = new GameObject("rankingpanel");
+        go.SetActive(false);
+        IcRankingPanelManage panel = go.AddComponent<IcRankingPanelManage>();
+        GameObject[] tabs = new GameObject[(int)IcRankingPanelManage.Button_Type.BT_Max];
+        tabs[0] = Child("tab0", go);
+        tabs[1] = Child("tab1", go);
+        Widget<UILabel>("Label", tabs[1]);
+        SetField(panel, "m_allButtons", tabs);
+        SetField(panel, "m_leftBgTex", Widget<UITexture>("left", go));
+        SetField(panel, "m_rightBgTex", Widget<UITexture>("right", go));
+        SetField(panel, "m_myRank", Widget<UILabel>("myRank", go));
+        SetField(panel, "m_RankInfoLab", Widget<UILabel>("rankInfo", go));
+        SetField(panel, "m_NoGuildLab", Widget<UILabel>("noGuild", go));
+        SetField(panel, "m_RankInfo", Child("info", go));
+        SetField(panel, "m_allRanks", Widget<UIGrid>("ranks", go).gameObject);
+        SetField(panel, "m_TemplateItem", RankRow("item", go).gameObject);
+        IcRankItem mine = RankRow("mine", go);
+        mine.gameObject.SetActive(true);
+        SetField(panel, "m_myRankItem", mine);
+        IcRankingPanelManage.m_iOldRankIndex = -1;
+        go.SetActive(true);
+        EngineLoop.RunFrames(1);
+        return panel;
+    }
+
+    // One ranked player as the login server lists them (CRankData.ReadInfo).
+    static void WriteRank(CG_CmdPacket p, string name, short level, int zhanli, int phyle, sbyte vip)
+    {
+        p.WriteShort(1001);
+        p.WriteString(name);
+        p.WriteShort(level);
+        p.WriteInt(50000);
+        p.WriteInt(zhanli);
+        p.WriteInt(phyle);
+        p.WriteByte(vip);
+        p.WriteInt(0);
+    }
+
+    [Fact]
+    public void Rankings_TheServersListFillsTheRowsAndARowAsksForThatPlayer()
+    {
+        World();
+        // The player's own hero (role row 1001), as the map server's login reply makes it.
+        CGameWorld.GetRoleManager().InitRole(CGameWorld.MainRole(), 1001);
+        CG_CmdPacket sent = CGameWorld.GetApp().LoginNet.BeginWrite();
+        IcRankingPanelManage panel = RankingPanel();
+        Assert.Same(panel, IcCommonUIManager.Instance.RankingPanelManage);
+        // Opening the window asks the login server for the level ranking.
+        sent.BeginRead();
+        Assert.Equal(1102, sent.ReadShort());
+        Assert.Equal(106, sent.ReadSByte());
+        Assert.Equal((sbyte)IcRankingPanelManage.PAIHANG_LVL, sent.ReadSByte());
+
+        CG_CmdPacket p = Packet();
+        p.WriteByte((sbyte)EToClientMsg.Msg_Keyi_GetMessage);
+        p.WriteByte((sbyte)IcRankingPanelManage.PAIHANG_LVL);
+        p.WriteByte((sbyte)2);
+        WriteRank(p, "甲", 45, 9000, 1, 12);
+        WriteRank(p, "乙", 40, 7000, 2, 0);
+        p.WriteInt(4);          // the player's own place, from 0
+        Assert.True(new LoginNetProbe().Receive(2004, p));
+
+        // Ten rows are made; those past the list are hidden.
+        Transform ranks = Field<GameObject>(panel, "m_allRanks").transform;
+        Assert.Equal(IcRankingPanelManage.LOOK_PAIHANG_MAX, ranks.childCount);
+        IcRankItem first = ranks.GetChild(0).GetComponent<IcRankItem>();
+        IcRankItem second = ranks.GetChild(1).GetComponent<IcRankItem>();
+        Assert.True(first.gameObject.activeSelf && second.gameObject.activeSelf);
+        Assert.False(ranks.GetChild(2).gameObject.activeSelf);
+        Assert.Equal("1", Field<UILabel>(first, "m_txt_rank").text);
+        Assert.Equal("甲(" + Language.Get("TextImperialCourt") + ")", Field<UILabel>(first, "m_name").text);
+        Assert.Equal("Lv：[e58500]45[-]", Field<UILabel>(first, "m_MoneyOrLvl").text);
+        Assert.Equal(Language.Get("ZhanLi") + "：[e58500]9000[-]", Field<UILabel>(first, "m_Zhanli").text);
+        // VIP 12: the tens digit in the first sprite.
+        UISprite[] vip = Field<UISprite[]>(first, "m_VipSpr");
+        Assert.Equal("vip_01", vip[0].spriteName);
+        Assert.Equal("vip_02", vip[1].spriteName);
+        Assert.Equal("2", Field<UILabel>(second, "m_txt_rank").text);
+        Assert.Equal("乙(" + Language.Get("TextKingdom") + ")", Field<UILabel>(second, "m_name").text);
+        Assert.False(Field<GameObject>(second, "m_VipLvlObj").activeSelf);
+        Assert.Equal(string.Format(Language.Get("FormatMyRank"), 5), Field<UILabel>(panel, "m_RankInfoLab").text);
+
+        // Tapping a row's portrait asks the login server for that player's equipment.
+        EngineLoop.RunFrames(1);
+        sent = CGameWorld.GetApp().LoginNet.BeginWrite();
+        GameObject portrait = Field<GameObject>(second, "m_hero_bg");
+        UIEventListener.Get(portrait).onClick(portrait);
+        sent.BeginRead();
+        Assert.Equal(1102, sent.ReadShort());
+        Assert.Equal(CmdDefine.CSL_EVENT_PAIHANG_EQUIPBOX, sent.ReadSByte());
+        Assert.Equal("乙", sent.ReadString());
+        Assert.Equal(40, IcRoleEquipModel.m_ilvl);
+        Assert.Equal(7000, IcRoleEquipModel.m_iZhanli);
+    }
+
+    [Fact]
+    public void LookPlayer_TheLookedAtPlayerIsMadeFromTheServersDataAndShown()
+    {
+        World();
+        IcRoleEquipModel.m_ilvl = 0;
+        IcRoleEquipModel.m_iZhanli = 0;
+        // The login server's answer to a ranking row's request (IcLookPlayerData.LoadFromDb): the
+        // role type and name, the worn items, then level and fighting power.
+        CG_CmdPacket p = Packet();
+        p.WriteByte((sbyte)EToClientMsg.Msg_FuHaoPaiHangBang);
+        p.WriteShort(1001);
+        p.WriteString("乙");
+        p.WriteShort(1);
+        p.WriteInt(301);
+        p.WriteShort(0);
+        p.WriteShort(11001);    // the Iron Sword (data/otherdata/attrres/item/is_weapon)
+        p.WriteShort(0);
+        p.WriteShort(0);
+        for (int i = 0; i < (int)EAttrType.EATTR_DATA_ATTR_COUNT; i++)
+        {
+            p.WriteShort(i == (int)EAttrType.EAT_Lvl ? (short)3 : (short)0);
+        }
+        p.WriteShort(0);        // no extra attributes
+        p.WriteShort(40);
+        p.WriteInt(7000);
+        Assert.True(new LoginNetProbe().Receive(2004, p));
+
+        IcRole look = CGameWorld.GetLookPlayerData().GetPlayer();
+        Assert.Same(look, IcCommonUIManager.Instance.mCheckEquipRole);
+        Assert.Equal("乙", look.GetName());
+        Assert.Equal(1001, look.GetTypeId());
+        CIsObject sword = look.GetEquipBox().FindPetItemByPort(EEquipPart.EEP_Weapon);
+        Assert.Equal(11001, sword.m_oData.m_iID);
+        Assert.Equal(3, sword.m_oData.m_attr[(int)EAttrType.EAT_Lvl]);
+        Assert.Equal(40, IcRoleEquipModel.m_ilvl);
+        Assert.Equal(7000, IcRoleEquipModel.m_iZhanli);
+
+        // The look window opens 0.2 s later.
+        Assert.Null(CGameWorld.GetUIManager().GetWindow("lookpanel"));
+        Assert.True(EngineLoop.RunUntil(() => CGameWorld.GetUIManager().GetWindow("lookpanel") != null, 10));
     }
 }

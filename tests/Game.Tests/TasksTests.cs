@@ -1,35 +1,17 @@
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
 public class TasksTests
 {
-    // Hands a server command to the map connection's own bindings (CMapNet.RegisterCmdFunction).
-    class MapNetProbe : CMapNet
-    {
-        public bool Receive(short cmdId, CG_CmdPacket packet)
-        {
-            RegisterCmdFunction();
-            packet.BeginRead();
-            return DoCmd(cmdId, packet);
-        }
-    }
-
     // The scene as start/ builds it, with the message queue that the UI registers; then the game
     // world's Init, as the update panel runs it, loads the tables and makes the main role.
     static IcMessageQueue World()
     {
-        EngineLoop.Reset();
-        Assert.True(GameScene.StartGame(GameScene.Build()));
+        Start("tasks_tests_home");
         CGameWorld.MainRole().SetAttr((int)ERoleAttr.ERA_LEVEL, 5);
         return CGameWorld.GetUIManager().MessageQueue;
-    }
-
-    static CG_CmdPacket Packet()
-    {
-        CG_CmdPacket packet = new CG_CmdPacket();
-        packet.BeginWrite();
-        return packet;
     }
 
     static void TaskReply(EToClientMsg msg, short taskId)
@@ -46,17 +28,6 @@ public class TasksTests
         packet.WriteByte((sbyte)TaskUpDateType.ETUT_KillMonUpdateUi);
         packet.WriteShort(typeId);
         Assert.True(new MapNetProbe().Receive(CmdDefine.r2c_update_task, packet));
-    }
-
-    // A panel's inspector fields, as its prefab sets them.
-    static void SetField(object target, string name, object value)
-    {
-        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-    }
-
-    static T Widget<T>(string name) where T : Component
-    {
-        return new GameObject(name).AddComponent<T>();
     }
 
     [Fact]
@@ -289,11 +260,6 @@ public class TasksTests
         SetField(panel, "m_toVip_tip", Widget<UILabel>("ToVipTip"));
         SetField(panel, "m_charge_items", new GameObject("ChargeItems"));
         return panel;
-    }
-
-    static T Field<T>(object target, string name)
-    {
-        return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
     }
 
     [Fact]

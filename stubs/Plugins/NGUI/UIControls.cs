@@ -1,7 +1,8 @@
 // Stand-in for NGUI's controls (UIButtonColor, UIButton, UIButtonScale, UIButtonOffset,
 // UIButtonMessage, UIPlaySound, UIPlayTween, UIToggle, UIProgressBar, UISlider, UIInput,
-// UIPopupList, UITextList): each keeps its value and calls its onChange/onSubmit delegates when
-// the value changes; clicks come as the OnClick message. Nothing is drawn or played.
+// UIPopupList, UITextList): each keeps its value and calls its onChange delegates when the value
+// changes (UIInput keeps its onSubmit delegates); clicks come as the OnClick message. Nothing is
+// drawn or played.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -176,9 +177,6 @@ public class UIInput : MonoBehaviour
             EventDelegate.Execute(onChange);
         }
     }
-
-    /// <summary>What the Enter key does: calls onSubmit.</summary>
-    public void Submit() { EventDelegate.Execute(onSubmit); }
 
     void UpdateLabel()
     {

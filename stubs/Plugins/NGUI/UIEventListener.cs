@@ -130,9 +130,4 @@ public class EventDelegate
         list.Clear();
         return Add(list, callback);
     }
-
-    public static bool Remove(List<EventDelegate> list, EventDelegate del)
-    {
-        return list != null && list.Remove(del);
-    }
 }

@@ -7,7 +7,7 @@ using UnityEngine;
 public class UILabel : UIWidget
 {
     public enum Effect { None, Shadow, Outline }
-    public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
+    public enum Overflow { ShrinkContent, ResizeFreely, ResizeHeight }
 
     string mText = "";
 

@@ -88,8 +88,6 @@ public abstract class UITweener : MonoBehaviour
     }
 
     public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
-    public void SetOnFinished(EventDelegate del) { onFinished.Clear(); EventDelegate.Add(onFinished, del); }
-    public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
     public void RemoveOnFinished(EventDelegate del) { onFinished.Remove(del); }
 
     /// <summary>The object's tween of type T (added when missing), restarted forward, once.</summary>

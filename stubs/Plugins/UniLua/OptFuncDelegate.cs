@@ -1,3 +1,5 @@
+// UniLua's delegate types: the first commit's own file (src/UniLua/OptFuncDelegate.cs), moved here
+// beside the ILuaState stand-in that CSharpFunctionDelegate names; kept as it was.
 namespace UniLua
 {
   /// <summary>
