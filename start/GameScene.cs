@@ -80,6 +80,8 @@ public static class GameScene
         label.AddComponent<UILabel>();
         loading.AddComponent<IcLoading>();
         world.init = world.Init();
+        // The launcher scene's script starts the platform (its Java side and the store); no API key is known here.
+        if (world.init) PlatformScript.Instance.Init(string.Empty);
         return world.init && EngineLoop.RunUntil(() => CGameWorld.GetUIManager().MessageQueue != null, 5);
     }
 

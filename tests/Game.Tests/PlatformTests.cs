@@ -1,8 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using Xunit;
 using static TestWorld;
 
@@ -68,45 +67,70 @@ public class PlatformTests
         Assert.Equal(60, sdk.GetIntPrice(-1, 60));
     }
 
-    // The store as the game's billing code (IAPPlatform, initialised from the recharge table) sees it.
-    static IAPPlatform Store()
+    // What the game logs while a button is pressed (the Java bridge logs each call it is given).
+    static List<string> Logged(Action press)
+    {
+        List<string> log = new List<string>();
+        Application.LogCallback onLog = (text, stack, type) => log.Add(text);
+        Application.logMessageReceived += onLog;
+        press();
+        Application.logMessageReceived -= onLog;
+        return log;
+    }
+
+    // The recharge window as its prefab wires it, with the offer card (IcDiamond) that it copies
+    // once for each offer; the start has started the platform and its store.
+    [Fact]
+    public void Recharge_TheOfferButtonRecordsTheOrder_AndTheStoreDeclinesIt()
     {
         World();
-        IAPPlatform iap = PlatformScript.Instance._IAPPlatform;
-        PlatformScript.Instance.initIAP();
-        return iap;
-    }
-
-    [Fact]
-    public void Purchase_IsAnsweredUnpaid()
-    {
-        IAPPlatform iap = Store();
-        Assert.Equal(new[] { "diamond60", "growplan" }, iap.m_Controller.products.all.Select(p => p.definition.id));
-
-        PurchaseFailureReason? failed = null;
-        bool paid = false;
-        iap.onPurchaseFailedEvent += (product, reason) => failed = reason;
-        iap.onProcessPurchaseEvent += e => paid = true;
-        iap.Purchase("diamond60", "{}");
-
-        Assert.Equal(PurchaseFailureReason.PaymentDeclined, failed);
-        Assert.False(paid);
-    }
-
-    [Fact]
-    public void Purchase_RecordsTheOrderOnlyForAProductTheStoreLists()
-    {
-        Store();
+        Hero();
+        CGameWorld.GetApp().ServerId = 3;
+        GameObject card = new GameObject("money");
+        card.SetActive(false);
+        IcDiamond diamond = card.AddComponent<IcDiamond>();
+        SetField(diamond, "m_label", new[] { Widget<UILabel>("price", card), Widget<UILabel>("bonus", card), Widget<UILabel>("count", card) });
+        SetField(diamond, "m_sprite", Child("first", card));
+        SetField(diamond, "m_privilege", Widget<UiClickButton>("buy", card));
+        SetField(diamond, "m_markets", Widget<UITexture>("picture", card));
+        GameObject go = new GameObject("RechargeUI");
+        go.SetActive(false);
+        IcRecharge recharge = go.AddComponent<IcRecharge>();
+        SetField(recharge, "m_label", new[] { Widget<UILabel>("tip", go), Widget<UILabel>("exp", go), Widget<UILabel>("l2", go), Widget<UILabel>("l3", go) });
+        GameObject[] privilege = { Child("vip", go), Child("close", go) };
+        Widget<UILabel>("label", privilege[0]);
+        SetField(recharge, "m_privilege", privilege);
+        SetField(recharge, "m_markets", new[] { Child("topup", go), Child("vipinfo", go) });
+        SetField(recharge, "m_uigrid", new[] { Widget<UIGrid>("grid", go), Widget<UIGrid>("vipgrid", go) });
+        SetField(recharge, "m_textu", new[] { Widget<UITexture>("girl", go), Widget<UITexture>("stars", go) });
+        SetField(recharge, "m_buttonlabel", Widget<UILabel>("button", go));
+        SetField(recharge, "m_VipExpBar", Widget<UISlider>("bar", go));
+        SetField(recharge, "m_vipLvl", new[] { Widget<UISprite>("ones", go), Widget<UISprite>("tens", go) });
+        SetField(recharge, "m_Icmoney", diamond);
+        SetField(recharge, "m_icon", Child("icon", go));
+        SetField(recharge, "m_kuang", Child("frame", go));
+        go.SetActive(true);
+        EngineLoop.RunFrames(2);
         PlayerPrefs.DeleteKey("iap_event");
 
-        PlatformScript.Instance.purchase("diamond999", "3", "Rin");
-        Assert.Equal(string.Empty, PlayerPrefs.GetString("iap_event", string.Empty));
+        // The second card is the first offer of the recharge table.
+        Transform offer = go.transform.Find("grid/1/buy");
+        List<string> log = Logged(() => UIEventListener.Get(offer.gameObject).onClick(offer.gameObject));
 
-        PlatformScript.Instance.purchase("diamond60", "3", "Rin");
         PlatformJSON order = new PlatformJSON(MTPlatformEnc.Decrypt(PlayerPrefs.GetString("iap_event", string.Empty)));
         Assert.Equal("diamond60", order.ToString("productId"));
         Assert.Equal("3", order.ToString("serverId"));
         Assert.Equal("Rin", order.ToString("roleName"));
+        Assert.Contains("java: com.mt.platform.PlatformSingleton.showToast(Purchase failed: diamond60 - PaymentDeclined)", log);
+    }
+
+    [Fact]
+    public void Purchase_OfAProductTheStoreDoesNotListRecordsNoOrder()
+    {
+        World();
+        PlayerPrefs.DeleteKey("iap_event");
+        PlatformScript.Instance.purchase("diamond999", "3", "Rin");
+        Assert.Equal(string.Empty, PlayerPrefs.GetString("iap_event", string.Empty));
     }
 
     // The player's hero (role row 1001), named and levelled as the map server's login reply does.
@@ -141,7 +165,10 @@ public class PlatformTests
         Assert.Equal("角色名:Rin Lv12", Field<UILabel>(share, "m_name").text);
         Assert.Equal(CGameWorld.MainRole().IconSprite, Field<UISprite>(share, "m_head").spriteName);
 
-        // The claim button asks the map server to run the share award script.
+        // The share button asks the SDK's Java side to share; the claim button then asks the map
+        // server to run the share award script.
+        Assert.Contains("java: com.unity3d.player.UnityPlayer.currentActivity.OpenShare(0, 0)",
+            Logged(() => UIEventListener.Get(buttons[0], 0).onClickIndex(buttons[0], 0)));
         CG_CmdPacket sent = CGameWorld.GetApp().MapNet.BeginWrite();
         UIEventListener.Get(buttons[2], 2).onClickIndex(buttons[2], 2);
         Assert.True(buttons[0].activeSelf);
@@ -188,7 +215,8 @@ public class PlatformTests
         EngineLoop.Reset();
         VoiceRecord voice = new GameObject("voice").AddComponent<VoiceRecord>();
         EngineLoop.RunFrames(1);
-        // No Java side here: the sounds folder is the code's fallback, "/sounds".
+        // The JNI lookup of the files folder answers nothing here: the sounds folder is under the
+        // code's fallback path.
         string sounds = voice.getSoundsPath();
         string file = Path.Combine(sounds, "test-" + Guid.NewGuid().ToString("N") + ".wav");
         // A one second take at the recorder's 14000 Hz.
