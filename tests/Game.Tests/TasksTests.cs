@@ -184,6 +184,55 @@ public class TasksTests
         Assert.False(mind.activeSelf);
     }
 
+    static CG_CmdPacket HuoYueReply(EToClientMsg msg)
+    {
+        CG_CmdPacket packet = Packet();
+        packet.WriteByte((sbyte)msg);
+        return packet;
+    }
+
+    // The activity rows (huoyue.txt) and achievements (chengjiu.txt): the first open activity
+    // that is not done is the one shown; an achievement the server reports done is claimed.
+    [Fact]
+    public void HuoYue_TheNextActivityShows_AndADoneAchievementIsClaimed()
+    {
+        World();
+        IcHuoYueDataManage data = CGameWorld.GetHuoYueData();
+        MapNetProbe net = new MapNetProbe();
+        int done;
+        Assert.Equal("日常任务", data.GetNowHuoYue(out done).m_strName);
+        // 30 points, no box taken, one activity: type 1 done 5 times.
+        CG_CmdPacket all = HuoYueReply(EToClientMsg.Msg_Huoyue_SendAllHuoyueInfo);
+        all.WriteInt(30);
+        all.WriteInt(0);
+        all.WriteShort(1);
+        all.WriteShort(1);
+        all.WriteInt(5);
+        Assert.True(net.Receive(CmdDefine.r2c_chengjiu, all));
+        Assert.Equal("击杀怪物", data.GetNowHuoYue(out done).m_strName);
+
+        // One achievement: 101 done once, not claimed.
+        CG_CmdPacket init = HuoYueReply(EToClientMsg.Msg_Huoyue_InitHuoyueDefine);
+        init.WriteShort(1);
+        init.WriteShort(101);
+        init.WriteInt(1);
+        init.WriteByte((sbyte)0);
+        Assert.True(net.Receive(CmdDefine.r2c_chengjiu, init));
+        Assert.Equal("初出茅庐", data.FindAchievement(101).m_strName);
+        Assert.Equal("野狼", data.FindAchievement(701).m_TypeName[0]);
+        CG_CmdPacket sent = CGameWorld.GetApp().MapNet.BeginWrite();
+        data.GetCjAward(101);
+        sent.BeginRead();
+        Assert.Equal(CmdDefine.c2r_chengjiu, sent.ReadShort());
+        Assert.Equal((sbyte)EToClientMsg.Msg_Huoyue_ChengjiuFinishDegree_OK, sent.ReadSByte());
+        Assert.Equal(101, sent.ReadShort());
+        CG_CmdPacket ok = HuoYueReply(EToClientMsg.Msg_Huoyue_ChengjiuFinishDegree_OK);
+        ok.WriteByte((sbyte)EToClientMsg.Msg_Sys_OK);
+        ok.WriteShort(101);
+        Assert.True(net.Receive(CmdDefine.r2c_chengjiu, ok));
+        Assert.Equal(1, data.FindGetAchievement(101).m_istate);
+    }
+
     static IcIndividualWelfare WelfareRow()
     {
         GameObject go = new GameObject("WelfareRow");
