@@ -364,6 +364,17 @@ public class RolesTests : IDisposable
         Assert.Equal(8f, wolf.GetPosition().x, 1);
     }
 
+    // A tap on the ground (IcPlayer.OnGesture) walks there and puts the tap marker, effect 3 of
+    // effect.txt, just above the tapped point.
+    [Fact]
+    public void Tap_AGroundTapPutsTheTapMarkerThere()
+    {
+        IcPlayer me = OnMap();
+        me.OnGesture(new GestureParam { m_type = GestureType.Tap_Ground, m_vector3 = new Vector3(8f, 0f, 6f) });
+        IcEffectFixPosition marker = TestWorld.Field<IcEffectFixPosition>(me, "m_tapEffect");
+        Assert.Equal(new Vector3(8f, 0.1f, 6f), marker.position);
+    }
+
     // AI: a monster tapped to attack (IcPlayer.SelectedRole) is the target of the one-shot auto
     // fight (IcRoleAINew): the hero, armed and with his ordinary skill, leaves Idle to chase it and
     // stops within the skill's range (and the move's tolerance).
