@@ -152,6 +152,38 @@ public class TasksTests
         Assert.False(guide.IsInNewGuide);
     }
 
+    // A new role (level 1, guide progress 0) entering the world (Msg_Ghost_Model) starts guide 0:
+    // its step lights the joystick that the main UI window holds, and a drag there ends the step
+    // (IcGuideDragUI), which moves on to guide 1 and reports it.
+    [Fact]
+    public void Guide_ANewRoleStartsOnTheJoystickStepAndADragMovesOn()
+    {
+        World();
+        CGameWorld.MainRole().SetAttr((int)ERoleAttr.ERA_LEVEL, 1);
+        // The login screen's main UI window (loadToRoot), with the joystick its prefab holds.
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("loadToRoot/loadToRoot(Clone)") != null, 60));
+        GameObject windows = Child("windows", GameObject.Find("loadToRoot/loadToRoot(Clone)"));
+        GameObject joy = Child("joy_panel", Child("anchor_bottomLeft", windows));
+        joy.AddComponent<IcGuideDragUI>();
+        CG_CmdPacket entered = Packet();
+        entered.WriteByte((sbyte)EToClientMsg.Msg_Ghost_Model);
+        Assert.True(new MapNetProbe().Receive(CmdDefine.r2c_even, entered));
+
+        IcGuideManager guide = CGameWorld.GetGuideManager();
+        Assert.True(guide.IsInNewGuide);
+        Assert.Equal("Drag the joystick to move", guide.StGuide.m_strDialog);
+        Assert.True(EngineLoop.RunUntil(() => joy.layer == CUtil.GuideLayer_0_31, 30));
+
+        CG_CmdPacket sent = CGameWorld.GetApp().MapNet.BeginWrite();
+        joy.SendMessage("OnDrag", new Vector2(5f, 0f));
+        Assert.Equal(CUtil.UILayer_0_31, joy.layer);
+        Assert.Equal("Tap the task to walk to the Elder", guide.StGuide.m_strDialog);
+        sent.BeginRead();
+        Assert.Equal((short)MSG.MSG_KEYPASS, sent.ReadShort());
+        Assert.Equal((sbyte)KeyPassInstance.SYSTEM, sent.ReadSByte());
+        Assert.Equal(1, sent.ReadInt());
+    }
+
     [Fact]
     public void Activity_TableLoadsOnDemand_AndTheBadgeFollowsTheDayCounter()
     {
