@@ -655,6 +655,6 @@ public class MapsTests
         // A click on the field asks before going there.
         UIEventListener.Get(field.gameObject, 1).onClickIndex(field.gameObject, 1);
         Assert.True(box.gameObject.activeSelf);
-        Assert.Equal(string.Format(Language.Get("Tips_SureToEnter"), "Field"), box.m_content.text);
+        Assert.Equal("确定进入Field吗？", box.m_content.text);
     }
 }

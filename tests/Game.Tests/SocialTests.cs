@@ -180,7 +180,7 @@ public class SocialTests
         Assert.Equal(5, mail.m_oLiPin[302].m_FirstiItemNum);
         // A GM notice carries no item: its button deletes, a reward's gets.
         Assert.Equal(Language.Get("TextDelete"), mail.m_oLiPin[301].GetButtonString());
-        Assert.Equal(Language.Get("TextGet"), mail.m_oLiPin[302].GetButtonString());
+        Assert.Equal("领取", mail.m_oLiPin[302].GetButtonString());
 
         // The server confirms a claim with the mail's id.
         CG_CmdPacket claimed = Packet();
@@ -403,17 +403,17 @@ public class SocialTests
         Assert.True(first.gameObject.activeSelf && second.gameObject.activeSelf);
         Assert.False(ranks.GetChild(2).gameObject.activeSelf);
         Assert.Equal("1", Field<UILabel>(first, "m_txt_rank").text);
-        Assert.Equal("甲(" + Language.Get("TextImperialCourt") + ")", Field<UILabel>(first, "m_name").text);
+        Assert.Equal("甲(朝廷)", Field<UILabel>(first, "m_name").text);
         Assert.Equal("Lv：[e58500]45[-]", Field<UILabel>(first, "m_MoneyOrLvl").text);
-        Assert.Equal(Language.Get("ZhanLi") + "：[e58500]9000[-]", Field<UILabel>(first, "m_Zhanli").text);
+        Assert.Equal("战力：[e58500]9000[-]", Field<UILabel>(first, "m_Zhanli").text);
         // VIP 12: the tens digit in the first sprite.
         UISprite[] vip = Field<UISprite[]>(first, "m_VipSpr");
         Assert.Equal("vip_01", vip[0].spriteName);
         Assert.Equal("vip_02", vip[1].spriteName);
         Assert.Equal("2", Field<UILabel>(second, "m_txt_rank").text);
-        Assert.Equal("乙(" + Language.Get("TextKingdom") + ")", Field<UILabel>(second, "m_name").text);
+        Assert.Equal("乙(王国)", Field<UILabel>(second, "m_name").text);
         Assert.False(Field<GameObject>(second, "m_VipLvlObj").activeSelf);
-        Assert.Equal(string.Format(Language.Get("FormatMyRank"), 5), Field<UILabel>(panel, "m_RankInfoLab").text);
+        Assert.Equal("我的排名：5", Field<UILabel>(panel, "m_RankInfoLab").text);
 
         // Tapping a row's portrait asks the login server for that player's equipment.
         EngineLoop.RunFrames(1);
