@@ -1,13 +1,22 @@
 using System;
+using System.Net;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class RolesTests : IDisposable
 {
-    // The map tests log in as the server's game: the online flag is the world's, so it is put back.
+    // The map tests log in as the server's game: the online flag is the world's, so it is put back;
+    // so is the time of the last login click (CGameWorld.CanClick), kept across the clock's reset.
+    public RolesTests()
+    {
+        Dispose();
+    }
+
     public void Dispose()
     {
         CGameWorld.SetGameOnline(false);
+        typeof(CGameWorld).GetField("m_iOldClickTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
     }
 
     // The scene (start's GameScene), then the game's start as the update assistant runs it
@@ -106,6 +115,42 @@ public class RolesTests : IDisposable
         IcRole role = CGameWorld.GetRoleManager().CreateRole(typeId, id);
         CGameWorld.GetRoleManager().AddRole(role);
         return role;
+    }
+
+    // Classes: each of the four classes the create window offers (the server stand-in makes type
+    // 1001 + index) is created, enters map 1, loads as the hero and the loading window closes.
+    [Fact]
+    public void Classes_EachOfferedClassIsCreatedAndLoadsOnTheMap()
+    {
+        GameServer server = new GameServer(0, 0);
+        server.Start();
+        try
+        {
+            CGameWorld app = TestWorld.Start("roles_class_home");
+            EngineLoop.FrameSleepMs = 2;
+            for (sbyte index = 0; index < 4; index++)
+            {
+                app.UserName = "class" + index;
+                app.UserPwd = CUtil.Md5("pw");
+                Assert.True(EngineLoop.RunUntil(() =>
+                {
+                    app.LoginGame(app.UserName, app.UserPwd, IPAddress.Loopback.ToString(), server.LoginPort, 1);
+                    return app.LoginNet.GetState() != ENetState.NET_STATE_ZERO;
+                }, 100));
+                Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole, 600));
+                Assert.True(CGameWorld.GetGameHandler().CreateRole(app.UserName, index, 0, 1));
+                Assert.True(EngineLoop.RunUntil(() => app.LoginAllOk, 600));
+                Assert.Equal(1001 + index, CGameWorld.MainRole().GetTypeId());
+                Assert.True(EngineLoop.RunUntil(() => CGameWorld.MainRole().IsExist()
+                    && !CGameWorld.GetUIManager().IsShowLoading(), 300));
+                CGameWorld.GetGameHandler().LoginAgain();
+            }
+        }
+        finally
+        {
+            EngineLoop.FrameSleepMs = 0;
+            server.Stop();
+        }
     }
 
     // Roles: the manager makes a role from its table row, finds it by id and removes it.
