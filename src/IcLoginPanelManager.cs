@@ -4,8 +4,8 @@ using UnityEngine;
 /// <summary>
 /// 登录界面: the account window. It registers itself as IcCommonUIManager.LoginPanelManage, reads
 /// the server list (AccountManager, IcServerSelection.PathPointFile), keeps the chosen server as
-/// CGameWorld's ServerIp/ServerPort/ServerId for CGameWorld.LoginGame, and saves the account when
-/// the login succeeds.
+/// CGameWorld's ServerIp/ServerPort/ServerId for CGameWorld.LoginGame, logs the account in from its
+/// login button, and saves the account when the login succeeds.
 /// </summary>
 public class IcLoginPanelManager : MonoBehaviour
 {
@@ -13,6 +13,15 @@ public class IcLoginPanelManager : MonoBehaviour
     private UILabel m_userName;
     [SerializeField]
     private UILabel m_serverName;
+    //账户
+    [SerializeField]
+    private UIInput m_account;
+    //密码
+    [SerializeField]
+    private UIInput m_password;
+    //登录按钮
+    [SerializeField]
+    private GameObject m_loginButton;
 
     private AccountManager m_accountMgr = new AccountManager();
     private IcLoginServerArea m_curArea;
@@ -24,6 +33,8 @@ public class IcLoginPanelManager : MonoBehaviour
 
     void Start()
     {
+        if (m_loginButton != null)
+            UIEventListener.Get(m_loginButton).onClick += OnLoginBtn;
         if (m_accountMgr.InitServerList(IcServerSelection.PathPointFile))
         {
             UpdateServerList(null, m_accountMgr.m_account, true);
@@ -36,6 +47,21 @@ public class IcLoginPanelManager : MonoBehaviour
         {
             IcCommonUIManager.Instance.LoginPanelManage = null;
         }
+    }
+
+    private void OnLoginBtn(GameObject go)
+    {
+        if (m_account == null || string.IsNullOrEmpty(m_account.value))
+        {
+            //账户为空
+            IcMessageQueue.PushMessage(Language.Get("LOGIN_INPUT_ACCOUNT"));
+            return;
+        }
+        CGameWorld.GetApp().UserName = m_account.value;
+        CGameWorld.GetApp().UserPwd = CUtil.Md5(m_password.value);
+        CGameWorld.GetApp().LoginType = 1;
+        CGameWorld.GetApp().LoginGame(CGameWorld.GetApp().UserName, CGameWorld.GetApp().UserPwd, CGameWorld.GetApp().ServerIp,
+                                      CGameWorld.GetApp().ServerPort, CGameWorld.GetApp().ServerId);
     }
 
     public static string GetDeviceID()

@@ -146,6 +146,64 @@ public class NetTests
         }, 100));
     }
 
+    // The account window as its prefab holds it: the account and password inputs and the login
+    // button, which its Start wires; Start also chooses the server list's server.
+    static IcLoginPanelManager LoginWindow()
+    {
+        GameObject window = new GameObject("loginAccountInput");
+        IcLoginPanelManager panel = window.AddComponent<IcLoginPanelManager>();
+        TestWorld.SetField(panel, "m_account", TestWorld.Widget<UIInput>("account", window));
+        TestWorld.SetField(panel, "m_password", TestWorld.Widget<UIInput>("password", window));
+        TestWorld.SetField(panel, "m_loginButton", TestWorld.Child("login", window));
+        EngineLoop.RunFrames(1);
+        return panel;
+    }
+
+    // The player types the account and clicks the window's login button; a click closer than half
+    // a second to the last one is dropped (CGameWorld.CanClick), so it is repeated until the login
+    // connection starts.
+    static void ClickLogin(IcLoginPanelManager panel, string name, string password)
+    {
+        TestWorld.Field<UIInput>(panel, "m_account").value = name;
+        TestWorld.Field<UIInput>(panel, "m_password").value = password;
+        Assert.True(EngineLoop.RunUntil(() =>
+        {
+            TestWorld.Field<GameObject>(panel, "m_loginButton").SendMessage("OnClick");
+            return CGameWorld.GetApp().LoginNet.GetState() != ENetState.NET_STATE_ZERO;
+        }, 100));
+    }
+
+    [Fact]
+    public void LoginWindow_LogsInAnAccountAfterItsRegistrationAndRefusesAnEmptyOne()
+    {
+        CGameWorld app = StartWorld();
+        IcLoginPanelManager window = LoginWindow();
+        GameServer server = new GameServer(app.ServerPort, 0);
+        server.Start();
+        try
+        {
+            // An empty account is refused with the register window's message, and nothing is sent.
+            int messages = CGameWorld.GetUIManager().MessageQueue.GetMessageCount();
+            TestWorld.Field<GameObject>(window, "m_loginButton").SendMessage("OnClick");
+            Assert.Equal(messages + 1, CGameWorld.GetUIManager().MessageQueue.GetMessageCount());
+            Assert.Equal(ENetState.NET_STATE_ZERO, app.LoginNet.GetState());
+
+            // The register window registers the account: it sets login style 9 and logs in.
+            app.LoginType = 9;
+            Login(app, server, "newcomer", "pw");
+            Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole, 600));
+            CGameWorld.GetGameHandler().LoginAgain();
+            // The window's button logs the account in as an existing one, and the role screen comes.
+            ClickLogin(window, "newcomer", "pw");
+            Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole, 600));
+        }
+        finally
+        {
+            EngineLoop.FrameSleepMs = 0;
+            server.Stop();
+        }
+    }
+
     [Fact]
     public void Login_ReachesRoleCreationAndAWrongPasswordIsRefused()
     {

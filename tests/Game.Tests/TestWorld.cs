@@ -13,6 +13,8 @@ public static class TestWorld
     public static CGameWorld Start(string home)
     {
         EngineLoop.Reset();
+        // Time starts at 0 again, as in a new program: so does the last click's (CGameWorld.CanClick).
+        typeof(CGameWorld).GetField("m_iOldClickTime", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0f);
         Environment.SetEnvironmentVariable("GAME_HOME", Path.Combine(Path.GetTempPath(), home));
         CGameWorld world = GameScene.Build();
         Assert.True(GameScene.StartGame(world));
