@@ -460,7 +460,7 @@ public class IcGameHandler : MonoBehaviour
 		// typeIndex must be in 0..9.
 		if (typeIndex < 0 || typeIndex >= 10)
 		{
-			IcMessageQueue.PushMessage(Language.Get("LoginInError_{(sbyte) 0x3d}"));
+			IcMessageQueue.PushMessage(Language.Get("LoginInError_61"));
 			return false;
 		}
 
@@ -469,14 +469,14 @@ public class IcGameHandler : MonoBehaviour
 		// Name length is measured in the server's encoding and must be 4..16 units.
 		if( iLen < 4 || iLen > 16)
 		{
-			IcMessageQueue.PushMessage(Language.Get("LoginInError_{(sbyte) 0x3f}"));
+			IcMessageQueue.PushMessage(Language.Get("LoginInError_63"));
 			return false;
 		}
 		
 		// 屏蔽字
 		if (!CForbidName.CheckForbidName(strRoleName) || !CForbidName.CheckNameOk(strRoleName))
 		{
-			IcMessageQueue.PushMessage(Language.Get("LoginInError_{(sbyte) 0x40}"));
+			IcMessageQueue.PushMessage(Language.Get("LoginInError_64"));
 			return false;
 		}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Net;
 using UnityEngine;
 using Xunit;
@@ -202,6 +203,20 @@ public class NetTests
             EngineLoop.FrameSleepMs = 0;
             server.Stop();
         }
+    }
+
+    // Role creation refuses a class out of range, a name of the wrong length and one with a
+    // forbidden character before anything is sent, each with its text from the language table.
+    [Fact]
+    public void CreateRole_RefusalsShowTheirTexts()
+    {
+        StartWorld();
+        Assert.False(CGameWorld.GetGameHandler().CreateRole("勇士一号", 10, 0, 1));
+        Assert.False(CGameWorld.GetGameHandler().CreateRole("勇", 0, 0, 1));
+        Assert.False(CGameWorld.GetGameHandler().CreateRole("勇士 一号", 0, 0, 1));
+        Queue<string> shown = TestWorld.Field<Queue<string>>(CGameWorld.GetUIManager().MessageQueue, "mMessageQueue");
+        Assert.Equal(new[] { Language.Get("LoginInError_61"), Language.Get("LoginInError_63"), Language.Get("LoginInError_64") }, shown);
+        Assert.All(shown, text => Assert.DoesNotContain("LoginInError", text));
     }
 
     [Fact]
