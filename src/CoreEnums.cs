@@ -138,10 +138,14 @@ public enum ECmdType
     ECmd_Reward = CmdDefine.c2r_libao,
 }
 
+/// <summary>
+/// Options of the dungeon command (c2r_dungeon): leaving is the 1 that IcCommonUIManager.GoBack
+/// and LevelOk send; the auto option takes the free 0 (CmdDefine names 80 to 98 there).
+/// </summary>
 public enum EFubenOptionType
 {
-    EFubenOptionType_Leave = 0,
-    EFubenOptionType_Auto = 1,
+    EFubenOptionType_Leave = 1,
+    EFubenOptionType_Auto = 0,
 }
 
 public enum EGuildPkCmd

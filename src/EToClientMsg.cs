@@ -2,7 +2,9 @@
 /// 服务器发给客户端的消息号: the result and event codes the servers send as one sbyte after a
 /// command id (read with ReadSByte and switched on in CNetReceiver and the panels), so every value
 /// lies in -128..127. Codes that share a switch or a comparison chain have distinct values; codes
-/// that never meet may share one. Msg_Sys_OK (0) is the plain success reply.
+/// that never meet may share one. Msg_Sys_OK (0) is the plain success reply. Where CmdDefine names
+/// the same code (the consignment results, the achievement and activity codes of r2c_chengjiu), the
+/// name takes CmdDefine's constant.
 /// </summary>
 public enum EToClientMsg
 {
@@ -20,7 +22,7 @@ public enum EToClientMsg
     Msg_ChangeScene = 8,
     MSG_GUILD_COMMAND_YAOQING_GUILD_LVLLESS = 9,
     MSG_ITEM_DECOMPOSITION_REVERT = 9,
-    MSG_CONFIGMENT_GetMyItem_OK = 10,
+    MSG_CONFIGMENT_GetMyItem_OK = CmdDefine.MSG_CONFIGMENT_GetMyItem_OK,
     MSG_GUILD_COMMAND_GUILD_FULL = 10,
     MSG_GUILD_COMMAND_ZHIWEICHANGE = 11,
     MSG_ITEM_DECOMPOSITION_ALL = 11,
@@ -28,7 +30,7 @@ public enum EToClientMsg
     MSG_NOT_PK_STATE = 12,
     MSG_GUILD_COMMAND_LVLUP_EVENT = 13,
     Msg_PromotionCode_Err_Account_Same = 13,
-    MSG_CONFIGMENT_ADD_OK = 14,
+    MSG_CONFIGMENT_ADD_OK = CmdDefine.MSG_CONFIGMENT_ADD_OK,
     MSG_GUILD_COMMAND_YAOQING_GUILD_ALLOW = 14,
     MSG_GUILD_COMMAND_ALLGUILDINFO_EVENT = 15,
     Msg_Err_Already = 15,
@@ -242,16 +244,16 @@ public enum EToClientMsg
     Msg_Player_EXIT_NO_SIGN_OUT_TIIME = -86,
     Msg_ServantReturnMap = -87,
     MSG_CONFIGMENT_AUCTIONKEYS = -88,
-    Msg_Huoyue_SendAllHuoyueInfo = -89,
-    Msg_Huoyue_ChengjiuCondition_OK = -90,
+    Msg_Huoyue_SendAllHuoyueInfo = CmdDefine.UPDATE_HUOYUE_ALL,
+    Msg_Huoyue_ChengjiuCondition_OK = CmdDefine.UPDATE_CJ_ONE,
     MSG_CONFIGMENT_QURYRESULT = -91,
     MSG_CONFIGMENT_MYAUCTIONITEMS = -92,
-    Msg_Huoyue_AwardGetFlag = -93,
+    Msg_Huoyue_AwardGetFlag = CmdDefine.UPDATE_HUOYUE_AWARD,
     MSG_CONFIGMENT_ADD_AUCTIONITEMS = -94,
-    Msg_Huoyue_UpdateHuoyueInfo = -95,
-    Msg_Huoyue_ChengjiuFinishDegree_OK = -96,
+    Msg_Huoyue_UpdateHuoyueInfo = CmdDefine.UPDATE_HUOYUE_ONE,
+    Msg_Huoyue_ChengjiuFinishDegree_OK = CmdDefine.GET_CJ_AWARD,
     MSG_CONFIGMENT_CHANGEZHIBIBKEYS_KEYS = -97,
-    Msg_Huoyue_InitHuoyueDefine = -98,
+    Msg_Huoyue_InitHuoyueDefine = CmdDefine.UPDATE_CJ_ALL,
     MSG_CONFIGMENT_BUYITEMSRESULT = -99,
     __Msg_GetVipGift_Success = -100,
     MSG_INFO_DPS_RANK = -101,

@@ -428,4 +428,61 @@ public class ItemsTests
         data.SetAttr((int)EAttrType.EAT_Star, (int)EIsQuality.EIS_Legend);
         Assert.False(items.TryQiangHuaItem(601, -1, new int[] { 0, 0, 0, 0 }));
     }
+
+    // Each item request carries the sub-command CmdDefine gives its operation: a gem into an
+    // extra-attribute slot and out of it (the inlay screen), a debris compound, and the NPC shop's
+    // buy, which goes with the shop command as the other shops' buys do.
+    [Fact]
+    public void Requests_ItemOperationsAndTheNpcShopBuySendCmdDefinesCodes()
+    {
+        CItemManager items = World();
+        CG_CmdPacket p = TestWorld.Packet();
+        WriteItem(p, 12002, EIsType.EIS_Armor, 4, 0, 1, 25, 60, 1);
+        CIsObject armor = ReadOne(p);
+        armor.m_oId = 77;
+        GameObject go = new GameObject("CrystalMosaicNew");
+        go.SetActive(false);
+        IcCrystalMosaicNew inlay = go.AddComponent<IcCrystalMosaicNew>();
+        TestWorld.SetField(inlay, "m_cObj", armor);
+        CNet net = CGameWorld.GetApp().MapNet;
+
+        CG_CmdPacket sent = net.BeginWrite();
+        inlay.XiangQian(30001);
+        sent.BeginRead();
+        Assert.Equal(CmdDefine.c2r_do_item, sent.ReadShort());
+        Assert.Equal(CmdDefine.CMD_ITEM_JOINATTRSTONE, sent.ReadSByte());
+        Assert.Equal(30001, sent.ReadInt());
+        Assert.Equal(77, sent.ReadInt());
+
+        sent = net.BeginWrite();
+        inlay.ZhaiChu(1);
+        sent.BeginRead();
+        Assert.Equal(CmdDefine.c2r_do_item, sent.ReadShort());
+        Assert.Equal(CmdDefine.CMD_ITEM_DROPATTRSTONE, sent.ReadSByte());
+        Assert.Equal(77, sent.ReadInt());
+        Assert.Equal(1, sent.ReadByte());
+
+        sent = net.BeginWrite();
+        CGameWorld.MainRole().CompoundItem(new CIsItem { m_iItemID = 25001, m_eType = EIsType.EIS_ITEM_DEBRIS, m_iVNum0 = 12002 });
+        sent.BeginRead();
+        Assert.Equal(CmdDefine.c2r_do_item, sent.ReadShort());
+        Assert.Equal(CmdDefine.CMD_ITEM_COMPOUND, sent.ReadSByte());
+        Assert.Equal(25001, sent.ReadInt());
+
+        Assert.True(items.LoadNpcShop(1));
+        go = new GameObject("NpcShop");
+        go.SetActive(false);
+        IcNpcShopPanelManager shop = go.AddComponent<IcNpcShopPanelManager>();
+        TestWorld.SetField(shop, "m_iTypeId", 1);
+        TestWorld.SetField(shop, "m_pShopItem", items.GetNpcShop(1).m_oAllItem[3]);
+        sent = net.BeginWrite();
+        // The confirmation box's OK answer.
+        typeof(IcNpcShopPanelManager).GetMethod("SureBuy", System.Reflection.BindingFlags.Instance
+            | System.Reflection.BindingFlags.NonPublic).Invoke(shop, new object[] { new object[0] });
+        sent.BeginRead();
+        Assert.Equal(CmdDefine.c2r_shop_item, sent.ReadShort());
+        Assert.Equal(1, sent.ReadInt());
+        Assert.Equal(CmdDefine.SHOP_BUY, sent.ReadSByte());
+        Assert.Equal(3, sent.ReadShort());
+    }
 }
