@@ -1,6 +1,9 @@
 /// <summary>
 /// Chat channel carried in the first byte of a chat message, both ways (the numbers of
 /// CmdDefine.CHAT_CHANNEL_*). The chat rows kept by IcChatUIData hold it in LogData.m_type.
+/// The first commit's IcConfig.enumChatChannel names map here: ChatWorld World, ChatToOne Pvt,
+/// ChatGuild Union, ChatTeam Team, ChatHorse Zhou, and ChatSystem and ChatGM both System (工作室
+/// 跑马灯): the GM commands go on it, as IcMainCityManage and IcLuaUILib send them on 5.
 /// </summary>
 public enum EChatType
 {

@@ -2129,7 +2129,7 @@ public class IcGameHandler : MonoBehaviour
 		// "|N" or "|Y" suffix from the ShowPlayerVIP preference, where the default 1 gives "|N".
 		if (msg.StartsWith("/"))
 		{
-			channel = (sbyte)EChatType.EChatType_WorldBroadcast;
+			channel = (sbyte)EChatType.EChatType_System;
 		}
         else
         {

@@ -1,7 +1,9 @@
 // Stands in for the game server (login server and map server): listens on 127.0.0.1, frames
 // everything with the client's own CG_TCPSession and CG_CmdPacket, and answers the way from login
 // to the map (login, role list, role creation, role selection, map entry) with replies built from
-// what the client sent. Accounts and roles live in memory for the server's lifetime.
+// what the client sent. Accounts and roles live in memory for the server's lifetime. The accounts
+// that GAME_SERVER_GM_ACCOUNTS names (comma-separated) log in with GM power, as a real server's
+// account table gives it; the GM commands the map server gets on the chat are logged.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -78,6 +80,7 @@ public class GameServer
     public int LoginPort { get; private set; }
     public int MapPort { get; private set; }
     public int MapId { get; set; }
+    private readonly HashSet<string> m_gmAccounts;
 
     /// <summary>A port of 0 takes a free one (see LoginPort and MapPort after Start).</summary>
     public GameServer(int loginPort, int mapPort)
@@ -85,6 +88,8 @@ public class GameServer
         LoginPort = loginPort;
         MapPort = mapPort;
         MapId = PortFromSetting("GAME_SERVER_MAP_ID", 1);
+        string gm = Environment.GetEnvironmentVariable("GAME_SERVER_GM_ACCOUNTS") ?? string.Empty;
+        m_gmAccounts = new HashSet<string>(gm.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
     }
 
     public static int PortFromSetting(string name, int def)
@@ -191,6 +196,10 @@ public class GameServer
         {
             Login(s, packet);
         }
+        else if (s.IsMap && cmd == CmdDefine.c2r_chat && s.Account != null)
+        {
+            Chat(s, packet);
+        }
         else if (!s.IsMap && cmd == CmdDefine.c2l_login_server && s.Account != null)
         {
             sbyte sub = packet.ReadSByte();
@@ -262,7 +271,7 @@ public class GameServer
             account.Key = m_random.Next(1, int.MaxValue);
             reply.WriteByte((sbyte)EToClientMsg.Msg_Login_App);
             reply.WriteInt(account.Key);
-            reply.WriteByte((sbyte)0);                     // GM power
+            reply.WriteByte(m_gmAccounts.Contains(name) ? CmdDefine.GM_MAX : CmdDefine.GM_NULL);  // GM power
             for (int i = 0; i < MAX_ROLE_NUM; i++)
             {
                 Role r = account.Roles[i];
@@ -427,6 +436,29 @@ public class GameServer
         entered.WriteByte((sbyte)EToClientMsg.Msg_Ghost_Model);
         s.SendPacket(entered);
         Console.WriteLine("game server: {0} entered map {1}", r.Name, MapId);
+    }
+
+    // IcChatUIData.SendSystemChat: channel, vip level, role name, text. GM commands come on the
+    // system channel (IcGameHandler.SendChat) and only a GM's are taken.
+    private void Chat(Session s, CG_CmdPacket packet)
+    {
+        sbyte channel = packet.ReadSByte();
+        if (channel != CmdDefine.CHAT_CHANNEL_SYSTEM)
+        {
+            Console.WriteLine("game server: chat on channel {0} not answered", channel);
+            return;
+        }
+        packet.ReadSByte();
+        string role = packet.ReadString();
+        string text = packet.ReadString();
+        if (m_gmAccounts.Contains(s.Account.Name))
+        {
+            Console.WriteLine("game server: GM command of {0}: {1}", role, text);
+        }
+        else
+        {
+            Console.WriteLine("game server: GM command of {0} refused, {1} is no GM: {2}", role, s.Account.Name, text);
+        }
     }
 
     private static int Now()

@@ -134,7 +134,8 @@ public class NetTests
 
     // What the login window does: the account goes into the game world, then LoginGame. A login
     // closer than half a second to the last click is dropped (CGameWorld.CanClick), so it is
-    // repeated until the connection starts.
+    // repeated until the connection starts; the last click may be an earlier test's, stamped on a
+    // clock that has since restarted.
     static void Login(CGameWorld app, GameServer server, string name, string password)
     {
         app.UserName = name;
@@ -143,7 +144,7 @@ public class NetTests
         {
             app.LoginGame(app.UserName, app.UserPwd, IPAddress.Loopback.ToString(), server.LoginPort, 1);
             return app.LoginNet.GetState() != ENetState.NET_STATE_ZERO;
-        }, 100));
+        }, 300));
     }
 
     [Fact]
@@ -247,6 +248,43 @@ public class NetTests
         }
         finally
         {
+            EngineLoop.FrameSleepMs = 0;
+            server.Stop();
+        }
+    }
+
+    [Fact]
+    public void Gm_AnAccountTheServerNamesSendsTheCheatsPanelsGotoWithItsText()
+    {
+        Environment.SetEnvironmentVariable("GAME_SERVER_GM_ACCOUNTS", "gm1,gm2");
+        GameServer server = new GameServer(0, 0);
+        Environment.SetEnvironmentVariable("GAME_SERVER_GM_ACCOUNTS", null);
+        server.Start();
+        System.IO.TextWriter console = Console.Out;
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            CGameWorld app = StartWorld();
+            Login(app, server, "gm2", "pw");
+            Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole, 600));
+            Assert.True(CGameWorld.GetGameHandler().CreateRole("巡查使", 0, 0, 1));
+            Assert.True(EngineLoop.RunUntil(() => app.LoginAllOk, 600));
+            Assert.Equal(CmdDefine.GM_MAX, app.GMPower);
+
+            // A level 1 role may send it only as a GM; it goes on the GM (system) channel, which
+            // carries the text, and the server takes it from a GM's account. The panel checks the
+            // text as world chat, which waits 5 s from the start.
+            EngineLoop.RunUntil(() => Time.time >= 5, 300);
+            IcCheatsPanelManage.SendToServer("/goto 10 20");
+            Assert.True(EngineLoop.RunUntil(() =>
+            {
+                lock (Console.Out) return log.ToString().Contains("GM command of 巡查使: /goto 10 20");
+            }, 600));
+        }
+        finally
+        {
+            Console.SetOut(console);
             EngineLoop.FrameSleepMs = 0;
             server.Stop();
         }
