@@ -3776,7 +3776,7 @@ public class IcMainCityManage : MonoBehaviour
         CG_CmdPacket writer = mapNet.BeginWrite();
         
         writer.WriteShort((short)ECmdType.ECmd_HeroAttackChange);
-        writer.WriteByte((sbyte)EAttackModel.EAM_ATTACK);
+        writer.WriteByte((sbyte)IcRole.EAttackModel.EAM_ATTACK);
         writer.WriteInt(pet.m_iDataId);
 
         mapNet.SendNew(writer, EWaitType.EWaitTypeNone);
@@ -3796,7 +3796,7 @@ public class IcMainCityManage : MonoBehaviour
 
         CG_CmdPacket writer = mapNet.BeginWrite();
         writer.WriteShort((short)ECmdType.ECmd_HeroAttackChange);
-        writer.WriteByte((sbyte)EAttackModel.EAM_AVOID_ATTACK);
+        writer.WriteByte((sbyte)IcRole.EAttackModel.EAM_AVOID_ATTACK);
         writer.WriteInt(pet.m_iDataId);
 
         mapNet.SendNew(writer, EWaitType.EWaitTypeNone);
@@ -3816,7 +3816,7 @@ public class IcMainCityManage : MonoBehaviour
 
         CG_CmdPacket writer = mapNet.BeginWrite();
         writer.WriteShort((short)ECmdType.ECmd_HeroAttackChange);
-        writer.WriteByte((sbyte)EAttackModel.EAM_FOLLOW_HOST);
+        writer.WriteByte((sbyte)IcRole.EAttackModel.EAM_FOLLOW_HOST);
         writer.WriteInt(pet.m_iDataId);
         mapNet.SendNew(writer, EWaitType.EWaitTypeNone);
     }

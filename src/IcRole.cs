@@ -15,6 +15,18 @@ public class IcRole : CBaseCreature, IFollowTarget
         EPM_PEACE = 4,
     }
 
+    /// <summary>
+    /// The pet modes the main city's pet buttons send on the pet command (c2r_pet_command): the
+    /// CmdDefine PET_ commands that IcFujiangInfo's buttons send for the same attack, follow and
+    /// stop. The role table's attack modes are the global EAttackModel.
+    /// </summary>
+    public enum EAttackModel
+    {
+        EAM_ATTACK = CmdDefine.PET_ATTACK,
+        EAM_FOLLOW_HOST = CmdDefine.PET_FOLLOW,
+        EAM_AVOID_ATTACK = CmdDefine.PET_STOP,
+    }
+
     protected float m_bDeleteTime = float.MaxValue;                                         // 延迟删除时间
 
     private int m_aiState = -1;                                                             // AI思考状态

@@ -544,4 +544,36 @@ public class RolesTests : IDisposable
             Assert.Equal(2, servant.FindSkill(1001).m_iLevel);
         }
     }
+
+    // The role's requests carry CmdDefine's codes of their operations: the PK mode change
+    // (CHANGE_PK) and the main city's pet buttons, the PET_ commands IcFujiangInfo sends too.
+    [Fact]
+    public void Requests_PkModeAndPetButtonsSendCmdDefinesCodes()
+    {
+        IcPlayer me = World();
+        CNet net = CGameWorld.GetApp().MapNet;
+        CG_CmdPacket sent = net.BeginWrite();
+        me.UpdatePkState(4);
+        sent.BeginRead();
+        Assert.Equal(CmdDefine.c2r_attack_state, sent.ReadShort());
+        Assert.Equal(CmdDefine.CHANGE_PK, sent.ReadSByte());
+        Assert.Equal(4, sent.ReadSByte());
+
+        GameObject go = new GameObject("MainCity");
+        go.SetActive(false);
+        IcMainCityManage city = go.AddComponent<IcMainCityManage>();
+        TestWorld.SetField(city, "m_pPetSelectShow", new GameObject("petSelect"));
+        TestWorld.SetField(city, "m_oPetList", new[] { new CPetShowInfo { m_pPet = me }, new CPetShowInfo() });
+        // The buttons in order: attack, follow, stop.
+        sbyte[] codes = { CmdDefine.PET_ATTACK, CmdDefine.PET_FOLLOW, CmdDefine.PET_STOP };
+        for (int i = 0; i < codes.Length; i++)
+        {
+            sent = net.BeginWrite();
+            city.AllPetStateBdtButtonClick(null, i);
+            sent.BeginRead();
+            Assert.Equal(CmdDefine.c2r_pet_command, sent.ReadShort());
+            Assert.Equal(codes[i], sent.ReadSByte());
+            Assert.Equal(me.m_iDataId, sent.ReadInt());
+        }
+    }
 }
