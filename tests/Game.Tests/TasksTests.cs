@@ -143,8 +143,8 @@ public class TasksTests
         Assert.Equal(2, guide.StGuide.m_iId);
         Assert.Equal(1, (int)guide.GuideStep);
         sent.BeginRead();
-        Assert.Equal((short)MSG.MSG_KEYPASS, sent.ReadShort());
-        Assert.Equal((sbyte)KeyPassInstance.SYSTEM, sent.ReadSByte());
+        Assert.Equal(CmdDefine.c2r_even, sent.ReadShort());
+        Assert.Equal(CmdDefine.CSL_EVEN_YIN_DAO, sent.ReadSByte());
         Assert.Equal(2, sent.ReadInt());
 
         // Module guides below the early chain's end are not started.
