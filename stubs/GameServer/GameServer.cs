@@ -1,7 +1,9 @@
 // Stands in for the game server (login server and map server): listens on 127.0.0.1, frames
 // everything with the client's own CG_TCPSession and CG_CmdPacket, and answers the way from login
-// to the map (login, role list, role creation, role selection, map entry) with replies built from
-// what the client sent. Accounts and roles live in memory for the server's lifetime. The accounts
+// to the map (login, role list, role creation, role selection, map entry) and back to the role list
+// with replies built from what the client sent. A map entry takes over the role's old servant
+// (Msg_ReplaceOldServant), so that a client whose connections dropped re-enters the map on its next
+// login. Accounts and roles live in memory for the server's lifetime. The accounts
 // that GAME_SERVER_GM_ACCOUNTS names (comma-separated) log in with GM power, as a real server's
 // account table gives it; the GM commands the map server gets on the chat are logged.
 using System;
@@ -200,6 +202,10 @@ public class GameServer
         {
             Chat(s, packet);
         }
+        else if (s.IsMap && cmd == CmdDefine.c2r_leave_game && s.Account != null && packet.ReadSByte() == CmdDefine.LEAVEGAME_SELECT)
+        {
+            SelectAgain(s);
+        }
         else if (!s.IsMap && cmd == CmdDefine.c2l_login_server && s.Account != null)
         {
             sbyte sub = packet.ReadSByte();
@@ -272,18 +278,40 @@ public class GameServer
             reply.WriteByte((sbyte)EToClientMsg.Msg_Login_App);
             reply.WriteInt(account.Key);
             reply.WriteByte(m_gmAccounts.Contains(name) ? CmdDefine.GM_MAX : CmdDefine.GM_NULL);  // GM power
-            for (int i = 0; i < MAX_ROLE_NUM; i++)
-            {
-                Role r = account.Roles[i];
-                reply.WriteInt(r == null ? 0 : r.DataId);
-                if (r != null)
-                {
-                    WriteRoleInfo(reply, r);
-                }
-            }
-            reply.WriteInt(Now());                         // server time
+            WriteRoles(reply, account);
         }
         s.SendPacket(reply);
+    }
+
+    // IcGameHandler.ReadAllRoleInfo: each slot's data id (0 for none) and role, then server time.
+    private void WriteRoles(CG_CmdPacket reply, Account account)
+    {
+        for (int i = 0; i < MAX_ROLE_NUM; i++)
+        {
+            Role r = account.Roles[i];
+            reply.WriteInt(r == null ? 0 : r.DataId);
+            if (r != null)
+            {
+                WriteRoleInfo(reply, r);
+            }
+        }
+        reply.WriteInt(Now());                             // server time
+    }
+
+    // IcGameHandler.LoginSelectAgain (leave the map for the role list): the account's login
+    // connection gets the role list, as after a login, with no new password number.
+    private void SelectAgain(Session s)
+    {
+        Session login = m_sessions.Find(l => !l.IsMap && !l.Closed && l.Account == s.Account);
+        if (login == null)
+        {
+            Console.WriteLine("game server: {0} has no login connection for the role list", s.Account.Name);
+            return;
+        }
+        CG_CmdPacket reply = Begin(CmdDefine.r2c_login_ret);
+        reply.WriteByte((sbyte)EToClientMsg.Msg_Login_Just_Account);
+        WriteRoles(reply, s.Account);
+        login.SendPacket(reply);
     }
 
     // IcLoginRoleInfo.ReadInfo's layout.
@@ -430,6 +458,13 @@ public class GameServer
         reply.WriteInt(Now());
         reply.WriteInt(r.CreateTime);
         s.SendPacket(reply);
+
+        // This connection takes over the role's servant on the map: the client clears its buffs and
+        // companions, and from now on takes a new login of this account as a reconnect (it selects
+        // the role again and stays on the map).
+        CG_CmdPacket replace = Begin(CmdDefine.r2c_login_ret);
+        replace.WriteByte((sbyte)EToClientMsg.Msg_ReplaceOldServant);
+        s.SendPacket(replace);
 
         // The role is in the world: the client marks its login complete.
         CG_CmdPacket entered = Begin(CmdDefine.r2c_even);

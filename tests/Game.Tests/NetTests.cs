@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -358,6 +359,69 @@ public class NetTests
         finally
         {
             Console.SetOut(console);
+            EngineLoop.FrameSleepMs = 0;
+            server.Stop();
+        }
+    }
+
+    // A new account's role created and on the server's map.
+    static CGameWorld OnTheMap(GameServer server, string account, string role)
+    {
+        CGameWorld app = StartWorld();
+        Login(app, server, account, "pw");
+        Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole, 600));
+        Assert.True(CGameWorld.GetGameHandler().CreateRole(role, 0, 0, 1));
+        Assert.True(EngineLoop.RunUntil(() => app.LoginAllOk && CGameWorld.MainRole().IsExist(), 600));
+        return app;
+    }
+
+    [Fact]
+    public void Reconnect_ADroppedConnectionBringsTheHeroBackOntoTheMap()
+    {
+        GameServer server = new GameServer(0, 0);
+        server.Start();
+        try
+        {
+            CGameWorld app = OnTheMap(server, "dropped", "断线勇士");
+            CBaseMap map = CGameWorld.GetMap();
+            // The server closes both connections and listens again; the client notices, logs in
+            // again (HandleReconnect), selects its role without the role list and re-enters the map.
+            server.Stop();
+            server.Start();
+            Assert.True(EngineLoop.RunUntil(() => app.MapNet.GetState() == ENetState.NET_STATE_ZERO, 60));
+            Assert.True(EngineLoop.RunUntil(() => app.MapNet.GetState() == ENetState.NET_STATE_CONNECTED
+                && app.MapNet.m_fDisconnectLogin < 0, 600));
+            Assert.Equal(ENetState.NET_STATE_CONNECTED, app.LoginNet.GetState());
+            Assert.Equal(EGameStatusType.EGameStatusPlay, app.NextGameStatus);
+            Assert.Same(map, CGameWorld.GetMap());
+            Assert.True(CGameWorld.MainRole().IsExist());
+        }
+        finally
+        {
+            EngineLoop.FrameSleepMs = 0;
+            server.Stop();
+        }
+    }
+
+    [Fact]
+    public void SelectAgain_LeavingTheMapShowsTheRoleList()
+    {
+        GameServer server = new GameServer(0, 0);
+        server.Start();
+        try
+        {
+            CGameWorld app = OnTheMap(server, "switcher", "换角勇士");
+            // The system panel's switch-role button.
+            GameObject panel = new GameObject("systempanel");
+            panel.SetActive(false);
+            typeof(IcAccountManageUI).GetMethod("TriggerSwitchRole", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(panel.AddComponent<IcAccountManageUI>(), new object[] { null });
+            Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusSelectRole, 600));
+            Assert.Equal("换角勇士", CGameWorld.GetGameHandler().m_oRoleInfo[0].m_strName);
+            Assert.True(EngineLoop.RunUntil(() => CGameWorld.GetUIManager().GetWindow("selectaccount") != null, 60));
+        }
+        finally
+        {
             EngineLoop.FrameSleepMs = 0;
             server.Stop();
         }
