@@ -25,7 +25,9 @@ public static class GameScene
         world.AddComponent<IcGestureHandler>();
         world.AddComponent<IcGameHandler>();
         gameWorld.m_debugGizmos = world.AddComponent<IcDebugGizmos>();
-        gameWorld.m_uiManager = new GameObject("UIRoot").AddComponent<IcUIManager>();
+        GameObject uiRoot = new GameObject("UIRoot");
+        uiRoot.AddComponent<UIRoot>();
+        gameWorld.m_uiManager = uiRoot.AddComponent<IcUIManager>();
         IcSceneManager scene = new GameObject("SceneManager").AddComponent<IcSceneManager>();
         scene.m_roleRoot = Root(scene, "Roles");
         scene.m_sceneRoot = Root(scene, "Scene");
