@@ -1,6 +1,7 @@
 // The host's part: the objects that Unity's scene holds for this program, made in code (no scene
-// file is written). The game world's object is built inactive and woken once its components are on
-// it, as a scene wakes, so that CGameWorld.Awake finds its sibling components.
+// file is written). The game world's and the weather's objects are built inactive and woken once
+// their components are on them, as a scene wakes, so that CGameWorld.Awake finds its sibling
+// components and IcWeather.Awake its rain and snow.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -47,11 +48,14 @@ public static class GameScene
         scene.m_hudRoot.gameObject.AddComponent<IcHudRoot>();
         new GameObject("CmdParser").AddComponent<IcCmdParser>();
         new GameObject("AudioSystem").AddComponent<IcAudioSystem>();
-        IcWeather weather = new GameObject("Weather").AddComponent<IcWeather>();
+        GameObject weatherObject = new GameObject("Weather");
+        weatherObject.SetActive(false);
+        IcWeather weather = weatherObject.AddComponent<IcWeather>();
         weather.rain = new GameObject("Rain");
         weather.rain.transform.SetParent(weather.transform);
         weather.snow = new GameObject("Snow");
         weather.snow.transform.SetParent(weather.transform);
+        weatherObject.SetActive(true);
         SceneManager.sceneLoaded += OnSceneLoaded;
         world.SetActive(true);
         return gameWorld;
