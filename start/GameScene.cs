@@ -2,6 +2,7 @@
 // file is written). The game world's and the weather's objects are built inactive and woken once
 // their components are on them, as a scene wakes, so that CGameWorld.Awake finds its sibling
 // components and IcWeather.Awake its rain and snow.
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -62,31 +63,47 @@ public static class GameScene
     }
 
     // What the windows' prefabs would add once the boot has asked for them (no prefab is shipped,
-    // so each loads as a blank placeholder): the main UI's common UI manager, message queue and
-    // loading window under the UI root, and the end of the resource update with nothing to update, which runs
-    // CGameWorld.Init (IcUpdateAssistant.DoStartGame).
+    // so each loads as a blank placeholder): the main UI's common UI manager, with its task-state
+    // template, and message queue, with its node template, and the loading window under the UI
+    // root, and the end of the resource update with nothing to update, which runs CGameWorld.Init
+    // (IcUpdateAssistant.DoStartGame).
     public static bool StartGame(CGameWorld world)
     {
         if (!EngineLoop.RunUntil(() => CGameWorld.GetUIManager() != null
             && CGameWorld.GetUIManager().GetWindow("resourceUpdatePanel") != null, 300))
             return false;
-        GameObject commonUI = new GameObject("CommonUI");
-        commonUI.transform.SetParent(world.m_uiManager.transform);
-        commonUI.AddComponent<IcCommonUIManager>();
-        GameObject queue = new GameObject("MessageQueue");
-        queue.transform.SetParent(commonUI.transform);
-        queue.AddComponent<IcMessageQueue>();
+        // The prefabs that the scripts copy, kept out of the running scene.
+        GameObject prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        GameObject taskState = Child("TaskState", prefabs);
+        IcTaskStateUI taskStateUI = taskState.AddComponent<IcTaskStateUI>();
+        SetField(taskStateUI, "m_moveObjs", new Transform[] { Child("Step", taskState).transform });
+        SetField(taskStateUI, "m_ZiDongZhanDou", Child("ZiDongZhanDou", taskState));
+        GameObject node = Child("MessageNode", prefabs);
+        node.AddComponent<IcMessageQueueNode>().richtext = Child("Text", node).AddComponent<IcRichText>();
+
+        GameObject commonUI = Child("CommonUI", world.m_uiManager.gameObject);
+        SetField(commonUI.AddComponent<IcCommonUIManager>(), "m_taskStateTemp", taskState);
+        Child("MessageQueue", commonUI).AddComponent<IcMessageQueue>().nodeTemplate = node;
         // The loading window's script with the label it reads, which a map's preload drives.
-        GameObject loading = new GameObject("loadingui");
-        loading.transform.SetParent(commonUI.transform);
-        GameObject center = new GameObject("center");
-        center.transform.SetParent(loading.transform);
-        GameObject label = new GameObject("Label");
-        label.transform.SetParent(center.transform);
-        label.AddComponent<UILabel>();
+        GameObject loading = Child("loadingui", commonUI);
+        Child("Label", Child("center", loading)).AddComponent<UILabel>();
         loading.AddComponent<IcLoading>();
         world.init = world.Init();
         return world.init && EngineLoop.RunUntil(() => CGameWorld.GetUIManager().MessageQueue != null, 5);
+    }
+
+    // A script's field, as the prefab's inspector sets it.
+    public static void SetField(object target, string name, object value)
+    {
+        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+    }
+
+    static GameObject Child(string name, GameObject parent)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent.transform);
+        return go;
     }
 
     static Transform Root(IcSceneManager scene, string name)

@@ -146,6 +146,19 @@ public class NetTests
         }, 100));
     }
 
+    // Runs until the message queue shows the tip in one of its nodes.
+    static bool ShowsTip(string tip)
+    {
+        Transform queue = CGameWorld.GetUIManager().MessageQueue.transform;
+        return EngineLoop.RunUntil(() =>
+        {
+            for (int i = 0; i < queue.childCount; i++)
+                if (queue.GetChild(i).GetComponent<IcMessageQueueNode>().content == tip)
+                    return true;
+            return false;
+        }, 600);
+    }
+
     [Fact]
     public void Login_ReachesRoleCreationAndAWrongPasswordIsRefused()
     {
@@ -168,11 +181,10 @@ public class NetTests
 
             // Back to the login screen, as the role screens' return button does.
             CGameWorld.GetGameHandler().LoginAgain();
-            int messages = CGameWorld.GetUIManager().MessageQueue.GetMessageCount();
             Login(app, server, "tester", "wrong");
             // The refusal closes the login connection, tells the player, and the screen stays.
             Assert.True(EngineLoop.RunUntil(() => app.LoginNet.GetState() == ENetState.NET_STATE_ZERO, 600));
-            Assert.Equal(messages + 1, CGameWorld.GetUIManager().MessageQueue.GetMessageCount());
+            Assert.True(ShowsTip(Language.Get("error_login_pwd")));
             Assert.Equal(EGameStatusType.EGameStatusAccountInput, app.NextGameStatus);
         }
         finally
@@ -238,9 +250,8 @@ public class NetTests
             Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole, 600));
             // The name is taken: the server answers with a creation limit code, which is told to
             // the player, and nothing is selected.
-            int messages = CGameWorld.GetUIManager().MessageQueue.GetMessageCount();
             Assert.True(CGameWorld.GetGameHandler().CreateRole("同名角色", 0, 0, 1));
-            Assert.True(EngineLoop.RunUntil(() => CGameWorld.GetUIManager().MessageQueue.GetMessageCount() > messages, 600));
+            Assert.True(ShowsTip(Language.Get("LoginInError_" + (sbyte)EToClientMsg.Msg_LimitID_Day_Create_Limit)));
             EngineLoop.RunFrames(30);
             Assert.Equal(0, CGameWorld.GetGameHandler().m_oRoleInfo[0].m_iDataId);
             Assert.Equal(ENetState.NET_STATE_ZERO, app.MapNet.GetState());

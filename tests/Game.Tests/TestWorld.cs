@@ -47,7 +47,7 @@ public static class TestWorld
     // A panel's inspector fields, as its prefab sets them.
     public static void SetField(object target, string name, object value)
     {
-        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        GameScene.SetField(target, name, value);
     }
 
     public static T Field<T>(object target, string name)
