@@ -65,12 +65,13 @@ public static class GameScene
     // What the windows' prefabs would add once the boot has asked for them (no prefab is shipped,
     // so each loads as a blank placeholder): the main UI's common UI manager, with its task-state
     // template, and message queue, with its node template, and the loading window under the UI
-    // root, and the end of the resource update with nothing to update, which runs CGameWorld.Init
-    // (IcUpdateAssistant.DoStartGame).
+    // root; and the resource-update window's IcUpdateAssistant, whose update check ends in
+    // DoStartGame, which runs CGameWorld.Init.
     public static bool StartGame(CGameWorld world)
     {
         if (!EngineLoop.RunUntil(() => CGameWorld.GetUIManager() != null
-            && CGameWorld.GetUIManager().GetWindow("resourceUpdatePanel") != null, 300))
+            && CGameWorld.GetUIManager().GetWindow("resourceUpdatePanel") != null
+            && CGameWorld.GetUIManager().GetWindow("resourceUpdatePanel").IsLoaded(), 300))
             return false;
         // The prefabs that the scripts copy, kept out of the running scene.
         GameObject prefabs = new GameObject("Prefabs");
@@ -89,8 +90,13 @@ public static class GameScene
         GameObject loading = Child("loadingui", commonUI);
         Child("Label", Child("center", loading)).AddComponent<UILabel>();
         loading.AddComponent<IcLoading>();
-        world.init = world.Init();
-        return world.init && EngineLoop.RunUntil(() => CGameWorld.GetUIManager().MessageQueue != null, 5);
+
+        GameObject update = CGameWorld.GetUIManager().GetWindow("resourceUpdatePanel").transform.GetChild(0).gameObject;
+        IcUpdateAssistant assistant = update.AddComponent<IcUpdateAssistant>();
+        SetField(assistant, "detail", Child("detail", update).AddComponent<UILabel>());
+        SetField(assistant, "tip", Child("tip", update).AddComponent<UILabel>());
+        SetField(assistant, "progress", Child("progress", update).AddComponent<UISlider>());
+        return EngineLoop.RunUntil(() => world.init && CGameWorld.GetUIManager().MessageQueue != null, 300);
     }
 
     // A script's field, as the prefab's inspector sets it.

@@ -1,4 +1,5 @@
-// The host's part: builds the scene, then runs the engine stand-in's frame loop headless until
+// The host's part: builds the scene, lets the resource update's check start the game
+// (GameScene.StartGame), then runs the engine stand-in's frame loop headless until
 // GAME_FRAMES frames have run (default 300) or the game quits. With GAME_ACCOUNT set, the game logs
 // in as the login windows would have it (GAME_PASSWORD, and GAME_ROLE for a new role's name), at the
 // server that the shipped server list names, and goes on to the map.
@@ -13,6 +14,8 @@ public static class Program
         if (!int.TryParse(Environment.GetEnvironmentVariable("GAME_FRAMES"), out frames))
             frames = 300;
         CGameWorld world = GameScene.Build();
+        if (!GameScene.StartGame(world))
+            return 1;
         string account = Environment.GetEnvironmentVariable("GAME_ACCOUNT");
         if (!string.IsNullOrEmpty(account))
         {
@@ -29,8 +32,6 @@ public static class Program
     // LoginGame connects; then a new role is created, or the first role of the list is selected.
     static bool EnterMap(CGameWorld app, string account, string password, string roleName)
     {
-        if (!GameScene.StartGame(app))
-            return false;
         AccountManager accounts = new AccountManager();
         int index;
         AccountData server = accounts.InitServerList(IcServerSelection.PathPointFile)
