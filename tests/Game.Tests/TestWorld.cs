@@ -12,11 +12,20 @@ public static class TestWorld
     // folder of the given name.
     public static CGameWorld Start(string home)
     {
-        EngineLoop.Reset();
-        Environment.SetEnvironmentVariable("GAME_HOME", Path.Combine(Path.GetTempPath(), home));
+        Reset(home);
         CGameWorld world = GameScene.Build();
         Assert.True(GameScene.StartGame(world));
         return world;
+    }
+
+    // A new run: the engine's objects and clock start again (EngineLoop.Reset), and so does the
+    // game's last click time, which CGameWorld.CanClick compares with the clock; GAME_HOME is a
+    // temporary folder of the given name.
+    public static void Reset(string home)
+    {
+        EngineLoop.Reset();
+        typeof(CGameWorld).GetField("m_iOldClickTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
+        Environment.SetEnvironmentVariable("GAME_HOME", Path.Combine(Path.GetTempPath(), home));
     }
 
     // A packet to write a server reply into.
