@@ -96,7 +96,11 @@ public static class GameScene
         SetField(assistant, "detail", Child("detail", update).AddComponent<UILabel>());
         SetField(assistant, "tip", Child("tip", update).AddComponent<UILabel>());
         SetField(assistant, "progress", Child("progress", update).AddComponent<UISlider>());
-        return EngineLoop.RunUntil(() => world.init && CGameWorld.GetUIManager().MessageQueue != null, 300);
+        if (!EngineLoop.RunUntil(() => world.init && CGameWorld.GetUIManager().MessageQueue != null, 300))
+            return false;
+        // The launcher scene's script starts the platform (its Java side and the store); no API key is known here.
+        PlatformScript.Instance.Init(string.Empty);
+        return true;
     }
 
     // A script's field, as the prefab's inspector sets it.

@@ -1,13 +1,22 @@
 using System;
+using System.Net;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class RolesTests : IDisposable
 {
-    // The map tests log in as the server's game: the online flag is the world's, so it is put back.
+    // The map tests log in as the server's game: the online flag is the world's, so it is put back;
+    // so is the time of the last login click (CGameWorld.CanClick), kept across the clock's reset.
+    public RolesTests()
+    {
+        Dispose();
+    }
+
     public void Dispose()
     {
         CGameWorld.SetGameOnline(false);
+        typeof(CGameWorld).GetField("m_iOldClickTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
     }
 
     // The scene (start's GameScene), then the game's start as the update assistant runs it
@@ -106,6 +115,42 @@ public class RolesTests : IDisposable
         IcRole role = CGameWorld.GetRoleManager().CreateRole(typeId, id);
         CGameWorld.GetRoleManager().AddRole(role);
         return role;
+    }
+
+    // Classes: each of the four classes the create window offers (the server stand-in makes type
+    // 1001 + index) is created, enters map 1, loads as the hero and the loading window closes.
+    [Fact]
+    public void Classes_EachOfferedClassIsCreatedAndLoadsOnTheMap()
+    {
+        GameServer server = new GameServer(0, 0);
+        server.Start();
+        try
+        {
+            CGameWorld app = TestWorld.Start("roles_class_home");
+            EngineLoop.FrameSleepMs = 2;
+            for (sbyte index = 0; index < 4; index++)
+            {
+                app.UserName = "class" + index;
+                app.UserPwd = CUtil.Md5("pw");
+                Assert.True(EngineLoop.RunUntil(() =>
+                {
+                    app.LoginGame(app.UserName, app.UserPwd, IPAddress.Loopback.ToString(), server.LoginPort, 1);
+                    return app.LoginNet.GetState() != ENetState.NET_STATE_ZERO;
+                }, 100));
+                Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole, 600));
+                Assert.True(CGameWorld.GetGameHandler().CreateRole(app.UserName, index, 0, 1));
+                Assert.True(EngineLoop.RunUntil(() => app.LoginAllOk, 600));
+                Assert.Equal(1001 + index, CGameWorld.MainRole().GetTypeId());
+                Assert.True(EngineLoop.RunUntil(() => CGameWorld.MainRole().IsExist()
+                    && !CGameWorld.GetUIManager().IsShowLoading(), 300));
+                CGameWorld.GetGameHandler().LoginAgain();
+            }
+        }
+        finally
+        {
+            EngineLoop.FrameSleepMs = 0;
+            server.Stop();
+        }
     }
 
     // Roles: the manager makes a role from its table row, finds it by id and removes it.
@@ -364,6 +409,17 @@ public class RolesTests : IDisposable
         Assert.Equal(8f, wolf.GetPosition().x, 1);
     }
 
+    // A tap on the ground (IcPlayer.OnGesture) walks there and puts the tap marker, effect 3 of
+    // effect.txt, just above the tapped point.
+    [Fact]
+    public void Tap_AGroundTapPutsTheTapMarkerThere()
+    {
+        IcPlayer me = OnMap();
+        me.OnGesture(new GestureParam { m_type = GestureType.Tap_Ground, m_vector3 = new Vector3(8f, 0f, 6f) });
+        IcEffectFixPosition marker = TestWorld.Field<IcEffectFixPosition>(me, "m_tapEffect");
+        Assert.Equal(new Vector3(8f, 0.1f, 6f), marker.position);
+    }
+
     // AI: a monster tapped to attack (IcPlayer.SelectedRole) is the target of the one-shot auto
     // fight (IcRoleAINew): the hero, armed and with his ordinary skill, leaves Idle to chase it and
     // stops within the skill's range (and the move's tolerance).
@@ -542,6 +598,38 @@ public class RolesTests : IDisposable
             Assert.Equal(2, servant.GetAttr((int)ERoleAttr.ERA_STAR));
             Assert.Equal(250, servant.GetAttr((int)ERoleAttr.ERA_HP));
             Assert.Equal(2, servant.FindSkill(1001).m_iLevel);
+        }
+    }
+
+    // The role's requests carry CmdDefine's codes of their operations: the PK mode change
+    // (CHANGE_PK) and the main city's pet buttons, the PET_ commands IcFujiangInfo sends too.
+    [Fact]
+    public void Requests_PkModeAndPetButtonsSendCmdDefinesCodes()
+    {
+        IcPlayer me = World();
+        CNet net = CGameWorld.GetApp().MapNet;
+        CG_CmdPacket sent = net.BeginWrite();
+        me.UpdatePkState(4);
+        sent.BeginRead();
+        Assert.Equal(CmdDefine.c2r_attack_state, sent.ReadShort());
+        Assert.Equal(CmdDefine.CHANGE_PK, sent.ReadSByte());
+        Assert.Equal(4, sent.ReadSByte());
+
+        GameObject go = new GameObject("MainCity");
+        go.SetActive(false);
+        IcMainCityManage city = go.AddComponent<IcMainCityManage>();
+        TestWorld.SetField(city, "m_pPetSelectShow", new GameObject("petSelect"));
+        TestWorld.SetField(city, "m_oPetList", new[] { new CPetShowInfo { m_pPet = me }, new CPetShowInfo() });
+        // The buttons in order: attack, follow, stop.
+        sbyte[] codes = { CmdDefine.PET_ATTACK, CmdDefine.PET_FOLLOW, CmdDefine.PET_STOP };
+        for (int i = 0; i < codes.Length; i++)
+        {
+            sent = net.BeginWrite();
+            city.AllPetStateBdtButtonClick(null, i);
+            sent.BeginRead();
+            Assert.Equal(CmdDefine.c2r_pet_command, sent.ReadShort());
+            Assert.Equal(codes[i], sent.ReadSByte());
+            Assert.Equal(me.m_iDataId, sent.ReadInt());
         }
     }
 }

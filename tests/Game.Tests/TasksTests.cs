@@ -143,13 +143,45 @@ public class TasksTests
         Assert.Equal(2, guide.StGuide.m_iId);
         Assert.Equal(1, (int)guide.GuideStep);
         sent.BeginRead();
-        Assert.Equal((short)MSG.MSG_KEYPASS, sent.ReadShort());
-        Assert.Equal((sbyte)KeyPassInstance.SYSTEM, sent.ReadSByte());
+        Assert.Equal(CmdDefine.c2r_even, sent.ReadShort());
+        Assert.Equal(CmdDefine.CSL_EVEN_YIN_DAO, sent.ReadSByte());
         Assert.Equal(2, sent.ReadInt());
 
         // Module guides below the early chain's end are not started.
         guide.SetLaterGuide(NewGuideModule.EGM_Task2Finish);
         Assert.False(guide.IsInNewGuide);
+    }
+
+    // A new role (level 1, guide progress 0) entering the world (Msg_Ghost_Model) starts guide 0:
+    // its step lights the joystick that the main UI window holds, and a drag there ends the step
+    // (IcGuideDragUI), which moves on to guide 1 and reports it.
+    [Fact]
+    public void Guide_ANewRoleStartsOnTheJoystickStepAndADragMovesOn()
+    {
+        World();
+        CGameWorld.MainRole().SetAttr((int)ERoleAttr.ERA_LEVEL, 1);
+        // The login screen's main UI window (loadToRoot), with the joystick its prefab holds.
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("loadToRoot/loadToRoot(Clone)") != null, 60));
+        GameObject windows = Child("windows", GameObject.Find("loadToRoot/loadToRoot(Clone)"));
+        GameObject joy = Child("joy_panel", Child("anchor_bottomLeft", windows));
+        joy.AddComponent<IcGuideDragUI>();
+        CG_CmdPacket entered = Packet();
+        entered.WriteByte((sbyte)EToClientMsg.Msg_Ghost_Model);
+        Assert.True(new MapNetProbe().Receive(CmdDefine.r2c_even, entered));
+
+        IcGuideManager guide = CGameWorld.GetGuideManager();
+        Assert.True(guide.IsInNewGuide);
+        Assert.Equal("Drag the joystick to move", guide.StGuide.m_strDialog);
+        Assert.True(EngineLoop.RunUntil(() => joy.layer == CUtil.GuideLayer_0_31, 30));
+
+        CG_CmdPacket sent = CGameWorld.GetApp().MapNet.BeginWrite();
+        joy.SendMessage("OnDrag", new Vector2(5f, 0f));
+        Assert.Equal(CUtil.UILayer_0_31, joy.layer);
+        Assert.Equal("Tap the task to walk to the Elder", guide.StGuide.m_strDialog);
+        sent.BeginRead();
+        Assert.Equal((short)MSG.MSG_KEYPASS, sent.ReadShort());
+        Assert.Equal((sbyte)KeyPassInstance.SYSTEM, sent.ReadSByte());
+        Assert.Equal(1, sent.ReadInt());
     }
 
     [Fact]
@@ -182,6 +214,55 @@ public class TasksTests
         CGameWorld.MainRole().SetAttr((int)ERoleAttr.ERA_LEVEL, 9);
         button.GetActiveInfo(trial, true);
         Assert.False(mind.activeSelf);
+    }
+
+    static CG_CmdPacket HuoYueReply(EToClientMsg msg)
+    {
+        CG_CmdPacket packet = Packet();
+        packet.WriteByte((sbyte)msg);
+        return packet;
+    }
+
+    // The activity rows (huoyue.txt) and achievements (chengjiu.txt): the first open activity
+    // that is not done is the one shown; an achievement the server reports done is claimed.
+    [Fact]
+    public void HuoYue_TheNextActivityShows_AndADoneAchievementIsClaimed()
+    {
+        World();
+        IcHuoYueDataManage data = CGameWorld.GetHuoYueData();
+        MapNetProbe net = new MapNetProbe();
+        int done;
+        Assert.Equal("日常任务", data.GetNowHuoYue(out done).m_strName);
+        // 30 points, no box taken, one activity: type 1 done 5 times.
+        CG_CmdPacket all = HuoYueReply(EToClientMsg.Msg_Huoyue_SendAllHuoyueInfo);
+        all.WriteInt(30);
+        all.WriteInt(0);
+        all.WriteShort(1);
+        all.WriteShort(1);
+        all.WriteInt(5);
+        Assert.True(net.Receive(CmdDefine.r2c_chengjiu, all));
+        Assert.Equal("击杀怪物", data.GetNowHuoYue(out done).m_strName);
+
+        // One achievement: 101 done once, not claimed.
+        CG_CmdPacket init = HuoYueReply(EToClientMsg.Msg_Huoyue_InitHuoyueDefine);
+        init.WriteShort(1);
+        init.WriteShort(101);
+        init.WriteInt(1);
+        init.WriteByte((sbyte)0);
+        Assert.True(net.Receive(CmdDefine.r2c_chengjiu, init));
+        Assert.Equal("初出茅庐", data.FindAchievement(101).m_strName);
+        Assert.Equal("野狼", data.FindAchievement(701).m_TypeName[0]);
+        CG_CmdPacket sent = CGameWorld.GetApp().MapNet.BeginWrite();
+        data.GetCjAward(101);
+        sent.BeginRead();
+        Assert.Equal(CmdDefine.c2r_chengjiu, sent.ReadShort());
+        Assert.Equal((sbyte)EToClientMsg.Msg_Huoyue_ChengjiuFinishDegree_OK, sent.ReadSByte());
+        Assert.Equal(101, sent.ReadShort());
+        CG_CmdPacket ok = HuoYueReply(EToClientMsg.Msg_Huoyue_ChengjiuFinishDegree_OK);
+        ok.WriteByte((sbyte)EToClientMsg.Msg_Sys_OK);
+        ok.WriteShort(101);
+        Assert.True(net.Receive(CmdDefine.r2c_chengjiu, ok));
+        Assert.Equal(1, data.FindGetAchievement(101).m_istate);
     }
 
     static IcIndividualWelfare WelfareRow()
