@@ -103,6 +103,18 @@ public static class GameScene
         return true;
     }
 
+    // The hero is loaded once the main role exists (its model is in) and stands on the map's grid.
+    public static bool HeroLoaded()
+    {
+        IcPlayer hero = CGameWorld.MainRole();
+        CBaseMap map = CGameWorld.GetMap();
+        if (hero == null || !hero.IsExist() || map == null || map.GetGridGraph() == null)
+            return false;
+        int x, z;
+        CGameWorld.GetSceneManager().GetServerPosition(hero.GetPosition(), out x, out z);
+        return map.GetGridGraph().IsInBound(x, z);
+    }
+
     // A script's field, as the prefab's inspector sets it.
     public static void SetField(object target, string name, object value)
     {

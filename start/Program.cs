@@ -54,9 +54,11 @@ public static class Program
             CGameWorld.GetGameHandler().CreateRole(roleName, 2, 0, 1);
         else
             CGameWorld.GetGameHandler().SelectRole(0);
-        if (!EngineLoop.RunUntil(() => app.LoginAllOk, 900))
+        if (!EngineLoop.RunUntil(() => app.LoginAllOk && GameScene.HeroLoaded(), 900))
             return false;
-        IcLog.Log(string.Format("start: {0} entered map {1}", CGameWorld.MainRole().GetName(), CGameWorld.MainRole().m_iMapId));
+        IcPlayer hero = CGameWorld.MainRole();
+        IcLog.Log(string.Format("start: {0} entered map {1} at ({2}, {3})", hero.GetName(), hero.m_iMapId,
+            hero.GetPosition().x, hero.GetPosition().z));
         return true;
     }
 }

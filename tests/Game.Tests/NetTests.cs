@@ -134,8 +134,7 @@ public class NetTests
 
     // What the login window does: the account goes into the game world, then LoginGame. A login
     // closer than half a second to the last click is dropped (CGameWorld.CanClick), so it is
-    // repeated until the connection starts; the last click may be an earlier test's, stamped on a
-    // clock that has since restarted.
+    // repeated until the connection starts.
     static void Login(CGameWorld app, GameServer server, string name, string password)
     {
         app.UserName = name;
@@ -144,7 +143,7 @@ public class NetTests
         {
             app.LoginGame(app.UserName, app.UserPwd, IPAddress.Loopback.ToString(), server.LoginPort, 1);
             return app.LoginNet.GetState() != ENetState.NET_STATE_ZERO;
-        }, 300));
+        }, 100));
     }
 
     // Runs until the message queue shows the tip in one of its nodes.
@@ -207,15 +206,15 @@ public class NetTests
             Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole, 600));
             Assert.True(CGameWorld.GetGameHandler().CreateRole("勇士一号", 2, 0, 1));
             // Creation selects the role, the login server sends the client to the map server, and
-            // the map login puts the main role on the map.
-            Assert.True(EngineLoop.RunUntil(() => app.LoginAllOk, 600));
+            // the map login puts the main role on the map, where the hero loads.
+            Assert.True(EngineLoop.RunUntil(() => app.LoginAllOk && GameScene.HeroLoaded(), 600));
             Assert.Equal("勇士一号", CGameWorld.MainRole().GetName());
             Assert.Equal(CmdDefine.ROLE_TYPE_BEGIN_ID + 2, CGameWorld.MainRole().GetTypeId());
             Assert.Equal(server.MapId, CGameWorld.MainRole().m_iMapId);
             Assert.Equal(EGameStatusType.EGameStatusPlay, app.NextGameStatus);
 
             // Back to the login screen: the role list holds the role, and selecting it enters the
-            // map again.
+            // map again, where the hero loads.
             CGameWorld.GetGameHandler().LoginAgain();
             Login(app, server, "hero", "pw");
             Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusSelectRole, 600));
@@ -223,7 +222,7 @@ public class NetTests
             Assert.Equal("勇士一号", info.m_strName);
             Assert.Equal(0, CGameWorld.GetGameHandler().m_oRoleInfo[1].m_iDataId);
             Assert.True(CGameWorld.GetGameHandler().SelectRole(0));
-            Assert.True(EngineLoop.RunUntil(() => app.LoginAllOk, 600));
+            Assert.True(EngineLoop.RunUntil(() => app.LoginAllOk && GameScene.HeroLoaded(), 600));
             Assert.Equal(info.m_iDataId, CGameWorld.MainRole().m_iDataId);
         }
         finally
