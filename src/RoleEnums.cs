@@ -484,7 +484,7 @@ public enum eSpriteSnapShotFlag
 
 public enum ERoleEquipType
 {
-    Horse = 3,
+    Horse = 6,
 }
 
 public enum ISROLEEQUIP_POS

@@ -159,6 +159,24 @@ public class NetTests
         }, 600);
     }
 
+    // The role screen's window once loaded, with the IcRoleSelected and the eight buttons (three
+    // roles, delete, enter, three cancels) with their labels that its prefab holds; its Start has run.
+    static GameObject[] RoleScreenButtons()
+    {
+        IcWindow window = null;
+        Assert.True(EngineLoop.RunUntil(() => (window = CGameWorld.GetUIManager().GetWindow("selectaccount")) != null
+            && window.IsLoaded(), 60));
+        GameObject panel = window.transform.GetChild(0).gameObject;
+        IcRoleSelected screen = panel.AddComponent<IcRoleSelected>();
+        GameObject[] buttons = new GameObject[8];
+        for (int i = 0; i < buttons.Length; i++)
+            TestWorld.Widget<UILabel>("Label", buttons[i] = TestWorld.Child("button" + i, panel));
+        TestWorld.SetField(screen, "m_allButtons", buttons);
+        EngineLoop.RunFrames(1);
+        Assert.Same(screen, IcCommonUIManager.Instance.RoleSelectedManage);
+        return buttons;
+    }
+
     [Fact]
     public void Login_ReachesRoleCreationAndAWrongPasswordIsRefused()
     {
@@ -213,15 +231,15 @@ public class NetTests
             Assert.Equal(server.MapId, CGameWorld.MainRole().m_iMapId);
             Assert.Equal(EGameStatusType.EGameStatusPlay, app.NextGameStatus);
 
-            // Back to the login screen: the role list holds the role, and selecting it enters the
-            // map again, where the hero loads.
+            // Back to the login screen: the role list holds the role, the role screen starts on
+            // it, and its enter button selects it: the hero enters the map again.
             CGameWorld.GetGameHandler().LoginAgain();
             Login(app, server, "hero", "pw");
             Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusSelectRole, 600));
             IcLoginRoleInfo info = CGameWorld.GetGameHandler().m_oRoleInfo[0];
             Assert.Equal("勇士一号", info.m_strName);
             Assert.Equal(0, CGameWorld.GetGameHandler().m_oRoleInfo[1].m_iDataId);
-            Assert.True(CGameWorld.GetGameHandler().SelectRole(0));
+            RoleScreenButtons()[4].SendMessage("OnClick");
             Assert.True(EngineLoop.RunUntil(() => app.LoginAllOk && GameScene.HeroLoaded(), 600));
             Assert.Equal(info.m_iDataId, CGameWorld.MainRole().m_iDataId);
         }
