@@ -482,9 +482,11 @@ public enum eSpriteSnapShotFlag
     SpriteSnapShotFlag_sTarget = 1 << 3,
 }
 
+/// <summary>Horse + 1 sizes a role show's equipment columns (CRoleManager.InitRoleShow): the seven
+/// show slots that IcRole.ReadShow and SetShowType index.</summary>
 public enum ERoleEquipType
 {
-    Horse = 3,
+    Horse = 6,
 }
 
 public enum ISROLEEQUIP_POS

@@ -153,6 +153,42 @@ public class RolesTests : IDisposable
         }
     }
 
+    // Other players: a player of row 1002 coming into sight (server 1003, begin see) reads its
+    // seven show parts (a part left 0 takes the role show's default) and loads.
+    [Fact]
+    public void Players_AnotherPlayerComesIntoSightWithItsShowParts()
+    {
+        OnMap();
+        CG_CmdPacket cmd = TestWorld.Packet();
+        cmd.WriteByte((sbyte)1);
+        cmd.WriteInt(300);
+        cmd.WriteShort(1002);
+        cmd.WriteShort(8);
+        cmd.WriteShort(4);
+        cmd.WriteByte((sbyte)0);
+        cmd.WriteByte((sbyte)0);
+        cmd.WriteInt(0);
+        cmd.WriteByte((sbyte)0);
+        cmd.WriteByte((sbyte)0);
+        cmd.WriteInt(3001);
+        cmd.WriteShort(2);
+        cmd.WriteInt(12);
+        cmd.WriteInt(0);
+        cmd.WriteString("Other");
+        for (int part = 0; part < 7; part++)
+        {
+            cmd.WriteShort((short)(part == 0 ? 11001 : 0));
+            cmd.WriteByte((sbyte)0);
+        }
+        cmd.WriteByte((sbyte)0);
+        Assert.True(new MapNetProbe().Receive(CmdDefine.r2c_begin_see, cmd));
+
+        IcRole other = CGameWorld.GetRoleManager().GetRole(300);
+        Assert.Equal("Other", other.GetName());
+        Assert.Equal(new[] { 11001, 0, 0, 0, 0, 0, 0 }, other.m_showType);
+        Assert.True(EngineLoop.RunUntil(() => other.IsExist(), 60));
+    }
+
     // Roles: the manager makes a role from its table row, finds it by id and removes it.
     [Fact]
     public void Roles_TableRolesAreCreatedFoundAndRemoved()
