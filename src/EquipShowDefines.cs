@@ -1,6 +1,7 @@
 /// <summary>
 /// Appearance slot of a role (IcEquipManager keeps 7 of them, 0..6; TEquipNode.equipPart and
-/// IcEquipment.m_ePart hold one). Slots 0, 2 and 4 are the skinned hair, body and foot meshes.
+/// IcEquipment.m_ePart hold one). Slots 0, 2 and 4 are the skinned hair, body and foot meshes;
+/// slot 5 holds the ride (or a spirit).
 /// The parts from IPART_TAIL on are attached to other parts' nodes and have no slot of their own.
 /// </summary>
 public enum eAvatarCombine
@@ -8,8 +9,8 @@ public enum eAvatarCombine
     IPART_WEAPON_RIGHT = 1,
     IPART_WEAPON_LEFT = 3,
     IPART_SWORD = 5,
-    IPART_HORSE = 6,
-    IPART_TAIL,
+    IPART_HORSE = 5,
+    IPART_TAIL = 7,
     IPART_WEAPON_BACK,
     IPART_BAG,
 }

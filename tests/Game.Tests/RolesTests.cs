@@ -189,6 +189,29 @@ public class RolesTests : IDisposable
         Assert.True(EngineLoop.RunUntil(() => other.IsExist(), 60));
     }
 
+    // Mounts: the server's show type (1037) puts the mount model 20001 on the hero's ride part 5;
+    // it loads from the equipment table as the hero's ride.
+    [Fact]
+    public void Mounts_TheServersRidePartMountsTheHero()
+    {
+        IcPlayer me = OnMap();
+        // The hero's model prefab carries the actor whose center node the ride hangs on.
+        Assert.True(EngineLoop.RunUntil(() => me.GetEquipManager() != null, 30));
+        IcActor actor = me.GetGameObject().AddComponent<IcActor>();
+        actor.m_node[(int)eActorNode.center] = TestWorld.Child("m_center", me.GetGameObject());
+        me.GetEquipManager().Initialize(actor);
+
+        CG_CmdPacket cmd = TestWorld.Packet();
+        cmd.WriteInt((int)me.m_iId);
+        cmd.WriteByte((sbyte)5);
+        cmd.WriteShort(20001);
+        cmd.WriteByte((sbyte)0);
+        Assert.True(new MapNetProbe().Receive(CmdDefine.r2c_show_type, cmd));
+
+        Assert.True(EngineLoop.RunUntil(() => me.HasRide(), 30));
+        Assert.Equal(20001, me.GetRide().m_equipTypeId);
+    }
+
     // Roles: the manager makes a role from its table row, finds it by id and removes it.
     [Fact]
     public void Roles_TableRolesAreCreatedFoundAndRemoved()
