@@ -212,6 +212,33 @@ public class RolesTests : IDisposable
         Assert.Equal(20001, me.GetRide().m_equipTypeId);
     }
 
+    // Buffs: the server's effect list (1016) adds the buff skill 3001 to the hero under its
+    // object id (sub 13) and removes it by that id (sub 14).
+    [Fact]
+    public void Buffs_TheServerAddsAndRemovesTheHerosBuff()
+    {
+        IcPlayer me = OnMap();
+        CG_CmdPacket cmd = TestWorld.Packet();
+        cmd.WriteByte((byte)13);
+        cmd.WriteInt((int)me.m_iId);
+        cmd.WriteShort(3001);
+        cmd.WriteByte((byte)1);
+        cmd.WriteInt(5000);
+        cmd.WriteInt(77);
+        cmd.WriteInt(0);
+        Assert.True(new MapNetProbe().Receive(CmdDefine.r2c_effect_list, cmd));
+        Assert.Equal(3001, Assert.Single(me.GetBuff()).m_iTypeId);
+        EngineLoop.RunFrames(2);
+
+        cmd = TestWorld.Packet();
+        cmd.WriteByte((byte)14);
+        cmd.WriteInt((int)me.m_iId);
+        cmd.WriteInt(77);
+        cmd.WriteInt(0);
+        Assert.True(new MapNetProbe().Receive(CmdDefine.r2c_effect_list, cmd));
+        Assert.Empty(me.GetBuff());
+    }
+
     // Roles: the manager makes a role from its table row, finds it by id and removes it.
     [Fact]
     public void Roles_TableRolesAreCreatedFoundAndRemoved()
