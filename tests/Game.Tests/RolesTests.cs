@@ -239,6 +239,31 @@ public class RolesTests : IDisposable
         Assert.Empty(me.GetBuff());
     }
 
+    // Damage numbers: the server's result of the hero's Slash (1043) puts its number over the wolf
+    // (and with it the wolf's health bar) at the Slash's hit event, 0.3 into the hero's 1 s atk0
+    // clip in the model tables, not when the skill ends.
+    [Fact]
+    public void Damage_TheHerosHitShowsItsNumberAtTheHitEvent()
+    {
+        IcPlayer me = OnMap();
+        me.LearnSkill(1, 1);
+        IcRole wolf = SeeMonster(77, 8, 4);
+        IcHud hud = wolf.GetGameObject().GetComponent<IcHud>();
+        CG_CmdPacket cmd = TestWorld.Packet();
+        cmd.WriteInt((int)me.m_iId);
+        cmd.WriteShort(1);
+        cmd.WriteByte((byte)1);
+        cmd.WriteInt((int)wolf.m_iId);
+        cmd.WriteInt(50);
+        cmd.WriteByte((byte)CmdDefine.HIT_DAMAGE);
+        Assert.True(new MapNetProbe().Receive(CmdDefine.r2c_use_skill, cmd));
+
+        Assert.True(EngineLoop.RunUntil(() => me.GetAnimatorState() == eAnimatorState.atk0, 5));
+        Assert.False(hud.IsHpVisable());
+        Assert.True(EngineLoop.RunUntil(() => hud.IsHpVisable(), 20));
+        Assert.Equal(IcRoleAIState.USESKILL, me.GetAIState());
+    }
+
     // Roles: the manager makes a role from its table row, finds it by id and removes it.
     [Fact]
     public void Roles_TableRolesAreCreatedFoundAndRemoved()
