@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the player's frame loop, run headless. It keeps the loaded objects,
 // calls the scripts' messages (Awake, OnEnable, Start, Update, LateUpdate, OnDisable,
-// OnDestroy), runs coroutines and invokes by the frame's time and destroys what was marked.
+// OnDestroy), runs coroutines and invokes by the frame's time, destroys what was marked and ends the
+// frame's touches (Input).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -63,6 +64,7 @@ namespace UnityEngine
             Application.s_quit = false;
             SceneManagement.SceneManager.Reset();
             PlayerPrefs.Reset();
+            Input.Reset();
         }
 
         static void EnsureStarted()
@@ -88,6 +90,7 @@ namespace UnityEngine
             Coroutines.Run(Coroutines.Phase.Update);
             Each("LateUpdate");
             Coroutines.Run(Coroutines.Phase.EndOfFrame);
+            Input.EndFrame();
             foreach (KeyValuePair<Object, float> p in s_pendingDestroy.ToArray())
             {
                 if (p.Value > Time.time) continue;

@@ -264,6 +264,27 @@ public class RolesTests : IDisposable
         Assert.Equal(IcRoleAIState.USESKILL, me.GetAIState());
     }
 
+    // Taps: a finger down and up over the ground point (4, 2) (the engine's Input, as the device
+    // gives it) is a tap on the ground for the world's gesture component: the hero walks there.
+    [Fact]
+    public void Taps_ATapOnTheGroundWalksTheHeroThere()
+    {
+        IcPlayer me = OnMap();
+        me.SetAttr((int)ERoleAttr.ERA_SPEED, 300);
+        // The hero's model loads and the main camera settles on him.
+        Assert.True(EngineLoop.RunUntil(() => me.GetRoleAction() != null, 30));
+        EngineLoop.RunFrames(5);
+        Vector2 screen = CGameWorld.GetSceneManager().GetMainCamera().WorldToScreenPoint(new Vector3(4f, 0f, 2f));
+
+        Input.SetTouch(0, screen, TouchPhase.Began);
+        EngineLoop.RunFrames(1);
+        Input.SetTouch(0, screen, TouchPhase.Ended);
+        Assert.True(EngineLoop.RunUntil(() => me.GetAIState() == IcRoleAIState.MOVE, 5));
+        Assert.True(EngineLoop.RunUntil(() => me.GetAIState() == IcRoleAIState.IDLE, 120));
+        Assert.InRange(me.GetPosition().x, 3.5f, 4.1f);
+        Assert.Equal(2f, me.GetPosition().z, 1);
+    }
+
     // Roles: the manager makes a role from its table row, finds it by id and removes it.
     [Fact]
     public void Roles_TableRolesAreCreatedFoundAndRemoved()
