@@ -6,8 +6,7 @@ using Xunit;
 
 public class RolesTests : IDisposable
 {
-    // The map tests log in as the server's game: the online flag is the world's, so it is put back;
-    // so is the time of the last login click (CGameWorld.CanClick), kept across the clock's reset.
+    // The map tests log in as the server's game: the online flag is the world's, so it is put back.
     public RolesTests()
     {
         Dispose();
@@ -16,7 +15,6 @@ public class RolesTests : IDisposable
     public void Dispose()
     {
         CGameWorld.SetGameOnline(false);
-        typeof(CGameWorld).GetField("m_iOldClickTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
     }
 
     // The scene (start's GameScene), then the game's start as the update assistant runs it
@@ -151,6 +149,138 @@ public class RolesTests : IDisposable
             EngineLoop.FrameSleepMs = 0;
             server.Stop();
         }
+    }
+
+    // Other players: a player of row 1002 coming into sight (server 1003, begin see) reads its
+    // seven show parts (a part left 0 takes the role show's default) and loads.
+    [Fact]
+    public void Players_AnotherPlayerComesIntoSightWithItsShowParts()
+    {
+        OnMap();
+        CG_CmdPacket cmd = TestWorld.Packet();
+        cmd.WriteByte((sbyte)1);
+        cmd.WriteInt(300);
+        cmd.WriteShort(1002);
+        cmd.WriteShort(8);
+        cmd.WriteShort(4);
+        cmd.WriteByte((sbyte)0);
+        cmd.WriteByte((sbyte)0);
+        cmd.WriteInt(0);
+        cmd.WriteByte((sbyte)0);
+        cmd.WriteByte((sbyte)0);
+        cmd.WriteInt(3001);
+        cmd.WriteShort(2);
+        cmd.WriteInt(12);
+        cmd.WriteInt(0);
+        cmd.WriteString("Other");
+        for (int part = 0; part < 7; part++)
+        {
+            cmd.WriteShort((short)(part == 0 ? 11001 : 0));
+            cmd.WriteByte((sbyte)0);
+        }
+        cmd.WriteByte((sbyte)0);
+        Assert.True(new MapNetProbe().Receive(CmdDefine.r2c_begin_see, cmd));
+
+        IcRole other = CGameWorld.GetRoleManager().GetRole(300);
+        Assert.Equal("Other", other.GetName());
+        Assert.Equal(new[] { 11001, 0, 0, 0, 0, 0, 0 }, other.m_showType);
+        Assert.True(EngineLoop.RunUntil(() => other.IsExist(), 60));
+    }
+
+    // Mounts: the server's show type (1037) puts the mount model 20001 on the hero's ride part 5;
+    // it loads from the equipment table as the hero's ride.
+    [Fact]
+    public void Mounts_TheServersRidePartMountsTheHero()
+    {
+        IcPlayer me = OnMap();
+        // The hero's model prefab carries the actor whose center node the ride hangs on.
+        Assert.True(EngineLoop.RunUntil(() => me.GetEquipManager() != null, 30));
+        IcActor actor = me.GetGameObject().AddComponent<IcActor>();
+        actor.m_node[(int)eActorNode.center] = TestWorld.Child("m_center", me.GetGameObject());
+        me.GetEquipManager().Initialize(actor);
+
+        CG_CmdPacket cmd = TestWorld.Packet();
+        cmd.WriteInt((int)me.m_iId);
+        cmd.WriteByte((sbyte)5);
+        cmd.WriteShort(20001);
+        cmd.WriteByte((sbyte)0);
+        Assert.True(new MapNetProbe().Receive(CmdDefine.r2c_show_type, cmd));
+
+        Assert.True(EngineLoop.RunUntil(() => me.HasRide(), 30));
+        Assert.Equal(20001, me.GetRide().m_equipTypeId);
+    }
+
+    // Buffs: the server's effect list (1016) adds the buff skill 3001 to the hero under its
+    // object id (sub 13) and removes it by that id (sub 14).
+    [Fact]
+    public void Buffs_TheServerAddsAndRemovesTheHerosBuff()
+    {
+        IcPlayer me = OnMap();
+        CG_CmdPacket cmd = TestWorld.Packet();
+        cmd.WriteByte((byte)13);
+        cmd.WriteInt((int)me.m_iId);
+        cmd.WriteShort(3001);
+        cmd.WriteByte((byte)1);
+        cmd.WriteInt(5000);
+        cmd.WriteInt(77);
+        cmd.WriteInt(0);
+        Assert.True(new MapNetProbe().Receive(CmdDefine.r2c_effect_list, cmd));
+        Assert.Equal(3001, Assert.Single(me.GetBuff()).m_iTypeId);
+        EngineLoop.RunFrames(2);
+
+        cmd = TestWorld.Packet();
+        cmd.WriteByte((byte)14);
+        cmd.WriteInt((int)me.m_iId);
+        cmd.WriteInt(77);
+        cmd.WriteInt(0);
+        Assert.True(new MapNetProbe().Receive(CmdDefine.r2c_effect_list, cmd));
+        Assert.Empty(me.GetBuff());
+    }
+
+    // Damage numbers: the server's result of the hero's Slash (1043) puts its number over the wolf
+    // (and with it the wolf's health bar) at the Slash's hit event, 0.3 into the hero's 1 s atk0
+    // clip in the model tables, not when the skill ends.
+    [Fact]
+    public void Damage_TheHerosHitShowsItsNumberAtTheHitEvent()
+    {
+        IcPlayer me = OnMap();
+        me.LearnSkill(1, 1);
+        IcRole wolf = SeeMonster(77, 8, 4);
+        IcHud hud = wolf.GetGameObject().GetComponent<IcHud>();
+        CG_CmdPacket cmd = TestWorld.Packet();
+        cmd.WriteInt((int)me.m_iId);
+        cmd.WriteShort(1);
+        cmd.WriteByte((byte)1);
+        cmd.WriteInt((int)wolf.m_iId);
+        cmd.WriteInt(50);
+        cmd.WriteByte((byte)CmdDefine.HIT_DAMAGE);
+        Assert.True(new MapNetProbe().Receive(CmdDefine.r2c_use_skill, cmd));
+
+        Assert.True(EngineLoop.RunUntil(() => me.GetAnimatorState() == eAnimatorState.atk0, 5));
+        Assert.False(hud.IsHpVisable());
+        Assert.True(EngineLoop.RunUntil(() => hud.IsHpVisable(), 20));
+        Assert.Equal(IcRoleAIState.USESKILL, me.GetAIState());
+    }
+
+    // Taps: a finger down and up over the ground point (4, 2) (the engine's Input, as the device
+    // gives it) is a tap on the ground for the world's gesture component: the hero walks there.
+    [Fact]
+    public void Taps_ATapOnTheGroundWalksTheHeroThere()
+    {
+        IcPlayer me = OnMap();
+        me.SetAttr((int)ERoleAttr.ERA_SPEED, 300);
+        // The hero's model loads and the main camera settles on him.
+        Assert.True(EngineLoop.RunUntil(() => me.GetRoleAction() != null, 30));
+        EngineLoop.RunFrames(5);
+        Vector2 screen = CGameWorld.GetSceneManager().GetMainCamera().WorldToScreenPoint(new Vector3(4f, 0f, 2f));
+
+        Input.SetTouch(0, screen, TouchPhase.Began);
+        EngineLoop.RunFrames(1);
+        Input.SetTouch(0, screen, TouchPhase.Ended);
+        Assert.True(EngineLoop.RunUntil(() => me.GetAIState() == IcRoleAIState.MOVE, 5));
+        Assert.True(EngineLoop.RunUntil(() => me.GetAIState() == IcRoleAIState.IDLE, 120));
+        Assert.InRange(me.GetPosition().x, 3.5f, 4.1f);
+        Assert.Equal(2f, me.GetPosition().z, 1);
     }
 
     // Roles: the manager makes a role from its table row, finds it by id and removes it.
