@@ -411,12 +411,13 @@ public enum EMountType
     EMT_SAOBIAN = 1,
 }
 
-/// <summary>Effect ids of the effect table that roles show themselves.</summary>
+/// <summary>Effect ids of the effect table that roles show themselves: the shadow, VIP and
+/// resurrection effects are IcEffectManager's own ids for them.</summary>
 public enum EffectIDs
 {
-    ROLE_SHADOW = 1,
-    VIP_EFFECT = 2,
-    RESURRECT_EFFECT_ID = 3,
+    ROLE_SHADOW = IcEffectManager.EffectId_SimpleShadow,
+    VIP_EFFECT = IcEffectManager.EffectId_VIP,
+    RESURRECT_EFFECT_ID = IcEffectManager.EffectId_Resurrect,
     SKILL_ATTACK_AREA_EFFECT = 100,
     SKILL_ATTACK_FAN_EFFECT = 200,
     SKILL_ATTACK_ELLIPSE_EFFECT = 300,
