@@ -1,6 +1,8 @@
 // The host's part: the objects that Unity's scene holds for this program, made in code (no scene
-// file is written). The game world's object is built inactive and woken once its components are on
-// it, as a scene wakes, so that CGameWorld.Awake finds its sibling components.
+// file is written). The game world's and the weather's objects are built inactive and woken once
+// their components are on them, as a scene wakes, so that CGameWorld.Awake finds its sibling
+// components and IcWeather.Awake its rain and snow.
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -25,7 +27,9 @@ public static class GameScene
         world.AddComponent<IcGestureHandler>();
         world.AddComponent<IcGameHandler>();
         gameWorld.m_debugGizmos = world.AddComponent<IcDebugGizmos>();
-        gameWorld.m_uiManager = new GameObject("UIRoot").AddComponent<IcUIManager>();
+        GameObject uiRoot = new GameObject("UIRoot");
+        uiRoot.AddComponent<UIRoot>();
+        gameWorld.m_uiManager = uiRoot.AddComponent<IcUIManager>();
         IcSceneManager scene = new GameObject("SceneManager").AddComponent<IcSceneManager>();
         scene.m_roleRoot = Root(scene, "Roles");
         scene.m_sceneRoot = Root(scene, "Scene");
@@ -45,44 +49,83 @@ public static class GameScene
         scene.m_hudRoot.gameObject.AddComponent<IcHudRoot>();
         new GameObject("CmdParser").AddComponent<IcCmdParser>();
         new GameObject("AudioSystem").AddComponent<IcAudioSystem>();
-        IcWeather weather = new GameObject("Weather").AddComponent<IcWeather>();
+        GameObject weatherObject = new GameObject("Weather");
+        weatherObject.SetActive(false);
+        IcWeather weather = weatherObject.AddComponent<IcWeather>();
         weather.rain = new GameObject("Rain");
         weather.rain.transform.SetParent(weather.transform);
         weather.snow = new GameObject("Snow");
         weather.snow.transform.SetParent(weather.transform);
+        weatherObject.SetActive(true);
         SceneManager.sceneLoaded += OnSceneLoaded;
         world.SetActive(true);
         return gameWorld;
     }
 
     // What the windows' prefabs would add once the boot has asked for them (no prefab is shipped,
-    // so each loads as a blank placeholder): the main UI's common UI manager, message queue and
-    // loading window under the UI root, and the end of the resource update with nothing to update, which runs
-    // CGameWorld.Init (IcUpdateAssistant.DoStartGame).
+    // so each loads as a blank placeholder): the main UI's common UI manager, with its task-state
+    // template, and message queue, with its node template, and the loading window under the UI
+    // root; and the resource-update window's IcUpdateAssistant, whose update check ends in
+    // DoStartGame, which runs CGameWorld.Init.
     public static bool StartGame(CGameWorld world)
     {
         if (!EngineLoop.RunUntil(() => CGameWorld.GetUIManager() != null
-            && CGameWorld.GetUIManager().GetWindow("resourceUpdatePanel") != null, 300))
+            && CGameWorld.GetUIManager().GetWindow("resourceUpdatePanel") != null
+            && CGameWorld.GetUIManager().GetWindow("resourceUpdatePanel").IsLoaded(), 300))
             return false;
-        GameObject commonUI = new GameObject("CommonUI");
-        commonUI.transform.SetParent(world.m_uiManager.transform);
-        commonUI.AddComponent<IcCommonUIManager>();
-        GameObject queue = new GameObject("MessageQueue");
-        queue.transform.SetParent(commonUI.transform);
-        queue.AddComponent<IcMessageQueue>();
+        // The prefabs that the scripts copy, kept out of the running scene.
+        GameObject prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        GameObject taskState = Child("TaskState", prefabs);
+        IcTaskStateUI taskStateUI = taskState.AddComponent<IcTaskStateUI>();
+        SetField(taskStateUI, "m_moveObjs", new Transform[] { Child("Step", taskState).transform });
+        SetField(taskStateUI, "m_ZiDongZhanDou", Child("ZiDongZhanDou", taskState));
+        GameObject node = Child("MessageNode", prefabs);
+        node.AddComponent<IcMessageQueueNode>().richtext = Child("Text", node).AddComponent<IcRichText>();
+
+        GameObject commonUI = Child("CommonUI", world.m_uiManager.gameObject);
+        SetField(commonUI.AddComponent<IcCommonUIManager>(), "m_taskStateTemp", taskState);
+        Child("MessageQueue", commonUI).AddComponent<IcMessageQueue>().nodeTemplate = node;
         // The loading window's script with the label it reads, which a map's preload drives.
-        GameObject loading = new GameObject("loadingui");
-        loading.transform.SetParent(commonUI.transform);
-        GameObject center = new GameObject("center");
-        center.transform.SetParent(loading.transform);
-        GameObject label = new GameObject("Label");
-        label.transform.SetParent(center.transform);
-        label.AddComponent<UILabel>();
+        GameObject loading = Child("loadingui", commonUI);
+        Child("Label", Child("center", loading)).AddComponent<UILabel>();
         loading.AddComponent<IcLoading>();
-        world.init = world.Init();
+
+        GameObject update = CGameWorld.GetUIManager().GetWindow("resourceUpdatePanel").transform.GetChild(0).gameObject;
+        IcUpdateAssistant assistant = update.AddComponent<IcUpdateAssistant>();
+        SetField(assistant, "detail", Child("detail", update).AddComponent<UILabel>());
+        SetField(assistant, "tip", Child("tip", update).AddComponent<UILabel>());
+        SetField(assistant, "progress", Child("progress", update).AddComponent<UISlider>());
+        if (!EngineLoop.RunUntil(() => world.init && CGameWorld.GetUIManager().MessageQueue != null, 300))
+            return false;
         // The launcher scene's script starts the platform (its Java side and the store); no API key is known here.
-        if (world.init) PlatformScript.Instance.Init(string.Empty);
-        return world.init && EngineLoop.RunUntil(() => CGameWorld.GetUIManager().MessageQueue != null, 5);
+        PlatformScript.Instance.Init(string.Empty);
+        return true;
+    }
+
+    // The hero is loaded once the main role exists (its model is in) and stands on the map's grid.
+    public static bool HeroLoaded()
+    {
+        IcPlayer hero = CGameWorld.MainRole();
+        CBaseMap map = CGameWorld.GetMap();
+        if (hero == null || !hero.IsExist() || map == null || map.GetGridGraph() == null)
+            return false;
+        int x, z;
+        CGameWorld.GetSceneManager().GetServerPosition(hero.GetPosition(), out x, out z);
+        return map.GetGridGraph().IsInBound(x, z);
+    }
+
+    // A script's field, as the prefab's inspector sets it.
+    public static void SetField(object target, string name, object value)
+    {
+        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+    }
+
+    static GameObject Child(string name, GameObject parent)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent.transform);
+        return go;
     }
 
     static Transform Root(IcSceneManager scene, string name)

@@ -136,8 +136,7 @@ public class NetTests
 
     // What the login window does: the account goes into the game world, then LoginGame. A login
     // closer than half a second to the last click is dropped (CGameWorld.CanClick), so it is
-    // repeated until the connection starts; the last click may be an earlier test's, stamped on a
-    // clock that has since restarted.
+    // repeated until the connection starts.
     static void Login(CGameWorld app, GameServer server, string name, string password)
     {
         app.UserName = name;
@@ -146,7 +145,38 @@ public class NetTests
         {
             app.LoginGame(app.UserName, app.UserPwd, IPAddress.Loopback.ToString(), server.LoginPort, 1);
             return app.LoginNet.GetState() != ENetState.NET_STATE_ZERO;
-        }, 300));
+        }, 100));
+    }
+
+    // Runs until the message queue shows the tip in one of its nodes.
+    static bool ShowsTip(string tip)
+    {
+        Transform queue = CGameWorld.GetUIManager().MessageQueue.transform;
+        return EngineLoop.RunUntil(() =>
+        {
+            for (int i = 0; i < queue.childCount; i++)
+                if (queue.GetChild(i).GetComponent<IcMessageQueueNode>().content == tip)
+                    return true;
+            return false;
+        }, 600);
+    }
+
+    // The role screen's window once loaded, with the IcRoleSelected and the eight buttons (three
+    // roles, delete, enter, three cancels) with their labels that its prefab holds; its Start has run.
+    static GameObject[] RoleScreenButtons()
+    {
+        IcWindow window = null;
+        Assert.True(EngineLoop.RunUntil(() => (window = CGameWorld.GetUIManager().GetWindow("selectaccount")) != null
+            && window.IsLoaded(), 60));
+        GameObject panel = window.transform.GetChild(0).gameObject;
+        IcRoleSelected screen = panel.AddComponent<IcRoleSelected>();
+        GameObject[] buttons = new GameObject[8];
+        for (int i = 0; i < buttons.Length; i++)
+            TestWorld.Widget<UILabel>("Label", buttons[i] = TestWorld.Child("button" + i, panel));
+        TestWorld.SetField(screen, "m_allButtons", buttons);
+        EngineLoop.RunFrames(1);
+        Assert.Same(screen, IcCommonUIManager.Instance.RoleSelectedManage);
+        return buttons;
     }
 
     // The account window as its prefab holds it: the account and password inputs and the login
@@ -243,11 +273,10 @@ public class NetTests
 
             // Back to the login screen, as the role screens' return button does.
             CGameWorld.GetGameHandler().LoginAgain();
-            int messages = CGameWorld.GetUIManager().MessageQueue.GetMessageCount();
             Login(app, server, "tester", "wrong");
             // The refusal closes the login connection, tells the player, and the screen stays.
             Assert.True(EngineLoop.RunUntil(() => app.LoginNet.GetState() == ENetState.NET_STATE_ZERO, 600));
-            Assert.Equal(messages + 1, CGameWorld.GetUIManager().MessageQueue.GetMessageCount());
+            Assert.True(ShowsTip(Language.Get("error_login_pwd")));
             Assert.Equal(EGameStatusType.EGameStatusAccountInput, app.NextGameStatus);
         }
         finally
@@ -269,23 +298,23 @@ public class NetTests
             Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole, 600));
             Assert.True(CGameWorld.GetGameHandler().CreateRole("勇士一号", 2, 0, 1));
             // Creation selects the role, the login server sends the client to the map server, and
-            // the map login puts the main role on the map.
-            Assert.True(EngineLoop.RunUntil(() => app.LoginAllOk, 600));
+            // the map login puts the main role on the map, where the hero loads.
+            Assert.True(EngineLoop.RunUntil(() => app.LoginAllOk && GameScene.HeroLoaded(), 600));
             Assert.Equal("勇士一号", CGameWorld.MainRole().GetName());
             Assert.Equal(CmdDefine.ROLE_TYPE_BEGIN_ID + 2, CGameWorld.MainRole().GetTypeId());
             Assert.Equal(server.MapId, CGameWorld.MainRole().m_iMapId);
             Assert.Equal(EGameStatusType.EGameStatusPlay, app.NextGameStatus);
 
-            // Back to the login screen: the role list holds the role, and selecting it enters the
-            // map again.
+            // Back to the login screen: the role list holds the role, the role screen starts on
+            // it, and its enter button selects it: the hero enters the map again.
             CGameWorld.GetGameHandler().LoginAgain();
             Login(app, server, "hero", "pw");
             Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusSelectRole, 600));
             IcLoginRoleInfo info = CGameWorld.GetGameHandler().m_oRoleInfo[0];
             Assert.Equal("勇士一号", info.m_strName);
             Assert.Equal(0, CGameWorld.GetGameHandler().m_oRoleInfo[1].m_iDataId);
-            Assert.True(CGameWorld.GetGameHandler().SelectRole(0));
-            Assert.True(EngineLoop.RunUntil(() => app.LoginAllOk, 600));
+            RoleScreenButtons()[4].SendMessage("OnClick");
+            Assert.True(EngineLoop.RunUntil(() => app.LoginAllOk && GameScene.HeroLoaded(), 600));
             Assert.Equal(info.m_iDataId, CGameWorld.MainRole().m_iDataId);
         }
         finally
@@ -313,9 +342,8 @@ public class NetTests
             Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole, 600));
             // The name is taken: the server answers with a creation limit code, which is told to
             // the player, and nothing is selected.
-            int messages = CGameWorld.GetUIManager().MessageQueue.GetMessageCount();
             Assert.True(CGameWorld.GetGameHandler().CreateRole("同名角色", 0, 0, 1));
-            Assert.True(EngineLoop.RunUntil(() => CGameWorld.GetUIManager().MessageQueue.GetMessageCount() > messages, 600));
+            Assert.True(ShowsTip(Language.Get("LoginInError_" + (sbyte)EToClientMsg.Msg_LimitID_Day_Create_Limit)));
             EngineLoop.RunFrames(30);
             Assert.Equal(0, CGameWorld.GetGameHandler().m_oRoleInfo[0].m_iDataId);
             Assert.Equal(ENetState.NET_STATE_ZERO, app.MapNet.GetState());

@@ -12,13 +12,20 @@ public static class TestWorld
     // folder of the given name.
     public static CGameWorld Start(string home)
     {
-        EngineLoop.Reset();
-        // Time starts at 0 again, as in a new program: so does the last click's (CGameWorld.CanClick).
-        typeof(CGameWorld).GetField("m_iOldClickTime", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0f);
-        Environment.SetEnvironmentVariable("GAME_HOME", Path.Combine(Path.GetTempPath(), home));
+        Reset(home);
         CGameWorld world = GameScene.Build();
         Assert.True(GameScene.StartGame(world));
         return world;
+    }
+
+    // A new run: the engine's objects and clock start again (EngineLoop.Reset), and so does the
+    // game's last click time, which CGameWorld.CanClick compares with the clock; GAME_HOME is a
+    // temporary folder of the given name.
+    public static void Reset(string home)
+    {
+        EngineLoop.Reset();
+        typeof(CGameWorld).GetField("m_iOldClickTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
+        Environment.SetEnvironmentVariable("GAME_HOME", Path.Combine(Path.GetTempPath(), home));
     }
 
     // A packet to write a server reply into.
@@ -49,7 +56,7 @@ public static class TestWorld
     // A panel's inspector fields, as its prefab sets them.
     public static void SetField(object target, string name, object value)
     {
-        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        GameScene.SetField(target, name, value);
     }
 
     public static T Field<T>(object target, string name)
