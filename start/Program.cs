@@ -1,7 +1,7 @@
 // The host's part: builds the scene, lets the resource update's check start the game
 // (GameScene.StartGame), then runs the engine stand-in's frame loop headless until
-// GAME_FRAMES frames have run (default 300) or the game quits. With GAME_ACCOUNT set, the game logs
-// in as the login windows would have it (GAME_PASSWORD, and GAME_ROLE for a new role's name), at the
+// GAME_FRAMES frames have run (default 300) or the game quits. With GAME_ACCOUNT set, the player
+// logs in by the login window's button (GAME_PASSWORD, and GAME_ROLE for a new role's name), at the
 // server that the shipped server list names, and goes on to the map.
 using System;
 using UnityEngine;
@@ -28,25 +28,14 @@ public static class Program
         return 0;
     }
 
-    // The player's part of the login windows: the account and the server go into the game world,
-    // LoginGame connects; then a new role is created, or the first role of the list is selected.
+    // The player's part of the login windows: the account window's login button; then a new role is
+    // created, or the first role of the list is selected.
     static bool EnterMap(CGameWorld app, string account, string password, string roleName)
     {
-        AccountManager accounts = new AccountManager();
-        int index;
-        AccountData server = accounts.InitServerList(IcServerSelection.PathPointFile)
-            ? accounts.GetDataByServerId(0, out index) : null;
-        if (server == null)
-            return false;
-        app.UserName = account;
-        app.UserPwd = CUtil.Md5(password);
         EngineLoop.FrameSleepMs = 2;
-        // A login closer than half a second to the last one is dropped (CGameWorld.CanClick).
-        EngineLoop.RunUntil(() =>
-        {
-            app.LoginGame(app.UserName, app.UserPwd, server.serverIp, server.serverPort, server.Id);
-            return app.LoginNet.GetState() != ENetState.NET_STATE_ZERO;
-        }, 100);
+        IcLoginPanelManager login = LoginWindow.Open();
+        if (login == null || !LoginWindow.Click(login, account, password))
+            return false;
         if (!EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole
             || app.NextGameStatus == EGameStatusType.EGameStatusSelectRole, 900))
             return false;

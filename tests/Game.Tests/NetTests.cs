@@ -134,18 +134,20 @@ public class NetTests
         return world;
     }
 
-    // What the login window does: the account goes into the game world, then LoginGame. A login
-    // closer than half a second to the last click is dropped (CGameWorld.CanClick), so it is
-    // repeated until the connection starts.
-    static void Login(CGameWorld app, GameServer server, string name, string password)
+    // The login window's button, as the start clicks it (LoginWindow.Open and Click), at the
+    // test's server, chosen as a server area's click chooses one.
+    static IcLoginPanelManager Login(GameServer server, string name, string password)
     {
-        app.UserName = name;
-        app.UserPwd = CUtil.Md5(password);
-        Assert.True(EngineLoop.RunUntil(() =>
-        {
-            app.LoginGame(app.UserName, app.UserPwd, IPAddress.Loopback.ToString(), server.LoginPort, 1);
-            return app.LoginNet.GetState() != ENetState.NET_STATE_ZERO;
-        }, 100));
+        IcLoginPanelManager window = IcCommonUIManager.Instance.LoginPanelManage;
+        if (window == null)
+            window = LoginWindow.Open();
+        AccountData data = new AccountData();
+        data.serverIp = IPAddress.Loopback.ToString();
+        data.serverPort = server.LoginPort;
+        window.UpdateServerList(null, new List<AccountData> { data }, true);
+        if (name != string.Empty)
+            Assert.True(LoginWindow.Click(window, name, password));
+        return window;
     }
 
     // Runs until the message queue shows the tip in one of its nodes.
@@ -179,55 +181,41 @@ public class NetTests
         return buttons;
     }
 
-    // The account window as its prefab holds it: the account and password inputs and the login
-    // button, which its Start wires; Start also chooses the server list's server.
-    static IcLoginPanelManager LoginWindow()
-    {
-        GameObject window = new GameObject("loginAccountInput");
-        IcLoginPanelManager panel = window.AddComponent<IcLoginPanelManager>();
-        TestWorld.SetField(panel, "m_account", TestWorld.Widget<UIInput>("account", window));
-        TestWorld.SetField(panel, "m_password", TestWorld.Widget<UIInput>("password", window));
-        TestWorld.SetField(panel, "m_loginButton", TestWorld.Child("login", window));
-        EngineLoop.RunFrames(1);
-        return panel;
-    }
-
-    // The player types the account and clicks the window's login button; a click closer than half
-    // a second to the last one is dropped (CGameWorld.CanClick), so it is repeated until the login
-    // connection starts.
-    static void ClickLogin(IcLoginPanelManager panel, string name, string password)
-    {
-        TestWorld.Field<UIInput>(panel, "m_account").value = name;
-        TestWorld.Field<UIInput>(panel, "m_password").value = password;
-        Assert.True(EngineLoop.RunUntil(() =>
-        {
-            TestWorld.Field<GameObject>(panel, "m_loginButton").SendMessage("OnClick");
-            return CGameWorld.GetApp().LoginNet.GetState() != ENetState.NET_STATE_ZERO;
-        }, 100));
-    }
-
     [Fact]
     public void LoginWindow_LogsInAnAccountAfterItsRegistrationAndRefusesAnEmptyOne()
     {
-        CGameWorld app = StartWorld();
-        IcLoginPanelManager window = LoginWindow();
-        GameServer server = new GameServer(app.ServerPort, 0);
+        GameServer server = new GameServer(0, 0);
         server.Start();
         try
         {
+            CGameWorld app = StartWorld();
             // An empty account is refused with the register window's message, and nothing is sent.
-            int messages = CGameWorld.GetUIManager().MessageQueue.GetMessageCount();
-            TestWorld.Field<GameObject>(window, "m_loginButton").SendMessage("OnClick");
-            Assert.Equal(messages + 1, CGameWorld.GetUIManager().MessageQueue.GetMessageCount());
+            Login(server, string.Empty, null).transform.Find("login").gameObject.SendMessage("OnClick");
+            Assert.True(ShowsTip(Language.Get("LOGIN_INPUT_ACCOUNT")));
             Assert.Equal(ENetState.NET_STATE_ZERO, app.LoginNet.GetState());
 
-            // The register window registers the account: it sets login style 9 and logs in.
-            app.LoginType = 9;
-            Login(app, server, "newcomer", "pw");
+            // The register window's button registers the account (login style 9).
+            IcRegisterPanelManage register = TestWorld.Child("registerpanel", CGameWorld.GetUIManager().gameObject).AddComponent<IcRegisterPanelManage>();
+            foreach (string field in new[] { "m_registerAccount", "m_registerPassword", "m_registerPasswordRepeat" })
+            {
+                UIInput input = TestWorld.Widget<UIInput>(field, register.gameObject);
+                input.value = field == "m_registerAccount" ? "newcomer" : "pw";
+                TestWorld.SetField(register, field, input);
+            }
+            GameObject button = TestWorld.Child("register", register.gameObject);
+            TestWorld.SetField(register, "m_allButtons", new[] { button, null });
+            // A click closer than half a second to the last one (or to the start) is dropped.
+            Assert.True(EngineLoop.RunUntil(() =>
+            {
+                button.SendMessage("OnClick");
+                return app.LoginNet.GetState() != ENetState.NET_STATE_ZERO;
+            }, 100));
             Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole, 600));
+
+            // Back at the login screen, the login window's button logs the account in as an
+            // existing one, and the role screen comes.
             CGameWorld.GetGameHandler().LoginAgain();
-            // The window's button logs the account in as an existing one, and the role screen comes.
-            ClickLogin(window, "newcomer", "pw");
+            Login(server, "newcomer", "pw");
             Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole, 600));
         }
         finally
@@ -265,7 +253,7 @@ public class NetTests
         server.Start();
         try
         {
-            Login(app, server, "tester", "secret");
+            Login(server, "tester", "secret");
             // A new account has no role: the next screen is role creation.
             Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole, 600));
             Assert.True(CGameWorld.IsGameOnline());
@@ -273,7 +261,7 @@ public class NetTests
 
             // Back to the login screen, as the role screens' return button does.
             CGameWorld.GetGameHandler().LoginAgain();
-            Login(app, server, "tester", "wrong");
+            Login(server, "tester", "wrong");
             // The refusal closes the login connection, tells the player, and the screen stays.
             Assert.True(EngineLoop.RunUntil(() => app.LoginNet.GetState() == ENetState.NET_STATE_ZERO, 600));
             Assert.True(ShowsTip(Language.Get("error_login_pwd")));
@@ -294,7 +282,7 @@ public class NetTests
         try
         {
             CGameWorld app = StartWorld();
-            Login(app, server, "hero", "pw");
+            Login(server, "hero", "pw");
             Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole, 600));
             Assert.True(CGameWorld.GetGameHandler().CreateRole("勇士一号", 2, 0, 1));
             // Creation selects the role, the login server sends the client to the map server, and
@@ -308,7 +296,7 @@ public class NetTests
             // Back to the login screen: the role list holds the role, the role screen starts on
             // it, and its enter button selects it: the hero enters the map again.
             CGameWorld.GetGameHandler().LoginAgain();
-            Login(app, server, "hero", "pw");
+            Login(server, "hero", "pw");
             Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusSelectRole, 600));
             IcLoginRoleInfo info = CGameWorld.GetGameHandler().m_oRoleInfo[0];
             Assert.Equal("勇士一号", info.m_strName);
@@ -332,13 +320,13 @@ public class NetTests
         try
         {
             CGameWorld app = StartWorld();
-            Login(app, server, "first", "pw");
+            Login(server, "first", "pw");
             Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole, 600));
             Assert.True(CGameWorld.GetGameHandler().CreateRole("同名角色", 0, 0, 1));
             Assert.True(EngineLoop.RunUntil(() => app.LoginAllOk, 600));
 
             CGameWorld.GetGameHandler().LoginAgain();
-            Login(app, server, "second", "pw");
+            Login(server, "second", "pw");
             Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole, 600));
             // The name is taken: the server answers with a creation limit code, which is told to
             // the player, and nothing is selected.
@@ -368,7 +356,7 @@ public class NetTests
         try
         {
             CGameWorld app = StartWorld();
-            Login(app, server, "gm2", "pw");
+            Login(server, "gm2", "pw");
             Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole, 600));
             Assert.True(CGameWorld.GetGameHandler().CreateRole("巡查使", 0, 0, 1));
             Assert.True(EngineLoop.RunUntil(() => app.LoginAllOk, 600));
@@ -396,7 +384,7 @@ public class NetTests
     static CGameWorld OnTheMap(GameServer server, string account, string role)
     {
         CGameWorld app = StartWorld();
-        Login(app, server, account, "pw");
+        Login(server, account, "pw");
         Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole, 600));
         Assert.True(CGameWorld.GetGameHandler().CreateRole(role, 0, 0, 1));
         Assert.True(EngineLoop.RunUntil(() => app.LoginAllOk && CGameWorld.MainRole().IsExist(), 600));
