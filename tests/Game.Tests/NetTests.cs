@@ -380,14 +380,14 @@ public class NetTests
         }
     }
 
-    // A new account's role created and on the server's map.
+    // A new account's role created and loaded on the server's map.
     static CGameWorld OnTheMap(GameServer server, string account, string role)
     {
         CGameWorld app = StartWorld();
         Login(server, account, "pw");
         Assert.True(EngineLoop.RunUntil(() => app.NextGameStatus == EGameStatusType.EGameStatusCreateRole, 600));
         Assert.True(CGameWorld.GetGameHandler().CreateRole(role, 0, 0, 1));
-        Assert.True(EngineLoop.RunUntil(() => app.LoginAllOk && CGameWorld.MainRole().IsExist(), 600));
+        Assert.True(EngineLoop.RunUntil(() => app.LoginAllOk && GameScene.HeroLoaded(), 600));
         return app;
     }
 
@@ -410,7 +410,7 @@ public class NetTests
             Assert.Equal(ENetState.NET_STATE_CONNECTED, app.LoginNet.GetState());
             Assert.Equal(EGameStatusType.EGameStatusPlay, app.NextGameStatus);
             Assert.Same(map, CGameWorld.GetMap());
-            Assert.True(CGameWorld.MainRole().IsExist());
+            Assert.True(GameScene.HeroLoaded());
         }
         finally
         {
@@ -427,7 +427,8 @@ public class NetTests
         try
         {
             CGameWorld app = OnTheMap(server, "switcher", "换角勇士");
-            // The system panel's switch-role button.
+            // The system panel's switch-role button's handler (its Start, which wires the button,
+            // reads the whole panel's prefab, so the panel is not woken).
             GameObject panel = new GameObject("systempanel");
             panel.SetActive(false);
             typeof(IcAccountManageUI).GetMethod("TriggerSwitchRole", BindingFlags.Instance | BindingFlags.NonPublic)
