@@ -121,7 +121,7 @@ public static class GameScene
         target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
     }
 
-    static GameObject Child(string name, GameObject parent)
+    public static GameObject Child(string name, GameObject parent)
     {
         GameObject go = new GameObject(name);
         go.transform.SetParent(parent.transform);

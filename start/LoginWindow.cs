@@ -15,9 +15,9 @@ public static class LoginWindow
             return null;
         GameObject panel = window.transform.GetChild(0).gameObject;
         IcLoginPanelManager login = panel.AddComponent<IcLoginPanelManager>();
-        GameScene.SetField(login, "m_account", Child("account", panel).AddComponent<UIInput>());
-        GameScene.SetField(login, "m_password", Child("password", panel).AddComponent<UIInput>());
-        GameScene.SetField(login, "m_loginButton", Child("login", panel));
+        GameScene.SetField(login, "m_account", GameScene.Child("account", panel).AddComponent<UIInput>());
+        GameScene.SetField(login, "m_password", GameScene.Child("password", panel).AddComponent<UIInput>());
+        GameScene.SetField(login, "m_loginButton", GameScene.Child("login", panel));
         EngineLoop.RunFrames(1);
         return login;
     }
@@ -35,12 +35,5 @@ public static class LoginWindow
             button.SendMessage("OnClick");
             return CGameWorld.GetApp().LoginNet.GetState() != ENetState.NET_STATE_ZERO;
         }, 100);
-    }
-
-    static GameObject Child(string name, GameObject parent)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
     }
 }

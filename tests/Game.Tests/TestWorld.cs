@@ -79,9 +79,7 @@ public static class TestWorld
 
     public static GameObject Child(string name, GameObject parent)
     {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
+        return GameScene.Child(name, parent);
     }
 }
 
