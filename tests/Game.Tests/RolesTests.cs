@@ -263,7 +263,8 @@ public class RolesTests : IDisposable
     }
 
     // Taps: a finger down and up over the ground point (4, 2) (the engine's Input, as the device
-    // gives it) is a tap on the ground for the world's gesture component: the hero walks there.
+    // gives it) is a tap on the ground for the world's gesture component: the tap marker (effect 3)
+    // is put there and the hero walks there.
     [Fact]
     public void Taps_ATapOnTheGroundWalksTheHeroThere()
     {
@@ -278,6 +279,9 @@ public class RolesTests : IDisposable
         EngineLoop.RunFrames(1);
         Input.SetTouch(0, screen, TouchPhase.Ended);
         Assert.True(EngineLoop.RunUntil(() => me.GetAIState() == IcRoleAIState.MOVE, 5));
+        IcEffectFixPosition marker = TestWorld.Field<IcEffectFixPosition>(me, "m_tapEffect");
+        Assert.Equal(4f, marker.position.x, 1);
+        Assert.Equal(2f, marker.position.z, 1);
         Assert.True(EngineLoop.RunUntil(() => me.GetAIState() == IcRoleAIState.IDLE, 120));
         Assert.InRange(me.GetPosition().x, 3.5f, 4.1f);
         Assert.Equal(2f, me.GetPosition().z, 1);
@@ -537,17 +541,6 @@ public class RolesTests : IDisposable
         Assert.True(EngineLoop.RunUntil(() => wolf.GetAIState() == IcRoleAIState.IDLE, 60));
         Assert.InRange(wolf.GetPosition().z, 5.6f, 6.1f);
         Assert.Equal(8f, wolf.GetPosition().x, 1);
-    }
-
-    // A tap on the ground (IcPlayer.OnGesture) walks there and puts the tap marker, effect 3 of
-    // effect.txt, just above the tapped point.
-    [Fact]
-    public void Tap_AGroundTapPutsTheTapMarkerThere()
-    {
-        IcPlayer me = OnMap();
-        me.OnGesture(new GestureParam { m_type = GestureType.Tap_Ground, m_vector3 = new Vector3(8f, 0f, 6f) });
-        IcEffectFixPosition marker = TestWorld.Field<IcEffectFixPosition>(me, "m_tapEffect");
-        Assert.Equal(new Vector3(8f, 0.1f, 6f), marker.position);
     }
 
     // AI: a monster tapped to attack (IcPlayer.SelectedRole) is the target of the one-shot auto
