@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
