@@ -69,7 +69,7 @@ public static class GameScene
     // DoStartGame, which runs CGameWorld.Init.
     public static bool StartGame(CGameWorld world)
     {
-        if (!EngineLoop.RunUntil(() => CGameWorld.GetUIManager() != null
+        if (!EngineLoop.RunUntil(() => CGameWorld.GetUIManager() != null && CGameWorld.GetUIManager().PreMesPanel != null
             && CGameWorld.GetUIManager().GetWindow("resourceUpdatePanel") != null
             && CGameWorld.GetUIManager().GetWindow("resourceUpdatePanel").IsLoaded(), 300))
             return false;
@@ -84,7 +84,6 @@ public static class GameScene
         node.AddComponent<IcMessageQueueNode>().richtext = Child("Text", node).AddComponent<IcRichText>();
 
         GameObject commonUI = Child("CommonUI", world.m_uiManager.gameObject);
-        SetField(commonUI.AddComponent<IcCommonUIManager>(), "m_taskStateTemp", taskState);
         Child("MessageQueue", commonUI).AddComponent<IcMessageQueue>().nodeTemplate = node;
         // The loading window's script with the label it reads, which a map's preload drives.
         GameObject loading = Child("loadingui", commonUI);
@@ -96,8 +95,31 @@ public static class GameScene
         SetField(assistant, "detail", Child("detail", update).AddComponent<UILabel>());
         SetField(assistant, "tip", Child("tip", update).AddComponent<UILabel>());
         SetField(assistant, "progress", Child("progress", update).AddComponent<UISlider>());
-        if (!EngineLoop.RunUntil(() => world.init && CGameWorld.GetUIManager().MessageQueue != null, 300))
+        // The pre-message window's message box, with the text, labels and buttons it reads.
+        GameObject box = Child("messagebox", CGameWorld.GetUIManager().PreMesPanel.transform.GetChild(0).gameObject);
+        box.SetActive(false);
+        IcMessageBox messageBox = box.AddComponent<IcMessageBox>();
+        messageBox.m_content = Child("text", box).AddComponent<UILabel>();
+        messageBox.m_okLabel = Child("okText", box).AddComponent<UILabel>();
+        messageBox.m_cancelLabel = Child("cancelText", box).AddComponent<UILabel>();
+        messageBox.m_okButton = Child("ok", box);
+        messageBox.m_cancelButton = Child("cancel", box);
+        messageBox.m_closeButton = Child("close", box);
+        box.SetActive(true);
+        // The player answers the update's question (OK or cancel) with OK, once.
+        bool answered = false;
+        if (!EngineLoop.RunUntil(() =>
+        {
+            if (!answered && box.activeSelf && messageBox.m_cancelButton.activeSelf)
+            {
+                answered = true;
+                messageBox.m_okButton.SendMessage("OnClick");
+            }
+            return world.init && CGameWorld.GetUIManager().MessageQueue != null;
+        }, 300))
             return false;
+        // The main UI's common UI wakes once Init has made the main role, which its one-second tick reads.
+        SetField(commonUI.AddComponent<IcCommonUIManager>(), "m_taskStateTemp", taskState);
         // The launcher scene's script starts the platform (its Java side and the store); no API key is known here.
         PlatformScript.Instance.Init(string.Empty);
         return true;

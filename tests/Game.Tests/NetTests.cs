@@ -249,7 +249,8 @@ public class NetTests
         int index;
         AccountData data = accounts.GetDataByServerId(0, out index);
         Assert.Equal("127.0.0.1", data.serverIp);
-        GameServer server = new GameServer(data.serverPort, 0);
+        Assert.Equal(7001, data.serverPort);
+        GameServer server = new GameServer(0, 0);
         server.Start();
         try
         {
