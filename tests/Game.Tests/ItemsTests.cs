@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -388,6 +389,50 @@ public class ItemsTests
         Assert.Equal((int)EBagType.BGE_WARE, store.FindObject(501).m_oData.m_iEquidIn);
         Assert.Equal(4, store.Count(15002));
     }
+    // The item window's store button (IcWarehouse.Access): a potion and a sword may leave the bag
+    // and go to the storage NPC's warehouse; a mount may not, and is refused.
+    [Fact]
+    public void Warehouse_APotionAndASwordAreStoredAndAMountIsRefused()
+    {
+        World();
+        CIsContainer pack = CGameWorld.MainRole().GetBackPack();
+        CG_CmdPacket p = TestWorld.Packet();
+        p.WriteShort(3);
+        p.WriteInt(701);
+        WriteItem(p, 13001, EIsType.EIS_HPBasic, 0, 0, 1, 0, 0, 3);
+        p.WriteInt(702);
+        WriteItem(p, 11001, EIsType.EIS_Weapon, 1, 0, 1, 10, 15, 1);
+        p.WriteInt(703);
+        WriteItem(p, 12006, EIsType.EIS_Ride, 0, 0, 1, 10, 0, 1);
+        p.BeginRead();
+        Assert.True(pack.ReadUpdate((int)EItemUpDateType.EIUT_Trip, p, (int)EItemContainer.ITEM_PACK));
+        IcRole keeper = CGameWorld.GetRoleManager().CreateRole(3001, 900);
+        CGameWorld.GetRoleManager().AddRole(keeper);
+        IcWarehouse.m_npcId = 3001;
+        GameObject window = new GameObject("WarehouseUI");
+        window.SetActive(false);
+        IcWarehouse warehouse = window.AddComponent<IcWarehouse>();
+        warehouse.m_WarehouseContainerUI = TestWorld.Widget<IcWarehouseContainerUI>("store", window);
+        CNet net = CGameWorld.GetApp().MapNet;
+
+        foreach (int id in new[] { 701, 702 })
+        {
+            CG_CmdPacket sent = net.BeginWrite();
+            warehouse.Access(true, pack.FindObject(id));
+            sent.BeginRead();
+            Assert.Equal(1006, sent.ReadShort());
+            Assert.Equal(1, sent.ReadSByte());
+            Assert.Equal(id, sent.ReadInt());
+            Assert.Equal(900, sent.ReadInt());
+            Assert.Equal(1, sent.ReadByte());
+            Assert.Equal(2, sent.ReadByte());
+        }
+
+        warehouse.Access(true, pack.FindObject(703));
+        Queue<string> shown = TestWorld.Field<Queue<string>>(CGameWorld.GetUIManager().MessageQueue, "mMessageQueue");
+        Assert.Equal(new[] { "该物品不能存仓库!" }, shown);
+    }
+
     [Fact]
     public void Strengthen_TryNeedsARedWeaponWithPointsAndExpDistinctElfTearsAndTheMoney()
     {

@@ -259,6 +259,8 @@ public class RolesTests : IDisposable
         Assert.False(hud.IsHpVisable());
         Assert.True(EngineLoop.RunUntil(() => hud.IsHpVisable(), 20));
         Assert.Equal(IcRoleAIState.USESKILL, me.GetAIState());
+        // Once the attack's clip has played, the hero goes back to his idle.
+        Assert.True(EngineLoop.RunUntil(() => me.GetAnimatorState() == eAnimatorState.await, 60));
     }
 
     // Taps: a finger down and up over the ground point (4, 2) (the engine's Input, as the device
@@ -604,7 +606,7 @@ public class RolesTests : IDisposable
     }
 
     // Death and resurrection: damage from the server that takes the hero's hp to 0 drops him into
-    // the Die state and opens the resurrection panel; the server's relive brings him back to
+    // the Die state, plays his die clip and then opens the resurrection panel; the server's relive brings him back to
     // Idle with full hp and closes it.
     [Fact]
     public void Combat_TheHeroDiesAtNoHpAndTheServersReliveRevivesHim()
@@ -622,10 +624,13 @@ public class RolesTests : IDisposable
 
         Assert.True(EngineLoop.RunUntil(() => me.GetAIState() == IcRoleAIState.DIE, 10));
         Assert.False(me.IsAlive());
-        Assert.True(EngineLoop.RunUntil(() => CGameWorld.GetUIManager().IsHasWindow("resurrectpanel"), 10));
+        Assert.Equal(eAnimatorState.die, me.GetAnimatorState());
         Assert.False(me.IsDeadStateOk());
-        EngineLoop.RunFrames(31);
+        // The resurrection panel opens once the die clip (1.5 s) has played.
+        EngineLoop.RunFrames(40);
+        Assert.False(CGameWorld.GetUIManager().IsHasWindow("resurrectpanel"));
         Assert.True(me.IsDeadStateOk());
+        Assert.True(EngineLoop.RunUntil(() => CGameWorld.GetUIManager().IsHasWindow("resurrectpanel"), 10));
 
         cmd.BeginWrite();
         cmd.WriteInt((int)me.m_iId);
