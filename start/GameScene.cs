@@ -63,10 +63,10 @@ public static class GameScene
     }
 
     // What the windows' prefabs would add once the boot has asked for them (no prefab is shipped,
-    // so each loads as a blank placeholder): the main UI's common UI manager, with its task-state
-    // template, and message queue, with its node template, and the loading window under the UI
-    // root; and the resource-update window's IcUpdateAssistant, whose update check ends in
-    // DoStartGame, which runs CGameWorld.Init.
+    // so each loads as a blank placeholder): the main UI's message queue, with its node template,
+    // under the UI root; the pre-message window's message box; and the resource-update window's
+    // IcUpdateAssistant, whose update check ends in DoStartGame, which runs CGameWorld.Init; then
+    // the main UI's common UI manager, with its task-state template, and the loading window's script.
     public static bool StartGame(CGameWorld world)
     {
         if (!EngineLoop.RunUntil(() => CGameWorld.GetUIManager() != null && CGameWorld.GetUIManager().PreMesPanel != null
@@ -85,10 +85,6 @@ public static class GameScene
 
         GameObject commonUI = Child("CommonUI", world.m_uiManager.gameObject);
         Child("MessageQueue", commonUI).AddComponent<IcMessageQueue>().nodeTemplate = node;
-        // The loading window's script with the label it reads, which a map's preload drives.
-        GameObject loading = Child("loadingui", commonUI);
-        Child("Label", Child("center", loading)).AddComponent<UILabel>();
-        loading.AddComponent<IcLoading>();
 
         GameObject update = CGameWorld.GetUIManager().GetWindow("resourceUpdatePanel").transform.GetChild(0).gameObject;
         IcUpdateAssistant assistant = update.AddComponent<IcUpdateAssistant>();
@@ -120,6 +116,12 @@ public static class GameScene
             return false;
         // The main UI's common UI wakes once Init has made the main role, which its one-second tick reads.
         SetField(commonUI.AddComponent<IcCommonUIManager>(), "m_taskStateTemp", taskState);
+        // The loading window that Init added, with its script and the labels it reads (its title,
+        // and the tip that a tip script hands it): a map's preload shows it, and it wakes the script.
+        GameObject loading = ((IcWindow)typeof(IcUIManager).GetField("m_loading", BindingFlags.Instance | BindingFlags.NonPublic)
+            .GetValue(world.m_uiManager)).gameObject;
+        Child("Label", Child("center", loading)).AddComponent<UILabel>();
+        SetField(loading.AddComponent<IcLoading>(), "m_text", Child("tip", loading).AddComponent<UILabel>());
         // The launcher scene's script starts the platform (its Java side and the store); no API key is known here.
         PlatformScript.Instance.Init(string.Empty);
         return true;

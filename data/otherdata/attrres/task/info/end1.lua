@@ -1,0 +1,1 @@
+IcUILua.dy_NpcSayTop("你终于来了，辛苦了。")

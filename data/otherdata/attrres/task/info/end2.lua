@@ -1,0 +1,1 @@
+IcUILua.dy_NpcSayTop("狼群已退，做得好！")
