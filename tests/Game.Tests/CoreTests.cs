@@ -52,6 +52,7 @@ public class CoreTests
         Assert.Equal("V 1.1.0.0", CGameWorld.GetGameConfig().GetCopyRight());
         Assert.Equal("确定", Language.Get("OK"));
         Assert.Equal("背包已满", Language.GetToClientMsg(EToClientMsg.Msg_Err_FullBag));
+        Assert.Equal("等级不足", Language.GetToClientMsg(EToClientMsg.Msg_Err_Lvl));
         // A key without text reads as itself.
         Assert.Equal("NoSuchTip", Language.Get("NoSuchTip"));
     }

@@ -332,7 +332,7 @@ public class NetTests
             // The name is taken: the server answers with a creation limit code, which is told to
             // the player, and nothing is selected.
             Assert.True(CGameWorld.GetGameHandler().CreateRole("同名角色", 0, 0, 1));
-            Assert.True(ShowsTip(Language.Get("LoginInError_" + (sbyte)EToClientMsg.Msg_LimitID_Day_Create_Limit)));
+            Assert.True(ShowsTip("角色名已存在或今日创建已达上限"));
             EngineLoop.RunFrames(30);
             Assert.Equal(0, CGameWorld.GetGameHandler().m_oRoleInfo[0].m_iDataId);
             Assert.Equal(ENetState.NET_STATE_ZERO, app.MapNet.GetState());

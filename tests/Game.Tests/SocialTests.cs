@@ -179,7 +179,7 @@ public class SocialTests
         Assert.Equal("title 302", mail.m_oLiPin[302].m_titel);
         Assert.Equal(5, mail.m_oLiPin[302].m_FirstiItemNum);
         // A GM notice carries no item: its button deletes, a reward's gets.
-        Assert.Equal(Language.Get("TextDelete"), mail.m_oLiPin[301].GetButtonString());
+        Assert.Equal("删除", mail.m_oLiPin[301].GetButtonString());
         Assert.Equal("领取", mail.m_oLiPin[302].GetButtonString());
 
         // The server confirms a claim with the mail's id.
