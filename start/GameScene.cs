@@ -113,7 +113,12 @@ public static class GameScene
             }
             return world.init && CGameWorld.GetUIManager().MessageQueue != null;
         }, 300))
+        {
+            // An unanswered box (a failed update's retry) is what the player is left with.
+            if (box.activeSelf)
+                IcLog.Log("start: " + messageBox.m_content.text);
             return false;
+        }
         // The main UI's common UI wakes once Init has made the main role, which its one-second tick reads.
         SetField(commonUI.AddComponent<IcCommonUIManager>(), "m_taskStateTemp", taskState);
         // The loading window that Init added, with its script and the labels it reads (its title,
