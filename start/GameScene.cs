@@ -119,7 +119,8 @@ public static class GameScene
                 IcLog.Log("start: " + messageBox.m_content.text);
             return false;
         }
-        // The main UI's common UI wakes once Init has made the main role, which its one-second tick reads.
+        // The main UI's common UI comes in once Init has made the main role, which its one-second
+        // tick reads.
         SetField(commonUI.AddComponent<IcCommonUIManager>(), "m_taskStateTemp", taskState);
         // The loading window that Init added, with its script and the labels it reads (its title,
         // and the tip that a tip script hands it): a map's preload shows it, and it wakes the script.

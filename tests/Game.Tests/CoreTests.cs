@@ -155,7 +155,8 @@ public class CoreTests
         Assert.Equal(0, queue.GetMessageCount());
     }
 
-    static byte[] Zip(params string[] nameAndText)
+    // A zip of the given names and texts (the update's archives).
+    internal static byte[] Zip(params string[] nameAndText)
     {
         MemoryStream ms = new MemoryStream();
         using (ZipOutputStream zip = new ZipOutputStream(ms))

@@ -389,6 +389,7 @@ public class ItemsTests
         Assert.Equal((int)EBagType.BGE_WARE, store.FindObject(501).m_oData.m_iEquidIn);
         Assert.Equal(4, store.Count(15002));
     }
+
     // The item window's store button (IcWarehouse.Access): a potion and a sword may leave the bag
     // and go to the storage NPC's warehouse; a mount may not, and is refused.
     [Fact]

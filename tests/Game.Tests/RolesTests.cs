@@ -606,8 +606,8 @@ public class RolesTests : IDisposable
     }
 
     // Death and resurrection: damage from the server that takes the hero's hp to 0 drops him into
-    // the Die state, plays his die clip and then opens the resurrection panel; the server's relive brings him back to
-    // Idle with full hp and closes it.
+    // the Die state, plays his die clip and then opens the resurrection panel; the server's relive
+    // brings him back to Idle with full hp and closes it.
     [Fact]
     public void Combat_TheHeroDiesAtNoHpAndTheServersReliveRevivesHim()
     {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using UnityEngine;
 using Xunit;
 
@@ -38,13 +37,10 @@ public class StartTests
         List<string> sizes = new List<string>(), sums = new List<string>();
         for (int i = 1; i <= 2; i++)
         {
-            MemoryStream ms = new MemoryStream();
-            using (ZipArchive zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
-            using (StreamWriter w = new StreamWriter(zip.CreateEntry("res" + i + ".txt").Open()))
-                w.Write("resource " + i);
-            File.WriteAllBytes(Path.Combine(dir, "update/1/" + i + ".zip"), ms.ToArray());
-            sizes.Add(ms.Length.ToString());
-            sums.Add(CUtil.Md5Sum(ms.ToArray()));
+            byte[] zip = CoreTests.Zip("res" + i + ".txt", "resource " + i);
+            File.WriteAllBytes(Path.Combine(dir, "update/1/" + i + ".zip"), zip);
+            sizes.Add(zip.Length.ToString());
+            sums.Add(CUtil.Md5Sum(zip));
         }
         File.WriteAllText(Path.Combine(dir, "update/1/md5.txt"), string.Join("|", sums));
         File.WriteAllText(Path.Combine(dir, "update.txt"), "[copyright]\nCodeVer=0\nSmaVer=1\n[1]\nsize=" + string.Join("|", sizes) + "\n");
