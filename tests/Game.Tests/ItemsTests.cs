@@ -236,6 +236,22 @@ public class ItemsTests
         Assert.Equal(1, items.GetNeedNum(13001, 10));
         Assert.Equal(3, items.GetNeedNum(11001, 3));
         Assert.Equal(0, items.GetNeedNum(15, 5));
+
+        // The 80-gold gloves with 10 gold: the buy button sends nothing and says the gold is short.
+        CGameWorld.MainRole().SetSaveAttr((int)EPlayerSaveAttr.EPSA_Money, 10);
+        IcNpcShopPanelManager panel = new GameObject("npcshoppanel").AddComponent<IcNpcShopPanelManager>();
+        GameObject[] buttons = new GameObject[8];
+        for (int i = 0; i < buttons.Length; i++) buttons[i] = new GameObject("button" + i);
+        TestWorld.SetField(panel, "m_allButtons", buttons);
+        typeof(IcNpcShopPanelManager).GetMethod("InitButtons", System.Reflection.BindingFlags.Instance
+            | System.Reflection.BindingFlags.NonPublic).Invoke(panel, null);
+        panel.ClickNpcItem(shop.m_oAllItem[3], 0);
+        CG_CmdPacket sent = CGameWorld.GetApp().MapNet.BeginWrite();
+        EngineLoop.RunFrames(30);                           // half a second since the last click
+        UIEventListener.Get(buttons[0], 0).onClickIndex(buttons[0], 0);
+        Assert.Equal(0, sent.GetDataSize());
+        Queue<string> shown = TestWorld.Field<Queue<string>>(CGameWorld.GetUIManager().MessageQueue, "mMessageQueue");
+        Assert.Equal(new[] { "金币不足" }, shown);
     }
 
     [Fact]
