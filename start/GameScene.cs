@@ -30,6 +30,7 @@ public static class GameScene
         GameObject uiRoot = new GameObject("UIRoot");
         uiRoot.AddComponent<UIRoot>();
         gameWorld.m_uiManager = uiRoot.AddComponent<IcUIManager>();
+        gameWorld.m_uiManager.m_souAnchorCenter = Child("sou_anchor_center", uiRoot).transform;
         IcSceneManager scene = new GameObject("SceneManager").AddComponent<IcSceneManager>();
         scene.m_roleRoot = Root(scene, "Roles");
         scene.m_sceneRoot = Root(scene, "Scene");

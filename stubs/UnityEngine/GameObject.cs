@@ -202,7 +202,7 @@ namespace UnityEngine
                     if (go.name == path && (!name.StartsWith("/") || go.transform.parent == null)) return go;
                     continue;
                 }
-                if (go.transform.parent != null || go.name != first) continue;
+                if (go.name != first || (name.StartsWith("/") && go.transform.parent != null)) continue;
                 Transform t = go.transform.Find(path.Substring(slash + 1));
                 if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
             }

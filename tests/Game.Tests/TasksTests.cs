@@ -154,11 +154,16 @@ public class TasksTests
 
     // A new role (level 1, guide progress 0) entering the world (Msg_Ghost_Model) starts guide 0:
     // its step lights the joystick that the main UI window holds, and a drag there ends the step
-    // (IcGuideDragUI), which moves on to guide 1 and reports it.
+    // (IcGuideDragUI), which moves on to guide 1 and reports it; guide 1 lights the main city
+    // window's task button.
     [Fact]
     public void Guide_ANewRoleStartsOnTheJoystickStepAndADragMovesOn()
     {
         World();
+        // The hero enters map 1, which opens the main city window, and the loading window closes.
+        CGameWorld.MainRole().InitOfflineMainRole(0);
+        CGameWorld.GetSceneManager().ChangeToMap(1);
+        Assert.True(EngineLoop.RunUntil(() => !CGameWorld.GetUIManager().IsShowLoading(), 300));
         CGameWorld.MainRole().SetAttr((int)ERoleAttr.ERA_LEVEL, 1);
         // The login screen's main UI window (loadToRoot), with the joystick its prefab holds.
         Assert.True(EngineLoop.RunUntil(() => GameObject.Find("loadToRoot/loadToRoot(Clone)") != null, 60));
@@ -182,6 +187,12 @@ public class TasksTests
         Assert.Equal((short)MSG.MSG_KEYPASS, sent.ReadShort());
         Assert.Equal((sbyte)KeyPassInstance.SYSTEM, sent.ReadSByte());
         Assert.Equal(1, sent.ReadInt());
+
+        // Guide 1 lights the task button of the main city window that map 1 opened, where its
+        // prefab holds it.
+        GameObject accept = Child("accept", Child("uipa", Child("left_anchor",
+            Child("infos", GameObject.Find("maincityPanel/maincityPanel(Clone)")))));
+        Assert.True(EngineLoop.RunUntil(() => accept.layer == CUtil.GuideLayer_0_31, 60));
     }
 
     [Fact]
