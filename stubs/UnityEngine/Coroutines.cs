@@ -134,6 +134,13 @@ namespace UnityEngine
             }
         }
 
+        internal static void Stop(MonoBehaviour owner, Coroutine c)
+        {
+            if (c == null || !ReferenceEquals(c.m_owner, owner)) return;
+            c.m_done = true;
+            s_running.Remove(c);
+        }
+
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine c in s_running.ToArray())

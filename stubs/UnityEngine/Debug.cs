@@ -7,6 +7,9 @@ namespace UnityEngine
 
     public static class Debug
     {
+        // The stand-in runs as a release player.
+        public static bool isDebugBuild { get { return false; } }
+
         public static void Log(object message) { Write(LogType.Log, message); }
         public static void Log(object message, Object context) { Write(LogType.Log, message); }
         public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }

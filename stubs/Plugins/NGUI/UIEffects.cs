@@ -51,6 +51,13 @@ public class TypewriterEffect : MonoBehaviour
     string mFullText;
     float mShown;
 
+    /// <summary>Starts over with the label's current text.</summary>
+    public void ResetToBeginning()
+    {
+        mFullText = null;
+        enabled = true;
+    }
+
     void Update()
     {
         UILabel label = GetComponent<UILabel>();

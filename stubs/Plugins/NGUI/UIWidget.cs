@@ -24,6 +24,9 @@ public abstract class UIRect : MonoBehaviour
     }
 
     public abstract float alpha { get; set; }
+
+    /// <summary>The alpha times the alpha of every rectangle above this one.</summary>
+    public float finalAlpha { get { UIRect p = parent; return p != null ? alpha * p.finalAlpha : alpha; } }
 }
 
 public class UIWidget : UIRect
