@@ -277,7 +277,7 @@ public class CBaseCreature : IcSlotObject
         pSkill = this.m_pSkillpack.FindSkill(iSkillId);
         if (pSkill == null) { return; }
 
-        pSkill.AddTmpAttr(iIndex, iValue);
+        if (iIndex != (int)eAttrDB.ESA_LEVEL) { pSkill.AddTmpAttr(iIndex, iValue); }
         if (pSkill.GetTmpAttr(iIndex) < 0)
         {
             pSkill.SetTmpAttr(iIndex, 0);
@@ -1124,7 +1124,7 @@ public class CBaseCreature : IcSlotObject
             int iTipsNum = pItem.m_iVNum0 * iUseCount;
             int iPetLvlExp = 0;
             int iNeedTips = 0;
-            iPetLvlExp = CGameWorld.GetRoleManager().GetLevelExe(iPetLevel) - petRole.GetAttr((int)ERoleAttr.ERA_LEVEL);
+            iPetLvlExp = CGameWorld.GetRoleManager().GetLevelExe(iPetLevel) - petRole.GetAttr((int)ERoleAttr.ERA_Experience);
             iNeedTips = iTipsNum - iPetLvlExp;
             if (iNeedTips > 0 && iUseCount == 1)
             {
