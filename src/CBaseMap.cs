@@ -278,6 +278,7 @@ public class CBaseMap
     {
         LoopSceneSkill();
         m_triggerSystem.Update();
+        LoopTrace();
     }
 
     public void StartEnter()
@@ -1104,9 +1105,9 @@ public class CBaseMap
         if (loading != null)
             loading.SetProgress(0.0f);
 
-        // This call is not guarded by the null check above, so it needs IcLoading.Instance to
-        // exist by this point.
-        loading.SetProgress(0.2f);
+        // Progress is only set while the loading screen exists.
+        if (loading != null)
+            loading.SetProgress(0.2f);
 
         yield return null;
         yield return null;
@@ -1114,7 +1115,8 @@ public class CBaseMap
 
         yield return new WaitForEndOfFrame();
 
-        loading.SetProgress(0.6f);
+        if (loading != null)
+            loading.SetProgress(0.6f);
 
         // 加载场景
         CreateMap_LoadScene();
