@@ -190,25 +190,22 @@ public class CG_CmdPacket
         IcLog.AddLogText("Application.platform="+Application.platform);
         
         byte[] size = clientEncoding.GetBytes(str);
-        if (Application.platform != RuntimePlatform.IPhonePlayer)
+        byte[] buf = (encoding == true && Application.platform != RuntimePlatform.IPhonePlayer) ? Encoding.Convert(clientEncoding, serverEncoding, size) : size;
+        // The prefix counts bytes after conversion, so it can differ from str.Length.
+        short stringSize = (short)buf.Length;
+        if (!WriteShort((short)(stringSize + 1)))
         {
-            byte[] buf = encoding == true ? Encoding.Convert(clientEncoding, serverEncoding, size) : size;
-            // The prefix counts bytes after conversion, so it can differ from str.Length.
-            short stringSize = (short)buf.Length;
-            if (!WriteShort((short)(stringSize + 1)))
-            {
-                return false;
-            }
+            return false;
+        }
 
-            if (!WriteData(buf, stringSize))
-            {
-                return false;
-            }
+        if (!WriteData(buf, stringSize))
+        {
+            return false;
+        }
 
-            if (!WriteByte(0))
-            {
-                return false;
-            }
+        if (!WriteByte(0))
+        {
+            return false;
         }
 
         return true;
