@@ -357,9 +357,14 @@ public class CIsContainer
 
         CIsObject pReObj = null;
         m_oCon.TryGetValue(iId, out pReObj);
-        // Only the dictionary entry is removed; the object's slot in m_oItems or the storehouse
-        // list keeps its reference.
+        // The dictionary entry is removed and its backpack slot freed; the object's slot in the
+        // storehouse list keeps its reference.
         m_oCon.Remove(iId);
+        int iSlot = GetItemSlot(pReObj);
+        if (iSlot >= 0)
+        {
+            m_oItems[iSlot] = null;
+        }
         return pReObj;
     }
 
@@ -516,9 +521,13 @@ public class CIsContainer
                         // this branch, so a storehouse reset keeps the backpack's entries.
                         Clear();
 
-                        // A fresh list replaces the padded one, so after a backpack reset m_oItems
-                        // starts empty and Append finds no null slot to fill.
+                        // A fresh list replaces the old one and is padded again, so after a backpack
+                        // reset every slot is empty for Append to fill.
                         m_oItems = new List<CIsObject>();
+                        while (m_oItems.Count < m_iMaxCount)
+                        {
+                            m_oItems.Add(null);
+                        }
                         int iCount = cmd.ReadShort();
                         // The count is a short read from the packet; each entry is an int id
                         // followed by the object's own data.
@@ -538,6 +547,13 @@ public class CIsContainer
                     }
                     else if (iCon == 2)//仓库道具
                     {
+                        for (int i = 0; i < m_oWarehouseItem.Count; i++)
+                        {
+                            if (m_oWarehouseItem[i] != null)
+                            {
+                                m_oCon.Remove(m_oWarehouseItem[i].m_oId);
+                            }
+                        }
                         WarehouseDataClear();
                         // Clearing first then growing keeps existing slots and only pads to the
                         // current store size.

@@ -97,6 +97,11 @@ public class ItemsTests
         Assert.Contains("+2 Iron Sword", sword.QualityName);
         Assert.Equal((int)EItemClassifyType.EICT_Equip, sword.QueryItem().GetItemClassifyType());
         Assert.Equal((int)EItemClassifyType.EICT_Prop, potion.QueryItem().GetItemClassifyType());
+
+        // The list fills the bag's slots in order; a removed item frees its slot.
+        Assert.Same(sword, pack.GetItem(2));
+        Assert.Same(sword, pack.RemoveItem(103));
+        Assert.Null(pack.GetItem(2));
     }
 
     [Fact]
@@ -404,6 +409,11 @@ public class ItemsTests
         Assert.Null(store.GetWarehouseItemList()[2]);
         Assert.Equal((int)EBagType.BGE_WARE, store.FindObject(501).m_oData.m_iEquidIn);
         Assert.Equal(4, store.Count(15002));
+
+        // The same list sent again refills the storage slots.
+        p.BeginRead();
+        Assert.True(store.ReadUpdate((int)EItemUpDateType.EIUT_Trip, p, (int)EItemContainer.ITEM_STORAGE));
+        Assert.Equal(502, store.GetWarehouseItemList()[1].m_oId);
     }
 
     // The item window's store button (IcWarehouse.Access): a potion and a sword may leave the bag
