@@ -1987,11 +1987,19 @@ public class CItemManager
         int iUseLvl = pObjX.QueryItem().m_iUseLvl;
         if (iUseLvl > iPlayerLvl)
         {
+            if (pObjY != null && pObjY.QueryItem() != null && pObjY.QueryItem().m_iUseLvl > iPlayerLvl)
+            {
+                return 0;
+            }
             return 1;
         }
 
         // A null Y is checked only after X passes, so a valid X always sorts before a null Y.
         if (pObjY == null)
+        {
+            return -1;
+        }
+        if (pObjY.QueryItem() != null && pObjY.QueryItem().m_iUseLvl > iPlayerLvl)
         {
             return -1;
         }
