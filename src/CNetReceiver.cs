@@ -2592,7 +2592,10 @@ class CNetReceiver
                     // Leaving the fight list: the servant is removed by id.
                     CGameWorld.MainRole().RemoveServantToFightList(index);
                 }
-                IcCommonUIManager.Instance.MerCenaryPanelManage.FujiangShuxingFightBtnBack(1);
+                if (IcCommonUIManager.Instance.MerCenaryPanelManage != null)
+                {
+                    IcCommonUIManager.Instance.MerCenaryPanelManage.FujiangShuxingFightBtnBack(1);
+                }
                 break;
             case (int)(EToClientMsg.Msg_Join_CloseTriggerId):
                 CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeMecenary);
@@ -2655,7 +2658,7 @@ class CNetReceiver
                        IcCommonUIManager.Instance.MerCenaryPanelManage.FujiangShengPinBack(roleTypeId, newLvlTmp);
                     }
 
-                    IcRole role = (roleTypeId > 0) ? null : CGameWorld.MainRole().GetServantByDataId(roleTypeId);
+                    IcRole role = (roleTypeId > 0) ? CGameWorld.MainRole().GetServantByDataId(roleTypeId) : null;
                     if (null != role)
                     {
                         IcCommonUIManager.Instance.m_ePetUpType = IcPetUpShow.EUpType.zhuanzhi;
@@ -3678,7 +3681,10 @@ class CNetReceiver
 
                 int shu_gr = pPacket.ReadSByte();
 
-                IcExtension.Instance.Refresh(0, shu_gr);
+                if (IcExtension.Instance)
+                {
+                    IcExtension.Instance.Refresh(0, shu_gr);
+                }
                 break;
             case (sbyte)((sbyte)(EToClientMsg.Msg_GetGrowthFundGift_Success_WeiXinMessage)):
                 CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeWelfare);
@@ -3829,11 +3835,17 @@ class CNetReceiver
                 break;
 
             case (sbyte)EToClientMsg.MSG_RUN_SCRIPT_EVENT_UPDATE_WELFARE:
-                IcWelfare.Instance.Refresh();
+                if (IcWelfare.Instance != null)
+                {
+                    IcWelfare.Instance.Refresh();
+                }
                 CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeWelfare);
                 break;
             case (sbyte)EToClientMsg.MSG_RUN_SCRIPT_UP_IMAGE:
-                IcWelfare.Instance.Refresh();
+                if (IcWelfare.Instance != null)
+                {
+                    IcWelfare.Instance.Refresh();
+                }
                 CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeWelfare);
                 break;
             case (sbyte)EToClientMsg.__Msg_GetVipGift_Success:
@@ -4806,12 +4818,18 @@ class CNetReceiver
                 if (result56 == -1)
                 {
                     IcMessageQueue.PushMessage(Language.Get("Tips_PunchSuccess"));
-                    IcCrystalMosaic.Instance.PlayTX(5002);
+                    if (IcCrystalMosaic.Instance)
+                    {
+                        IcCrystalMosaic.Instance.PlayTX(5002);
+                    }
                 }
                 else
                 {
                     IcMessageQueue.PushMessage(Language.Get("Tips_PunchFail"));
-                    IcCrystalMosaic.Instance.PlayTX(5003);
+                    if (IcCrystalMosaic.Instance)
+                    {
+                        IcCrystalMosaic.Instance.PlayTX(5003);
+                    }
                 }
                 CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeXiangQian);
                 break;
@@ -4877,8 +4895,11 @@ class CNetReceiver
                    IcTreasureHopFree.Instance.ReplaCement();
                }
                int GemID = pPacket.ReadInt();
-               IcTreasureHopFree.Instance.SteBaoshiIcon(GemID);
-               IcTreasureHopFree.Instance.ZiDongShuaXing();
+               if (IcTreasureHopFree.Instance)
+               {
+                   IcTreasureHopFree.Instance.SteBaoshiIcon(GemID);
+                   IcTreasureHopFree.Instance.ZiDongShuaXing();
+               }
                 break;
             case (sbyte)(EToClientMsg.Msg_TakeGift_Success):
             {
@@ -4988,10 +5009,16 @@ class CNetReceiver
                 {
                     IcConsignmentline.CargoData cargo = new IcConsignmentline.CargoData();
                     cargo.Analysis(pPacket);
-                    IcConsignmentline.Instance.m_cishuojia.Add(cargo);
+                    if (IcConsignmentline.Instance)
+                    {
+                        IcConsignmentline.Instance.m_cishuojia.Add(cargo);
+                    }
                 }
 
-                IcConsignmentline.Instance.Getprops();
+                if (IcConsignmentline.Instance)
+                {
+                    IcConsignmentline.Instance.Getprops();
+                }
                 break;
 
             case (sbyte)EToClientMsg.MSG_CONFIGMENT_AUCTIONKEYS:
