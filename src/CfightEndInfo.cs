@@ -163,7 +163,7 @@ public class CfightEndInfo : MonoBehaviour
         
 
         //防止显示正常结束的时候达到最大值
-        if (m_iLabAddStart >= m_idamage )
+        if (m_iLabAddStart >= m_idamage || m_istartNum >= m_ilastNum)
         {
             m_iLabAddStart = m_idamage;
             m_GotoAdd = false;
