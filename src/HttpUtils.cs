@@ -83,9 +83,9 @@ public class HttpUtils
         if (!string.IsNullOrEmpty(param))
         {
             if (!param.StartsWith("?"))
-                param = param + "?" + param;
+                url = url + "?" + param;
             else
-                param += param;
+                url += param;
         }
 
         HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest;
@@ -161,7 +161,7 @@ public class HttpUtils
         HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Url);
         request.Method = "POST";
         request.ContentType = "application/x-www-form-urlencoded";
-        request.ContentLength = Encoding.UTF8.GetByteCount(postDataStr);
+        request.ContentLength = Encoding.GetEncoding("gb2312").GetByteCount(postDataStr);
         Stream myRequestStream = request.GetRequestStream();
         StreamWriter myStreamWriter = new StreamWriter(myRequestStream, Encoding.GetEncoding("gb2312"));
         myStreamWriter.Write(postDataStr);
