@@ -718,6 +718,7 @@ public class IcAccountManageUI : MonoBehaviour
         if (www.error != null)
         {
             IcLog.LogWarning("WWWGiftKey error is :" + www.error);
+            CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeWeb);
             yield break;
         }
 
@@ -996,6 +997,7 @@ public class IcAccountManageUI : MonoBehaviour
         if (www.error != null)
         {
             IcLog.LogWarning("WWWGiftKey error is :" + www.error);
+            CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeWeb);
             yield break;
         }
 
