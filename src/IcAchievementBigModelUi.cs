@@ -196,8 +196,8 @@ public class IcachievementBigModelUi : MonoBehaviour
     {
         iNoNummAndEmptyIndex = 0;
 
-        // Stage names that are empty or "0" are skipped. The list is indexed by stage number i,
-        // while only the count of kept stages decides how many entries stay visible.
+        // Stage names that are empty or "0" are skipped. Kept stages fill the list in order,
+        // and the count of kept stages decides how many entries stay visible.
         for (int i = 0; i < 5; i++)
         {
             if (string.IsNullOrEmpty(m_Stdate.m_TypeName[i])
@@ -205,9 +205,7 @@ public class IcachievementBigModelUi : MonoBehaviour
             {
                 continue;
             }
-            iNoNummAndEmptyIndex++;
-
-            if (i >= IcachievementSmallModellist.Count)
+            if (iNoNummAndEmptyIndex >= IcachievementSmallModellist.Count)
             {
                 GameObject go = CUtil.AddChild(m_grid.gameObject, m_SmallMolel.gameObject);
                 if (go != null)
@@ -220,8 +218,9 @@ public class IcachievementBigModelUi : MonoBehaviour
                     }
                 }
             }
-            IcachievementSmallModellist[i].gameObject.SetActive(true);
-            IcachievementSmallModellist[i].GetTypeInfo(m_Stdate, m_Stdate.m_TypeName[i], i, m_itype);
+            IcachievementSmallModellist[iNoNummAndEmptyIndex].gameObject.SetActive(true);
+            IcachievementSmallModellist[iNoNummAndEmptyIndex].GetTypeInfo(m_Stdate, m_Stdate.m_TypeName[i], i, m_itype);
+            iNoNummAndEmptyIndex++;
         }
 
         if (IcachievementSmallModellist.Count > iNoNummAndEmptyIndex)
