@@ -97,6 +97,11 @@ public class IcActive : MonoBehaviour
       return;
     }
 
+    if (m_data == null)
+    {
+      return;
+    }
+
     // Checks run in order, bag space and then task completion; either failure returns before the
     // window is closed.
     int needCount = CGameWorld.GetItemManager().GetNeedNum(m_data.m_iItemId, 1);
