@@ -98,6 +98,7 @@ public class IcActiveJoinUi : MonoBehaviour
             return;
         }
 
+        int row = 0;
         for (int i = 0; i < m_NowActiveList.Count; i++)
         {
             IcActiiveDateManage.CActiveInfodata pdate = CGameWorld.GetActiveDataManage().FindActiveInfoByActiveId(m_NowActiveList[i]);
@@ -107,9 +108,8 @@ public class IcActiveJoinUi : MonoBehaviour
             }
 
             // Rows are created only past the count already built; existing rows are rebound. A
-            // skipped event leaves a gap, so later indices can exceed the row count and are then
-            // created one at a time.
-            if (i >= m_IcActiveJoinItemList.Count)
+            // skipped event uses no row, so rows are counted apart from event indices.
+            if (row >= m_IcActiveJoinItemList.Count)
             {
                 GameObject go = CUtil.AddChild(m_grid.gameObject, m_IcActiveItem.gameObject);
                 if (go == null)
@@ -127,7 +127,8 @@ public class IcActiveJoinUi : MonoBehaviour
             }
 
             //相同绑下数据
-            m_IcActiveJoinItemList[i].GetInfo(pdate);
+            m_IcActiveJoinItemList[row].GetInfo(pdate);
+            row++;
             // Enabling the grid lets it lay out the newly added children.
             m_grid.enabled = true;
         }
