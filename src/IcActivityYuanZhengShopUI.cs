@@ -271,10 +271,9 @@ public class IcActivityYuanZhengShopUI : MonoBehaviour
         if (m_dragPanel != null)
         {
             SpringPanel mSpr = m_dragPanel.GetComponent<SpringPanel>();
-            // Without a SpringPanel the list is not rebuilt at all.
-            if (mSpr == null)
-                return;
-            mSpr.target = new Vector3(m_sourcePanelPosX+23, 50, 0);
+            // Without a SpringPanel the panel position is left as it is.
+            if (mSpr != null)
+                mSpr.target = new Vector3(m_sourcePanelPosX+23, 50, 0);
         }
         m_allYZShopData = CGameWorld.GetYZShopDataManage().GetAllYuanZhengList();
 
