@@ -28,7 +28,7 @@ public class IcAttackOp : MonoBehaviour
     private void OnEnable()
     {
         InitData();
-        StartCoroutine(LoopAtkSkill());
+        StartCoroutine("LoopAtkSkill");
     }
 
     private void OnDisable()
