@@ -145,8 +145,9 @@ public class IcBillboard : MonoBehaviour
             if (matchScreenWidth)
             {
                 Vector3 scale = t.localScale;
-                scale.x = mSize.x;
+                scale.x = 1.0f;
                 t.localScale = scale;
+                sprBg.width = Mathf.RoundToInt(mSize.x);
             }
             else
             {
@@ -491,7 +492,7 @@ public class IcBillboard : MonoBehaviour
                     pos.x = halfWidth;
                     // Reparenting keeps the world position, so localPosition is assigned afterward
                     // to place the label at the panel's right edge at y 0.
-                    t.parent = m_NowPanel.transform;
+                    t.parent = m_AllPanels[(int)prior].transform;
                     pos.y = 0;
                     t.localPosition = pos;
                     mDisplayList[(int)prior].AddLast(node);
