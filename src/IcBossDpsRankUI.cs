@@ -112,6 +112,8 @@ public class IcBossDpsRankUI : MonoBehaviour
         JiangId[1] = pPacket.ReadShort();
         JiangId[2] = pPacket.ReadShort();
 
+        System.Array.Clear(m_DamageList, 0, BOSSDPS_LIST_MAX);
+        System.Array.Clear(m_nameList, 0, BOSSDPS_LIST_MAX);
         for (int i = 0; i < BOSSDPS_LIST_MAX; i++)
         {
             m_DamageList[i] = pPacket.ReadInt();
