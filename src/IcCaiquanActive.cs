@@ -283,11 +283,10 @@ public class IcCaiquanActive : MonoBehaviour
                 }
                 break;
             case 1:
-                // m_iShengyuCishu starts at -1 and is never assigned anywhere on this screen, so
-                // this branch always reports that no plays are left.
-                if (m_iShengyuCishu <= 0)
+                // Retry uses the same eligibility check as the start button.
+                if (!InitCanEnter())
                 {
-                    IcMessageQueue.PushMessage("今日次数已用完，请明日再来！");
+                    IcMessageQueue.PushMessage(CannotStr);
                     break;
                 }
                 //判断是否使用钻石去开始
