@@ -282,14 +282,14 @@ public class IcCameraManager : MonoBehaviour {
 		}
 		else {
 			CGameWorld.GetCoroutineManager().StartCoroutine(SetParamCoroutine(style, args));
+			return;
 		}
 		// A cancelled move never reaches its ResetCamera, so its running count is lowered here
 		// instead.
 		if (isMovingCamera) {
 			IcCmdParser.instance.DecreaseRunningCount();
 		}
-		// SetFov and SetRotation also get here. Unless args is null or empty, they fall to the
-		// default case, which calls ResetCamera.
+		// SetFov and SetRotation return above and never get here.
 		StartCoroutine(CamMoveCoroutine(style, args));
 	}
 	
