@@ -182,11 +182,11 @@ public class IcCastXiShouUI : MonoBehaviour
 	/// </summary>
 	private void TriggerButtonEvent(GameObject go, int iIndex)
 	{
-		this.m_iSelIndex = iIndex;
 		IcCastXiShouUI.Button_type button_type = (IcCastXiShouUI.Button_type)iIndex;
 		switch (button_type)
 		{
 		case IcCastXiShouUI.Button_type.EBT_SelEquip:
+			this.m_iSelIndex = iIndex;
 			this.m_filter = EFilterType.EFT_CZ_XiShouType;
 			this.m_eType = EIsType.EIS_Error;
 			this.LoadAsset(false);
@@ -199,6 +199,7 @@ public class IcCastXiShouUI : MonoBehaviour
 				IcMessageQueue.PushMessage(Language.Get("XishouChooseXishouItem"));
 				return;
 			}
+			this.m_iSelIndex = iIndex;
 			this.m_filter = EFilterType.EFT_CZ_BeiXiShouType;
 			this.m_eType = EIsType.EIS_Error;
 			this.LoadAsset(false);
@@ -218,6 +219,7 @@ public class IcCastXiShouUI : MonoBehaviour
 				IcMessageQueue.PushMessage(Language.Get("XishouChooseByXishouItem"));
 				return;
 			}
+			this.m_iSelIndex = iIndex;
 			this.m_filter = EFilterType.EFT_CZ_XiShouMat;
 			this.m_eType = EIsType.EIS_Error;
 			// Only the material list passes true, which makes ShowItemList send 2 instead of 1 to
@@ -226,6 +228,7 @@ public class IcCastXiShouUI : MonoBehaviour
 			break;
 		}
 		case IcCastXiShouUI.Button_type.EBT_XiShouButton:
+			this.m_iSelIndex = iIndex;
 			this.TriggerXiShouEvent();
 			break;
 		}
