@@ -178,6 +178,9 @@ public class IcChargePanelManager : MonoBehaviour
 			normalshopLoader = null;
 		}
 		
+		// The map window state is set before the special-shop branch, so the branch can show
+		// the map again.
+		IcCommonUIManager.Instance.SetWindowState(IcCommonUIManager.Instance.GetMapType(), false, false);
 		// Only the special shop case puts back the guild window or the map window. The other
 		// loaders just unload.
 		if(yuanzhenshopLoader != null)
@@ -195,10 +198,7 @@ public class IcChargePanelManager : MonoBehaviour
 				IcCommonUIManager.Instance.SetWindowState(IcCommonUIManager.Instance.GetMapType(), true, false);	
 			}
 		}
-		// The map window state is set after the special-shop branch. That way the map ends up
-		// hidden even if the branch just showed it.
 		IcCommonUIManager.Instance.DeleteWindow("chargepanel", true);
-		IcCommonUIManager.Instance.SetWindowState(IcCommonUIManager.Instance.GetMapType(), false, false);
 	}
 	
 	public static bool showItemInChargeShop = false;
@@ -547,7 +547,7 @@ public class IcChargePanelManager : MonoBehaviour
 		// loop does not.
 		for (int i = 0; i < MAX_CLASSIFY_NUM; ++i)
 		{
-			m_classifyButtons[i].SetActive(false);
+			m_classifyButtons[i].SetActive(true);
 		}
 		
 		// All lazily loaded panels are hidden here. The calling trigger then re-shows or creates
