@@ -285,7 +285,8 @@ public class IcChatInfoData
                         int yPos = pPacket.ReadShort();
                         // Fields are read in the fixed order int, short, short, short, and must
                         // stay in step with how the sender writes a place node.
-                        string mapName = CGameWorld.GetSceneManager().GetMapSetting(mapId).name;
+                        IcMapSetting placeMs = CGameWorld.GetSceneManager().GetMapSetting(mapId);
+                        string mapName = placeMs != null ? placeMs.name : string.Empty;
 
 
                         if (territorialId > 0)
