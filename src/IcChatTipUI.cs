@@ -213,6 +213,6 @@ public class IcChatTipUI : MonoBehaviour {
 
     void OnDestroy()
     {
-        m_logList.Clear();
+        m_logList = new List<LogData>();
     }
 }
