@@ -301,7 +301,11 @@ public class IcChatUIManager : IcSwitchEffect
                 break;
             case EMaterialDefault.EMD_ChatGuild:
                 {
-                    ButtonGuildEvent();
+                    int nIndex = 2;
+                    if (m_allButtons[nIndex] != null)
+                    {
+                        TriggerButtonEvent(m_allButtons[nIndex], nIndex);
+                    }
                 }
                 break;
             default:
@@ -726,6 +730,10 @@ public class IcChatUIManager : IcSwitchEffect
         {
             m_input.value = String.Empty;
         }
+        if (!chatlogs.gameObject.activeSelf)
+        {
+            return;
+        }
         // Lines stack downward. Each new line is placed at the running total height chatlogsSizeY.
         // A single-entry list is placed at the origin.
         if (list.Count > 1)
@@ -957,7 +965,7 @@ public class IcChatUIManager : IcSwitchEffect
                 {
                     ax = ax - 15;
                 }
-                float wid1 = m_RecordBtn.transform.localPosition.x + strWidth - ax;
+                float wid1 = m_posRecord.x + strWidth - ax;
                 m_RecordBtn.transform.localPosition = new Vector3(wid1, m_posRecord.y, m_posRecord.z);    
             }
         }
