@@ -289,15 +289,14 @@ public class IcCityHandleUI : MonoBehaviour
 		// as it was.
 		if (bIsShow2)
 		{
-			if (!IcCommonUIManager.Instance.MainCityManage.m_bMainClick)
+			if (IcCommonUIManager.Instance.MainCityManage != null && !IcCommonUIManager.Instance.MainCityManage.m_bMainClick)
 			{
 				SetPromptStatus(Prompt.Prompt_Switch, bIsShow2);
 			}
 		}
 		else
 		{
-			// Only the hide path checks MainCityManage for null; the show path above dereferences
-			// it directly.
+			// Both paths check MainCityManage for null before using it.
 			if (IcCommonUIManager.Instance.MainCityManage == null)
 			{
 				return;
