@@ -27,11 +27,17 @@ public class IcCmdDatabase
     IcCommand m_command = null;
 
     /// <summary>
-    /// Always reloads from the file, unlike GetCommand, which returns the cached command when its
-    /// id matches.
+    /// Returns an inserted command when one exists; otherwise always reloads from the file, unlike
+    /// GetCommand, which returns the cached command when its id matches.
     /// </summary>
     public IcCommand QueryCmd(int iCmdId)
     {
+        IcCommand inserted;
+        if (commands.TryGetValue(iCmdId, out inserted))
+        {
+            return inserted;
+        }
+
         string szPathName = string.Format("otherdata/attrres/cmd/{0}", iCmdId);
 
         // Load can return false after m_command was already replaced by a partly built command.
@@ -46,6 +52,11 @@ public class IcCmdDatabase
 
     public IcCommand GetCommand(int iCmdId)
     {
+        IcCommand inserted;
+        if (commands.TryGetValue(iCmdId, out inserted))
+        {
+            return inserted;
+        }
 
         if (m_command != null&&m_command.m_iCmdId==iCmdId)
         {
@@ -70,8 +81,8 @@ public class IcCmdDatabase
             return false;
         }
 
-        // QueryCmd checks the data files, not the commands dictionary, so a command present only
-        // in memory is not detected here.
+        // QueryCmd checks the commands dictionary and then the data files, so both inserted and
+        // file-based commands are detected here.
         if (QueryCmd(cmdId) != null)
         {
             IcLog.LogError(string.Format("command id already exists! id = {0}", cmdId));
