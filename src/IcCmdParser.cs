@@ -220,6 +220,10 @@ public class IcCmdParser : MonoBehaviour
 
                 mStop = false;
                 ResetRunningCount();
+                CGameWorld.GetApp().m_updateRoleAI = globalAI;
+                DemoEnd();
+                IcCommonUIManager.Instance.DeleteWindow("plotdemopanel", true);
+                IcCommonUIManager.Instance.SetWindowState(IcCommonUIManager.Instance.GetMapType(), true);
                 yield break;
             }
             bool bNext = true;
@@ -268,13 +272,13 @@ public class IcCmdParser : MonoBehaviour
             }
         }
 
-        currentCmd = null;
         currentStatement = null;
         // Waits for delays counted by IncreaseRunningCount to finish before ending the scene.
         while (runningCount > 0)
         {
             yield return null;
         }
+        currentCmd = null;
         running = false;
         CGameWorld.GetApp().m_updateRoleAI = globalAI;
         DemoEnd();
