@@ -1210,7 +1210,10 @@ public class IcCommonUIManager : MonoBehaviour
     private IcWindow m_window = null;
     private void Delayed()
     {
-        m_window.gameObject.SetActive(false);
+        if (m_window != null)
+        {
+            m_window.gameObject.SetActive(false);
+        }
         m_window = null;
     }
 	/// <summary>
