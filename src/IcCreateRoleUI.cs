@@ -76,6 +76,7 @@ public class IcCreateRoleUI : MonoBehaviour
         {
             IcLog.LogError("IcCreateRoleUI LoadData failed.");
         }
+        ShowModel(m_selectMetierIndex);
     }
 
     void SetLanguage()
@@ -418,7 +419,7 @@ public class IcCreateRoleUI : MonoBehaviour
         {
             //播放攻击动作            
             StartCoroutine(ChangeAnimatorState(m_currentRoleShow, eAnimatorState.atk0, 0f, true));
-            float time = m_currentRoleShow.GetRole().GetTimeSpan(eAnimatorState.atk0);
+            float time = (m_currentRoleShow != null && m_currentRoleShow.GetRole() != null) ? m_currentRoleShow.GetRole().GetTimeSpan(eAnimatorState.atk0) : 0f;
 
 
             StartCoroutine(WaitForPlayAtk(inputName, time));
