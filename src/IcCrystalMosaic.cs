@@ -281,6 +281,8 @@ public class IcCrystalMosaic : MonoBehaviour
         //一件全部捡起 只有一件时就不需要这样做但是需要判断是宝石还是装备
         if (count > 1 && m_isFirst && m_iIndex < (int)Button.Welfare_Equip)
         {
+            m_ioIdList[m_iIndex] = null;
+            m_idataIdList[m_iIndex] = 0;
             for (int j = 0; j < count; j++)
             {//简单粗暴每个宝石重写赋值
                 if (m_slot[j] == null)
