@@ -449,10 +449,10 @@ public class IcCrystalMosaicNew : MonoBehaviour
                     else
                         m_Kongcion[j].gameObject.SetActive(false);
 
-                    // Once the first socket row has been seen, every later row also writes into
-                    // m_baoshiID; an inserted gem missing from the table falls back to item id
+                    // Each socket row writes into m_baoshiID, up to MAX_CRYSTAL_NUM sockets; an
+                    // inserted gem missing from the table falls back to item id
                     // 18501.
-                    if (kong == true)
+                    if (kong == true && (cdata.m_endAttr[j].m_iId < 0 || cdata.m_endAttr[j].m_iId == ENDATTR_BLOCK_ID) && shuxingIndex < MAX_CRYSTAL_NUM)
                     {
                         if (m_baoshiData.ContainsKey(-cdata.m_endAttr[j].m_iId))
                         {
