@@ -98,6 +98,7 @@ public class IcDaojishiTime : MonoBehaviour
 			m_time.SetActive(false);
 			m_topBgTex.gameObject.SetActive(false);
             m_CountLab.gameObject.SetActive(true);
+			ShowCount();
 		}
 
 		if (m_iShengyuTime > 0 && m_iCount > 0)
