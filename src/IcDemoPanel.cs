@@ -286,24 +286,33 @@ public class IcDemoPanel : MonoBehaviour
 		{
 			m_rightDialogIcon.pivot = UIWidget.Pivot.Bottom;
 			Vector3 scale = m_rightDialogIcon.cachedTransform.localScale;
-			// The x scale is negated on each call while m_isFromRight is set, so two calls in a
-			// row restore the original facing.
-			m_rightDialogIcon.cachedTransform.localScale = new Vector3(-scale.x, scale.y, scale.z);
+			// The x scale is made negative whenever m_isFromRight is set, so the facing stays the
+			// same across calls.
+			m_rightDialogIcon.cachedTransform.localScale = new Vector3(-Mathf.Abs(scale.x), scale.y, scale.z);
 		}
 		
 		// 打字机效果
+		typeFinish = false;
 		if (null != m_lefDialogText)
 		{
 			LeftDialogText = text;
-			// A new TypewriterEffect and finish callback are added on every call, so components
-			// build up on the label.
-			TypewriterEffect typewriter = m_lefDialogText.gameObject.AddComponent<TypewriterEffect>();
+			// The label's TypewriterEffect is reused and restarted for each line; the finish
+			// callback is added only once.
+			TypewriterEffect typewriter = m_lefDialogText.GetComponent<TypewriterEffect>();
+			if (null == typewriter)
+				typewriter = m_lefDialogText.gameObject.AddComponent<TypewriterEffect>();
+			else
+				typewriter.ResetToBeginning();
 			EventDelegate.Add(typewriter.onFinished, SetTypeFinished);
 		}
 		if (null != m_rightDialogText)
 		{
 			RightDialogText = text;
-			TypewriterEffect typewriter = m_rightDialogText.gameObject.AddComponent<TypewriterEffect>();
+			TypewriterEffect typewriter = m_rightDialogText.GetComponent<TypewriterEffect>();
+			if (null == typewriter)
+				typewriter = m_rightDialogText.gameObject.AddComponent<TypewriterEffect>();
+			else
+				typewriter.ResetToBeginning();
 			EventDelegate.Add(typewriter.onFinished, SetTypeFinished);
 		}
 	}
