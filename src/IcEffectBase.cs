@@ -405,7 +405,7 @@ public abstract class IcEffectBase
 
         if (m_gameObject != null)
         {
-            effectRun = m_gameObject.AddComponent(typeof(IcEffectRun));
+            effectRun = m_gameObject.AddComponent(type);
         }
 
         return effectRun;
@@ -512,7 +512,7 @@ public abstract class IcEffectBase
 
     protected virtual void StopEffect()
     {
-        m_startPlay = true;
+        m_startPlay = false;
         if (m_wrap != null)
         {
             m_wrap.StopEffect();
