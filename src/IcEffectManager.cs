@@ -178,8 +178,8 @@ public class IcEffect
 
             mat.shader = CGameWorld.GetEffectManager().m_shader_transparent;
 
-            // Time is added after each frame's yield, so the first frame uses t = 0. The loop may
-            // stop before reaching exactly the target alpha.
+            // Time is added after each frame's yield, so the first frame uses t = 0. The target
+            // alpha is set exactly once the loop ends.
             while (acTime < time)
             {
                 color.a = Mathf.Lerp(from, to, acTime / time);
@@ -189,6 +189,9 @@ public class IcEffect
 
                 acTime += Time.deltaTime;
             }
+
+            color.a = to;
+            mat.color = color;
         }
 
         if (restore)
