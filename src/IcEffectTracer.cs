@@ -75,8 +75,8 @@ public class IcEffectTracer : IcEffectBase
                 ep = 1f;
                 m_bReachTarget = true;
             }
-            // Moves fraction ep of the remaining gap toward the target's current position.
-            mCachedTransform.position =  parentVectorPos + dir * ep;
+            // Places the effect at fraction ep of the path from the start toward the target's current position.
+            mCachedTransform.position =  sourcePosition + (dtParent - sourcePosition) * ep;
             
             dir.Normalize();
             mCachedTransform.forward = dir;
