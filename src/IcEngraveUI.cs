@@ -409,7 +409,10 @@ public class IcEngraveUI : MonoBehaviour
 		}
 		// Progress is shown as the current engrave value over the stone's m_iVNum1, so m_mkShicobj
 		// must already be set before this runs.
-		this.m_mingKeLabel[0].text = string.Format("{0}/{1}", this.m_cobj.QueryData().m_iMingKeNum, this.m_mkShicobj.m_pItem.m_iVNum1);
+		if (this.m_mkShicobj != null)
+		{
+			this.m_mingKeLabel[0].text = string.Format("{0}/{1}", this.m_cobj.QueryData().m_iMingKeNum, this.m_mkShicobj.m_pItem.m_iVNum1);
+		}
 		string text = string.Empty;
 		if (cobj.m_pItem.m_iVNum2 == 1)
 		{
@@ -429,8 +432,11 @@ public class IcEngraveUI : MonoBehaviour
 		this.m_mingKeLabel[2].gameObject.SetActive(isminke);
 		// Both operands are cast to float so the slider gets a fraction rather than an integer
 		// quotient; for example, 3 over 12 gives 0.25.
-		float value = (float)this.m_cobj.QueryData().m_iMingKeNum / (float)this.m_mkShicobj.m_pItem.m_iVNum1;
-		this.m_mingKeTiao.value = value;
+		if (this.m_mkShicobj != null)
+		{
+			float value = (float)this.m_cobj.QueryData().m_iMingKeNum / (float)this.m_mkShicobj.m_pItem.m_iVNum1;
+			this.m_mingKeTiao.value = value;
+		}
 		// The new value is recorded as m_lastTime only after both labels are written, so the
 		// "previous" label holds the value from before this refresh.
 		if (isminke)
@@ -459,7 +465,11 @@ public class IcEngraveUI : MonoBehaviour
 		// Material need follows the level from GetAttr(1): index 1 needs level minus 4, capped at
 		// 5 (always 5 for ShiZhuang), and other indices need level plus 1, so level 3 needs 4
 		// stones.
-		if (index == 1)
+		if (this.m_cobj == null)
+		{
+			num = 0;
+		}
+		else if (index == 1)
 		{
 			if (this.m_cobj.m_pItem.m_eType == EIsType.EIS_ShiZhuang)
 			{
