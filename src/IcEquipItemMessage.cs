@@ -131,6 +131,15 @@ public class IcEquipItemMessage : MonoBehaviour
                 m_itemFuJia[index].text = string.Empty;
             }
         }
+        foreach (UILabel label in m_oAttrLabel)
+        {
+            if (null != label)
+            {
+                label.text = string.Empty;
+            }
+        }
+        ItemAttr1 = string.Empty;
+        ItemAttr2 = string.Empty;
         IcCommonUIManager.Instance.SetAlpha(this.transform, 0.0f);
 	}
     /// <summary>
