@@ -202,6 +202,8 @@ public class IcEquipSwordController : MonoBehaviour
 				return false;
 			break;
 		case AttackStyle.RotateAround:
+			if(target == null || target.Length < 1)	// 目标
+				return false;
 			break;
 		case AttackStyle.SplitShot:
 			if(args.Length < 4)
@@ -449,13 +451,15 @@ public class IcEquipSwordController : MonoBehaviour
 		
 		// init
 		for(int i=0; i<mSwords.Length; i++)
+			if(mSwords[i] != null && mSwords[i].launched)
+				yield break;
+		for(int i=0; i<mSwords.Length; i++)
 		{
 			IcEquipSword sw = mSwords[i];
 			if(sw != null)
 			{
-				// If any sword is already out, the orbit is abandoned. Swords earlier in the array
-				// may already have been marked launched and given the effect by then, and they
-				// stay that way.
+				// If any sword is already out, the orbit is abandoned before any sword is marked
+				// launched or given the effect.
 				if(sw.launched)
 				    yield break;
 				sw.launched = true;
