@@ -20,6 +20,7 @@ public class IcEquipment : MonoBehaviour
     public float m_lossyScale = 1;
 
 	protected string m_loaderPath;
+	private int mLoadVersion = 0;
 
 
     protected virtual void Awake()
@@ -75,7 +76,13 @@ public class IcEquipment : MonoBehaviour
         // loading.
         mLoaded = false;
         mAssetPath = assetPath;
+        ++mLoadVersion;
         CUtil.DeleteAllChildren(this.gameObject);
+        if (m_loaderPath != null)
+        {
+            CGameWorld.GetAssetBundleManager().UnloadAssetBundle(m_loaderPath, true);
+            m_loaderPath = null;
+        }
         StartCoroutine(LoadAsset(assetPath));
     }
 
@@ -140,6 +147,7 @@ public class IcEquipment : MonoBehaviour
 
 	IEnumerator LoadAsset(string assetPath)
 	{
+        int version = mLoadVersion;
         if (string.IsNullOrEmpty(assetPath))
         {
 	        yield break;
@@ -154,7 +162,7 @@ public class IcEquipment : MonoBehaviour
         else if (path.bAssetbundle)
         {
 			m_loaderPath = path.path;
-            yield return StartCoroutine(CGameWorld.GetAssetBundleManager().LoadAssetAsync(path.path, path.ver, name, typeof(Object), Loaded, owner.m_bFightServant));
+            yield return StartCoroutine(CGameWorld.GetAssetBundleManager().LoadAssetAsync(path.path, path.ver, name, typeof(Object), (a, s) => { if (version == mLoadVersion) Loaded(a, s); }, owner.m_bFightServant));
         }
         else
         {
@@ -170,7 +178,8 @@ public class IcEquipment : MonoBehaviour
 				yield return request;
 				asset = request.asset;
 			}
-			Loaded(asset, p);
+			if (version == mLoadVersion)
+				Loaded(asset, p);
         }
 		
 		// Mounts are placed on a slot rather than shown bare, so the HUD height cannot be detected
@@ -202,8 +211,9 @@ public class IcEquipment : MonoBehaviour
             {
                 m_newEffects = new Dictionary<int,int>();
             }
-            // Dictionary.Add throws if the same effect id is queued twice before loading finishes.
-            m_newEffects.Add(effectId, node);
+            // An effect id already queued is ignored, matching the loaded path.
+            if (!m_newEffects.ContainsKey(effectId))
+                m_newEffects.Add(effectId, node);
         }
 	}
 
