@@ -174,6 +174,13 @@ public class IcExchangeSkillUi : MonoBehaviour
                 }
             }
         }
+        else
+        {
+            for (int j = 0; j < m_CExchangeSkillItemList.Count; ++j)
+            {
+                m_CExchangeSkillItemList[j].gameObject.SetActive(false);
+            }
+        }
 
         m_parentGrid.enabled = true;
     }
