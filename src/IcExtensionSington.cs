@@ -46,6 +46,7 @@ public class IcExtensionSington : MonoBehaviour {
 		else
 		{
 			m_buttonLabe.text = "领取";
+			m_isliangqu = false;
 			// The claim button shows only when unclaimed, reached, and bound; a claimed row shows
 			// a disabled-looking "已领取" button.
 			if(!data.m_isDaCheng)
