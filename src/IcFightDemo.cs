@@ -545,6 +545,7 @@ public class IcFightDemo : MonoBehaviour
         {
             m_showDemoHandler.Stop();
         }
+        StopAllCoroutines();
 
         for (int i = 0; i < FIGHT_DEMO_SIDE_COUNT; ++i)
         {
