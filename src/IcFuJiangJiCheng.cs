@@ -116,6 +116,8 @@ public class IcFuJiangJiCheng : MonoBehaviour {
         }
         m_ChuanChengBg.SetActive(true);
         m_ChuanChengRole = null;
+        m_iDotype = 0;
+        m_iNeedMoney = 0;
 
     }
     void InitButtons()
@@ -204,14 +206,12 @@ public class IcFuJiangJiCheng : MonoBehaviour {
             return;
         }
 
-        // The source is assigned before validation, so a rejected pick still replaces
-        // m_ChuanChengRole while the shown cost stays from the previous pick.
-        m_ChuanChengRole = fujiangInfo.m_fujiangInfo;
-
-        if (!CanChoose(m_ChuanChengRole))
+        // The source is assigned only after validation, so a rejected pick keeps the previous one.
+        if (!CanChoose(fujiangInfo.m_fujiangInfo))
         {
             return;
         }
+        m_ChuanChengRole = fujiangInfo.m_fujiangInfo;
 
         CloseOrOpenChoosePanel(false);
         string iconspr = m_ChuanChengRole.IconSprite;
