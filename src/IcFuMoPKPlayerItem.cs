@@ -99,7 +99,7 @@ public class IcFuMoPKPlayerItem : MonoBehaviour {
         bool play = false;
         for (int i = 0; i < zhong.Length; i++) {
             // A winning area only sends chips back to this player if they bet on it this round.
-            // m_yaFenList is cleared when the gain is shown.
+            // m_yaFenList is cleared once the round's result has been checked.
             if (zhong[i] == 1 && m_yaFenList.Contains(i)) {
                 IcAudioSystem.Instance.PlaySound("fightDemo/win.mp3", 1.0f, false);
 
@@ -107,6 +107,7 @@ public class IcFuMoPKPlayerItem : MonoBehaviour {
                 play = true;
             }
         }
+        m_yaFenList.Clear();
         // The chip gain is shown only when at least one chip actually flew back. The jackpot gain
         // is shown regardless, and later (1.3s against 0.8s).
         if (play && m_playerData.m_iWinMoney > 0) {
@@ -213,9 +214,8 @@ public class IcFuMoPKPlayerItem : MonoBehaviour {
             m_tweenAlpha.ResetToBeginning();
             m_tweenAlpha.PlayForward();
         }
-        // Adds the jackpot into the balance too. ShowAddCaiJinNum only updates its label, so the
-        // jackpot is counted once, here.
-        m_playerData.m_iMoney += m_playerData.m_iWinMoney + m_playerData.m_iWinCaiJinMoney;
+        // Adds only the chip win. ShowAddCaiJinNum adds the jackpot, so it is counted once, there.
+        m_playerData.m_iMoney += m_playerData.m_iWinMoney;
         m_iCurrentMoney = m_playerData.m_iMoney;
         MoneyNum = CUtil.GetNumToWanFormat(m_iCurrentMoney, true);
         m_playerData.m_iWinMoney = 0;
@@ -231,6 +231,9 @@ public class IcFuMoPKPlayerItem : MonoBehaviour {
             m_caiJinTweenAlpha.ResetToBeginning();
             m_caiJinTweenAlpha.PlayForward();
         }
+        m_playerData.m_iMoney += m_playerData.m_iWinCaiJinMoney;
+        m_iCurrentMoney = m_playerData.m_iMoney;
+        MoneyNum = CUtil.GetNumToWanFormat(m_iCurrentMoney, true);
         m_playerData.m_iWinCaiJinMoney = 0;
     }
 
