@@ -378,7 +378,7 @@ public class IcFujiangInfo : MonoBehaviour {
         int iAtkMore = m_role.GetValidAttr((int)ERoleAttr.ERA_Max_Atk);
         int iAttrPos = 0;
         int iphyle = m_role.GetAttr((int)ERoleAttr.ERA_CAMP);
-        // Phyle 1 and 2 label the attack row with the magic-attack name; others use the defence
+        // Phyle 1 and 2 label the attack row with the magic-attack name; others use the attack
         // name. The values are always min/max attack.
         if (iphyle == 1 || iphyle == 2)
         {
@@ -386,7 +386,7 @@ public class IcFujiangInfo : MonoBehaviour {
         }
         else
         {
-            iAttrPos = (int)ERoleAttr.ERA_Min_Def;
+            iAttrPos = (int)ERoleAttr.ERA_Min_Atk;
         }
         // Format type 2 prints max-min, so iAtkMore is passed first.
         m_AllshuxingLab[2].text = ShuxingStr(GetColStr(CRoleDefine.GetRoleAttrString(iAttrPos)), iAtkMore, iAtkLessen, 2);
