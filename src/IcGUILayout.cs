@@ -103,7 +103,7 @@ public static class IcGUILayout
             }
             else
             {
-                Rect placeHolder = new Rect(mCurBlock.drawX, mCurBlock.drawY, 0, increment);
+                Rect placeHolder = new Rect(mCurBlock.drawX, mCurBlock.drawY - increment, 0, increment);
                 mCurBlock.AddRect(placeHolder);
             }
         }
@@ -267,7 +267,9 @@ public static class IcGUILayout
             if (sprite != null)
             {
                 Transform trans = sprite.transform;
-                trans.localScale = new Vector3(width, height, 1);
+                trans.localScale = Vector3.one;
+                sprite.width = width;
+                sprite.height = height;
                 Vector3 pos = trans.localPosition;
                 pos.x = mCurBlock.x + mCurBlock.drawX;
                 pos.y = mCurBlock.y + mCurBlock.drawY;
@@ -387,8 +389,8 @@ public static class IcGUILayout
             label.width = maxLineWidth;
             label.height = 20;
             label.maxLineCount = maxLineCount;
-            label.MakePixelPerfect();
             label.overflowMethod = UILabel.Overflow.ResizeHeight;
+            label.MakePixelPerfect();
             Transform trans = label.transform;
             Vector3 pos = trans.localPosition;
             pos.x = mCurBlock.x + mCurBlock.drawX;
