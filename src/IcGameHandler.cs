@@ -1982,7 +1982,7 @@ public class IcGameHandler : MonoBehaviour
 
 						// The delayed event carries the target state in iExtraValue and the range
 						// as text for the later parse.
-						AddDelayEvent(eDelayEventType.eDelayAccumulation, time,roleId,(int)aniTo, range.ToString(), pixel);
+						AddDelayEvent(eDelayEventType.eDelayAccumulationDamage, time,roleId,(int)aniTo, range.ToString(), pixel);
 					}
                 }
                 break;
