@@ -42,12 +42,17 @@ public class IcGuestConnectManage : MonoBehaviour {
             return;
         }
 
+        m_SnsPos[0] = obj.transform.localPosition;
+        m_SnsPos[1] = GetButtonPos(Button_Type.BT_Google, m_SnsPos[0]);
+        m_SnsPos[2] = GetButtonPos(Button_Type.BT_Naver, m_SnsPos[1]);
+        m_SnsPos[3] = GetButtonPos(Button_Type.BT_FaceBook, m_SnsPos[2]);
+
         obj.SetActive(false);
 
         obj = m_allButtons[(int)Button_Type.BT_Google];
         if (obj != null)
         {
-            // m_SnsPos is never given values here, so all three buttons go to the local origin.
+            // Each button moves up one slot to fill the place of the hidden Game Center button.
             obj.transform.localPosition = m_SnsPos[0];
         }
 
@@ -64,6 +69,12 @@ public class IcGuestConnectManage : MonoBehaviour {
         }
 
 
+    }
+
+    private Vector3 GetButtonPos(Button_Type eType, Vector3 defPos)
+    {
+        GameObject obj = m_allButtons[(int)eType];
+        return obj != null ? obj.transform.localPosition : defPos;
     }
 	
     private void InitButtons()
