@@ -614,8 +614,8 @@ public class IcGuideManager
     public bool IsExistFunctionGuide(int iId, int iKeyId, out stGuide pGuide)
     {
         pGuide = null;
-        // Only ids 0 to 36 are accepted. The dictionary indexer throws for an id in that range
-        // that was never added.
+        // Only ids 0 to 36 are accepted. An id in that range that was never added is also
+        // rejected.
         if (iId < 0 || iId >= MAX_FUNCTION_GUIDE_NUM)
         {
             BExistFunctionGuide = false;
@@ -623,7 +623,11 @@ public class IcGuideManager
         }
 
         List<stGuide> oTempGuide = new List<stGuide>();
-        oTempGuide = m_oAllFunctionGuide[iId];
+        if (!m_oAllFunctionGuide.TryGetValue(iId, out oTempGuide))
+        {
+            BExistFunctionGuide = false;
+            return false;
+        }
         int iCount = oTempGuide.Count;
         if (iKeyId < 0 || iKeyId >= iCount)
         {
