@@ -28,6 +28,8 @@ public class IcGuideTipUI : MonoBehaviour {
         stGuide newGuide = CGameWorld.GetGuideManager().StGuide;
         if (newGuide == null)
         {
+            if (IcNewGuideManagerUI.Instance != null)
+                IcNewGuideManagerUI.Instance.SetAideInfo();
             gameObject.SetActive(false);
             return;
         }
