@@ -252,9 +252,8 @@ public class IcGuildChengYuanUI : MonoBehaviour
                m_requestObjList[i].gameObject.SetActive(false);
 			}
 		}
-		// Starts at the current pool size, so already-existing rows are not refreshed with new
-		// data here.
-		for (int i = m_requestObjList.Count;i < iNum;i ++)
+		// Every row up to the request count is refreshed and shown again.
+		for (int i = 0;i < iNum;i ++)
 		{
 			int imemlistnum = m_requestObjList.Count;
 			if (i >= imemlistnum || imemlistnum == 0)
@@ -272,6 +271,7 @@ public class IcGuildChengYuanUI : MonoBehaviour
 				if (null != pRequestData)
 				{
 					m_requestObjList[i].SetInfoforApply(this, pRequestData);
+					m_requestObjList[i].gameObject.SetActive(true);
 				}
 			}
 		}
@@ -627,7 +627,7 @@ public class IcGuildChengYuanUI : MonoBehaviour
 				ShowEffectAndColor();
 				if(m_requestObjList.Count > 0)
                 {
-					for(int i = 0; i < m_requestObjList.Count; i++)
+					for(int i = 0; i < m_requestObjList.Count && i < CGameWorld.GetGuildDataManage().GetGuildRequestList().Count; i++)
                     {
                         m_requestObjList[i].gameObject.SetActive(true);
                     }
@@ -655,6 +655,12 @@ public class IcGuildChengYuanUI : MonoBehaviour
                 else
                 {
                     if(m_isAddNewPeople){
+                        m_isAddNewPeople = false;
+                        for (int i = 0; i < m_memberObjList.Count; i++)
+                        {
+                            CUtil.Destroy(m_memberObjList[i].gameObject);
+                        }
+                        m_memberObjList.Clear();
                         CGameWorld.GetGuildDataManage().LookAllMember();
                         return;
                     }
@@ -1000,9 +1006,12 @@ public class IcGuildChengYuanUI : MonoBehaviour
 				break;
             }
         }
-		// Also updates the member held by the operate panel, so a later rank check uses the new
-		// rank.
-		m_memberData.m_iZhiWei = (sbyte)zhiweiId;
+		// Also updates the member held by the operate panel when it is the changed player, so a
+		// later rank check uses the new rank.
+		if (null != m_memberData && m_memberData.m_iDataId == playerId)
+		{
+			m_memberData.m_iZhiWei = (sbyte)zhiweiId;
+		}
 		m_allZhiweiPanel.SetActive(false);
     }
 
