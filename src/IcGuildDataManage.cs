@@ -562,7 +562,12 @@ public class IcGuildDataManage
 		int serverTime = CGameWorld.GetApp().serverTime;
 		// GetMyGuildData can return null when no guild reply has arrived yet. It also sends a
 		// request in that case.
-		if (this.GetMyGuildData().m_iMianZhanTime > serverTime)
+		stMyGuildData myGuildData = this.GetMyGuildData();
+		if (myGuildData == null)
+		{
+			return false;
+		}
+		if (myGuildData.m_iMianZhanTime > serverTime)
 		{
 			IcMessageQueue.PushMessage(Language.Get("NoInMianzhanState"));
 			return false;
