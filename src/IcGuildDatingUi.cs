@@ -300,7 +300,7 @@ public class IcGuildDatingUi : MonoBehaviour
             {
                 continue;
             }
-            // Whether to unload depends on the flag GetTmpPic returned in SetPic.
+            // Only a picture that GetTmpPic loaded from Resources (it returned false) is unloaded.
             if (!m_bloadingBgUpdate[j])
             {
                 Resources.UnloadAsset(tex.mainTexture);
@@ -311,7 +311,7 @@ public class IcGuildDatingUi : MonoBehaviour
 
         if (m_GuanliTiTex != null)
         {
-            if (m_bloadTit)
+            if (!m_bloadTit)
             {
                 Resources.UnloadAsset(m_GuanliTiTex.mainTexture);
             }
@@ -321,7 +321,7 @@ public class IcGuildDatingUi : MonoBehaviour
 
         if (m_XuanzhanGuildIcon != null)
         {
-            if (m_bloadxuanzhanIcon)
+            if (!m_bloadxuanzhanIcon)
             {
                 Resources.UnloadAsset(m_XuanzhanGuildIcon.mainTexture);
             }
@@ -331,7 +331,7 @@ public class IcGuildDatingUi : MonoBehaviour
 
         if (m_BXuanzhanGuildIcon != null)
         {
-            if (m_bloadBxuanzhanIcon)
+            if (!m_bloadBxuanzhanIcon)
             {
                 Resources.UnloadAsset(m_BXuanzhanGuildIcon.mainTexture);
             }
@@ -340,7 +340,7 @@ public class IcGuildDatingUi : MonoBehaviour
         }
         if (m_bgVs != null)
         {
-            if (m_bloadVs)
+            if (!m_bloadVs)
             {
                 Resources.UnloadAsset(m_bgVs.mainTexture);
             }
@@ -352,7 +352,7 @@ public class IcGuildDatingUi : MonoBehaviour
         // in ShowXuanzhanSuccess.
         if (m_bgleft != null && m_bgright!=null)
         {
-            if (m_bloadBg)
+            if (!m_bloadBg)
             {
                 Resources.UnloadAsset(m_bgleft.mainTexture);
                 Resources.UnloadAsset(m_bgright.mainTexture);
@@ -577,7 +577,10 @@ public class IcGuildDatingUi : MonoBehaviour
                         GameObject objjuan = CUtil.AddChild(m_classifyPanel, m_SecondOperateObjs[0]);
                         m_juanxianUi = objjuan.GetComponent<IcGuildJuanXianUI>();
                     }
-                    m_juanxianUi.gameObject.SetActive(true);
+                    if (m_juanxianUi != null)
+                    {
+                        m_juanxianUi.gameObject.SetActive(true);
+                    }
                 }
                 break;
             case 2:
@@ -605,7 +608,7 @@ public class IcGuildDatingUi : MonoBehaviour
                         return;
                     }
 
-                    if (nhour >= 20 && nminter >= 30)
+                    if (nhour > 20 || (nhour == 20 && nminter >= 30))
                     {
                         m_FightEndLab.gameObject.SetActive(true);
                         m_FightEndLab.text = Language.Get("GuildFightTimeEnd");
@@ -834,8 +837,11 @@ public class IcGuildDatingUi : MonoBehaviour
                         GameObject objGuanli = CUtil.AddChild(m_classifyPanel, m_SecondOperateObjs[2]);
                         m_GuanlUi = objGuanli.GetComponent<IcGuildGuanLiUI>();
                     }
-                    m_GuanlUi.gameObject.SetActive(true);
-                    m_GuanlUi.InitStartInfo();
+                    if (m_GuanlUi != null)
+                    {
+                        m_GuanlUi.gameObject.SetActive(true);
+                        m_GuanlUi.InitStartInfo();
+                    }
                 }
                 break;
             case GuanliBtn_Type.Gonggao:
@@ -1107,7 +1113,7 @@ public class IcGuildDatingUi : MonoBehaviour
 
         // Rows are created from m_ModelXuanzhan up to the result count. Each row gets its list
         // index along with its guild data.
-        for (int i = m_oCGuildFightList.Count; i < iCounnt; i++)
+        for (int i = 0; i < iCounnt; i++)
         {
             int count = m_oCGuildFightList.Count;
             if (i >= count || count == 0)
@@ -1124,7 +1130,7 @@ public class IcGuildDatingUi : MonoBehaviour
             }
             if (m_oCGuildFightList[i] != null)
             {
-                
+                m_oCGuildFightList[i].gameObject.SetActive(true);
                 m_oCGuildFightList[i].GetInfo(listGuildDatas[i],i);
             }
         }
