@@ -414,6 +414,7 @@ public class IcGuildFight : MonoBehaviour
     }
     private void BeQueding(object[] arges)
     {
+        iJudianNumber = iKongxianJudianNum;
         SetShangzhen(iKongxianJudianNum);
     }
     public void LookJudian(sbyte cIsTar, int iIndex)
