@@ -265,7 +265,17 @@ public class IcGuildGuanLiUI : MonoBehaviour
 		}
 		m_requestList = CGameWorld.GetGuildDataManage().GetGuildRequestList();
         // The row array is rebuilt from the current request list; rows from an earlier call are
-        // not destroyed here.
+        // destroyed first.
+        if (m_guanliItemUIs != null)
+        {
+            for (int i = 0; i < m_guanliItemUIs.Length; i++)
+            {
+                if (m_guanliItemUIs[i] != null)
+                {
+                    CUtil.Destroy(m_guanliItemUIs[i].gameObject);
+                }
+            }
+        }
         m_guanliItemUIs = new IcGuildGuanLiItemUI[m_requestList.Count];
         for (int i = 0; i < m_requestList.Count; i++)
         {
@@ -285,8 +295,8 @@ public class IcGuildGuanLiUI : MonoBehaviour
     public void UpdateRequestFormAllowOrRefuse(int iDataId)
     {
         // Counts rows still present: null slots and the matched row are subtracted. Reaching 0
-        // clears the pending-request flag. Destroyed rows stay in the array and are not counted as
-        // null in the same frame.
+        // clears the pending-request flag. The matched row's slot is cleared so it counts as null
+        // at once.
         int iTempCount = m_guanliItemUIs.Length;
         for (int i = 0; i < m_guanliItemUIs.Length; i++)
         {
@@ -298,7 +308,8 @@ public class IcGuildGuanLiUI : MonoBehaviour
             {
                 iTempCount--;
                 CUtil.Destroy(m_guanliItemUIs[i].gameObject);
-                break;
+                m_guanliItemUIs[i] = null;
+                continue;
             }
 
         }
@@ -323,7 +334,7 @@ public class IcGuildGuanLiUI : MonoBehaviour
 		stMyGuildData pData = CGameWorld.GetGuildDataManage().GetMyGuildData();
 		if (pData != null)
         {
-            pData.m_iGongGao = m_input.value;
+            pData.m_iDesc = m_input.value;
         }
         if (m_xuanYanPanel != null)
         {
