@@ -155,6 +155,7 @@ public class IcGuildListUI : MonoBehaviour {
             return;
         }
         CGameWorld.GetUIDataManager().GuildListSearchContent = content;
+        m_count = 0;
         // A new search always asks for the first page: offset 0, 10 guilds.
         CGameWorld.GetGuildDataManage().LookAllGuilds(content, 0, 10);
         m_bClickSearch = true;
