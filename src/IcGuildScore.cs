@@ -87,10 +87,9 @@ public class IcGuildScore : MonoBehaviour {
 		{
 			case MainBtnType.WOFANGGONGHUI:
 				m_iNowGuild = 0;
-				// Own-side data counts as loaded when report items exist, while the enemy side
-				// checks its own list; both reach ShowEveryjudianZhaobao, which indexes 20 entries
-				// of the chosen list.
-				if (m_allZhaobaoInfo.Count > 0)
+				// Each side counts as loaded when its own list has entries; both reach
+				// ShowEveryjudianZhaobao, which indexes 20 entries of the chosen list.
+				if (m_allmyJudian.Count > 0)
 				{
 					ShowEveryjudianZhaobao(true);
 				}
@@ -163,6 +162,10 @@ public class IcGuildScore : MonoBehaviour {
 	{
 		if (pPacket == null)
 			return ;
+		sbyte type = pPacket.ReadSByte();
+		// The side byte from the server replaces m_iNowGuild, so the list cleared and filled
+		// is the one for the side in the reply.
+		m_iNowGuild = type;
 		if(m_iNowGuild == 0)
 		{
 			m_allmyJudian.Clear();
@@ -171,10 +174,6 @@ public class IcGuildScore : MonoBehaviour {
 		{
 			m_allTarJudian.Clear();
 		}
-		sbyte type = pPacket.ReadSByte();
-		// The side byte from the server replaces m_iNowGuild, so the list filled may differ from
-		// the one cleared above.
-		m_iNowGuild = type;
 		// Reply carries exactly 20 stronghold records, read in order.
 		for(int i = 0; i < 20; ++ i)
 		{
