@@ -149,7 +149,7 @@ public class IcHechengUi : MonoBehaviour
     {
         // index equal to MAX_HECHENGDAOJU passes this check, although arrays hold only indices 0
         // to 3.
-        if (go == null || index < 0 || index > MAX_HECHENGDAOJU)
+        if (go == null || index < 0 || index > MAX_HECHENGDAOJU || m_cObj == null)
         {
             return;
         }
