@@ -148,7 +148,7 @@ public static class IcHeightMapUtil
 		try
 		{
 			// Any open or read failure is logged and turned into a null result.
-			fs = new FileStream(path, FileMode.Open);
+			fs = new FileStream(path, FileMode.Open, FileAccess.Read);
 			br = new BinaryReader(fs);
 			mapdata = new IcHeightMapData();
 
