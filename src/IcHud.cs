@@ -692,9 +692,9 @@ public class IcHud : MonoBehaviour
             {
                 zero = title.cachedTransform.localPosition;
                 zero += new Vector3(0f, 0.35f, 0f);
+                title.SetChenHaoPos(new Vector3(0, 95, 0));
             }
             guildTitle.cachedTransform.localPosition = zero;
-            title.SetChenHaoPos(new Vector3(0, 95, 0));
         }
     }
 
@@ -787,7 +787,7 @@ public class IcHud : MonoBehaviour
             m_selectEffect.CreateEffect();
             m_selectEffect.PlayEffect();
         }
-        else
+        else if (m_selectEffect != null)
         {
             m_selectEffect.PlayEffect();
         }
@@ -927,7 +927,7 @@ public class IcHud : MonoBehaviour
             return;
 
         // An id of 0 applies the message to every hud regardless of owner.
-        if( mOwner.m_iDataId == iDataId || iDataId == 0)
+        if( title != null && (mOwner.m_iDataId == iDataId || iDataId == 0))
         {
             title.ZhouWeiDialog = strMsg;
             UpdateTitlePosition();
