@@ -15,14 +15,14 @@ public class IcIniFile {
 
 			string commentChar = ";";
 			char[] whiteSpace = new char[] { ' ', '\r', '\t' };
-			string[] lines = text.Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+			string[] lines = text.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 			CIniSection section = null;
 			for (int i=0; i<lines.Length; i++) {
 				string line = lines[i].TrimStart(whiteSpace).TrimEnd(whiteSpace);
 				// Text from the first ';' on is dropped, even inside a value.
 				int commentIndex = line.IndexOf(commentChar);
 				if (commentIndex != -1) {
-					line = line.Remove (commentIndex);
+					line = line.Remove (commentIndex).TrimEnd(whiteSpace);
 				}
 				if (string.IsNullOrEmpty (line))
 					continue;
