@@ -69,7 +69,7 @@ public class IcKeyControl
 				default: direction = Vector2.zero; break;//
 			}
 			//无限跳跃(如果此帧没有输入,且按键放开不超过0.2秒)
-			if (isKeyDown && _time < 0.2f && direction == Vector2.zero)
+			if (!isKeyDown && _time < 0.2f && direction == Vector2.zero)
 			{
 				direction = _prevDirection;
 				_time += Time.deltaTime;
