@@ -26,7 +26,7 @@ public class IcLoginServerArea : MonoBehaviour
     {
         m_pManage = null;
         m_iNowIndex = -1;
-		m_serverList.Clear();
+		m_serverList = new List<AccountData>();
 		m_bShow = true;
     }
 
