@@ -535,6 +535,7 @@ public static class IcLuaLib
         pRole.SetStateAttr((long)ERoleState.ERS_STOP_COMMAND | (long)ERoleState.ERS_UNATK, false);
         IcCommonUIManager.Instance.SetWindowState(IcCommonUIManager.Instance.GetMapType(), true, false, false);
         CGameWorld.GetApp().enableProcessTouch = true;
+        pRole.ShowHud(true);
     }
 
     /// <summary>
