@@ -82,16 +82,14 @@ public class IcLvlAwardItem : MonoBehaviour
 			if (award_type == 0 || award_val == 0)
 				continue;
 			
-			// A new slot is made only when the previous one was filled; a failed slot is reused
-			// but stays hidden.
-			if (index == add_num)
+			// A new slot is made when there is none yet or the previous one was filled; a failed
+			// slot is hidden and reused for the next award.
+			if (null == _slotObj || _slotObj.activeSelf)
 			{
+				_slot = null;
 				_slotObj = CUtil.AddChild(m_items, m_templateSlot);
 				if (null != _slotObj)
 				{
-					// Position uses the award's index, not the slot count, so skipped awards leave
-					// gaps.
-					_slotObj.transform.localPosition = new Vector3(100 + index * 150, -80);
 					_slot = _slotObj.GetComponent<IcSlot>();
 				}
 			}
@@ -99,9 +97,13 @@ public class IcLvlAwardItem : MonoBehaviour
 			if(null == _slot)
 				continue;
 			
+			// Position uses the award's index, not the slot count, so skipped awards leave
+			// gaps.
+			_slotObj.transform.localPosition = new Vector3(100 + index * 150, -80);
 			_slot.SetFont(20f,UILabel.Effect.Outline);
 			if (false != _slot.SetAwardSlot((EAwardType)award_type, award_val,true))
 			{
+				_slotObj.SetActive(true);
 				add_num ++;
 			}
 			else
