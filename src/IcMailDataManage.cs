@@ -210,6 +210,7 @@ public class IcMailDataManage
 
         if (IcCommonUIManager.Instance.MailPanelManage)
         {
+            IcCommonUIManager.Instance.MailPanelManage.CloseWait();
             IcCommonUIManager.Instance.MailPanelManage.ShowMailInfo();
         }
     }
