@@ -1072,8 +1072,8 @@ public class IcMainCityManage : MonoBehaviour
         ShowPvpButtonInfo((int)GetPkButtonByState(CGameWorld.MainRole().GetPkState()));     //显示PK模式
 
 
-		// This placeholder value is overwritten with the real combat power by SetInfo.
-		IcCommonUIManager.Instance.TaskStateUI.RoleZhanLi = 62;
+		// Shows the main role's current combat power on the task panel.
+		IcCommonUIManager.Instance.TaskStateUI.RoleZhanLi = CGameWorld.MainRole().GetZhanLi();
         LoadAtlas(CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_METIER));       //加载技能Atlas
         if (!IcOpActivityData.HasActivity(eOperatingActivity.JieRiActive))
         {
@@ -1831,7 +1831,7 @@ public class IcMainCityManage : MonoBehaviour
 		UpdateZhanLi();
         UpdateZhenCheng();
 
-        if (Input.GetKeyDown(KeyCode.B))
+        if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.B))
         {
             CGameWorld.GetGameHandler().SendChat(5, "/additem 11001", null);
         }
