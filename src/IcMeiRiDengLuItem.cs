@@ -82,12 +82,12 @@ public class IcMeiRiDengLuItem : MonoBehaviour
 			
 			// Unlike level items, zero types are not skipped, and _slot is used without a null
 			// check.
-			if (index == add_num)
+			if (null == _slotObj || _slotObj.activeSelf)
 			{
 				_slotObj = CUtil.AddChild(m_items, m_templateSlot);
 				if (null != _slotObj)
 				{
-					_slotObj.transform.localPosition = new Vector3(100 + index * 150, -76);
+					_slotObj.transform.localPosition = new Vector3(100 + add_num * 150, -76);
 					_slot = _slotObj.GetComponent<IcSlot>();
 				}
 			}
@@ -96,6 +96,7 @@ public class IcMeiRiDengLuItem : MonoBehaviour
 
 			if (false != _slot.SetAwardSlot((EAwardType)award_type, award_val,true))
 			{
+				_slotObj.SetActive(true);
 				add_num ++;
 			}
 			else
