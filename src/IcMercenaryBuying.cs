@@ -139,9 +139,9 @@ public class IcMercenaryBuying : MonoBehaviour
         m_bloadingBgBeijin = MyTxtResources.GetTmpPic(texture, m_beijing);
 
         int j = 0;
-        // Three template skill slots are read but m_skillGrid and m_strSkillDescribe hold
-        // MAX_SKILL_NUM (2), so a third valid skill would index past both arrays.
-        for (int i = 0; i < 3; i++)
+        // Only the first MAX_SKILL_NUM template skill slots are read, matching the size of
+        // m_skillGrid and m_strSkillDescribe.
+        for (int i = 0; i < MAX_SKILL_NUM; i++)
         {
             int skillId = roleTP.GetActiveSkill(i);
             if (skillId <= 0)
