@@ -95,24 +95,23 @@ public class IcMercenarySkillUi : MonoBehaviour {
             int skillid = mercenary.GetActiveSkill(i);
             if (skillid != 0)
             {
-                if (null == m_livingSkill||m_livingSkill.Count <= i)
+                while (null == m_livingSkill||m_livingSkill.Count <= i)
                 {
                     IcSingleSkillUI script = AddIcon(m_skillListPa.transform, m_skillicon).GetComponent<IcSingleSkillUI>();
-                    script.transform.localPosition = new Vector3(i * 130f, 0f);
+                    script.transform.localPosition = new Vector3(m_livingSkill.Count * 130f, 0f);
+                    UIEventListener.Get(script.gameObject, m_livingSkill.Count).onClickIndex += onClickButtons;
                     m_livingSkill.Add(script);
-                    
-                    UIEventListener.Get(script.gameObject, i).onClickIndex += onClickButtons;
                 }
             }
             // A skill id of 0 with an existing icon still reaches here, and FindSkill failing
-            // hides that icon and stops the loop, leaving later icons as they were.
+            // hides that icon and moves on to the next slot.
             if (i < m_livingSkill.Count)
             {
                 CBaseSkill skillobj = CGameWorld.GetSkillManager().FindSkill(skillid);
                 if (skillobj == null)
                 {
                     m_livingSkill[i].gameObject.SetActive(false);
-                    break;
+                    continue;
                 }
                 m_livingSkill[i].gameObject.SetActive(true);
                 int itemhe = skillobj.m_iShuId;
