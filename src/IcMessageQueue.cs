@@ -186,7 +186,7 @@ public class IcMessageQueue : MonoBehaviour
     public void Clear()
     {
         // Visible nodes are removed from the list without returning to the pool, and queued
-        // messages that have not appeared yet are left in place.
+        // messages that have not appeared yet are dropped.
         for (LinkedListNode<IcMessageQueueNode> node = mMessageQueueNode.First; node != null; node = node.Next)
         {
             var mqnode = node.Value;
@@ -194,6 +194,7 @@ public class IcMessageQueue : MonoBehaviour
             CUtil.Destroy(text.gameObject);
         }
         mMessageQueueNode.Clear();
+        mMessageQueue.Clear();
     }
 
     /// <summary>
