@@ -11,6 +11,10 @@ public class IcMessageQueueNode : MonoBehaviour
 
     float mBGAlpha = 0.0f;
 
+    Coroutine mMoveCoroutine;
+
+    Coroutine mFadeCoroutine;
+
     public Transform cachedTrans
     {
         get;
@@ -126,9 +130,9 @@ public class IcMessageQueueNode : MonoBehaviour
     /// </summary>
     public void CancelMove()
     {
-        // Stopping by name only affects coroutines started by name, and Move starts its coroutine
-        // with an IEnumerator.
-        StopCoroutine("MoveCoroutine");
+        // Stops the coroutine through the handle stored when Move started it.
+        if (mMoveCoroutine != null)
+            StopCoroutine(mMoveCoroutine);
     }
 
     /// <summary>
@@ -136,7 +140,8 @@ public class IcMessageQueueNode : MonoBehaviour
     /// </summary>
     public void CancelFadeOut()
     {
-        StopCoroutine("FadeCoroutine");
+        if (mFadeCoroutine != null)
+            StopCoroutine(mFadeCoroutine);
     }
 
     public delegate void OnFadeFinish(IcMessageQueueNode node);
@@ -145,7 +150,7 @@ public class IcMessageQueueNode : MonoBehaviour
     /// </summary>
     public void Move(Vector3 amount, float time)
     {
-        StartCoroutine(MoveCoroutine(amount, time));
+        mMoveCoroutine = StartCoroutine(MoveCoroutine(amount, time));
     }
 
     /// <summary>
@@ -154,7 +159,7 @@ public class IcMessageQueueNode : MonoBehaviour
     /// <param name="time"></param>
     public void FadeOut(float time, OnFadeFinish callback)
     {
-        StartCoroutine(FadeCoroutine(time, callback));
+        mFadeCoroutine = StartCoroutine(FadeCoroutine(time, callback));
     }
 
     IEnumerator MoveCoroutine(Vector3 amount, float time)
