@@ -1105,10 +1105,13 @@ public class IcMyGuildPanelManage : MonoBehaviour
 			return;
 		}
 		GuildChengYuanUI.UpdateRequestFormAllowOrRefuse(iDataId, isagree);
-		// The locally cached member count is raised by one on each call to match the list without
-		// a full refresh. It is stored as a short.
+		// The locally cached member count is raised by one on each accepted request to match the
+		// list without a full refresh. It is stored as a short.
 		int num = CGameWorld.GetGuildDataManage().GetMyGuildData().m_iNum;
-		num++;
+		if(isagree)
+		{
+			num++;
+		}
 		CGameWorld.GetGuildDataManage().GetMyGuildData().m_iNum = (short)num;
 	}
 	
