@@ -21,6 +21,7 @@ public class IcNpcShopItemUI : MonoBehaviour
     private UILabel m_paoShangPrice;
     private IcPaoShangPanelManager m_pPaoShangManager;
     private stPaoShangItem m_pPaoShangItem;
+    private GameObject m_slotInstance;   // slot created by SetItemInfo
 
     // Use this for initialization
     void Start()
@@ -99,9 +100,13 @@ public class IcNpcShopItemUI : MonoBehaviour
             GameObject slotPrefab = IcCommonUIManager.Instance.GetAsyncPrefabs("ui/window/backpackpanel/itemSlot.prefab");
             if (null != slotPrefab)
             {
-                // Each call adds a new slot under m_slotParent and never removes the old one, so
-                // calling this again on the same entry stacks slots.
+                // Each call removes the slot made by the previous call before adding a new one.
+                if (null != m_slotInstance)
+                {
+                    Destroy(m_slotInstance);
+                }
                 GameObject slotInstance = CUtil.AddChild(m_slotParent, slotPrefab);
+                m_slotInstance = slotInstance;
                 if (null != slotInstance)
                 {
                     IcSlot pSlot = slotInstance.GetComponent<IcSlot>();
@@ -173,6 +178,8 @@ public class IcNpcShopItemUI : MonoBehaviour
         ItemPrice = string.Empty;
         ItemLvl = string.Empty;
 
+        m_pManager = null;
+        m_pShopItem = null;
         m_pPaoShangManager = pManager;
         m_pPaoShangItem = pShopItem;
         m_iIndex = iIndex;
@@ -200,7 +207,12 @@ public class IcNpcShopItemUI : MonoBehaviour
             GameObject slotPrefab = IcCommonUIManager.Instance.GetAsyncPrefabs("ui/window/backpackpanel/itemSlot.prefab");
             if (null != slotPrefab)
             {
+                if (null != m_slotInstance)
+                {
+                    Destroy(m_slotInstance);
+                }
                 GameObject slotInstance = CUtil.AddChild(m_slotParent, slotPrefab);
+                m_slotInstance = slotInstance;
                 if (null != slotInstance)
                 {
                     IcSlot pSlot = slotInstance.GetComponent<IcSlot>();
