@@ -166,12 +166,12 @@ public class IcOnlineGiftItem : MonoBehaviour {
 				iCurNum = pkg.iAwardNum[j];
 				
 				// 初始化物品
-				if (j == iCurCount)
+				if (null == go || go.activeSelf)
 				{
 					go = CUtil.AddChild(m_items, m_templateSlot, false);
 					if (null != go)
 					{
-						go.transform.localPosition = new Vector3(100 +  j * 120, -78f, 0.0f);
+						go.transform.localPosition = new Vector3(100 +  iCurCount * 120, -78f, 0.0f);
 						slot = go.GetComponent<IcSlot>();
 					}
 				}
@@ -179,6 +179,7 @@ public class IcOnlineGiftItem : MonoBehaviour {
 				slot.SetFont(20.0f, UILabel.Effect.Outline);
 				if (slot.SetAwardSlot((EAwardType)iCurType, iCurNum, true))
 				{
+					go.SetActive(true);
 					++iCurCount;
 				}
 				else
