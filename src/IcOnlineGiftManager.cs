@@ -68,8 +68,11 @@ public class IcOnlineGiftManager : MonoBehaviour {
 		bool isCur = false;
 		
 		// The claimable pack is built first, then the loop jumps back to 0 and fills the rest in
-		// order, skipping the slot already filled. With iCount 0 the first pass still indexes the
-		// empty array.
+		// order, skipping the slot already filled. With iCount 0 there is nothing to build.
+		if (0 == iCount)
+		{
+			return;
+		}
 		do
 		{
 			if (m_onlineGiftList[iCurIndex] != null)
