@@ -78,6 +78,8 @@ public class IcOpActivityCollectingItem : MonoBehaviour {
 	{
 		// Every pack has four ingredient entries; an entry with item id 0 is empty and counts as
 		// met. If all four are empty the exchange is always allowed.
+		if(m_colInfo == null)
+			return false;
 		for(int j = 0, max = 4; j < max;j++)
 		{
 			stItemInfo iteminfo = m_colInfo.itemInfos[j];
@@ -97,7 +99,7 @@ public class IcOpActivityCollectingItem : MonoBehaviour {
 		CacheAtlas();
 		m_colInfo = pInfo;
 		// Runs before the null check, so a null pInfo still sets the button's look and collider;
-		// IsReachCondition would then read through a null m_colInfo.
+		// IsReachCondition then treats a null m_colInfo as not met.
 		SetColliderAtlas();
 		
 		if(pInfo == null) return;
