@@ -35,11 +35,11 @@ public class IcOpActivityManager : MonoBehaviour
     int m_comPareIndex = -1;
 
     /// <summary>
-    /// Only nine slots, while category indices run up to 23; loadActivityWnd indexes these arrays
+    /// One slot per category index 0..23; loadActivityWnd indexes these arrays
     /// by m_classifyIndex directly.
     /// </summary>
-    IcLoaderAsset[] loaderList = new IcLoaderAsset[9];
-    GameObject[] m_panelList = new GameObject[9];
+    IcLoaderAsset[] loaderList = new IcLoaderAsset[24];
+    GameObject[] m_panelList = new GameObject[24];
 
     [SerializeField]
     GameObject m_wndParent;
@@ -78,6 +78,7 @@ public class IcOpActivityManager : MonoBehaviour
             OnClickGrowthPlanning,      //等级成长基金
             OnClickMonthCard,           //月卡
             OnClickRestriction,         //限时优惠
+            OnClickServantJicheng,
             OnClickTheFirstFlushCard,   //首充特惠
             OnClickWangYe               //网页活动
        };
@@ -198,7 +199,7 @@ public class IcOpActivityManager : MonoBehaviour
 
 	void OnClickRestriction(GameObject go)
 	{
-		m_classifyIndex = 3;
+		m_classifyIndex = 20;
 		OnTriggerClassifyButton(go);
 	}
 
