@@ -923,9 +923,9 @@ public class IcPaoShangSellPanelManager : MonoBehaviour
         if (m_backContainerUI != null)
         {
             m_backContainerUI.gameObject.SetActive(true);
-            // Only the unlocked backpack grids, as read from the merchant role's grid-number
+            // Only the unlocked backpack grids, as read from the player role's grid-number
             // attribute, are shown.
-            int opencount = m_pRole.GetAttr((int)ERoleAttr.ERA_GRID_NUMBER);
+            int opencount = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_GRID_NUMBER);
             m_backContainerUI.UpdateBackPack((int)EBackPackStorage.EBPStorage_Pack, opencount);
             m_backContainerUI.SetBContainerBg(false);
         }
