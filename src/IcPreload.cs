@@ -293,7 +293,8 @@ public class IcPreload : MonoBehaviour
         } 
         else
         {
-            m_tobeUnload.Add(path);
+            if (!m_tobeUnload.Contains(path))
+                m_tobeUnload.Add(path);
             return;
         }
     }
