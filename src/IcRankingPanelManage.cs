@@ -168,8 +168,8 @@ public class IcRankingPanelManage : MonoBehaviour {
 			CGameWorld.GetApp().LookPaiHang(PAIHANG_Money);
 			break;
 		default:
-			// Tabs that are not enabled yet destroy every row child, which also leaves the row
-			// pool holding destroyed entries.
+			// Tabs that are not enabled yet destroy every row child and empty the row
+			// pool.
 			ClearAllRank();
 			IcMessageQueue.PushMessage(Language.Get("TextPleaseWaitOpen"));
 			break;
@@ -403,6 +403,7 @@ public class IcRankingPanelManage : MonoBehaviour {
 	{
 		m_myRank.text = string.Empty;
 		CUtil.DeleteAllChildren(m_allRanks);
+		m_oNowRankItmeList.Clear();
 
 		if (m_KuaGuoKuaFuWindown != null)
 		{
