@@ -88,7 +88,7 @@ public class IcResourceLoader
 
         try
         {
-            FileStream fs = new FileStream(fullPath, FileMode.Open);
+            FileStream fs = new FileStream(fullPath, FileMode.Open, FileAccess.Read);
 
             long iBufferSize = fs.Length;
             byte[] buffer = new byte[iBufferSize];
@@ -235,8 +235,8 @@ public class IcResourceLoader
     }
     
     /// <summary>
-    /// Finishing here marks the loader succeeded. If the asset is not in the bundle, only a warning
-    /// is logged and neither flag is set.
+    /// Finishing here marks the loader succeeded. If the asset is not in the bundle, a warning
+    /// is logged and the loader is marked failed.
     /// </summary>
     private void StartLoadAssetBundle()
     {
@@ -264,6 +264,7 @@ public class IcResourceLoader
         else
         {
             IcLog.LogWarning(string.Format("resource {0} not found in {1}.", m_assetName, m_relativePath));
+            m_failed = true;
         }
     }
 
