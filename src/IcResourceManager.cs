@@ -106,6 +106,10 @@ public class IcResourceManager
 			{
                 m_loadingList.Add(loader);
             }
+            else
+            {
+                loader.UnloadAssetBundle(false);
+            }
         }
 
 		return o;
