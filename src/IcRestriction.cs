@@ -235,9 +235,9 @@ public class IcRestriction : MonoBehaviour
             }
         }
 
-        // Pairs normal-layout views with offers by position, so the pool must not be larger than
-        // yemaBlurb, or the lookup goes out of range.
-        for (int i = 0; i < m_IccommodityList.Count; i++)
+        // Pairs normal-layout views with offers by position; pooled views beyond the offer count
+        // are skipped.
+        for (int i = 0; i < m_IccommodityList.Count && i < yemaBlurb.Count; i++)
         {
             m_IccommodityList[i].Refresh(yemaBlurb[i]);
         }
@@ -394,6 +394,11 @@ public class IcRestriction : MonoBehaviour
                         return;
                     }
                     if (m_ibuytime == viptimes)
+                    {
+                        IcMessageQueue.PushMessage(Language.Get("Tips_ChoumaNotEnough"));
+                        return;
+                    }
+                    if (viptimes < 1)
                     {
                         IcMessageQueue.PushMessage(Language.Get("Tips_ChoumaNotEnough"));
                         return;
