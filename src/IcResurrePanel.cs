@@ -216,6 +216,7 @@ public class IcResurrePanel : MonoBehaviour
             return;
         }
 
+        CGameWorld.GetApp().m_updateRoleAI = true;
         CGameWorld.FightRole().OnResurrect((int)ResurrectType.RESURRECT_SELF);
         // 关闭面板
         ClosePanel();
