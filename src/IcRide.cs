@@ -45,12 +45,16 @@ public class IcRide : IcEquipment
             return;
         }
 
-        // The capsule keeps its default center, radius and height; the self-assignments leave them
-        // unchanged. The actor's own collider is destroyed so only this one remains.
+        // The capsule takes its center, radius and height from the actor's capsule collider.
+        // The actor's own collider is destroyed so only this one remains.
         CapsuleCollider col = gameObject.AddComponent(typeof(CapsuleCollider)) as CapsuleCollider;
-        col.center = col.center;
-        col.radius = col.radius;
-        col.height = col.height;
+        CapsuleCollider src = m_actor.m_collider as CapsuleCollider;
+        if (src != null)
+        {
+            col.center = src.center;
+            col.radius = src.radius;
+            col.height = src.height;
+        }
 
         CUtil.Destroy(m_actor.m_collider);
         m_actor.m_collider = null;
