@@ -484,7 +484,7 @@ public class IcRiderFeedUI : MonoBehaviour
         // has only 4 entries, so it is only safe for i up to 3.
         if (cData.m_iCountEndAttr > 0 && cData.m_iCountEndAttr <= 6)
         {
-			for (int i = 0; i < 6; ++i)
+			for (int i = 0; i < m_attrOpenLevel.Length; ++i)
 			{
 				if (cData.m_iCountEndAttr > i)
                 {
@@ -651,6 +651,10 @@ public class IcRiderFeedUI : MonoBehaviour
             return;
         }
 
+        if (null != m_qiangHuaOrFeedBtn)
+        {
+            m_qiangHuaOrFeedBtn.SetActive(true);
+        }
         // The experience, money and luck tables are indexed 0..19, so the level is clamped before
         // any lookup. At this point it can only be below 20.
         if (m_lvl > 19)
@@ -714,9 +718,12 @@ public class IcRiderFeedUI : MonoBehaviour
             }
             // The success rate is a fixed numerator divided by the base luck for this level, using
             // integer division, so the result is truncated. For example, 8400 / 120 gives 70, and
-            // 8400 / 9000 gives 0. newEnhance is used here without the null check applied above.
-            int rate = throughOne / newEnhance.m_iBaseLuck[m_lvl];
-            m_qiangHuaSuccessRate = string.Format("{1}：{0}%",rate,Language.Get("SuccessRate"));
+            // 8400 / 9000 gives 0. The rate is only shown when enhance info was found.
+            if (newEnhance != null)
+            {
+                int rate = throughOne / newEnhance.m_iBaseLuck[m_lvl];
+                m_qiangHuaSuccessRate = string.Format("{1}：{0}%",rate,Language.Get("SuccessRate"));
+            }
         }
 
         //--切换界面--//
