@@ -263,8 +263,13 @@ public class IcRiderSkillUI : MonoBehaviour
                     collider.enabled = false;
                 }
             }
+            if (null == m_tempSlot)
+            {
+                m_tempSlot = IcCommonUIManager.Instance.GetAsyncPrefabs("ui/window/backpackpanel/itemSlot.prefab");
+            }
             //由选择技能书生成插槽
             GameObject pSlot = CUtil.AddChild(m_slotParent, m_tempSlot);
+            if (null == pSlot) return;
             m_skillSlot = pSlot.GetComponent<IcSlot>();
         }
         
