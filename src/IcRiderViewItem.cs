@@ -272,10 +272,11 @@ public class IcRiderViewItem : MonoBehaviour
         if (pItem == null) { return; }
         StartCoroutine(FirstView(0.02f));
 
-        // This takes an index into the four entries by item id modulo 5, minus 1. An id ending in
-        // 0 or 5 gives -1, and one ending in 4 or 9 gives 3. The id decides which of the four
-        // times is used.
-        float currentTime = m_playAnimatorStateTime[pItem.m_iItemID % 5 - 1];
+        // This takes an index into the four entries by item id modulo 5, minus 1, wrapped to the
+        // array length. An id ending in 0 or 5 wraps to 3, as does one ending in 4 or 9. The id
+        // decides which of the four times is used.
+        int iAnimIndex = (pItem.m_iItemID % 5 - 1 + m_playAnimatorStateTime.Length) % m_playAnimatorStateTime.Length;
+        float currentTime = m_playAnimatorStateTime[iAnimIndex];
 
         // The wait covers the 0.02s FirstView delay plus the 0.5s move tween, then the animator
         // state time. For example 1.05 + 0.02 + 0.5 = 1.57s.
