@@ -6,6 +6,7 @@ public class IcRoleAction : MonoBehaviour
     public delegate void OnActionEnd(object obj);
     
     Transform   mTrans;
+    Coroutine   mTurnRoutine;
     
     public IcRole owner;
 
@@ -263,10 +264,12 @@ public class IcRoleAction : MonoBehaviour
 
     public void TurnTo(Vector3 dir, float turningSpeed)
     {
-        // Stopping by name only halts coroutines started by name. This StartCoroutine passes an
-        // IEnumerator, so an earlier turn can keep running alongside the new one.
-        StopCoroutine("DoTurnTo");
-        StartCoroutine(DoTurnTo(dir, turningSpeed));
+        // The running turn is stopped through its handle before a new one starts, so only one
+        // turn drives the rotation at a time.
+        if(mTurnRoutine != null) {
+            StopCoroutine(mTurnRoutine);
+        }
+        mTurnRoutine = StartCoroutine(DoTurnTo(dir, turningSpeed));
     }
 
     IEnumerator  DoTurnTo(Vector3 dir, float turningSpeed)
