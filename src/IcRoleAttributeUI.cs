@@ -323,9 +323,9 @@ public class IcRoleAttributeUI : MonoBehaviour
                     stJunXianInfo sinLine = CGameWorld.GetRoleManager().FindJunXian(CGameWorld.MainRole().m_iJunXianId);
                     if (sinLine == null)
                     {
-                        // This returns instead of continuing, so when the rank is unknown, slots 9
-                        // and 10 are skipped and the grids are not re-enabled on this pass.
-                        return;
+                        // When the rank is unknown, the honour slot shows no rank name, and the
+                        // remaining slots are still filled.
+                        continue;
                     }
 
                     SpriteLabel.gameObject.SetActive(true);
