@@ -115,6 +115,7 @@ public class IcRoleCollectMy : IcRoleCollect
         }
         else
         {
+            m_bClientCollect = false;
             m_skill = GetSkill(m_owner, m_mine);
         }
 
