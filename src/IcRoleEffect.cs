@@ -205,6 +205,9 @@ public class IcRoleEffect
         }
 
         ClearBeatenEffect();
+        ClearVipEffect();
+        ClearRiderEffect();
+        RemoveSkillAttackAreaEffect();
 
         m_owner = null;
         m_actor = null;
