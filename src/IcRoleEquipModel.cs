@@ -183,6 +183,7 @@ public class IcRoleEquipModel : MonoBehaviour
             m_topBgTex.mainTexture = null;
             m_topBgTex = null;
         }
+        ClearRoleShow();
     }
     /// <summary>
     /// Nothing is rebuilt if the same role is already shown. Otherwise the previous show is
