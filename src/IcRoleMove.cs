@@ -284,10 +284,11 @@ public class IcRoleMove
     {
         m_bTargetReached = true;
         //服务器发来指令关闭导致不必要的处理
-        if (OnReached != null)
+        OnTargetReachedCallBack reachedCB = OnReached;
+        OnReached = null;
+        if (reachedCB != null)
         {
-            OnReached();
-            OnReached = null;
+            reachedCB();
         }
     }
 
