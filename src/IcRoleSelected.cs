@@ -508,6 +508,7 @@ public class IcRoleSelected : MonoBehaviour {
 			if (iDelayKillTime > 0)
 			{
 				IcMessageQueue.PushMessage(Language.Get("TipsCantEnterGame"));
+				return;
 			}
 			if (m_pRoleInfos[Index].m_iDataId > 0)
 			{
