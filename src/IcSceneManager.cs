@@ -720,13 +720,17 @@ public class IcSceneManager : MonoBehaviour
 
     /// <summary>
     /// Returns Vector3.zero when no point matches; if ids repeat, the last match wins. GetMapPoints
-    /// can return null, which this foreach does not handle; TryGetMapPoint can be used to tell a
+    /// can return null, which also gives Vector3.zero; TryGetMapPoint can be used to tell a
     /// miss apart.
     /// </summary>
     public Vector3 GetPointVector(int mapId, int mapPointId)
     {
         List<PointDate> points = GetMapPoints(mapId);
         Vector3 pointV3 = Vector3.zero;
+        if (points == null)
+        {
+            return pointV3;
+        }
         foreach (var point in points)
         {
             if (point.pointId == mapPointId)
@@ -740,6 +744,11 @@ public class IcSceneManager : MonoBehaviour
     public bool TryGetMapPoint(int mapId, int mapPointId, out Vector3 point)
     {
         List<PointDate> points = GetMapPoints(mapId);
+        if (points == null)
+        {
+            point = Vector3.zero;
+            return false;
+        }
         foreach (var pd in points)
         {
             if (pd.pointId == mapPointId)
