@@ -243,10 +243,10 @@ public class IcSearchItem : MonoBehaviour
             {
                 IcActiiveDateManage.CActiveInfodata m_opActiveData = new IcActiiveDateManage.CActiveInfodata();
                 m_opActiveData = CGameWorld.GetActiveDataManage().FindActiveInfoByActiveId(m_pItem.m_oDiaoluoId[index] - HUODONG_ID);
-                // A missing or closed event keeps the default "click to go" text and its button
-                // stays active.
+                // A missing or closed event hides its button.
                 if (m_opActiveData == null || m_opActiveData.m_iOpen == 0)
                 {
+                    m_oDiaoluoBtn[index].SetActive(false);
                     continue;
                 }
 
@@ -284,6 +284,7 @@ public class IcSearchItem : MonoBehaviour
 
                 if (_oMonster == null)
                 {/// 关联的怪物已经找不到了
+                    m_oDiaoluoBtn[index].SetActive(false);
                     continue;
                 }
                 
