@@ -350,7 +350,9 @@ public class IcSelectItemPanel : MonoBehaviour
         {
             if (m_oToggles[i].value)
             {
-                tmpObjList.AddRange(m_dic[i]);
+                List<CIsObject> group;
+                if (m_dic.TryGetValue(i, out group))
+                    tmpObjList.AddRange(group);
                 tmpObjList.Sort(Compare);
                 bneedUpdate = true;
             }
@@ -412,7 +414,7 @@ public class IcSelectItemPanel : MonoBehaviour
 
                     return 0;
                 }
-                return -1;
+                return retval;
             }
         }
     }
