@@ -114,6 +114,12 @@ public class IcSelectItemUI : MonoBehaviour {
     //节点的碰撞器
     private BoxCollider m_curBoxCollider = null;
     private bool isOpenTaozhuang = false;
+    //部件实例
+    private GameObject m_goItemSlot = null;
+    //特殊属性标签的原始位置
+    private Vector3[] m_oTeshuBasePos = null;
+    //符文数量标签的原始位置
+    private Vector3? m_radianLabBasePos = null;
 
     [SerializeField]
     private UIAtlas m_ranAtlas = null;
@@ -155,8 +161,9 @@ public class IcSelectItemUI : MonoBehaviour {
             return;
         }
         SetInfobyEquip( itypeId );
-        // Adds a new slot child on every call.
-        GameObject goItemSlot = CUtil.AddChild(m_parent, m_itemSlot);
+        // Adds the slot child on the first call and reuses it afterwards.
+        GameObject goItemSlot = m_goItemSlot != null ? m_goItemSlot : CUtil.AddChild(m_parent, m_itemSlot);
+        m_goItemSlot = goItemSlot;
         IcSlot item = null;
         if (goItemSlot != null) {
             item = goItemSlot.GetComponent<IcSlot>();
@@ -378,9 +385,18 @@ public class IcSelectItemUI : MonoBehaviour {
                 if (data.m_iCountEndAttr <= 6) {
                     // Special attributes are written only when there are 1 to 6, one per label; a
                     // count above 6 leaves all labels unchanged.
+                    if (m_oTeshuBasePos == null) {
+                        m_oTeshuBasePos = new Vector3[m_oTeshuAttr.Length];
+                        for (int i = 0; i < m_oTeshuAttr.Length; i++) {
+                            m_oTeshuBasePos[i] = m_oTeshuAttr[i].transform.localPosition;
+                        }
+                    }
+                    for (int i = data.m_iCountEndAttr; i < m_oTeshuAttr.Length; i++) {
+                        m_oTeshuAttr[i].text = string.Empty;
+                    }
                     for (int i = 0; i < data.m_iCountEndAttr; i++) {
                         string str = data.m_endAttr[i].GetStrInfo();
-                        Vector3 pos = m_oTeshuAttr[i].transform.localPosition;
+                        Vector3 pos = m_oTeshuBasePos[i];
                         // A negative id marks a gem-holding attribute. The gem marker moves beside
                         // that label and the label shifts 27 units right to make room.
                         if (data.m_endAttr[i].m_iId < 0) {
@@ -397,8 +413,7 @@ public class IcSelectItemUI : MonoBehaviour {
                         else {
                             if (m_BaoshiHaveObj != null) {
                                 m_BaoshiHaveObj.SetActive(false);
-                                // Writes back the position read above, which may already hold the
-                                // earlier 27-unit shift.
+                                // Writes back the label's original position.
                                 m_oTeshuAttr[i].transform.localPosition = pos;
                             }
                             
@@ -587,9 +602,11 @@ public class IcSelectItemUI : MonoBehaviour {
                     m_radianLab.gameObject.SetActive( false );
 				}
 				else{
-                    // Shifts the count label 15 units right on every call that takes this branch,
-                    // so refreshing the same element twice moves the label twice.
-                    m_radianLab.transform.localPosition = new Vector3(m_radianLab.transform.localPosition.x + 15.0f, m_radianLab.transform.localPosition.y, 0.0f);
+                    // Places the count label 15 units right of its original position.
+                    if (m_radianLabBasePos == null) {
+                        m_radianLabBasePos = m_radianLab.transform.localPosition;
+                    }
+                    m_radianLab.transform.localPosition = new Vector3(m_radianLabBasePos.Value.x + 15.0f, m_radianLabBasePos.Value.y, 0.0f);
                     m_radianLab.gameObject.SetActive( true );
                     m_radianLab.text = string.Format( "x{0}", num );
 				}
@@ -597,6 +614,7 @@ public class IcSelectItemUI : MonoBehaviour {
 			}
 		}
 		else{
+            CUtil.DeleteAllChildren(m_ranDianParent);
             m_ranDianObj.SetActive( true );
             m_radianLab.text = string.Format( "{0}", 0 );
 		}
