@@ -319,8 +319,11 @@ public class IcSelectWeaponInfoUI : MonoBehaviour
                 for (int i = 0; i < IsD.m_iCountEndAttr; i++)
                 {
                     m_endAttrs[i].text = IsD.m_endAttr[i].GetStrInfo();//配置没有颜色无法显示特殊颜色
-                    // m_endVos holds 4 positions, so an attribute count of 5 or 6 indexes past it
-                    // and throws.
+                    // m_endVos holds 4 positions; attributes beyond them keep their scene layout.
+                    if (i >= m_endVos.Length)
+                    {
+                        continue;
+                    }
                     Vector3 tr = m_endVos[i];
                     if (IsD.m_endAttr[i].m_iId < 0)
                     {
