@@ -111,12 +111,12 @@ public class IcShare : MonoBehaviour
         Camera camera = CGameWorld.GetCameraManager().uiCamera;
         Vector3 leftTopPos = camera.WorldToScreenPoint(m_anchorTopLeft.transform.position);
         Vector3 rightDownPos = camera.WorldToScreenPoint(m_anchorDownRight.transform.position);
-        // Width and height are in screen pixels. Screen y grows upward, so the height is negative
-        // unless the bottom-right anchor sits higher on screen than the top-left one.
+        // Width and height are in screen pixels. Screen y grows upward, so the height runs down
+        // from the top-left anchor and the read origin is the bottom edge.
         m_width = rightDownPos.x - leftTopPos.x;
-        m_height = rightDownPos.y - leftTopPos.y;
+        m_height = leftTopPos.y - rightDownPos.y;
         m_posX = leftTopPos .x;
-        m_posY = leftTopPos.y;
+        m_posY = rightDownPos.y;
     }
     public void Printscreen(string str)
     {
