@@ -201,9 +201,11 @@ public class IcShoppingMallUI : MonoBehaviour
                 m_IccommodityTsList[i].gameObject.SetActive(true);
                 m_IccommodityTsList[i].valuation(norList[i]);
             }
-            // Assumes the special list is non-empty; with no shop data for this page, index 0 is
-            // read from an empty pool.
-            m_IccommodityTsList[0].First();
+            // Selects the first entry only when this page has shop data.
+            if (norList.Count > 0)
+            {
+                m_IccommodityTsList[0].First();
+            }
             // Resets the scroll spring to the origin so a new tab starts at the top.
             m_Tspanel.target = Vector3.zero;
             m_Tspanel.enabled = true;
