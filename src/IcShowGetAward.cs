@@ -25,6 +25,7 @@ public class IcShowGetAward : MonoBehaviour {
 	
 	private int m_Showtime = 0;
 	private int m_Clicktime = 0;
+	private int m_iShowCount = 0;
 	public float waitTime = 0.2f;
 	[SerializeField]
 	private UITexture m_topBgTex = null;
@@ -96,6 +97,14 @@ public class IcShowGetAward : MonoBehaviour {
 		{
 			grid.arrangement = UIGrid.Arrangement.Vertical;
 			grid.maxPerLine = 1;
+		}
+		m_iShowCount = 0;
+		for(int k = 0; k < idex; k++)
+		{
+			if(m_goodid[k] != 0)
+			{
+				m_iShowCount++;
+			}
 		}
 		int i = 0;
 		for(int j = 0; j < idex; j++)
@@ -207,9 +216,9 @@ public class IcShowGetAward : MonoBehaviour {
 		
         // The confirm button's collider is enabled only when the last of fewer than four slots, or
         // the fourth slot, has been filled.
-        if (m_allcount < 4)
+        if (m_iShowCount < 4)
         {
-                if (idex == m_allcount - 1)
+                if (idex == m_iShowCount - 1)
                 {
                     button_yes.GetComponent<BoxCollider>().enabled = true;
                 }
