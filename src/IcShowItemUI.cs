@@ -42,10 +42,11 @@ public class IcShowItemUI : MonoBehaviour {
                 return;
             }
         }
-        // Only the first three buttons are wired; the fourth is checked but never given a handler.
+        // Each of the four buttons gets its own handler.
         UIEventListener.Get(m_itemButtons[0]).onClick = TriggerItemButton01;
         UIEventListener.Get(m_itemButtons[1]).onClick = TriggerItemButton02;
         UIEventListener.Get(m_itemButtons[2]).onClick = TriggerItemButton03;
+        UIEventListener.Get(m_itemButtons[3]).onClick = TriggerItemButton04;
     }
 
     void TriggerItemButton01(GameObject go) {
@@ -58,6 +59,10 @@ public class IcShowItemUI : MonoBehaviour {
     }
     void TriggerItemButton03(GameObject go) {
         m_index = 2;
+        TriggerItemButton();
+    }
+    void TriggerItemButton04(GameObject go) {
+        m_index = 3;
         TriggerItemButton();
     }
 
