@@ -137,9 +137,12 @@ public class IcSkillBufServer : CBaseSkill
 			{
 				followTarget = m_target.GetNodeAsFollowTarget(pParam.m_node, true, pParam.bUseRideCenter);
 				m_followOwnerEffect = CGameWorld.GetEffectManager().AddEffectFollow(iBufferOwnerEffectId, followTarget, GetLastTime(), false);
-				m_followOwnerEffect.CreateEffect();
-				m_followOwnerEffect.SetCacheType(eEffectCacheType.always);
-				m_followOwnerEffect.PlayEffect();
+				if (m_followOwnerEffect != null)
+				{
+					m_followOwnerEffect.CreateEffect();
+					m_followOwnerEffect.SetCacheType(eEffectCacheType.always);
+					m_followOwnerEffect.PlayEffect();
+				}
 			}
 		}
 		
