@@ -193,10 +193,10 @@ public class IcSkillPath : CBaseSkill
             return 0;
         }
 
-        if (iResult == (int)eError.HSE_Success)
+        if (iResult == (int)eError.HSE_Success && pTaget != null)
         {
-            // Reached only when the damage result equals HSE_Success, and this also runs when
-            // pTaget is null.
+            // Reached only when the damage result equals HSE_Success and pTaget is not
+            // null.
             pTaget.AddHpEvent(eHpEventType.none, iResult, 0, pCaster, this);
         }
 
