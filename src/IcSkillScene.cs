@@ -124,6 +124,11 @@ public class IcSkillScene : CBaseSkill
 
     private void LoopCountMap()
     {
+        if (null == m_caster)
+        {
+            return;
+        }
+
         // A fan of 360 degrees or more is a full circle; the fan always faces the caster's current
         // forward, not the forward at cast time.
         int iMaxCount = GetValidAttr((int)eAttrDB.AttackBodyNum);
