@@ -320,10 +320,9 @@ public class IcSkillUI : MonoBehaviour
         // The first nine table entries fill the combat grid, each placed by its m_keng slot.
         for (int i = 0; i < 9; i++)//九个技能格
         {
-            // A table with fewer entries ends Initialize here, before the click handlers below are
-            // registered.
+            // A table with fewer entries ends the grid loop here.
             if (i >= m_vocationalSkills.Count)
-                return;
+                break;
             vSkills = m_vocationalSkills[i];
             if (vSkills != null && vSkills.m_keng >= 0 && vSkills.m_keng < m_SingleSkillUI.Length)
             {
@@ -348,10 +347,10 @@ public class IcSkillUI : MonoBehaviour
         {
             for (int i = 0; i < m_summonSkillList.Length; i++)
             {
-                // Summon skills are read from table entries 12 onward. Running out of entries also
-                // ends Initialize early.
+                // Summon skills are read from table entries 12 onward. Running out of entries ends
+                // this loop early.
                 if (i + 12 >= m_vocationalSkills.Count)
-                    return;
+                    break;
                 vSkills = m_vocationalSkills[i + 12];
                 if (vSkills != null && vSkills.m_keng >= 0)
                 {
@@ -431,7 +430,7 @@ public class IcSkillUI : MonoBehaviour
 
     /// <summary>
     /// The button effect is scaled to zero while it spawns and shown only after a short delay.
-    /// m_bhaveShow then stops it replaying until the window is disabled.
+    /// m_bhaveShow then stops it replaying until the window is disabled or the skill icons are hidden.
     /// </summary>
     IEnumerator CreateQiangHuaBtnEffect()
     {
@@ -578,7 +577,7 @@ public class IcSkillUI : MonoBehaviour
                     m_shenghuo.SetActive(true);
 
                     // This tab expects at least one production skill.
-                    if (m_livingSkill[0] != null && m_livingSkill[0].gameObject != null)
+                    if (m_livingSkill.Count > 0 && m_livingSkill[0] != null && m_livingSkill[0].gameObject != null)
                     {
                         onLivingButton(m_livingSkill[0].gameObject, 0);
                     }
@@ -805,13 +804,15 @@ public class IcSkillUI : MonoBehaviour
     void onLivingButton(GameObject go, int iIndex)
     {
         m_count = iIndex;
-        for (int i = 0; i < m_livingSkill.Count; i++)
+        int n = 0;
+        for (int i = 0; i < m_vocationalSkills.Count && n < m_livingSkill.Count; i++)
         {
             vSkills = m_vocationalSkills[i];
             if (vSkills != null && vSkills.m_page == 1)
             {
-                m_livingSkill[i].gameObject.SetActive(true);
-                m_livingSkill[i].Valuation(vSkills.m_skillid);
+                m_livingSkill[n].gameObject.SetActive(true);
+                m_livingSkill[n].Valuation(vSkills.m_skillid);
+                n++;
             }
         }
         m_skillUp.SetActive(true);
@@ -1124,6 +1125,10 @@ public class IcSkillUI : MonoBehaviour
         if (itemObj.BCreateCIsObject(item, 1))
         {
             slot.ServedObj = itemObj;
+        }
+        for (int i = 1; i < m_templateSlot.Length; i++)
+        {
+            m_templateSlot[i].SetActive(false);
         }
         for (int i = 0; i < templateId.Count; i++)
         {
@@ -1456,8 +1461,10 @@ public class IcSkillUI : MonoBehaviour
     {
             for (int i = 0; i < m_SingleSkillUI.Length; i++)
             {
-                m_SingleSkillUI[i].transform.localPosition = new Vector3 (-1000f ,-1000f );
+                if (m_SingleSkillUI[i] != null)
+                    m_SingleSkillUI[i].transform.localPosition = new Vector3 (-1000f ,-1000f );
             }
+            m_bhaveShow = false;
 
     }
     void OnEnable()
@@ -1491,7 +1498,7 @@ public class IcSkillUI : MonoBehaviour
 
         for (int i = 0; i < m_uiText.Length; i++)
         {
-            m_isDaKaiToLoad = MyTxtResources.GetTmpPic(strLoadingFile, m_uiText[i]);
+            m_isDaKaiToLoad = MyTxtResources.GetTmpPic("uipic/skill/callSkill", m_uiText[i]);
         }
 
     }
