@@ -42,15 +42,14 @@ public class IcSkinnedEquipment : IcEquipment
                 for (int i = 0; i < bones.Length; i++)
                 {
                     Transform t = bones[i];
+                    Transform boneTrans = null;
                     if (t != null)
                     {
                         GameObject boneGo = CUtil.FindInChildren(owner.GetGameObject(), t.name, true);
-                        Transform boneTrans = (boneGo == null) ? null : boneGo.transform;
-                        if (boneTrans != null)
-                        {
-                            m_boneList.Add(boneTrans);
-                        }
+                        boneTrans = (boneGo == null) ? null : boneGo.transform;
                     }
+                    // Keep one entry per source bone so indices stay aligned with the mesh bindposes.
+                    m_boneList.Add(boneTrans);
                 }
 
                 // The mesh is swapped before the bones are assigned, so the new bone array is set
