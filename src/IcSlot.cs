@@ -27,6 +27,8 @@ public class IcSlot :MonoBehaviour
     {
         set
         {
+            if (m_AddOrPlusSpr == null)
+                return;
             UISpriteAnimation jtAnimation = m_AddOrPlusSpr.GetComponent<UISpriteAnimation>();
             if (jtAnimation != null)
                 jtAnimation.enabled = value;
