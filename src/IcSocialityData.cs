@@ -556,7 +556,7 @@ public class IcSocialityData
                         sbyte iType = pPacket.ReadSByte();
                         if (!DoMsg(iType, pPacket))
                         {
-                            break;
+                            continue;
                         }
                     }
                 }
@@ -667,14 +667,17 @@ public class IcSocialityData
             }
             else
             {
+                pPacket.ReadString();
+                pPacket.ReadInt();
                 return false;
             }
         }
+        string szInfo = pPacket.ReadString();
+        int iTime = pPacket.ReadInt();
         if (string.IsNullOrEmpty(szName))
         {
             return false;
         }
-        string szInfo = pPacket.ReadString();
         if (string.IsNullOrEmpty(szInfo))
         {
             if (iType == 5)
@@ -686,7 +689,6 @@ public class IcSocialityData
                 return false;
             }
         }
-        int iTime = pPacket.ReadInt();
         AddFriendMsgEvent(iType, iDataId, szName, szInfo, iTime);
         return true;
     }

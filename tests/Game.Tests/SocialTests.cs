@@ -150,6 +150,15 @@ public class SocialTests
         ReceiveFriends(new object[] { 15, "戊", (sbyte)1, (short)10, (short)0 });
         Assert.Null(social.FindFriend(11));
         Assert.Equal("戊", social.FindFriend(15).m_strName);
+
+        // Offline messages: a chat from one who is no longer a friend is passed over, the next kept.
+        CG_CmdPacket p = Packet();
+        p.WriteByte((sbyte)6);
+        p.WriteShort(2);
+        p.WriteByte((sbyte)4); p.WriteInt(11); p.WriteString("你好"); p.WriteInt(0);
+        p.WriteByte((sbyte)4); p.WriteInt(15); p.WriteString("在吗"); p.WriteInt(0);
+        Assert.True(new LoginNetProbe().Receive(1104, p));
+        Assert.Equal(new[] { 15 }, social.m_oFriendMsg.ConvertAll(m => m.m_iTarId).ToArray());
     }
 
     [Fact]
