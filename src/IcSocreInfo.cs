@@ -118,6 +118,7 @@ public class IcSocreInfo : MonoBehaviour
 
     public void ShowHigest(bool bshow)
     {
+        m_Higlest.enabled = bshow;
         m_Higlest.gameObject.SetActive(bshow);
     }
     
