@@ -230,6 +230,11 @@ public class IcStiveHecheng : MonoBehaviour
 			}
 		}
 
+		if(m_oSlot[index]==null)
+		{
+			return;
+		}
+
 		CIsItem m_citem = CGameWorld.GetItemManager().Search(iItemID);
 		if (m_citem == null)
 		{
