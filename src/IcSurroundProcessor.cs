@@ -71,9 +71,8 @@ public class IcSurroundProcessor
             if (null != mainRole)
             {
 				Vector3 pos = mainRole.GetPosition();
-                // The comparer never returns 0, even for equal distances, so ties order
-                // arbitrarily between sorts; sorting also reorders the list returned by the role
-                // manager.
+                // The comparer returns 0 for equal distances, so ties order arbitrarily between
+                // sorts; sorting also reorders the list returned by the role manager.
                 roles.Sort((IcRole left, IcRole right) =>
                 {
                     float left_dist = IcMathUtil.SqrMagnitudeXZ(left.GetPosition(), pos);
@@ -81,6 +80,8 @@ public class IcSurroundProcessor
 
                     if (left_dist > right_dist)
                         return 1;
+                    else if (left_dist == right_dist)
+                        return 0;
                     else
                         return -1;
                 });
