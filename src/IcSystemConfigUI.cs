@@ -117,7 +117,10 @@ public class IcSystemConfigUI : MonoBehaviour {
         RegisterButton(m_closeMe, OnClickClose);
         RegisterButton(m_keFu, OnClickKeFu);
         RegisterButton(m_wangYe, OnClickWangYe);
-        RegisterButton(m_guestConnect.GetComponent<UIButton>(), OnGuestConnect);
+        if (m_guestConnect != null)
+        {
+            RegisterButton(m_guestConnect.GetComponent<UIButton>(), OnGuestConnect);
+        }
 
         RegisterCheckBox(m_backgroundMusic, OnStateChangeMusic);
         RegisterCheckBox(m_effectEffect, OnStateChangeEffect );
