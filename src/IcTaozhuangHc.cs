@@ -253,6 +253,9 @@ public class IcTaozhuangHc : MonoBehaviour
                 // filled slots. The click handler only starts this after all three are filled.
                 for (int j = 0; j < MAX_CAILIAOITEM; j++)
                 {
+                    if (m_ChooseSlot[j] == null)
+                        continue;
+
                     CIsObject cObj = m_ChooseSlot[j].ServedObj as CIsObject;
                     if (cObj == null)
                         continue;
