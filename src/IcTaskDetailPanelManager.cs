@@ -187,7 +187,7 @@ public class IcTaskDetailPanelManager : MonoBehaviour
             awards[1].SetAwardSlot(EAwardType.eAward_Exp, iExp, true);
             string sName = awards[1].Name;
             awards[1].Name = string.Format("[ffffff]{0}[-]", sName);
-            iCurrIndex++;
+            iCurrIndex = 1;
         }
 
         //通用物品
