@@ -43,7 +43,7 @@ public class IcTaskForNpc
             for (int i = 0; i < npccanhandtask.Count; ++i)
             {
                 curnpctask = npccanhandtask[i];
-                if (curnpctask == null) continue;
+                if (curnpctask == null || curnpctask.m_pTask == null) continue;
 
                 // Tasks meant for another phyle than the player's are skipped before TryAddTask is
                 // asked.
