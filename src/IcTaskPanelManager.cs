@@ -356,15 +356,14 @@ public class IcTaskPanelManager : MonoBehaviour
 
         // 添加经验奖励
         int iAwardExp = pTask.GetAwardExp();
-        // Exp always uses slot 1; if there is no money award slot 0 stays empty, but iSlotIndex
-        // still advances only once, so the extra item then lands in slot 1 over the exp.
-        if (AwardSlotList.Count > 1 && iAwardExp > 0)
+        // Exp uses the next free slot after the money award, if any.
+        if (AwardSlotList.Count > iSlotIndex + 1 && iAwardExp > 0)
         {
-            AwardSlotList[1].SetAwardSlot(EAwardType.eAward_Exp, iAwardExp, true);
-
-            string strName = AwardSlotList[1].Name;
-            AwardSlotList[1].Name = string.Format("[ffffff]{0}[-]", strName);
             ++iSlotIndex;
+            AwardSlotList[iSlotIndex].SetAwardSlot(EAwardType.eAward_Exp, iAwardExp, true);
+
+            string strName = AwardSlotList[iSlotIndex].Name;
+            AwardSlotList[iSlotIndex].Name = string.Format("[ffffff]{0}[-]", strName);
         }
 
         // 添加额外奖励
