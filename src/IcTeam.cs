@@ -92,7 +92,7 @@ public class IcTeam
     //离线
     public void OffLine(int leaveId, int newLeaderId)
     {
-        // Returns at the leaver, so a new leader in a later slot than the leaver is not promoted.
+        // Marks the leaver offline and promotes the new leader in whichever slot it sits.
         for (int i = 0; i < 3; ++i)
         {
             if (m_role[i] != null)
@@ -100,7 +100,7 @@ public class IcTeam
                 if (m_role[i].m_iDataId == leaveId)
                 {
                     m_role[i].m_bLine = false;
-                    return;
+                    continue;
                 }
 
                 if (m_role[i].m_iDataId == newLeaderId)
