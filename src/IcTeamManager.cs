@@ -190,8 +190,8 @@ public class IcTeamManager
                 {
                     int dataId = pPacket.ReadInt();
 
-                    // Unlike the other cases, this has no null check on m_team.
-                    IcRole tempRole = m_team.GetAvatarRole(dataId);
+                    // With no party there is no member to mark online.
+                    IcRole tempRole = m_team != null ? m_team.GetAvatarRole(dataId) : null;
                     if (tempRole != null)
                     {
                         tempRole.m_bLine = true;
