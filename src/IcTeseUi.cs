@@ -62,6 +62,7 @@ public class IcTeseUi : MonoBehaviour
     [SerializeField]
     private GameObject m_toupiaoModel;
     private List<GameObject> m_ToupiaoChooseList = new List<GameObject>();
+    private Dictionary<GameObject, int> m_ToupiaoRoleDic = new Dictionary<GameObject, int>();
     private int m_iToupiaoTime;
     [SerializeField]
     private UILabel m_NoToupiaoLab;
@@ -532,8 +533,8 @@ public class IcTeseUi : MonoBehaviour
 
             // Button objects are reused across vote rounds. Index 0 uses the template object
             // itself, and later indices are cloned from it under the grid. The click handler is
-            // attached only when a button is first created, so a reused button keeps the role id
-            // it was given then.
+            // attached only when a button is first created; the current role id of each button is
+            // kept in m_ToupiaoRoleDic and refreshed every round.
             if (index >= m_ToupiaoChooseList.Count || m_ToupiaoChooseList.Count ==0)
             {
                 GameObject gocopy = null;
@@ -567,6 +568,8 @@ public class IcTeseUi : MonoBehaviour
             {
                 continue;
             }
+
+            m_ToupiaoRoleDic[m_ToupiaoChooseList[index]] = item;
 
             // 更改label值
             UILabel lab = m_ToupiaoChooseList[index].GetComponentInChildren<UILabel>();
@@ -652,7 +655,12 @@ public class IcTeseUi : MonoBehaviour
             return;
         }
         // The "index" here is the role id bound in SetToupiaoPlaneInfo, not a list position.
+        // The role id recorded for this button in the current round takes precedence.
         int roleId = index;
+        if (m_ToupiaoRoleDic.ContainsKey(go))
+        {
+            roleId = m_ToupiaoRoleDic[go];
+        }
         CNet net = CGameWorld.GetApp().MapNet;
         if (net != null)
         {
