@@ -15,6 +15,7 @@ public class IcToloadTX : MonoBehaviour
 	private GameObject m_obj;
 	private Dictionary<string, GameObject> m_asyncUIAssetObjs = new Dictionary<string, GameObject>();
 	private List<string> mount = new List<string>();
+	private List<string> m_pendingNames = new List<string>();
 
 	/// <summary>
 	/// Preloads the draw and click effects at startup so later lookups by file name find them.
@@ -61,6 +62,9 @@ public class IcToloadTX : MonoBehaviour
 		{
 			mount.Add(strName);
 		}
+		if (m_pendingNames.Contains(strName))
+			return;
+		m_pendingNames.Add(strName);
 		if (m_asyncUIAssets != null)
 		{
 			GameObject obj = CUtil.AddChild(m_asyncUIAssets);
@@ -81,6 +85,7 @@ public class IcToloadTX : MonoBehaviour
 		var obj = asset as GameObject;
 		// Keyed by the loaded prefab's name, which must match the file name that AsyncLoadUIAsset
 		// derived; a second load of the same name throws on Add.
+		m_pendingNames.Remove(obj.name);
 		m_asyncUIAssetObjs.Add(obj.name, obj);
 		if (mount.Contains(obj.name) && IcShoppingMallUI.Instance)
 		{
