@@ -19,8 +19,8 @@ public class IcToolsTwinkling : MonoBehaviour {
         }
         else
         {
-            // iTween.Stop() with no argument stops every tween in the scene, not only this one.
-            iTween.Stop();
+            // iTween.Stop(gameObject) stops only the tweens on this object.
+            iTween.Stop(gameObject);
         }
 	}
     // 颜色渐变
@@ -41,7 +41,7 @@ public class IcToolsTwinkling : MonoBehaviour {
     }
     void ItweenColorFinished()
     {
-        iTween.Stop();
+        iTween.Stop(gameObject);
         m_alpha = 0;
         m_val = GetComponent<UISprite>().color.a;
         // At the end of each tween the alpha sets the direction: reaching 0 fades back to 1,
