@@ -99,7 +99,7 @@ public class IcTreasureHopFree : MonoBehaviour
 		// A gem remembered by the common UI manager is put in straight away when it is an
 		// attribute stuff item in the accepted id range; both remembered values are then cleared.
 		CIsObject obj = IcCommonUIManager.Instance.m_czRecordCobj;
-		if(	(obj.m_pItem.m_eType == EIsType.EIS_Stuff_ATTR) && 
+		if(	obj != null && (obj.m_pItem.m_eType == EIsType.EIS_Stuff_ATTR) && 
 		   	(obj.m_pItem.m_iItemID != 18501) &&
 		   	(obj.m_pItem.m_iItemID < 18621))
 		{
@@ -443,7 +443,10 @@ public class IcTreasureHopFree : MonoBehaviour
 		}
 		m_slotIcom.gameObject.SetActive(true);
 		if(obj == null)
+		{
 			IcLog.LogError(id);
+			return;
+		}
 		m_uiLabel [2].text = obj.QualityName;
 		m_slotIcom.ServedObj = obj;
 
