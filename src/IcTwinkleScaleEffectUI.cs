@@ -27,19 +27,22 @@ public class IcTwinkleScaleEffectUI : MonoBehaviour {
     // Use this for initialization
 	void Start ()
     {
-        // The hashes are built before twinkleScale is read from the sprite, so the first run uses
-        // Vector3.one as the base scale.
+        // twinkleScale is read from the sprite before the hashes are built, so the first run uses
+        // the sprite's own scale as the base scale.
+        if (twinkle != null)
+        {
+            twinkleScale = twinkle.cachedTransform.localScale;
+        }
         this.RecalculateHash();
         if (twinkle != null)
         {
             twinkle.alpha = souAlpha;
-            twinkleScale = twinkle.cachedTransform.localScale;
             AlphaToDes();
         }
 	}
 
     /// <summary>
-    /// Setting this stops all tweens on this object and runs Start again, which rebuilds the hashes
+    /// Setting this stops all tweens on the sprite's object and restarts them, which rebuilds the hashes
     /// from the new base scale.
     /// </summary>
     public Vector3 TwinkleScale
@@ -51,10 +54,14 @@ public class IcTwinkleScaleEffectUI : MonoBehaviour {
         set
         {
             this.twinkleScale = value;
-            // The tweens run on the sprite's object, so this only stops them when the sprite is on
-            // this same object.
-            iTween.Stop(this.gameObject);
-            this.Start();
+            // The tweens run on the sprite's object, so they are stopped there.
+            iTween.Stop(twinkle != null ? twinkle.gameObject : this.gameObject);
+            this.RecalculateHash();
+            if (twinkle != null)
+            {
+                twinkle.alpha = souAlpha;
+                AlphaToDes();
+            }
         }
     }
     void AlphaToDes()
