@@ -128,7 +128,7 @@ public class IcUIDataManager
         }
         set
         {
-            m_isNewGuide = true;
+            m_isNewGuide = value;
         }
     }
 
@@ -853,7 +853,7 @@ public class IcUIDataManager
             }
             else if (sumTime > endTime)
             {
-                leftTime = ((endTime + 2400) / 100 - sumTime / 100) * 60 + ((endTime + 2400) % 100 - sumTime % 100);
+                leftTime = ((startTime + 2400) / 100 - sumTime / 100) * 60 + ((startTime + 2400) % 100 - sumTime % 100);
             }   
         }
         return false;
@@ -878,7 +878,7 @@ public class IcUIDataManager
             }
             else if (sumTime > endTime)
             {
-                leftTime = ((endTime+2400) / 100 - sumTime / 100 ) * 3600 + ((endTime+2400) % 100 - sumTime %100)*60 ;
+                leftTime = ((startTime+2400) / 100 - sumTime / 100 ) * 3600 + ((startTime+2400) % 100 - sumTime %100)*60 ;
             }
                 
         }
