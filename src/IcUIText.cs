@@ -152,7 +152,7 @@ public class IcUIText : MonoBehaviour
 
             // Projects through the game camera to screen space, then back through the UI camera. z
             // is zeroed so the label sits on the UI plane.
-            Vector3 pos = CGameWorld.GetCameraManager().mainCamera.WorldToScreenPoint(m_target.position);
+            Vector3 pos = CGameWorld.GetCameraManager().mainCamera.WorldToScreenPoint(m_target.position + offset);
             pos.z = 0;
             pos = UICamera.mainCamera.ScreenToWorldPoint(pos);
 
@@ -401,6 +401,7 @@ public class IcUIText : MonoBehaviour
                     float time = 0.2f;//总的时间
                     float normal = 4f;
                     float increase = 0.5f;
+                    _labelTrans.localPosition = labelOffset;
                     _labelTrans.localScale = Vector3.one * normal;
                     float delta = 0;
                     float fScale = 0;
@@ -422,10 +423,10 @@ public class IcUIText : MonoBehaviour
                 {
                     if (m_bActionDirection == false)
                     {
-                        // The nested LinearUp coroutine despawns on its own, but this coroutine
-                        // also falls through to Despawn immediately, so the text is returned to
-                        // the pool before the nested effect ends.
+                        // The nested LinearUp coroutine despawns on its own, so this coroutine
+                        // ends here without despawning.
                         StartCoroutine(_EffectCoroutine(UITextEffect.LinearUp));
+                        yield break;
                     }
                     else
                     {
