@@ -144,7 +144,9 @@ public class IcUpdateAssistant : MonoBehaviour
 		m_iCounter = m_iCounter + 1;
 		if (m_iCounter >= 300) {
 			IcLog.Log("m_iCounter1");
-			m_iCounter = 0;
+			m_iCounter = -1;
+			m_bUpdateing = false;
+			StopAllCoroutines();
 			SetPhase(UpdatePhase.Failed);
 		}
 	}
