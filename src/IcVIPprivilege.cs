@@ -80,9 +80,8 @@ public class IcVIPprivilege : MonoBehaviour
         {
             this.m_slot[i].gameObject.SetActive(false);
         }
-        // Only four names are kept, so a bundle with more than four award entries would index past
-        // this array.
-        m_timeName = new string[4];
+        // One name is kept per award entry, and never fewer than the four SetVipTeQuan formats.
+        m_timeName = new string[Mathf.Max(4, stNorma.iAwardType.Length)];
         for (int i = 0; i < stNorma.iAwardType.Length; i++)
         {
             if (this.m_slot.Count <= i)
