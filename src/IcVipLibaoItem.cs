@@ -146,7 +146,7 @@ public class IcVipLibaoItem : MonoBehaviour
                 tmpType = pkg.m_iItemType[i];
                 tmpValue = pkg.m_iItemValue[i];
 
-                // A new slot is made only when the previous reward was shown (j caught up with i);
+                // A new slot is made for every reward entry (j advances with i);
                 // a rejected reward hides its slot, so the next slot lands at the next x step of
                 // 110, e.g. i=2 gives x=306.
                 if (i == j)
@@ -167,6 +167,7 @@ public class IcVipLibaoItem : MonoBehaviour
                 else
                 {
                     tmpGO.SetActive(false);
+                    j++;
                 }            
             }
             
