@@ -392,9 +392,9 @@ public class IcWarehouseContainerUI : MonoBehaviour
             int iPageCount = MAX_CONTAINER_NUM;
 
             int iCount = CGameWorld.MainRole().GetAddStoreCount();
-            // One page is always present, plus one per full 30 slots bought. For example, 45 extra
-            // gives 45 / 30 + 1 = 2 pages.
-            int iNum = iCount / iPageCount + 1;
+            // One page is always present, plus one per 30 slots bought, counting a partial page.
+            // For example, 45 extra gives (45 + 29) / 30 + 1 = 3 pages.
+            int iNum = (iCount + iPageCount - 1) / iPageCount + 1;
             if (iNum < BACK_PAGE_NUM)
             {
                 iNum = BACK_PAGE_NUM;
