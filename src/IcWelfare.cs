@@ -854,12 +854,14 @@ public class IcWelfare : MonoBehaviour
             OnTriggers();
             if (BLoadExchange)
             {
-                onClickButtons(m_buttonlist[4], 4);
+                if (m_buttonlist[4] != null)
+                    onClickButtons(m_buttonlist[4], 4);
                 BLoadExchange = false;
             }
             if (BOpenEggs)
             {
-                onClickButtons(m_buttonlist[2], 2);
+                if (m_buttonlist[2] != null)
+                    onClickButtons(m_buttonlist[2], 2);
                 BOpenEggs = false;
             }
         }
