@@ -168,7 +168,7 @@ public class IcWorldAnsWer : MonoBehaviour
         // The over time is in milliseconds and becomes whole seconds, e.g. 15500 gives 15.
         m_iAnswerTime = tmpInfo.m_iOverTime / 1000;
         m_TimuLab.text = tmpInfo.m_iTimuStr;
-        // bCanClick is set here but is never checked in this file.
+        // bCanClick is set here and checked when an answer is tapped.
         bCanClick = true;
         SetAllAnswers();
     }
@@ -226,7 +226,7 @@ public class IcWorldAnsWer : MonoBehaviour
 
     private void Worldcallback(CworldAnswerItem item)
     {
-        if(item == null)
+        if(item == null || !bCanClick)
         {
             return;
         }
@@ -235,8 +235,7 @@ public class IcWorldAnsWer : MonoBehaviour
         m_iChooseIndex = item.m_iIndex;
         bCanClick = false;
 
-        // Sends on the first tap, and nothing in this file blocks a second tap, so each tap sends
-        // another answer.
+        // Sends on the first tap; later taps during the same question are ignored.
         SentToServer();
     }
     
@@ -322,6 +321,7 @@ public class IcWorldAnsWer : MonoBehaviour
 		}
 		else
 		{
+			m_AnswerItem.gameObject.SetActive(true);
 			m_AnswerItem.SetItemInfo(tmpInfo.m_AnswerStr[m_iChooseIndex], m_iChooseIndex);
 			m_AnswerItem.ShowGouOrNot(true);
 			m_AnswerItem.SetColor(HaveChoosed);
