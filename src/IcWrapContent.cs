@@ -47,10 +47,11 @@ public class IcWrapContent : MonoBehaviour
         CancelInvoke("StartScroll");
         Clear();
         m_bStopLoop = false;
+        m_resultCurrentIndex0 = 0;
         m_bRole = bRole;
         m_bEndScroll = bEndScroll;
         // A role past the data range makes the reel end on a blank cell.
-        if (roleID > data.Length && bRole)
+        if (roleID >= data.Length && bRole)
         {
             m_bNull = true;
         }
