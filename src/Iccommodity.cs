@@ -97,7 +97,7 @@ public class Iccommodity : MonoBehaviour {
             }
             else
             {
-                m_miaoshu.text = mcIObj.m_pItem.Description;
+                m_miaoshu.text = m_pItem != null ? m_pItem.Description : string.Empty;
             }
 
             m_jiage.text = data.m_iNeedMoney.ToString();
@@ -302,11 +302,11 @@ public class Iccommodity : MonoBehaviour {
 
             // m_iPage is read as bit flags: 2 shows the item on the role and 4 shows it as a ride.
             // Both can run. Page 2 itself has the role bit set.
-            if ((2 & m_blurb.m_iPage) != 0)
+            if (m_pItem != null && (2 & m_blurb.m_iPage) != 0)
             {
                 IcShoppingMallUI.Instance.UpdateRoleShow(4, m_pItem.m_iShowType, 0);
             }
-            if ((4 & m_blurb.m_iPage) != 0)
+            if (m_pItem != null && (4 & m_blurb.m_iPage) != 0)
             {
                 IcShoppingMallUI.Instance.CreateRideShow(m_pItem.m_iShowType);
             }
