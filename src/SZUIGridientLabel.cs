@@ -45,6 +45,7 @@ public class SZUIGridientLabel : UILabel
     private Color32 CalculateColor(Color co)
     {
         Color c = co;
+        c.a *= finalAlpha;
 		// With a premultiplied-alpha font shader, the colors must be premultiplied to match the
 		// label's normal output.
 		Color32 c32 = bitmapFont != null ? (bitmapFont.premultipliedAlphaShader ? NGUITools.ApplyPMA(c): c ):c;
