@@ -72,7 +72,10 @@ public class TaoZhuangHcItem : MonoBehaviour
             }
         }
         
-        m_slot.ServedObj = cisobj;
+        if (m_slot != null)
+        {
+            m_slot.ServedObj = cisobj;
+        }
         m_ItemInfoLab.text = cisobj.QualityName;
         // Keeps the quality name so callers can read the displayed text without going through the
         // label.
