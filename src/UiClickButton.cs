@@ -48,6 +48,7 @@ public class UiClickButton : MonoBehaviour
             m_BtnObj = gameObject;
         }
         mListener = UIEventListener.Get(m_BtnObj);
+        mListener.onClick -= OnUiClickBtn;
         mListener.onClick += OnUiClickBtn;
         if (pOnClick != null)
         {
