@@ -126,7 +126,7 @@ public class IcUpdateLvl : MonoBehaviour
     static public void SetDownFile(string strNowDownFile,string strUrlFile = "")
     {
         m_strNowDownFileZip = strNowDownFile;
-        if (strUrlFile != null)
+        if (!string.IsNullOrEmpty(strUrlFile))
         {
             m_strNowDownFile = strUrlFile + "/lvlupdate/" + strNowDownFile;
 
@@ -227,11 +227,13 @@ public class IcUpdateLvl : MonoBehaviour
     void IntoDownLvl(object[] arg)
     {
         SetDownFile(m_strNowDownFileZip, MyTxtResources.m_strLvlup1Url);
+        Retry();
     }
 
     void IntoDown2Lvl(object[] arg)
     {	
         SetDownFile(m_strNowDownFileZip, MyTxtResources.m_strLvlup2Url);
+        Retry();
     }
 
     void ComeBackGame(params object[] ps)
