@@ -349,7 +349,7 @@ public class VoiceRecord : MonoBehaviour
 
     public void saveVoiceChat(string uniqueId, string nickname, string serverId = "")
     {
-        StartCoroutine(_saveVoiceChat(uniqueId, serverId, nickname));
+        StartCoroutine(_saveVoiceChat(uniqueId, nickname, serverId));
     }
 
     IEnumerator _saveVoiceChat(string uniqueId, string nickname, string serverId = "")
@@ -417,7 +417,7 @@ public class VoiceRecord : MonoBehaviour
         int counter = 0;
         int length = json.ToInt("length");
 
-        // At most three attempts, one second apart; the loop also ends once a non-empty reply is
+        // At most three attempts, one second apart; the loop also ends once a matching reply is
         // decrypted.
         while (result == string.Empty && counter < 3)
         {
@@ -477,6 +477,10 @@ public class VoiceRecord : MonoBehaviour
                         {
                             break;
                         }
+                    }
+                    else
+                    {
+                        result = string.Empty;
                     }
                 }
             }
