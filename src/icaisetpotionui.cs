@@ -151,7 +151,7 @@ public class IcAiSetPotionUi : MonoBehaviour
 			{
                 // Advanced mode starts auto-fight if it is not running, then closes the panel and
                 // saves prefs.
-                if (!CGameWorld.MainRole().IsControlledByAI())
+                if (uiToggle.value && !CGameWorld.MainRole().IsControlledByAI())
                 {
                     CGameWorld.MainRole().SetAutoFight(true);
                 }
