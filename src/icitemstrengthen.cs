@@ -619,7 +619,7 @@ public class IcItemStrengthen : MonoBehaviour
             RefreshObj();
             // The recorded role decides which character's equipment is strengthened. 0 stands for
             // the main role.
-            if (IcCommonUIManager.Instance.m_czRecordRole == CGameWorld.MainRole())
+            if (IcCommonUIManager.Instance.m_czRecordRole == null || IcCommonUIManager.Instance.m_czRecordRole == CGameWorld.MainRole())
             {
                 m_cobj.m_oData.m_iEquidIn = 0;
             }
