@@ -84,7 +84,7 @@ public class IcToloadTX : MonoBehaviour
 			return;
 		var obj = asset as GameObject;
 		// Keyed by the loaded prefab's name, which must match the file name that AsyncLoadUIAsset
-		// derived; a second load of the same name throws on Add.
+		// derived; AsyncLoadUIAsset starts only one load per name, so the name is added once.
 		m_pendingNames.Remove(obj.name);
 		m_asyncUIAssetObjs.Add(obj.name, obj);
 		if (mount.Contains(obj.name) && IcShoppingMallUI.Instance)
