@@ -75,7 +75,8 @@ public class IcEffectTracer : IcEffectBase
                 ep = 1f;
                 m_bReachTarget = true;
             }
-            // Places the effect at fraction ep of the path from the start toward the target's current position.
+            // Places the effect at fraction ep of the path from the start toward the target's
+            // current position.
             mCachedTransform.position =  sourcePosition + (dtParent - sourcePosition) * ep;
             
             dir.Normalize();

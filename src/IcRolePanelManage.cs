@@ -486,9 +486,9 @@ public class IcRolePanelManage : MonoBehaviour
     private void Update(){
         if (m_bShowZhanli) {
 
-            // The step is the gap divided by 25, at least one point. Example: from 0 to 1000 it is 40 per frame,
-            // reaching 1000 after 25 frames. A falling power gives a negative step and counts
-            // down.
+            // The step is the gap divided by 25, at least one point. Example: from 0 to 1000 it is
+            // 40 per frame, reaching 1000 after 25 frames. A falling power gives a negative step and
+            // counts down.
             int space = m_iNowZhanli - m_LastZhanli;
             space = space / SHOW_NUMBER;
             if (space == 0)

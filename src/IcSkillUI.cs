@@ -430,7 +430,8 @@ public class IcSkillUI : MonoBehaviour
 
     /// <summary>
     /// The button effect is scaled to zero while it spawns and shown only after a short delay.
-    /// m_bhaveShow then stops it replaying until the window is disabled or the skill icons are hidden.
+    /// m_bhaveShow then stops it replaying until the window is disabled or the skill icons are
+    /// hidden.
     /// </summary>
     IEnumerator CreateQiangHuaBtnEffect()
     {

@@ -48,7 +48,8 @@ public class IcSkinnedEquipment : IcEquipment
                         GameObject boneGo = CUtil.FindInChildren(owner.GetGameObject(), t.name, true);
                         boneTrans = (boneGo == null) ? null : boneGo.transform;
                     }
-                    // Keep one entry per source bone so indices stay aligned with the mesh bindposes.
+                    // Keep one entry per source bone so indices stay aligned with the mesh
+                    // bindposes.
                     m_boneList.Add(boneTrans);
                 }
 

@@ -42,8 +42,8 @@ public class IcTwinkleScaleEffectUI : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Setting this stops all tweens on the sprite's object and restarts them, which rebuilds the hashes
-    /// from the new base scale.
+    /// Setting this stops all tweens on the sprite's object and restarts them, which rebuilds the
+    /// hashes from the new base scale.
     /// </summary>
     public Vector3 TwinkleScale
     {
