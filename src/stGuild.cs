@@ -53,7 +53,7 @@ public class stGuildData
         // into the int field.
         m_iVctoryRate = pPacket.ReadByte();
         // The extended view carries the description, the applied flag and the player's own guild
-        // activity. The activity is written into attribute slot 2 of the local guild record, not
+        // activity. The activity is written into the activity field of the local guild record, not
         // kept on this entry.
         if(isLook)
         {
@@ -64,7 +64,7 @@ public class stGuildData
             stMyGuildData tmpData = CGameWorld.GetGuildDataManage().GetMyGuildData();
             if(tmpData != null)
             {
-                tmpData.SetAttr(2, iHuoYue);
+                tmpData.m_iHuoyue = iHuoYue;
             }
         }
         return true;
