@@ -302,18 +302,34 @@ public class SocialTests
         mine.WriteByte((sbyte)EToClientMsg.MSG_GUILD_COMMAND_MYGUILDINFO_EVENT);
         for (int i = 0; i < 7; i++) { mine.WriteInt(i == 2 ? stMyGuildData.GUILD_VALUE_CONFIG_AUTOADD : 0); }
         for (int i = 0; i < 7; i++) { mine.WriteByte((sbyte)0); }
-        mine.WriteShort(4); mine.WriteString(""); mine.WriteString(""); mine.WriteString("会长");
-        mine.WriteShort(50); mine.WriteInt(0); mine.WriteByte((sbyte)1); mine.WriteInt(10);
-        mine.WriteInt(0); mine.WriteByte((sbyte)0);
+        mine.WriteShort(4);
+        mine.WriteString("");
+        mine.WriteString("");
+        mine.WriteString("会长");
+        mine.WriteShort(50);
+        mine.WriteInt(0);
+        mine.WriteByte((sbyte)1);
+        mine.WriteInt(10);
+        mine.WriteInt(0);
+        mine.WriteByte((sbyte)0);
         Assert.True(new LoginNetProbe().Receive(1103, mine));
 
         // The extended guild list carries the player's activity, which must not land in the config.
         CG_CmdPacket look = Packet();
         look.WriteByte((sbyte)EToClientMsg.MSG_GUILD_COMMAND_ALLGUILDINFO_EVENT);
         look.WriteByte((sbyte)1);
-        look.WriteInt(9); look.WriteString("别会"); look.WriteByte((sbyte)3); look.WriteShort(5);
-        look.WriteShort(50); look.WriteString("甲"); look.WriteByte((sbyte)0); look.WriteByte((sbyte)1);
-        look.WriteInt(20); look.WriteByte((sbyte)50); look.WriteString(""); look.WriteByte((sbyte)0);
+        look.WriteInt(9);
+        look.WriteString("别会");
+        look.WriteByte((sbyte)3);
+        look.WriteShort(5);
+        look.WriteShort(50);
+        look.WriteString("甲");
+        look.WriteByte((sbyte)0);
+        look.WriteByte((sbyte)1);
+        look.WriteInt(20);
+        look.WriteByte((sbyte)50);
+        look.WriteString("");
+        look.WriteByte((sbyte)0);
         look.WriteInt(4);
         Assert.True(new LoginNetProbe().Receive(1103, look));
         Assert.Equal(9, guild.GetGuildList()[0].m_iDataId);
