@@ -65,7 +65,7 @@ class AndroidSDKHandle
 			
 			CG_CmdPacket cmd = ntwork.BeginWrite ();
 			// Message 1030 with platform code, a zero short, then receipt data and signature.
-			cmd.WriteShort ((short)1030);
+			cmd.WriteShort (1030);
 			cmd.WriteByte(pf);
 			cmd.WriteShort(0);
 			cmd.WriteString(data);

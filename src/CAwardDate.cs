@@ -64,7 +64,7 @@ public class CAwardDate : MonoBehaviour
                 // the count label.
                 if (pdate.m_AwardItemIcon[i] > 0 && pdate.m_AwardItemIcon[i] < 10)
                 {
-                    Award[i].SetAwardSlot((EAwardType)pdate.m_AwardItemIcon[i], (int)pdate.m_AwardItemNum[i]);
+                    Award[i].SetAwardSlot((EAwardType)pdate.m_AwardItemIcon[i], pdate.m_AwardItemNum[i]);
                     continue;
                 }
 
@@ -75,7 +75,7 @@ public class CAwardDate : MonoBehaviour
                     if (pInfo.BCreateCIsObject(item, 1))
                     {
                         Award[i].ServedObj = pInfo;
-                        Award[i].Num = (int)pdate.m_AwardItemNum[i];
+                        Award[i].Num = pdate.m_AwardItemNum[i];
                     }
                 }
                 // Items show their count through the slot, so the separate count label is emptied.

@@ -122,7 +122,7 @@ public class CBaseCreature : IcSlotObject
 
     public long GetId()
     {
-        return (long)this.m_iId;
+        return this.m_iId;
     }
 
     public void SetId(long id)
@@ -765,8 +765,8 @@ public class CBaseCreature : IcSlotObject
             CG_CmdPacket pPacket = pNet.BeginWrite();
             if (pPacket != null)
             {
-                pPacket.WriteShort((short)CmdDefine.c2r_do_item);
-                pPacket.WriteByte((sbyte)CmdDefine.CMD_ITEM_EAT_EXTITEM);
+                pPacket.WriteShort(CmdDefine.c2r_do_item);
+                pPacket.WriteByte(CmdDefine.CMD_ITEM_EAT_EXTITEM);
                 if (iDataId >= 0)
                 {
                     pPacket.WriteShort((short)iDataId);
@@ -798,8 +798,8 @@ public class CBaseCreature : IcSlotObject
             CG_CmdPacket pPacket = pNet.BeginWrite();
             if (pPacket != null)
             {
-                pPacket.WriteShort((short)CmdDefine.c2r_do_item);
-                pPacket.WriteByte((sbyte)CmdDefine.CMD_ITEM_USER);
+                pPacket.WriteShort(CmdDefine.c2r_do_item);
+                pPacket.WriteByte(CmdDefine.CMD_ITEM_USER);
                 pPacket.WriteInt((int)pObject.m_oId);
                 pPacket.WriteShort((short)iUseNum);
                 if (iDataId >= 0)
@@ -1576,11 +1576,11 @@ public class CBaseCreature : IcSlotObject
             int flags = pPacket.ReadSByte();
             if (CUtil.IsBitSet(flags, (int)eShowFlag.ShowFlag_BangPaiID))
             {
-                this.m_iGuildId = (int)pPacket.ReadInt();
+                this.m_iGuildId = pPacket.ReadInt();
             }
             if (CUtil.IsBitSet(flags, (int)eShowFlag.ShowFlag_ENEMY_GUILD_ID))
             {
-                this.m_iEnemyGuildId = (int)pPacket.ReadInt();
+                this.m_iEnemyGuildId = pPacket.ReadInt();
             }
         }
 
@@ -1643,7 +1643,7 @@ public class CBaseCreature : IcSlotObject
                     case EAttackModel.EAM_XINYANG_JUDIAN:
                         this.guildName = pPacket.ReadString();
                         this.m_name = string.Format("{0}:{1}", Language.Get("GuildDuoChengShuiJing"), this.guildName);
-                        this.m_iGuildId = (int)pPacket.ReadInt();
+                        this.m_iGuildId = pPacket.ReadInt();
                         break;
                     case EAttackModel.EAM_TASK:
                         this.guildName = pPacket.ReadString();
@@ -1670,10 +1670,10 @@ public class CBaseCreature : IcSlotObject
         int dcount = pPacket.ReadSByte();
         for (int i = 0; i < dcount; i++)
         {
-            int id = (int)pPacket.ReadShort();
-            int lvl = (int)pPacket.ReadSByte();
-            int remainMillSec = (int)pPacket.ReadInt();
-            int skillId = (int)pPacket.ReadInt();
+            int id = pPacket.ReadShort();
+            int lvl = pPacket.ReadSByte();
+            int remainMillSec = pPacket.ReadInt();
+            int skillId = pPacket.ReadInt();
             // Buffs added here are never delayed, and each one gets the state mask just read as
             // its role state.
             this.AddServerBufSkill(id, lvl, remainMillSec, skillId, (int)this.m_StateAttr, false);
@@ -1682,10 +1682,10 @@ public class CBaseCreature : IcSlotObject
         dcount = pPacket.ReadSByte();
         for (int i = 0; i < dcount; i++)
         {
-            int id = (int)pPacket.ReadShort();
-            int lvl = (int)pPacket.ReadSByte();
-            int remainMillSec = (int)pPacket.ReadInt();
-            int skillId = (int)pPacket.ReadInt();
+            int id = pPacket.ReadShort();
+            int lvl = pPacket.ReadSByte();
+            int remainMillSec = pPacket.ReadInt();
+            int skillId = pPacket.ReadInt();
             this.AddServerBufSkill(id, lvl, remainMillSec, skillId, (int)this.m_StateAttr, false);
         }
 
@@ -1843,7 +1843,7 @@ public class CBaseCreature : IcSlotObject
         if (CUtil.IsBitSet(flags, (int)eSpriteSnapShotFlag.SpriteSnapShotFlag_sTarget))
         {
             // The target id is narrowed to int before it is stored in the long field.
-            m_enemyIdNew = (int)pPacket.ReadInt();
+            m_enemyIdNew = pPacket.ReadInt();
         }
         this.m_serverPositionX = pPacket.ReadShort();
         this.m_serverPositionZ = pPacket.ReadShort();
@@ -1867,12 +1867,12 @@ public class CBaseCreature : IcSlotObject
     /// </summary>
     public float GetActualSpeed()
     {
-        float v = (float)GetValidAttr((int)ERoleAttr.ERA_SPEED) / 100.0f;
+        float v = GetValidAttr((int)ERoleAttr.ERA_SPEED) / 100.0f;
         return v * m_roleSpeedRate + m_extraSpeed;
     }
     public float GetSpeed()
     {
-        float v = (float)GetValidAttr((int)ERoleAttr.ERA_SPEED) / 100.0f;
+        float v = GetValidAttr((int)ERoleAttr.ERA_SPEED) / 100.0f;
         return v * m_roleSpeedRate;
     }
 
@@ -1907,7 +1907,7 @@ public class CBaseCreature : IcSlotObject
         float fTime = 0.05f; //目前默认为每帧转动
         if (GetRoleShowData() != null)
         {
-            fTime = (float)GetRoleShowData().attackTurnTime;
+            fTime = GetRoleShowData().attackTurnTime;
         }
 
         fTime *= this.m_roleSpeedRate;
@@ -1963,14 +1963,14 @@ public class CBaseCreature : IcSlotObject
     public bool ReadChatInfo(CG_CmdPacket pPacket)
     {
         if (pPacket == null) { return false; }
-        m_iId = (int)pPacket.ReadInt();
-        this.m_iDataId = (int)pPacket.ReadInt();
-        this.m_iTypeId = (int)pPacket.ReadShort();
+        m_iId = pPacket.ReadInt();
+        this.m_iDataId = pPacket.ReadInt();
+        this.m_iTypeId = pPacket.ReadShort();
         this.m_name = pPacket.ReadString();
         for (int i = 0; i < (int)ERoleAttr.ERA_COUNT; i++)
         {
-            int v1 = (int)pPacket.ReadInt();
-            int v2 = (int)pPacket.ReadInt();
+            int v1 = pPacket.ReadInt();
+            int v2 = pPacket.ReadInt();
             this.SetAttr(i, v1);
             this.SetTmpAttr(i, v2);
         }
@@ -2567,7 +2567,7 @@ public class CBaseCreature : IcSlotObject
     //CBaseCreature role is null or no, the method performance better
     public static implicit operator bool(CBaseCreature role)
     {
-        if (role == (CBaseCreature)null)
+        if (role == null)
         {
             return false;
         }

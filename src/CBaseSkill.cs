@@ -487,7 +487,7 @@ public class CBaseSkill : IcSlotObject
         if (GetSkillInfo() != null)
         {
             long state = GetSkillInfo().m_nAcceptState;
-            if (CUtil.IsBitSet(state, (int)1 << (int)eCreatureStateType.LifeSkill_HideMove))
+            if (CUtil.IsBitSet(state, 1 << (int)eCreatureStateType.LifeSkill_HideMove))
             {
                 return true;
             }

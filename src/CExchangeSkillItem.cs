@@ -176,7 +176,7 @@ public class CExchangeSkillItem : MonoBehaviour
             {
                 oPak.WriteShort(1016);
                 oPak.WriteInt(0);
-                oPak.WriteByte((sbyte)17);
+                oPak.WriteByte(17);
                 oPak.WriteByte((byte)Min);
                 oPak.WriteShort((short)m_pdate.m_iId);
                 oNet.Send(oPak);

@@ -27,7 +27,7 @@ public class CForbidChat
 
         int iRecordCount = 0;
 
-        if (!csvFile.TextGetInt(out iRecordCount, (int)IcCSVFile.NEXTLINE))
+        if (!csvFile.TextGetInt(out iRecordCount, IcCSVFile.NEXTLINE))
         {
             return false;
         }
@@ -39,7 +39,7 @@ public class CForbidChat
         int i = 0; // index;
         for (i = 0; i < iRecordCount; ++i)
         {
-            if (!csvFile.TextGetString(out m_oForbidChat[i], (int)IcCSVFile.NEXTLINE))
+            if (!csvFile.TextGetString(out m_oForbidChat[i], IcCSVFile.NEXTLINE))
             {
                 return false;
             }

@@ -25,7 +25,7 @@ public class CForbidName
 
         int iRecordCount = 0;
 
-        if (!csvFile.TextGetInt(out iRecordCount, (int)IcCSVFile.NEXTLINE))
+        if (!csvFile.TextGetInt(out iRecordCount, IcCSVFile.NEXTLINE))
         {
             return false;
         }
@@ -35,7 +35,7 @@ public class CForbidName
         int i = 0; // index;
         for (i = 0; i < iRecordCount; ++i)
         {
-            if (!csvFile.TextGetString(out m_oForbidName[i], (int)IcCSVFile.NEXTLINE))
+            if (!csvFile.TextGetString(out m_oForbidName[i], IcCSVFile.NEXTLINE))
             {
                 return false;
             }

@@ -91,7 +91,7 @@ public class CG_CmdPacket
         string ret = string.Empty;
         // Wire form is a short holding byte count plus one, then the bytes, then a 0 byte; an
         // ASCII "ab" is 3, 'a', 'b', 0. A size below 1 consumes only the short.
-        int size = (int)ReadShort();
+        int size = ReadShort();
 
         if (size < 1)
             return ret;

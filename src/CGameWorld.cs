@@ -97,7 +97,7 @@ public class CGameWorld : MonoBehaviour {
 
         QualitySettings.vSyncCount = 0;
         Application.targetFrameRate = 30;
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         g_ResourceManager = new IcResourceManager();
 

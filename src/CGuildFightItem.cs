@@ -80,8 +80,8 @@ public class CGuildFightItem : MonoBehaviour
             CG_CmdPacket packet = net.BeginWrite();
             if (packet != null)
             {
-                packet.WriteShort((short)CmdDefine.c2l_guild_command);
-                packet.WriteByte((sbyte)CmdDefine.GUILD_EVENT_XUANZHAN);
+                packet.WriteShort(CmdDefine.c2l_guild_command);
+                packet.WriteByte(CmdDefine.GUILD_EVENT_XUANZHAN);
                 packet.WriteInt(m_pdate.m_iDataId);
                 net.Send(packet);
             }
@@ -106,7 +106,7 @@ public class CGuildFightItem : MonoBehaviour
         }
         // Checks run in order and show only the first failure: level below 3, then attribute 3
         // below 300000.
-        int iLvl = myguilddate.m_iJZInfo[(int)IcGuildDataManage.GUILD_JZ_YISHITING];
+        int iLvl = myguilddate.m_iJZInfo[IcGuildDataManage.GUILD_JZ_YISHITING];
         if (iLvl < 3)
         {
             pdata.ShowMsg((int)IcGuildDataManage.GuildWarMsg.UnReach);

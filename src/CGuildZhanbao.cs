@@ -48,11 +48,11 @@ public class CGuildZhanbao : MonoBehaviour
     {
         // M_INowWweizh indexes the blue or red stronghold array and must be in range; other guild
         // values keep the previous name.
-        if (m_iNowGuild == (int)CmdDefine.GUILD_LOOK_MY)
+        if (m_iNowGuild == CmdDefine.GUILD_LOOK_MY)
         {
             m_NowJudianName = IcGuildFight.Instance.m_AllBlueJudian[M_INowWweizh].m_NameStr;
         }
-        else if (m_iNowGuild == (int)CmdDefine.GUILD_LOOK_TAR)
+        else if (m_iNowGuild == CmdDefine.GUILD_LOOK_TAR)
         {
             m_NowJudianName = IcGuildFight.Instance.m_AllRedJudian[M_INowWweizh].m_NameStr;
         }

@@ -376,11 +376,11 @@ public class CIsData
         m_iMingKeNum = 0;
         if ((ItemInfo_BASE_MingKe & data) > 0)
         {
-            m_iMingKeNum = (short)cmd.ReadShort();
+            m_iMingKeNum = cmd.ReadShort();
         }
 
         sbyte iCountEndAttr = 0;
-        if ((int)(ItemInfo_BASE_END_ATTR & data) > 0)
+        if ((ItemInfo_BASE_END_ATTR & data) > 0)
         {
             iCountEndAttr = cmd.ReadSByte();
         }

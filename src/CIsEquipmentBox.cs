@@ -49,7 +49,7 @@ public class CIsEquipmentBox : CIsContainer
     public CIsObject FindPetItemByPort(EEquipPart iPart)
     {
         if (iPart < 0 || iPart >= EEquipPart.EEP_COUNT) return null;
-        return (CIsObject)m_PetItem[(int)iPart];
+        return m_PetItem[(int)iPart];
     }
 
     public CIsObject FindPetItemById(int iId)
@@ -589,7 +589,7 @@ public class CIsEquipmentBox : CIsContainer
         CIsObject p = null;
         for (int i = 0; i < (int)EEquipPart.EEP_COUNT; ++i)
         {
-            p = (CIsObject)m_PetItem[i];
+            p = m_PetItem[i];
             if (p == pObj)
             {
                 return (EEquipPart)i;
@@ -827,7 +827,7 @@ public class CIsEquipmentBox : CIsContainer
         int iNum = 0;
         for (int i = 0; i < (int)EEquipPart.EEP_COUNT; ++i)
         {
-            p = (CIsObject)m_PetItem[i];
+            p = m_PetItem[i];
             if (p != null && p.QueryData() != null && p.QueryData().GetAttr((int)EAttrType.EAT_TwinId) == iId)
             {
                 iNum++;

@@ -868,7 +868,7 @@ public class CIsObject : IcSlotObject
             // refreshes its shown item.
             if (equipBox.m_bGiver)
             {
-                CGameWorld.FightRole().CopyAttr((CBaseCreature)pRole);
+                CGameWorld.FightRole().CopyAttr(pRole);
                 CGameWorld.FightRole().SetShowItemType(this, false);
             }
         }
@@ -893,7 +893,7 @@ public class CIsObject : IcSlotObject
             CIsEquipmentBox equipBox = pRole.GetEquipBox();
             if (equipBox.m_bGiver)
             {
-                CGameWorld.FightRole().CopyAttr((CBaseCreature)pRole);
+                CGameWorld.FightRole().CopyAttr(pRole);
                 CGameWorld.FightRole().SetShowItemType(this, false);
             }
         }

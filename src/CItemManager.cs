@@ -1449,7 +1449,7 @@ public class CItemManager
             {
                 pPacket.WriteShort(1016);
                 pPacket.WriteInt(0);
-                pPacket.WriteByte((sbyte)23);
+                pPacket.WriteByte(23);
                 pNet.Send(pPacket);
             }
         }
@@ -1500,7 +1500,7 @@ public class CItemManager
             {
                 pPacket.WriteShort(1016);
                 pPacket.WriteInt(0);
-                pPacket.WriteByte((sbyte)9);
+                pPacket.WriteByte(9);
                 pPacket.WriteShort((short)pData.m_iItemId);
                 // When iNum is 0 or negative, the table's default quantity is sent instead. Both
                 // values are truncated to short.
@@ -1679,7 +1679,7 @@ public class CItemManager
             if (pPacket != null)
             {
                 pPacket.WriteShort(1040);
-                pPacket.WriteByte((sbyte)14);
+                pPacket.WriteByte(14);
                 pPacket.WriteInt(iOid);
                 pNet.Send(pPacket);
             }
@@ -1698,7 +1698,7 @@ public class CItemManager
                 if (pPacket != null)
                 {
                     pPacket.WriteShort(1040);
-                    pPacket.WriteByte((sbyte)13);
+                    pPacket.WriteByte(13);
                     pPacket.WriteInt(iOid);
                     pNet.Send(pPacket);
                 }
@@ -2927,8 +2927,8 @@ public class CItemManager
             if (pPacket != null)
             {
                 pPacket.WriteShort(1030);
-                pPacket.WriteByte((sbyte)92);
-                pPacket.WriteByte((sbyte)2);
+                pPacket.WriteByte(92);
+                pPacket.WriteByte(2);
                 pPacket.WriteInt(iNpcId);
                 pNet.Send(pPacket);
                 // Looking at a shop unlocks the later use of trade items.
@@ -2948,8 +2948,8 @@ public class CItemManager
             if (pPacket != null)
             {
                 pPacket.WriteShort(1030);
-                pPacket.WriteByte((sbyte)92);
-                pPacket.WriteByte((sbyte)3);
+                pPacket.WriteByte(92);
+                pPacket.WriteByte(3);
                 pPacket.WriteInt(iNpcId);
                 // The item id and count are sent as shorts, so values beyond the short range wrap.
                 pPacket.WriteShort((short)iItemId);
@@ -2973,8 +2973,8 @@ public class CItemManager
             if (pPacket != null)
             {
                 pPacket.WriteShort(1030);
-                pPacket.WriteByte((sbyte)92);
-                pPacket.WriteByte((sbyte)4);
+                pPacket.WriteByte(92);
+                pPacket.WriteByte(4);
                 pPacket.WriteInt(iNpcId);
                 pPacket.WriteShort((short)iItemId);
                 pPacket.WriteShort((short)iSellNum);

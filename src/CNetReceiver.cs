@@ -611,7 +611,7 @@ class CNetReceiver
                         // The star value is sent scaled by 100. For example, 250 displays as 2.5
                         // in the star-up message.
                         const int werewo = 100;
-                        float value = ((float)attrVal) / (float)werewo;
+                        float value = attrVal / (float)werewo;
 
                         string sz = string.Format(Language.Get("Tips_ServantStarUP"), pServant.GetName(), value);
                         IcMessageBox.ShowMessage(sz);
@@ -1230,7 +1230,7 @@ class CNetReceiver
                     EToClientMsg result = (EToClientMsg)pPacket.ReadByte();
                     // 0 means opened and Msg_Fail means a failed open; both carry a balance. Any
                     // other result is shown as a server message.
-                    if ((int)result == 0)
+                    if (result == 0)
                     {
                         int balance = pPacket.ReadInt();
                         IcCommonUIManager.Instance.gotoTarget = EMaterialDefault.EMD_SUCCESSHONGBAO;
@@ -1480,7 +1480,7 @@ class CNetReceiver
                     EToClientMsg result = (EToClientMsg)pPacket.ReadSByte();
                     // Both "already taken" and 0 show the red packet's claim list, which is
                     // rebuilt from scratch.
-                    if (result == EToClientMsg.Msg_Err_Already || (int)result == 0)
+                    if (result == EToClientMsg.Msg_Err_Already || result == 0)
                     {
                         CGameWorld.GetRoleManager().m_hongbaoGetInfoList.Clear();
 
@@ -1978,7 +1978,7 @@ class CNetReceiver
                 sbyte result0 = pPacket.ReadSByte();
                 sbyte result1 = pPacket.ReadSByte();
                 // Two flag bytes become booleans for FinishTask: non-zero means true.
-                CGameWorld.GetTaskManager().FinishTask((int)(taskId), 0 != result0, 0 != result1);
+                CGameWorld.GetTaskManager().FinishTask(taskId, 0 != result0, 0 != result1);
                 break;
             case (int)EToClientMsg.Msg_Task_Award:
                 CGameWorld.GetTaskManager().CloseWait();
@@ -2312,7 +2312,7 @@ class CNetReceiver
             if (id == CGameWorld.MainRole().m_iId)
             {
                 CGameWorld.MainRole().SetAttackTarget(null);
-                CGameWorld.MainRole().SelectedRole((IcRole)null);
+                CGameWorld.MainRole().SelectedRole(null);
             }
         }
         return true;
@@ -3622,7 +3622,7 @@ class CNetReceiver
                 CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeLookPlayer);
                 CGameWorld.GetLookPlayerData().LoadFromDb(pPacket);
                 break;
-            case (sbyte)((sbyte)(EToClientMsg.Msg_Player_Attach_Res)):
+            case (sbyte)(EToClientMsg.Msg_Player_Attach_Res):
                 int resTmp = pPacket.ReadSByte();
                 // 1 means bound, -1 means a wrong code. Two named error codes get their own
                 // notices; anything else is a generic failure.
@@ -3654,12 +3654,12 @@ class CNetReceiver
 
                 CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeWelfare);                
                 break;
-            case (sbyte)((sbyte)(EToClientMsg.Msg_InvitePlayerUpgrade)):
+            case (sbyte)(EToClientMsg.Msg_InvitePlayerUpgrade):
                 int invoteuplvl = pPacket.ReadSByte();
                 IcMessageQueue.PushMessage(string.Format("成功邀请了一个{0}级的玩家！", invoteuplvl));
                 CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeWelfare);
                 break;
-            case (sbyte)((sbyte)(EToClientMsg.Msg_GrowthFundInfoAll)):
+            case (sbyte)(EToClientMsg.Msg_GrowthFundInfoAll):
                 CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeWelfare);
                 // The entry count is read inside the loop initialiser. Each entry sets one fund
                 // slot, and the fund view is finalised once afterwards.
@@ -3671,7 +3671,7 @@ class CNetReceiver
                 }
                 CGameWorld.GetItemManager().SetExtensionB();
                 break;
-            case (sbyte)((sbyte)(EToClientMsg.Msg_GetGrowthFundGift_Success)):
+            case (sbyte)(EToClientMsg.Msg_GetGrowthFundGift_Success):
                 CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeWelfare);
                 int j = pPacket.ReadSByte();
                 if (j == 1)
@@ -3686,7 +3686,7 @@ class CNetReceiver
                     IcExtension.Instance.Refresh(0, shu_gr);
                 }
                 break;
-            case (sbyte)((sbyte)(EToClientMsg.Msg_GetGrowthFundGift_Success_WeiXinMessage)):
+            case (sbyte)(EToClientMsg.Msg_GetGrowthFundGift_Success_WeiXinMessage):
                 CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeWelfare);
                 int wxShu = pPacket.ReadSByte();
                 if (wxShu == 1)
@@ -3779,7 +3779,7 @@ class CNetReceiver
                     killBossDpsRankUI1.JishaTaopao(1);
                 }
                 break;
-            case (sbyte)((sbyte)EToClientMsg.MSG_INFO_COLLECTION_ITEM):
+            case (sbyte)EToClientMsg.MSG_INFO_COLLECTION_ITEM:
                 int mapId = pPacket.ReadShort();
                 CBaseMap map = CGameWorld.GetSceneManager().GetCurrentMap();
 
@@ -4168,7 +4168,7 @@ class CNetReceiver
                 // maxSecond.
                 for (int i = 0; i < Count; i++)
                 {
-                    int days = (int)pPacket.ReadInt();
+                    int days = pPacket.ReadInt();
                     string name = pPacket.ReadString();
                     string day = CUtil.GetFromYearMonthAndOtherTimeum(days, true);
                     name = string.Format("{0}({1})", name, day);
@@ -4495,7 +4495,7 @@ class CNetReceiver
                             {
                                 type56[i] = pPacket.ReadByte();
                             }
-                            maigN = (int)pPacket.ReadByte();
+                            maigN = pPacket.ReadByte();
                             if (IcCommonUIManager.Instance.MyGuildPanelManage != null)
                             {
                                 IcCommonUIManager.Instance.MyGuildPanelManage.UpdateStartYule(type56, maigN);

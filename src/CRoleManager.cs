@@ -2858,8 +2858,8 @@ public class CRoleManager
 			CG_CmdPacket packet = pTmpNet.BeginWrite();
 			if (packet != null)
 			{
-				packet.WriteShort((short)CmdDefine.c2r_pet_command);
-				packet.WriteByte((sbyte)CmdDefine.SERVANT_ADD_STAR);	//提升星级
+				packet.WriteShort(CmdDefine.c2r_pet_command);
+				packet.WriteByte(CmdDefine.SERVANT_ADD_STAR);	//提升星级
 
 				packet.WriteInt(datId);
 				pTmpNet.Send(packet);
@@ -2927,8 +2927,8 @@ public class CRoleManager
 			CG_CmdPacket packet = pTmpNet.BeginWrite();
 			if (packet != null)
 			{
-				packet.WriteShort((short)CmdDefine.c2r_pet_command);
-				packet.WriteByte((sbyte)CmdDefine.SERVANT_ADD_QUALITY);	//提升品阶
+				packet.WriteShort(CmdDefine.c2r_pet_command);
+				packet.WriteByte(CmdDefine.SERVANT_ADD_QUALITY);	//提升品阶
 
 				packet.WriteInt(cRole.m_iDataId);
 				pTmpNet.Send(packet);

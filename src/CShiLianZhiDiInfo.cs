@@ -113,7 +113,7 @@ public class CShiLianZhiDiInfo : MonoBehaviour
                     // Packet layout: command short, sub-type byte, player int (sent as 0),
                     // difficulty short.
                     packet.WriteShort(1009);
-                    packet.WriteByte((sbyte)2);
+                    packet.WriteByte(2);
                     packet.WriteInt(0);//玩家id
                     packet.WriteShort((short)m_iLuaNum);
 

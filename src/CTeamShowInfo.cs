@@ -47,7 +47,7 @@ public class CTeamShowInfo {
 				{
 					// A copy of the original atlas is kept, so it can be put back later. It is
 					// made only once.
-					m_pOldAtlas = GameObject.Instantiate(m_pTeamIcon.atlas) as UIAtlas;
+					m_pOldAtlas = GameObject.Instantiate(m_pTeamIcon.atlas);
 				}
 				if ( m_pGrayAtlas == null )
 				{					

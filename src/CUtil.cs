@@ -282,7 +282,7 @@ public static class CUtil
         if (atlas == null)
             return null;
 
-        UIAtlas gray = UnityEngine.Object.Instantiate(atlas) as UIAtlas;
+        UIAtlas gray = UnityEngine.Object.Instantiate(atlas);
         if (gray != null && atlas.spriteMaterial != null)
         {
             Material mat = new Material(atlas.spriteMaterial);

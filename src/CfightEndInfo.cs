@@ -98,7 +98,7 @@ public class CfightEndInfo : MonoBehaviour
         if (IcCommonUIManager.Instance.FightEndFubenManage.m_iallDamage != 0)
         {
             // With a total of zero, the target share keeps its previous value, 0 on a new row.
-            m_ilastNum = ((float)iDamage) / ((float)IcCommonUIManager.Instance.FightEndFubenManage.m_iallDamage);
+            m_ilastNum = iDamage / ((float)IcCommonUIManager.Instance.FightEndFubenManage.m_iallDamage);
         }
 
         m_GotoAdd = true;
@@ -156,7 +156,7 @@ public class CfightEndInfo : MonoBehaviour
         float ipluzeng = m_ilastNum / m_iplus;
 
         //一个单位等份额
-	    float m_al=(float)m_idamage/ipluzeng;
+	    float m_al=m_idamage/ipluzeng;
 
 	    m_iLabAddStart += (int)m_al;
         

@@ -55,10 +55,10 @@ public class IOSIAPCallback : MonoBehaviour
         if (ntwork != null)
         {
             CG_CmdPacket cmd = ntwork.BeginWrite();
-            cmd.WriteShort((short)1030);
+            cmd.WriteShort(1030);
             // Code 102 marks an iOS receipt; id and content go as raw strings followed by the
             // bundle id.
-            cmd.WriteByte((sbyte)102);
+            cmd.WriteByte(102);
             cmd.WriteRawString(id);
             cmd.WriteRawString(content);
             cmd.WriteString(CGameWorld.GetApp().GetBundId());

@@ -187,7 +187,7 @@ public class IcActiiveDateManage
     {
         // The upper bound is compared with the number of entries, not the largest m_iShunxu value.
         // Calling ActiveInfoListCount here also loads the table when the list is empty.
-        if (index < (int)(-1) || index > this.ActiveInfoListCount())
+        if (index < -1 || index > this.ActiveInfoListCount())
         {
             return null;
         }
@@ -206,7 +206,7 @@ public class IcActiiveDateManage
     {
         // Active ids above the entry count are rejected before the search, so an id is found only
         // when it is no larger than the number of loaded rows.
-        if (ActiveId < (int)(-1) || ActiveId > this.ActiveInfoListCount())
+        if (ActiveId < -1 || ActiveId > this.ActiveInfoListCount())
         {
             return null;
         }
@@ -322,7 +322,7 @@ public class IcActiiveDateManage
 
     public StJieRiActive FindJieRiActiveInfoByActiveId(int ActiveId)
     {
-        if (ActiveId < (int)(-1) || ActiveId > this.StJieRiActiveInfoListCount())
+        if (ActiveId < -1 || ActiveId > this.StJieRiActiveInfoListCount())
         {
             return null;
         }
@@ -1219,8 +1219,8 @@ public class IcActiiveDateManage
                 // Packet layout: a short of value 1112, a byte of value 81, then the feature-event
                 // id written as a 16-bit value. Ids above the Int16 range wrap around. Returns
                 // false when there is no connection or packet.
-                pkPacket.WriteShort((short)1112);
-                pkPacket.WriteByte((sbyte)(81));
+                pkPacket.WriteShort(1112);
+                pkPacket.WriteByte(81);
                 pkPacket.WriteShort((Int16)TeSeid);       //发送活动ID
                 pkNet.Send(pkPacket);
 

@@ -125,7 +125,7 @@ public class IcActive : MonoBehaviour
       {
         // Packet layout is command 1109, sub-type 6, then the activity index as a short.
         pPacket.WriteShort(1109);
-        pPacket.WriteByte((sbyte)6);
+        pPacket.WriteByte(6);
         pPacket.WriteShort((short)m_data.m_iIndex);
       }
 
@@ -144,7 +144,7 @@ public class IcActive : MonoBehaviour
 
   GameObject AddIcon(Transform paren, GameObject obj)
   {
-    GameObject go = Instantiate(obj) as GameObject;
+    GameObject go = Instantiate(obj);
     go.transform.parent = paren;
     go.transform.localScale = Vector3.one;
     go.transform.localPosition = Vector3.zero;

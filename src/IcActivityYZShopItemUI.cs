@@ -261,7 +261,7 @@ public class IcActivityYZShopItemUI : MonoBehaviour
             if (null != cPacket)
             {
                 cPacket.WriteShort(1030);
-                cPacket.WriteByte((sbyte)(-71));
+                cPacket.WriteByte(-71);
 				cPacket.WriteShort((short)m_heishiType);
 				cPacket.WriteByte(m_index);
 				cConnection.Send(cPacket);

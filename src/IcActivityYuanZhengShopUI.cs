@@ -356,7 +356,7 @@ public class IcActivityYuanZhengShopUI : MonoBehaviour
             if (cPacket != null)
             {
                 cPacket.WriteShort(1030);
-                cPacket.WriteByte((sbyte)(-70));
+                cPacket.WriteByte(-70);
                 cPacket.WriteShort((short)m_heishiType);
                 
                 conn.Send(cPacket);
@@ -377,7 +377,7 @@ public class IcActivityYuanZhengShopUI : MonoBehaviour
             if (cPacket != null)
             {
                 cPacket.WriteShort(1030);
-                cPacket.WriteByte((sbyte)(-72));
+                cPacket.WriteByte(-72);
                 cPacket.WriteShort((short)m_heishiType);
                 cPacket.WriteByte((byte)type);
 

@@ -158,7 +158,7 @@ public class IcActorRendererEffect
             {
                 // Only the IcEffect wrapping the changed renderer is updated, so it picks up that
                 // renderer's new shared material.
-                if ((Renderer)iEffect.GetRenderer() == renderer)
+                if (iEffect.GetRenderer() == renderer)
                 {
                     iEffect.OnChangeSharedMaterial(renderer.sharedMaterial);
                 }

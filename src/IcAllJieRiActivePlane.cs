@@ -427,7 +427,7 @@ public class IcAllJieRiActivePlane : MonoBehaviour
         int login = CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_LoginDay);
         // Only the last two decimal digits of the saved value are the login day count. For
         // example, 305 gives 5, so days 0 to 4 count as reached.
-        int CountDay = (int)(login % 100);
+        int CountDay = login % 100;
         for (int i = 0; i < CGameWorld.GetActiveDataManage().GetDayAwardCount(); i++)
         {
             stJieRiDayAward structAward = CGameWorld.GetActiveDataManage().GetDayAward(i);

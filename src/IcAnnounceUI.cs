@@ -194,7 +194,7 @@ public class IcAnnounceUI : MonoBehaviour
 		}
 		else
 		{
-			gameObject = Object.Instantiate(m_SrcBase) as GameObject;
+			gameObject = Object.Instantiate(m_SrcBase);
 		}
 		CUtil.AddChild(mSrcParent, gameObject.transform, mStartPos, iIdx, 95, true);
 		// For example, index 0 named "News" becomes "Web01-News".

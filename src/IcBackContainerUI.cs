@@ -760,11 +760,11 @@ public class IcBackContainerUI : MonoBehaviour
             {
                 // odd stays 0, so dots are always shifted by half a spacing; e.g. with 4 dots they
                 // sit at -45, -15, 15 and 45.
-                m_allDots[i].cachedTransform.localPosition = new Vector3((float)((i - iCenter) * DOT_SPACING), 0f, 0f);
+                m_allDots[i].cachedTransform.localPosition = new Vector3((i - iCenter) * DOT_SPACING, 0f, 0f);
             }
             else
             {                
-                m_allDots[i].cachedTransform.localPosition = new Vector3((float)((i - iCenter) * DOT_SPACING + DOT_SPACING / 2), 0f, 0f);
+                m_allDots[i].cachedTransform.localPosition = new Vector3((i - iCenter) * DOT_SPACING + DOT_SPACING / 2, 0f, 0f);
             }
         }
         if ( m_selDot == null )

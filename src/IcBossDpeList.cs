@@ -26,7 +26,7 @@ public class IcBossDpeList : MonoBehaviour
     m_name.text = name;
     m_harm.text = CUtil.TenThousand(harm);
     // The bar is relative to the top damage: 500 of 2000 gives 0.25.
-    m_Slider.value = (float)harm / (float)harmMax;
+    m_Slider.value = harm / (float)harmMax;
 
     // Ranks 0–2 use sprites "1st" to "3st" and bars "d1" to "d3"; other ranks show the number, so
     // 3 shows "4".

@@ -283,7 +283,7 @@ public class IcBossDpsRankUI : MonoBehaviour
 
     GameObject AddIcon(Transform paren, GameObject obj)
     {
-        GameObject go = Instantiate(obj) as GameObject;
+        GameObject go = Instantiate(obj);
         go.transform.parent = paren;
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = Vector3.zero;

@@ -43,7 +43,7 @@ public class IcCameraShake : MonoBehaviour {
 			
 			// The cosine goes from max down to 0 over time. The sign flips each frame, so
 			// successive offsets mostly cancel.
-			float factor = (float)Mathf.PI/2/time;
+			float factor = Mathf.PI/2/time;
 			while (acTime < time) {
 				if (Time.timeScale > 0.0f) {
 					float offset = (max * Mathf.Cos(acTime * factor));

@@ -432,7 +432,7 @@ public class IcCastStrengthUI : MonoBehaviour
 
                     for (int i = 0; i < 4; i++)
                     {
-                        packet.WriteInt((int)piallmat[i]);
+                        packet.WriteInt(piallmat[i]);
                     }
                     if (net.Send(packet))
                     {
@@ -1390,7 +1390,7 @@ public class IcCastStrengthUI : MonoBehaviour
         // gives 0.25, and values above 1 or below 0 are clamped.
         if (iCityMaxExp > 0)
         {
-            float fSliderbarVal = (float)iCurExp / (float)iCityMaxExp;
+            float fSliderbarVal = iCurExp / (float)iCityMaxExp;
             if (fSliderbarVal > 1.0f)
             {
                 fSliderbarVal = 1.0f;

@@ -626,7 +626,7 @@ public class IcCastXiShouUI : MonoBehaviour
 		if (sprite != null)
 		{
 			sprite.pivot = UIWidget.Pivot.Left;
-			sprite.cachedTransform.localPosition = new Vector3((float)offsetX, 0f, 0f);
+			sprite.cachedTransform.localPosition = new Vector3(offsetX, 0f, 0f);
 			sprite.MakePixelPerfect();
 			UISpriteAnimation animation = sprite.gameObject.AddComponent<UISpriteAnimation>();
 			if (animation != null)
@@ -642,7 +642,7 @@ public class IcCastXiShouUI : MonoBehaviour
 				if (label != null)
 				{
 					label.pivot = UIWidget.Pivot.Left;
-					label.cachedTransform.localPosition = new Vector3((float)(offsetX + 20), 0f, 0f);
+					label.cachedTransform.localPosition = new Vector3(offsetX + 20, 0f, 0f);
 					label.text = string.Format("x{0}", 0);
 					label.depth = 14;
 				}
@@ -655,7 +655,7 @@ public class IcCastXiShouUI : MonoBehaviour
 					if (sprite != null)
 					{
 						sprite.pivot = UIWidget.Pivot.Left;
-						sprite.cachedTransform.localPosition = new Vector3((float)offsetX, 0f, 0f);
+						sprite.cachedTransform.localPosition = new Vector3(offsetX, 0f, 0f);
 						sprite.MakePixelPerfect();
 						sprite.depth += 14;
 						animation = sprite.gameObject.AddComponent<UISpriteAnimation>();
@@ -677,7 +677,7 @@ public class IcCastXiShouUI : MonoBehaviour
 				if (label != null)
 				{
 					label.pivot = UIWidget.Pivot.Left;
-					label.cachedTransform.localPosition = new Vector3((float)(offsetX + 15), 0f, 0f);
+					label.cachedTransform.localPosition = new Vector3(offsetX + 15, 0f, 0f);
 					label.text = string.Format("x{0}", count);
 					label.depth += 14;
 				}
@@ -696,7 +696,7 @@ public class IcCastXiShouUI : MonoBehaviour
 		// their old values.
 		if (maxExp > 0)
 		{
-			this.m_RandianExpSli.value = (float)exp / (float)maxExp;
+			this.m_RandianExpSli.value = exp / (float)maxExp;
 			this.m_RandianExpLab.text = string.Format("{0}/{1}", exp, maxExp);
 		}
 	}
@@ -896,7 +896,7 @@ public class IcCastXiShouUI : MonoBehaviour
 		if (sprite != null)
 		{
 			sprite.pivot = UIWidget.Pivot.Left;
-			sprite.cachedTransform.localPosition = new Vector3((float)offsetX, 0f, 0f);
+			sprite.cachedTransform.localPosition = new Vector3(offsetX, 0f, 0f);
 			sprite.MakePixelPerfect();
 			sprite.depth = 14;
 			UISpriteAnimation animation = sprite.gameObject.AddComponent<UISpriteAnimation>();
@@ -912,7 +912,7 @@ public class IcCastXiShouUI : MonoBehaviour
 				if (label != null)
 				{
 					label.pivot = UIWidget.Pivot.Left;
-					label.cachedTransform.localPosition = new Vector3((float)offsetX, 0f, 0f);
+					label.cachedTransform.localPosition = new Vector3(offsetX, 0f, 0f);
 					label.text = string.Format("x{0}", 0);
 					label.depth = 14;
 				}
@@ -925,7 +925,7 @@ public class IcCastXiShouUI : MonoBehaviour
 					if (sprite != null)
 					{
 						sprite.pivot = UIWidget.Pivot.Left;
-						sprite.cachedTransform.localPosition = new Vector3((float)offsetX, 0f, 0f);
+						sprite.cachedTransform.localPosition = new Vector3(offsetX, 0f, 0f);
 						sprite.MakePixelPerfect();
 						sprite.depth = 14;
 						animation = sprite.gameObject.AddComponent<UISpriteAnimation>();
@@ -944,7 +944,7 @@ public class IcCastXiShouUI : MonoBehaviour
 				if (label != null)
 				{
 					label.pivot = UIWidget.Pivot.Left;
-					label.cachedTransform.localPosition = new Vector3((float)offsetX, 0f, 0f);
+					label.cachedTransform.localPosition = new Vector3(offsetX, 0f, 0f);
 					label.text = string.Format("x{0}", count);
 					label.depth = 14;
 				}
@@ -959,7 +959,7 @@ public class IcCastXiShouUI : MonoBehaviour
 		int maxExp = CGameWorld.GetItemManager().g_iChengZhangExp[level];
 		if (maxExp > 0)
 		{
-			this.m_RandianExpSli.value = (float)exp / (float)maxExp;
+			this.m_RandianExpSli.value = exp / (float)maxExp;
 			this.m_RandianExpLab.text = string.Format("{0}/{1}", exp, maxExp);
 		}
 	}

@@ -663,8 +663,8 @@ public class IcChargePanelManager : MonoBehaviour
 			CG_CmdPacket packet = net.BeginWrite();
 			if(null != packet)
 			{
-				packet.WriteShort((short)1025);
-				packet.WriteByte((sbyte)(-53));
+				packet.WriteShort(1025);
+				packet.WriteByte(-53);
 			}
 			net.Send(packet);
 		}

@@ -71,14 +71,14 @@ public class IcChatInfoData
             {
                 msg += string.Empty;
             }
-            CGameWorld.GetGameHandler().SendChat((sbyte)0, string.Empty, string.Empty);
+            CGameWorld.GetGameHandler().SendChat(0, string.Empty, string.Empty);
 
             return msg;
 
         }
         if (IcCommonUIManager.Instance.m_iHongbaoType != -1)
         {
-            CGameWorld.GetGameHandler().SendChat((sbyte)0, string.Empty, string.Empty);
+            CGameWorld.GetGameHandler().SendChat(0, string.Empty, string.Empty);
             return msg;
         }
 
@@ -122,7 +122,7 @@ public class IcChatInfoData
     {
         // The header is byte 10, the channel, then the entry count as a short. The count covers
         // every stored entry, but only items and creatures write a body.
-        pPacket.WriteByte((sbyte)10);
+        pPacket.WriteByte(10);
         pPacket.WriteByte(channel);
         pPacket.WriteShort((short)m_oData.Count);
 
@@ -144,7 +144,7 @@ public class IcChatInfoData
     }
     public void TheStateSignal(CG_CmdPacket pPacket)
     {
-        pPacket.WriteByte((sbyte)10);
+        pPacket.WriteByte(10);
         pPacket.WriteByte(0);
         // The count is fixed at 1 with node type 3, yet one int is written for each stored item.
         // With two items the reader would see one node followed by an extra int.
@@ -162,7 +162,7 @@ public class IcChatInfoData
     }
     public void UseHongbaoState(CG_CmdPacket pPacket)
     {
-        pPacket.WriteByte((sbyte)10);
+        pPacket.WriteByte(10);
         // The channel comes from the UI manager rather than a parameter. Node type 5 is followed
         // by the send text and then the item ids.
         pPacket.WriteByte((sbyte)(IcCommonUIManager.Instance.m_hongbaoSendChannel));
@@ -184,8 +184,8 @@ public class IcChatInfoData
         if (net != null)
         {
             CG_CmdPacket pPacket = net.BeginWrite();
-            pPacket.WriteShort((short)CmdDefine.c2r_chat);
-            pPacket.WriteByte((sbyte)CmdDefine.CHAT_LVL_USEGETHONGBAO);
+            pPacket.WriteShort(CmdDefine.c2r_chat);
+            pPacket.WriteByte(CmdDefine.CHAT_LVL_USEGETHONGBAO);
             // Only the low byte of the event id is sent, so 300 goes out as 44.
             pPacket.WriteByte((byte)(eventId));
             net.Send(pPacket);
@@ -203,8 +203,8 @@ public class IcChatInfoData
         if (net != null)
         {
             CG_CmdPacket pPacket = net.BeginWrite();
-            pPacket.WriteShort((short)(CmdDefine.c2r_chat));
-            pPacket.WriteByte((sbyte)CmdDefine.CHAT_CHANNEL_GUILD);
+            pPacket.WriteShort(CmdDefine.c2r_chat);
+            pPacket.WriteByte(CmdDefine.CHAT_CHANNEL_GUILD);
             // The count is sent as one byte, so values above 255 wrap. The balance is sent as a
             // full int.
             pPacket.WriteByte((byte)(num));
@@ -217,7 +217,7 @@ public class IcChatInfoData
     }
     public void WriteEvent( CG_CmdPacket pPacket, int eventId  )
     {
-        pPacket.WriteByte((sbyte)10);
+        pPacket.WriteByte(10);
         pPacket.WriteByte(0);
         pPacket.WriteShort(1);
         // Node type 4 carries only the event id. The count of 1 matches this single node.
@@ -231,7 +231,7 @@ public class IcChatInfoData
         {
             return false;
         }
-        int nCount = (int)pPacket.ReadShort();
+        int nCount = pPacket.ReadShort();
         sbyte dataType = 0;
         // The loop returns true only when every node is an item, role or pet node. Place, event,
         // red-envelope and unknown nodes return false at once.

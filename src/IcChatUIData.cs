@@ -290,7 +290,7 @@ public class IcChatUIData
             }
             if (type == (sbyte)EChatType.EChatType_World)
             {
-                iPhyle = (int)pPacket.ReadSByte();
+                iPhyle = pPacket.ReadSByte();
             }
 
             sender = pPacket.ReadString();

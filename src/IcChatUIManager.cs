@@ -190,7 +190,7 @@ public class IcChatUIManager : IcSwitchEffect
             }
         }
 
-        Button_Type button_type = (Button_Type)(Button_Type)iIndex;
+        Button_Type button_type = (Button_Type)iIndex;
         switch (button_type)
         {
             case Button_Type.EBT_ShiJie:

@@ -633,8 +633,8 @@ public class IcChatlog : MonoBehaviour
             CG_CmdPacket packet = net.BeginWrite();
             if (packet != null)
             {
-                packet.WriteShort((short)CmdDefine.c2r_even);
-                packet.WriteByte((sbyte)CmdDefine.CSL_EVEN_HONGBAO_GET);
+                packet.WriteShort(CmdDefine.c2r_even);
+                packet.WriteByte(CmdDefine.CSL_EVEN_HONGBAO_GET);
                 packet.WriteInt(m_pData.m_id);
                 net.Send(packet);  
             }
@@ -654,8 +654,8 @@ public class IcChatlog : MonoBehaviour
             CG_CmdPacket packet = net.BeginWrite();
             if (packet != null)
             {
-                packet.WriteShort((short)CmdDefine.c2r_even);
-                packet.WriteByte((sbyte)CmdDefine.CSL_EVEN_HONGBAO_TRY);
+                packet.WriteShort(CmdDefine.c2r_even);
+                packet.WriteByte(CmdDefine.CSL_EVEN_HONGBAO_TRY);
                 packet.WriteInt(m_pData.m_id);
                 net.Send(packet);  
             }
@@ -692,7 +692,7 @@ public class IcChatlog : MonoBehaviour
             return;
         }
         int bodynum = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_PO);
-        int animatenum = (int)teSeActive.m_NeedActiveNum;
+        int animatenum = teSeActive.m_NeedActiveNum;
         if (bodynum < animatenum)
         {
             IcMessageQueue.PushMessage(Language.Get("Tips_EPNotEnough"));

@@ -2123,7 +2123,7 @@ public class IcCommonUIManager : MonoBehaviour
     /// </summary>
     public void SetAwardEffect(int iExp)
     {
-        UnityEngine.Object asset = (UnityEngine.Object)Resources.Load("ui/effect/award_effect");
+        UnityEngine.Object asset = Resources.Load("ui/effect/award_effect");
         GameObject temp = asset as GameObject;
         if (temp != null)
         {
@@ -2280,7 +2280,7 @@ public class IcCommonUIManager : MonoBehaviour
 		{
 			return;
 		}
-		if ((int)pMap.GetMapType() == 0)
+		if (pMap.GetMapType() == 0)
 		{
 			if (IsShowItemChange == false)
 			{
@@ -2301,9 +2301,9 @@ public class IcCommonUIManager : MonoBehaviour
         {
             return;
         }
-        string msg = string.Format(Language.Get("msg_skill" + (int)iNum));
+        string msg = string.Format(Language.Get("msg_skill" + iNum));
         CBaseMap pMap = CGameWorld.GetMap();
-        if ((int)pMap.GetMapType() == 0)
+        if (pMap.GetMapType() == 0)
         {
             IcMessageQueue.PushMessage(msg);
         }
@@ -2375,7 +2375,7 @@ public class IcCommonUIManager : MonoBehaviour
 		{
 			return;
 		}
-		if ((int)pMap.GetMapType() == 0)
+		if (pMap.GetMapType() == 0)
         {
 			if (ChargeManage != null)
 			{

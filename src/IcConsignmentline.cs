@@ -361,7 +361,7 @@ public class IcConsignmentline : MonoBehaviour
     GameObject AddIcon(Transform paren)
     {
         GameObject icOnitems = IcCommonUIManager.Instance.GetAsyncPrefabs("ui/window/backpackpanel/itemSlot.prefab");
-        GameObject icon = GameObject.Instantiate(icOnitems) as GameObject;
+        GameObject icon = GameObject.Instantiate(icOnitems);
 
         icon.transform.parent = paren.transform;
         icon.transform.localScale = Vector3.one;
@@ -876,7 +876,7 @@ public class IcConsignmentline : MonoBehaviour
         {
             if (m_Hjlength >= m_icOnitems.Count)
             {
-                GameObject obj = GameObject.Instantiate(m_icOnitemsMatrix) as GameObject;
+                GameObject obj = GameObject.Instantiate(m_icOnitemsMatrix);
                 obj.transform.parent = m_icOnitemsparen;
                 obj.transform.localScale = Vector3.one;
                 obj.transform.localPosition = new Vector3(-1000, 0, 0);
@@ -957,7 +957,7 @@ public class IcConsignmentline : MonoBehaviour
         {
             if (m_youJilength >= m_youJiOnitems.Count)
             {
-                GameObject icon = GameObject.Instantiate(m_youJiicOnitemsMatrix) as GameObject;
+                GameObject icon = GameObject.Instantiate(m_youJiicOnitemsMatrix);
                 icon.transform.parent = m_youJiicOnitemsparen;
                 icon.transform.localScale = Vector3.one;
                 icon.transform.localPosition = new Vector3(-1000, 0, 0);
@@ -1019,7 +1019,7 @@ public class IcConsignmentline : MonoBehaviour
         {
             if (m_length >= m_sousuoicOnitems.Count)
             {
-                GameObject icon = GameObject.Instantiate(m_sousuoicOnitemsMatrix) as GameObject;
+                GameObject icon = GameObject.Instantiate(m_sousuoicOnitemsMatrix);
                 icon.transform.parent = m_sousuoicOnitemsparen;
                 icon.transform.localScale = Vector3.one;
                 icon.transform.localPosition = new Vector3(-1000, 0, 0);
@@ -1262,7 +1262,7 @@ public class IcConsignmentline : MonoBehaviour
         if (pPacket != null)
         {
             pPacket.WriteShort(6000);
-            pPacket.WriteByte((sbyte)0);
+            pPacket.WriteByte(0);
             pPacket.WriteInt((int)m_cobj.m_oId);
             pPacket.WriteInt(price);
             // Quantity is written as a short, so m_inumber above 32767 would wrap.
@@ -1309,7 +1309,7 @@ public class IcConsignmentline : MonoBehaviour
         if (pPacket != null)
         {
             pPacket.WriteShort(6000);
-            pPacket.WriteByte((sbyte)4);
+            pPacket.WriteByte(4);
             pPacket.WriteInt(0);
             pPacket.WriteInt(m_hjPages);
             if (p.Send(pPacket))
@@ -1346,11 +1346,11 @@ public class IcConsignmentline : MonoBehaviour
             // (6). A listing in state 10 is sent as a collect.
             if (isXiajia)
             {
-                pPacket.WriteByte((sbyte)3);
+                pPacket.WriteByte(3);
             }
             else
             {
-                pPacket.WriteByte((sbyte)6);
+                pPacket.WriteByte(6);
             }
 
             pPacket.WriteInt(m_myhuojiaid);
@@ -1421,7 +1421,7 @@ public class IcConsignmentline : MonoBehaviour
             // own shelf and 6 to collect. The server reads the fields in the order written, so
             // field order and width must not change.
             pPacket.WriteShort(6000);
-            pPacket.WriteByte((sbyte)1);
+            pPacket.WriteByte(1);
             // The int after the sub-command picks the list. 1 requests the listings sent to this
             // player by name, 0 the public listings.
             if(m_isJiSouList)
@@ -1431,7 +1431,7 @@ public class IcConsignmentline : MonoBehaviour
             pPacket.WriteByte(stage);
             pPacket.WriteInt(search);
             pPacket.WriteString(keyWordId);
-            pPacket.WriteByte((sbyte)8);
+            pPacket.WriteByte(8);
             pPacket.WriteInt(m_Pages);
             if (p.Send(pPacket))
             {
@@ -1453,7 +1453,7 @@ public class IcConsignmentline : MonoBehaviour
         if (pPacket != null)
         {
             pPacket.WriteShort(6000);
-            pPacket.WriteByte((sbyte)2);
+            pPacket.WriteByte(2);
             pPacket.WriteInt(m_SousuoData.m_oData.m_iDataId);
             pPacket.WriteInt(m_Sousuoprice);
             pPacket.WriteByte(ismail);
@@ -1483,11 +1483,11 @@ public class IcConsignmentline : MonoBehaviour
             //是否是自己的物品
             m_bMy = pPacket.ReadSByte() == 1 ? true :false;
 
-            m_iStates = (int)pPacket.ReadSByte();
-            m_iPrices = (int)pPacket.ReadInt();
-            m_iTimeCounts = (int)pPacket.ReadInt();
+            m_iStates = pPacket.ReadSByte();
+            m_iPrices = pPacket.ReadInt();
+            m_iTimeCounts = pPacket.ReadInt();
             m_cisObject = new CIsObject();
-            m_cisObject.m_oData.m_iDataId = (int)pPacket.ReadInt();
+            m_cisObject.m_oData.m_iDataId = pPacket.ReadInt();
 
             m_Name = pPacket.ReadString();
 

@@ -167,7 +167,7 @@ public class IcCreateRoleUI : MonoBehaviour
                 m_occupationBg.enabled = true;
     }
 
-            for (int i = 0; i < (int)MAX_METIER_NUM; ++i)
+            for (int i = 0; i < MAX_METIER_NUM; ++i)
             {
 
                 if (m_metireLab[i] != null)

@@ -325,7 +325,7 @@ public class IcCrystalMosaic : MonoBehaviour
     /// </summary>
     public int GetNum(CIsObject cObj)
     {
-       int ncount= (int)cObj.QueryData().GetAttr(0);
+       int ncount= cObj.QueryData().GetAttr(0);
        int index = 0;
        for (int j = 0; j < (int)Button.Welfare_Equip; j++)
        {
@@ -399,7 +399,7 @@ public class IcCrystalMosaic : MonoBehaviour
     private GameObject AddIcon(Transform paren)
     {
         GameObject prefab = IcCommonUIManager.Instance.GetAsyncPrefabs(string.Format("ui/window/backpackpanel/{0}.prefab", "itemSlot"));
-        GameObject obj = (GameObject)Instantiate(prefab);
+        GameObject obj = Instantiate(prefab);
         obj.transform.parent = paren;
         obj.transform.localScale = Vector3.one;
         obj.transform.localPosition = Vector3.zero;

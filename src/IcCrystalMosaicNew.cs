@@ -345,7 +345,7 @@ public class IcCrystalMosaicNew : MonoBehaviour
     IcEffectFixPosition m_effect;
 	public void PlayTX(int effectManager)
 	{
-		m_effect = CGameWorld.GetEffectManager().AddEffectPosition((int)effectManager, Vector3.zero, 2, Quaternion.identity);
+		m_effect = CGameWorld.GetEffectManager().AddEffectPosition(effectManager, Vector3.zero, 2, Quaternion.identity);
 		if (null != m_effect)
 		{
 			m_effect.CreateEffect();
@@ -476,7 +476,7 @@ public class IcCrystalMosaicNew : MonoBehaviour
     //新增图标
     GameObject AddIcon(Transform paren, GameObject obj)
     {
-        GameObject go = GameObject.Instantiate(obj) as GameObject;
+        GameObject go = GameObject.Instantiate(obj);
         go.transform.parent = paren.transform;
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = Vector3.zero;

@@ -81,7 +81,7 @@ public class IcDailyChargeAwardItem : MonoBehaviour
             
                 sprite.enabled = true;
                 
-                int numTemp = (int)( ( accum % (numStep * 10) ) / numStep);
+                int numTemp = (accum % (numStep * 10)) / numStep;
                 sprite.spriteName = string.Format("vip_{0}", numTemp);
                 
                 pos.x += 15;

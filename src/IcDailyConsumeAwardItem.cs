@@ -85,7 +85,7 @@ public class IcDailyConsumeAwardItem : MonoBehaviour
                 
                 // Example: accum 507, index 1 gives (507 % 100) / 10 = 0, which is shown because
                 // 507 is at least 10.
-                int numTemp = (int)( ( accum % (numStep * 10) ) / numStep);
+                int numTemp = (accum % (numStep * 10)) / numStep;
                 sprite.spriteName = string.Format("vip_{0}", numTemp);
                 
                 pos.x += 15;

@@ -66,7 +66,7 @@ public class IcEffectRun : MonoBehaviour
         Vector3 s = transform.position + (m_target.GetPosition() - transform.position) / 5;
 
         //-middle point
-        Vector3 p = s + new Vector3(0, (float)UnityEngine.Random.Range(2, 4), 0);
+        Vector3 p = s + new Vector3(0, UnityEngine.Random.Range(2, 4), 0);
 
         //-end point 
         Vector3 e = s + Vector3.up * 1f;

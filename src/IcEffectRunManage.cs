@@ -97,7 +97,7 @@ public class IcEffectRunManage
         int iMaxCount = UnityEngine.Random.Range(6, 8); //每次增加经验分裂的个数
         for (int i = 0; i < iMaxCount; i++)
         {
-            int iAveExp = ((int)(iExp / 8));
+            int iAveExp = iExp / 8;
             iAveExp += UnityEngine.Random.Range(-iAveExp / 4, iAveExp / 4);
 
             iExp -= iAveExp;

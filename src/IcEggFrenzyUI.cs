@@ -383,7 +383,7 @@ public class IcEggFrenzyUI : MonoBehaviour
     }
     private GameObject AddIcon(Transform paren, GameObject obj)
     {
-        GameObject go = Instantiate(obj) as GameObject;
+        GameObject go = Instantiate(obj);
         go.transform.parent = paren.transform;
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = Vector3.zero;

@@ -434,7 +434,7 @@ public class IcEngraveUI : MonoBehaviour
 		// quotient; for example, 3 over 12 gives 0.25.
 		if (this.m_mkShicobj != null)
 		{
-			float value = (float)this.m_cobj.QueryData().m_iMingKeNum / (float)this.m_mkShicobj.m_pItem.m_iVNum1;
+			float value = this.m_cobj.QueryData().m_iMingKeNum / (float)this.m_mkShicobj.m_pItem.m_iVNum1;
 			this.m_mingKeTiao.value = value;
 		}
 		// The new value is recorded as m_lastTime only after both labels are written, so the
@@ -552,7 +552,7 @@ public class IcEngraveUI : MonoBehaviour
 		}
 		// Integer division happens before the widening to long, so the ratio truncates: with 8400
 		// over a base luck of 84 the rate is 100, over 100 it is 84, and over 85 it is 98.
-		long num3 = (long)(num / num2);
+		long num3 = num / num2;
 		if (num3 < 1L)
 		{
 			num3 = 1L;

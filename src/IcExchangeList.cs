@@ -211,7 +211,7 @@ public class IcExchangeList : MonoBehaviour {
 	/// </summary>
 	private GameObject AddIcon(Transform paren, GameObject obj)
 	{
-		GameObject icon = (GameObject)Instantiate(obj);
+		GameObject icon = Instantiate(obj);
 		icon.transform.parent = paren.transform;
 		icon.transform.localScale = Vector3.one;
 		icon.transform.localPosition = Vector3.zero;

@@ -222,7 +222,7 @@ public class IcExtension : MonoBehaviour {
 	}
 	private GameObject AddIcon(Transform paren, GameObject obj)
 	{
-		GameObject icon = (GameObject)Instantiate(obj);
+		GameObject icon = Instantiate(obj);
 		icon.transform.parent = paren.transform;
 		icon.transform.localScale = Vector3.one;
 		icon.transform.localPosition = Vector3.zero;

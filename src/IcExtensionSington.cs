@@ -125,7 +125,7 @@ public class IcExtensionSington : MonoBehaviour {
 	//添加item
 	private GameObject AddIcon(Transform paren, GameObject obj)
 	{
-		GameObject icon = (GameObject)Instantiate(obj);
+		GameObject icon = Instantiate(obj);
 		icon.transform.parent = paren.transform;
 		icon.transform.localScale = Vector3.one;
 		icon.transform.localPosition = Vector3.zero;

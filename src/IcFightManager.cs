@@ -58,7 +58,7 @@ public class IcFightManager
         {
             if (m_listShowRole.Count > 0)
             {
-                IcRole pRole = (IcRole)m_listShowRole[0];
+                IcRole pRole = m_listShowRole[0];
 
                 // A role that left view while queued is dropped without being created.
                 if (!pRole.m_bEndSee)
@@ -122,12 +122,12 @@ public class IcFightManager
 
 
         IcFightData fightData = CGameWorld.GetPool().NewFightData();
-        fightData.m_skill = (CBaseSkill)s;
+        fightData.m_skill = s;
         fightData.m_iSkillLvl = iSkillLevel;
         fightData.m_bJiFa = bJiFa;
         fightData.m_casterId = pRole.GetId();
 
-        eEffectObject effectObject = (eEffectObject)s.GetEffectObject();
+        eEffectObject effectObject = s.GetEffectObject();
         switch (effectObject)
         {
             case eEffectObject.EFFECT_ENEMY:
@@ -513,7 +513,7 @@ public class IcFightManager
         // creature. Otherwise 0 is sent, so the field is always present.
         if (skill.IsEven(256))
         {
-            if (role.GetAttackTarget() as CBaseCreature)
+            if (role.GetAttackTarget())
             {
                 pPacket.WriteInt((int)role.GetAttackTarget().m_iId);
             }
@@ -667,7 +667,7 @@ public class IcFightManager
         if (pPacket == null) return;
 
         int roleId = pPacket.ReadInt();
-        int dwStateFlag = (int)pPacket.ReadInt();
+        int dwStateFlag = pPacket.ReadInt();
 
         IcRole one = GetRole(roleId);
         if (one == null)
@@ -730,7 +730,7 @@ public class IcFightManager
         if (pPacket == null) return;
 
         int iTargetId = pPacket.ReadInt();
-        byte btype = (byte)pPacket.ReadByte();
+        byte btype = pPacket.ReadByte();
         int iValue = pPacket.ReadInt();
 
         IcRole role = GetRole(iTargetId);
@@ -807,9 +807,9 @@ public class IcFightManager
         IcRole role = CGameWorld.GetRoleManager().GetRole(iId);
         if (role != null)
         {
-            int equipType = (int)pPacket.ReadSByte();
-            int modelId = (int)pPacket.ReadShort();
-            int isUse = (int)pPacket.ReadSByte();
+            int equipType = pPacket.ReadSByte();
+            int modelId = pPacket.ReadShort();
+            int isUse = pPacket.ReadSByte();
             if (modelId == 0)
                 modelId = role.GetDefaultEquipShowType(equipType);
             // A model id of 0 means the role's default show type for that equipment slot is used.

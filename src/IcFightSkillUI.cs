@@ -273,7 +273,7 @@ public class IcFightSkillUI : MonoBehaviour
 	public	GameObject		AddLiZhiTX(string icuidefine)
 	{
 		m_liziTX = IcToloadTX.Instance.GetAsyncPrefabs(icuidefine);
-		GameObject pr = (GameObject)GameObject.Instantiate(m_liziTX);
+		GameObject pr = GameObject.Instantiate(m_liziTX);
 		pr.transform.parent = m_infoObj.transform;
 		// Effect prefabs are scaled down by 320 to fit the UI hierarchy.
 		pr.transform.localScale = pr.transform.localScale/320;

@@ -118,7 +118,7 @@ public class IcFirstRecharge : MonoBehaviour
     private GameObject AddIcon(Transform paren)
     {
         GameObject obj = IcCommonUIManager.Instance.GetAsyncPrefabs("ui/window/backpackpanel/itemSlot.prefab");
-        GameObject go = Object.Instantiate(obj) as GameObject;
+        GameObject go = Object.Instantiate(obj);
         go.transform.parent = paren.transform;
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = Vector3.zero;

@@ -425,7 +425,7 @@ public class IcFriendItemUI : MonoBehaviour
                     if ( kCmd != null)
                     {
                         kCmd.WriteShort(1102);
-                        kCmd.WriteByte((sbyte)(-47));
+                        kCmd.WriteByte(-47);
                         kCmd.WriteString(m_StrName);
                         kNet.Send(kCmd);
                         CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeLookPlayer);

@@ -79,7 +79,7 @@ public class IcFuHeroWar : MonoBehaviour
                 iitem = goo.GetComponent<IcFuheroItem>();
             }
             long lid = CGameWorld.GetApp().CreateId();
-            IcRole role = CGameWorld.GetRoleManager().CreateRole((int)servantList[i].m_itypeid, lid);
+            IcRole role = CGameWorld.GetRoleManager().CreateRole(servantList[i].m_itypeid, lid);
             // One failed role creation ends the whole build early, skipping the list clearing, the
             // grid refresh and the money display below.
             if (role == null)

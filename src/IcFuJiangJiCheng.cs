@@ -449,7 +449,7 @@ public class IcFuJiangJiCheng : MonoBehaviour {
             if (packet != null)
             {
                 packet.WriteShort(1006);
-                packet.WriteByte((sbyte)96);
+                packet.WriteByte(96);
                 packet.WriteInt(0);
                 packet.WriteInt(m_SelectRole.m_iDataId);
                 packet.WriteInt(m_ChuanChengRole.m_iDataId);

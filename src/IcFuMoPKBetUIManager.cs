@@ -1459,7 +1459,7 @@ public class IcFuMoPKBetUIManager : MonoBehaviour
             m_pkResultZhanBao[m_iCurrentZhanBaoIndex % 10].transform.localPosition = m_zbEffectTargetPos.localPosition;
             m_zbEffectTargetPos.transform.parent = parent;
         }
-        m_pkResultZhanBao[m_iCurrentZhanBaoIndex % 10].spriteName = string.Format("zhanbao_{0}", (int)m_iCurrentWin + 1);
+        m_pkResultZhanBao[m_iCurrentZhanBaoIndex % 10].spriteName = string.Format("zhanbao_{0}", m_iCurrentWin + 1);
         m_pkResultZhanBao[m_iCurrentZhanBaoIndex % 10].gameObject.SetActive(true);
 
 

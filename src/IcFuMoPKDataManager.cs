@@ -64,8 +64,8 @@ public class IcFuMoPKDataManager {
             return;
         // Every room request shares header 1112 and differs only in the sub-command byte. Chat is
         // the exception and uses 999.
-        sendPacket.WriteShort((short)1112);
-        sendPacket.WriteByte((sbyte)90);
+        sendPacket.WriteShort(1112);
+        sendPacket.WriteByte(90);
         net.Send(sendPacket);
     }
 
@@ -79,8 +79,8 @@ public class IcFuMoPKDataManager {
         CG_CmdPacket sendPacket = net.BeginWrite();
         if (null == sendPacket)
             return;
-        sendPacket.WriteShort((short)1112);
-        sendPacket.WriteByte((sbyte)89);
+        sendPacket.WriteShort(1112);
+        sendPacket.WriteByte(89);
         net.Send(sendPacket);
     }
 
@@ -96,8 +96,8 @@ public class IcFuMoPKDataManager {
         CG_CmdPacket sendPacket = net.BeginWrite();
         if (null == sendPacket)
             return;
-        sendPacket.WriteShort((short)1112);
-        sendPacket.WriteByte((sbyte)94);
+        sendPacket.WriteShort(1112);
+        sendPacket.WriteByte(94);
         // Narrowed to a byte, so the area index must fit in a signed byte. Valid areas are 0 to 9.
         sendPacket.WriteByte((sbyte)iIndex);
         sendPacket.WriteInt(yaFen);
@@ -111,8 +111,8 @@ public class IcFuMoPKDataManager {
         CG_CmdPacket sendPacket = net.BeginWrite();
         if (null == sendPacket)
             return;
-        sendPacket.WriteShort((short)1112);
-        sendPacket.WriteByte((sbyte)95);
+        sendPacket.WriteShort(1112);
+        sendPacket.WriteByte(95);
         net.Send(sendPacket);
     }
 
@@ -127,8 +127,8 @@ public class IcFuMoPKDataManager {
         CG_CmdPacket sendPacket = net.BeginWrite();
         if (null == sendPacket)
             return;
-        sendPacket.WriteShort((short)999);
-        sendPacket.WriteByte((sbyte)30);
+        sendPacket.WriteShort(999);
+        sendPacket.WriteByte(30);
         // The sender's id is written along with the text. ReadOtherPlayerTalkInRoom finds the
         // speaker by this id and drops chat from anyone not in the local list.
         sendPacket.WriteInt(CGameWorld.MainRole().m_iDataId);
@@ -222,7 +222,7 @@ public class IcFuMoPKDataManager {
         CG_CmdPacket sendPacket = net.BeginWrite();
         if (null == sendPacket)
             return;
-        sendPacket.WriteShort((short)1112);//发送战绩命令
+        sendPacket.WriteShort(1112);//发送战绩命令
         sendPacket.WriteByte(97);
         // Sent with SendPacket, not Send as in the other requests.
         net.SendPacket(sendPacket);

@@ -429,7 +429,7 @@ public class IcFuheroItem : MonoBehaviour
             m_iFuhuoTime -= 1;
             // Fill shrinks linearly. With a max of 10, after 3 ticks m_iFuhuoTime is 7 and the
             // fill is 0.7.
-            this.CoolDown = (float)m_iFuhuoTime / (float)m_iMaxFuhuoTime;
+            this.CoolDown = m_iFuhuoTime / (float)m_iMaxFuhuoTime;
             m_TimeLab.text = m_iFuhuoTime.ToString();
             if (m_iFuhuoTime <= 0)
             {

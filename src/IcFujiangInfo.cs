@@ -276,7 +276,7 @@ public class IcFujiangInfo : MonoBehaviour {
             }
             // When the needed count is 0 this float division yields Infinity or NaN, not an
             // exception.
-            m_Sliexp.value = (float)itemNum / (float)pfubenNum;
+            m_Sliexp.value = itemNum / (float)pfubenNum;
             m_SliexpLab.text = string.Format("{0}/{1}", itemNum, pfubenNum);
         }
     }
@@ -511,10 +511,10 @@ public class IcFujiangInfo : MonoBehaviour {
         {
             case FightBtn_Type.REST:
                 {
-                    pPacket.WriteShort((int)CmdDefine.c2r_pet_command);
+                    pPacket.WriteShort(CmdDefine.c2r_pet_command);
                     // Rest is keyed by data id, while fight below is keyed by type id sent as a
                     // short.
-                    pPacket.WriteByte((sbyte)CmdDefine.PET_DELETE);
+                    pPacket.WriteByte(CmdDefine.PET_DELETE);
                     pPacket.WriteInt(m_role.m_iDataId);
                     CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeMecenary);
                     pNet.SendNew(pPacket, EWaitType.EWaitTypeNone);
@@ -541,8 +541,8 @@ public class IcFujiangInfo : MonoBehaviour {
                         return;
                     }
 
-                    pPacket.WriteShort((int)CmdDefine.c2r_pet_command);
-                    pPacket.WriteByte((sbyte)CmdDefine.PET_CALL);
+                    pPacket.WriteShort(CmdDefine.c2r_pet_command);
+                    pPacket.WriteByte(CmdDefine.PET_CALL);
                     pPacket.WriteShort((short)m_role.GetTypeId());
                     pNet.SendNew(pPacket, EWaitType.EWaitTypeNone);
                     CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeMecenary);
@@ -563,8 +563,8 @@ public class IcFujiangInfo : MonoBehaviour {
             return;
         }
         CG_CmdPacket pPacket = pNet.BeginWrite();
-        pPacket.WriteShort((int)CmdDefine.c2r_pet_command);
-        pPacket.WriteByte((sbyte)CmdDefine.PET_ATTACK);
+        pPacket.WriteShort(CmdDefine.c2r_pet_command);
+        pPacket.WriteByte(CmdDefine.PET_ATTACK);
         pPacket.WriteInt(m_role.m_iDataId);
         pNet.SendNew(pPacket, EWaitType.EWaitTypeNone);
     }
@@ -580,8 +580,8 @@ public class IcFujiangInfo : MonoBehaviour {
             return;
         }
         CG_CmdPacket pPacket = pNet.BeginWrite();
-        pPacket.WriteShort((int)CmdDefine.c2r_pet_command);
-        pPacket.WriteByte((sbyte)CmdDefine.PET_STOP);
+        pPacket.WriteShort(CmdDefine.c2r_pet_command);
+        pPacket.WriteByte(CmdDefine.PET_STOP);
         pPacket.WriteInt(m_role.m_iDataId);
         pNet.SendNew(pPacket, EWaitType.EWaitTypeNone);
     }
@@ -597,8 +597,8 @@ public class IcFujiangInfo : MonoBehaviour {
             return;
         }
         CG_CmdPacket pPacket = pNet.BeginWrite();
-        pPacket.WriteShort((int)CmdDefine.c2r_pet_command);
-        pPacket.WriteByte((sbyte)CmdDefine.PET_FOLLOW);
+        pPacket.WriteShort(CmdDefine.c2r_pet_command);
+        pPacket.WriteByte(CmdDefine.PET_FOLLOW);
         pPacket.WriteInt(m_role.m_iDataId);
         pNet.SendNew(pPacket, EWaitType.EWaitTypeNone);
     }

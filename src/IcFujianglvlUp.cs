@@ -124,7 +124,7 @@ public class IcFujianglvlUp : MonoBehaviour
         m_expLab.text = string.Format("{0}/{1}", iNowExp, max_exp);
         // max_exp comes from the level table; a zero entry would make this a float division by
         // zero.
-        m_expsli.value = (float)iNowExp / (float)max_exp;
+        m_expsli.value = iNowExp / (float)max_exp;
         ShowAllInfo();
         m_BuyPlane.SetActive(false);
     }
@@ -479,7 +479,7 @@ public class IcFujianglvlUp : MonoBehaviour
         max_exp = CGameWorld.GetRoleManager().GetPetLevelExe(m_iServantlvl);
         m_expLab.text = string.Format("{0}/{1}", m_iALLAddExp + m_iNowExp, max_exp);
         m_userItem.text = string.Format("+{0}", m_iUseItem);
-        m_expsli.value = (float)(m_iALLAddExp + m_iNowExp) / (float)max_exp;
+        m_expsli.value = (m_iALLAddExp + m_iNowExp) / (float)max_exp;
     }
 
     // Update is called once per frame

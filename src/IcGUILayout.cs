@@ -450,7 +450,7 @@ public static class IcGUILayout
                 lbl.fontSize = fontSize;
                 lbl.overflowMethod = UILabel.Overflow.ResizeFreely;
                 // s is computed but never applied to the label.
-                Vector3 s = Vector3.one * (float)fontSize;
+                Vector3 s = Vector3.one * fontSize;
                 s.z = 1f;
                 Vector2 size = lbl.printedSize;
                 // Without a fixed size, the button is 1.5 times the printed text size, and at

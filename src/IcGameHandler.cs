@@ -426,8 +426,8 @@ public class IcGameHandler : MonoBehaviour
 		{
 			// The chosen index is cached before sending so the reply can be matched to it.
 			CGameWorld.GetApp().m_cachedSelectedRoleIndex = index;
-			packet.WriteShort((short)1100);
-			packet.WriteByte((sbyte)13);
+			packet.WriteShort(1100);
+			packet.WriteByte(13);
 			packet.WriteByte((sbyte)index);
 			net.Send(packet);
 		}
@@ -444,8 +444,8 @@ public class IcGameHandler : MonoBehaviour
 			CG_CmdPacket packet = net.BeginWrite();
 			if (packet != null)
 			{
-				packet.WriteShort((short)1100);
-				packet.WriteByte((sbyte)31);
+				packet.WriteShort(1100);
+				packet.WriteByte(31);
 				packet.WriteByte((sbyte)index);
 				net.Send(packet);
 			}
@@ -503,8 +503,8 @@ public class IcGameHandler : MonoBehaviour
 		CG_CmdPacket packet = net.BeginWrite();
 		if (packet != null)
 		{
-			packet.WriteShort((short)1100);
-			packet.WriteByte((sbyte)4);
+			packet.WriteShort(1100);
+			packet.WriteByte(4);
 			
 			// 类型
 			packet.WriteByte(typeIndex);
@@ -514,7 +514,7 @@ public class IcGameHandler : MonoBehaviour
 			
 			packet.WriteByte((byte)iPhyle);
 			
-			packet.WriteByte((sbyte)0);
+			packet.WriteByte(0);
 			//发送角色位置，用来服务器存储角色创建的角色位置
 			packet.WriteByte((sbyte)uiPos);
 			
@@ -536,8 +536,8 @@ public class IcGameHandler : MonoBehaviour
 			CG_CmdPacket packet = net.BeginWrite();
 			if (packet != null)
 			{
-				packet.WriteShort((short)1100);
-				packet.WriteByte((sbyte)33);
+				packet.WriteShort(1100);
+				packet.WriteByte(33);
 				net.Send(packet);
 			}
 		}
@@ -748,29 +748,29 @@ public class IcGameHandler : MonoBehaviour
 			}
 
             CG_CmdPacket packet = net.BeginWrite();
-			packet.WriteShort((short)977);
+			packet.WriteShort(977);
 			if (iOpType == 1)
 			{
-				packet.WriteByte((sbyte)121);
+				packet.WriteByte(121);
 				packet.WriteInt(iItemId);
 				packet.WriteInt(-1);
 			}
 			if (iOpType == 2)
 			{
-				packet.WriteByte((sbyte)123);
+				packet.WriteByte(123);
 				packet.WriteInt(iItemId);
 				packet.WriteInt(-1);
 				packet.WriteShort((short)iType);
 			}
 			if (iOpType == 3)
 			{
-				packet.WriteByte((sbyte)124);
+				packet.WriteByte(124);
 				packet.WriteInt(iItemId);
 				packet.WriteInt(-1);
 			}
 			if (iOpType == 4)
 			{
-				packet.WriteByte((sbyte)125);
+				packet.WriteByte(125);
 				packet.WriteInt(iItemId);
 				packet.WriteInt(-1);
 				packet.WriteShort((short)iType);
@@ -872,7 +872,7 @@ public class IcGameHandler : MonoBehaviour
 		cmd = "deleterole";
 		if (string.Compare(keywords[0],cmd,true ) == 0)
 		{
-			IcRoleSelected.DeleteRole((sbyte)0);
+			IcRoleSelected.DeleteRole(0);
 		}
 		
 		cmd ="showwait";
@@ -916,8 +916,8 @@ public class IcGameHandler : MonoBehaviour
 			if (net != null)
 			{
 				CG_CmdPacket packet = net.BeginWrite();
-				packet.WriteShort((short)1088);
-				packet.WriteByte((sbyte)88);
+				packet.WriteShort(1088);
+				packet.WriteByte(88);
 				packet.WriteInt(id);
 				packet.WriteShort((short)iSoul);
 				packet.WriteShort((short)iLvL);
@@ -1460,7 +1460,7 @@ public class IcGameHandler : MonoBehaviour
 			if (packet != null)
 			{
 				
-				packet.WriteShort((short)1003);
+				packet.WriteShort(1003);
 				packet.WriteShort(serverX);
 				packet.WriteShort(serverY);
 				
@@ -1621,8 +1621,8 @@ public class IcGameHandler : MonoBehaviour
 			{
 				// Leave request type 3 is sent before ClearAll closes the connections, so the
 				// server is told first.
-				packet.WriteShort((short)1021);
-				packet.WriteByte((sbyte)3);
+				packet.WriteShort(1021);
+				packet.WriteByte(3);
 				mapNet.Send(packet);
 			}
 		}
@@ -1642,8 +1642,8 @@ public class IcGameHandler : MonoBehaviour
 			CG_CmdPacket packet = mapNet.BeginWrite();
 			if (packet != null)
 			{
-				packet.WriteShort((short)1021);
-				packet.WriteByte((sbyte)2);
+				packet.WriteShort(1021);
+				packet.WriteByte(2);
 				mapNet.Send(packet);
 			}
 		}
@@ -1758,8 +1758,8 @@ public class IcGameHandler : MonoBehaviour
 			CG_CmdPacket packet = net.BeginWrite();
 			if (packet != null)
 			{
-				packet.WriteShort((short)1006);
-				packet.WriteByte((sbyte)19);
+				packet.WriteShort(1006);
+				packet.WriteByte(19);
 				packet.WriteInt((int)item.m_oId);
 				
 				net.Send(packet);
@@ -1788,7 +1788,7 @@ public class IcGameHandler : MonoBehaviour
 		{
 			return false;
 		}
-		packet.WriteShort((short)1009);
+		packet.WriteShort(1009);
 	    packet.WriteByte((byte)iType);
 		
 		switch(iType)
@@ -2177,7 +2177,7 @@ public class IcGameHandler : MonoBehaviour
 			CG_CmdPacket packet = net.BeginWrite();
 			if (packet != null)
 			{
-				packet.WriteShort((short)999);
+				packet.WriteShort(999);
 				
 				IcChatInfoData chatInfoData1 = CGameWorld.GetUIManager().GetSendChatData();
 				if (chatInfoData1.HaveData())

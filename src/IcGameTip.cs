@@ -98,7 +98,7 @@ public class IcGameTip : MonoBehaviour
 
     void InitButtons()
     {
-        for (int i = 0; i < (int)MAX_BUTTON_NUM; ++i)
+        for (int i = 0; i < MAX_BUTTON_NUM; ++i)
         {
             if (m_allButtons[i] != null)
             {
@@ -109,7 +109,7 @@ public class IcGameTip : MonoBehaviour
 
     void OnDestroy()
     {
-        for (int i = 0; i < (int)MAX_BUTTON_NUM; ++i)
+        for (int i = 0; i < MAX_BUTTON_NUM; ++i)
         {
             if (m_allButtons[i] != null)
             {
@@ -163,7 +163,7 @@ public class IcGameTip : MonoBehaviour
         {
             CG_CmdPacket pWrite = pNet.BeginWrite();
             pWrite.WriteShort(1091);
-            pWrite.WriteByte((sbyte)65);
+            pWrite.WriteByte(65);
             pWrite.WriteInt(aData.iGuildId);
             pNet.Send(pWrite);
             CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeDuoCheng);
@@ -181,7 +181,7 @@ public class IcGameTip : MonoBehaviour
         {
             CG_CmdPacket pWrite = pNet.BeginWrite();
             pWrite.WriteShort(1091);
-            pWrite.WriteByte((sbyte)66);
+            pWrite.WriteByte(66);
             pWrite.WriteInt(aData.iHuiZhangId);
             pNet.Send(pWrite);
         }

@@ -49,8 +49,8 @@ public class IcGridGraphBuilder
 				node.x = x;
 				node.z = z;
 				// Each cell is half a world unit, so cell (10, 4) sits at world x 5, z 2.
-				node.position.x = (float)x * 0.5f;
-				node.position.z = (float)z * 0.5f;
+				node.position.x = x * 0.5f;
+				node.position.z = z * 0.5f;
 				// The probe starts at height 100 and reaches 200 down, so ground between 100 and
 				// -100 is found.
 				node.position.y = 100f;	

@@ -135,7 +135,7 @@ public class IcGrowthPlanAwardItem : MonoBehaviour
                 sprite.enabled = true;
                 
                 
-                  int numTemp = (int)(( accum % (numStep * 10) ) / numStep);
+                  int numTemp = (accum % (numStep * 10)) / numStep;
                 
                 
                

@@ -95,7 +95,7 @@ public class IcGrowthPlanning : MonoBehaviour
     }
     private GameObject AddIcon(Transform paren, GameObject obj)
     {
-        GameObject go = Object.Instantiate(obj) as GameObject;
+        GameObject go = Object.Instantiate(obj);
         go.transform.parent = paren.transform;
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = Vector3.zero;

@@ -789,7 +789,7 @@ public class IcGuideManager
                 // reported.
                 if (m_iId == 100)
                 {
-                    int getLastEquipEvent = (int)IcCommonUIManager.Instance.GetDoEventNum(22, 3);
+                    int getLastEquipEvent = IcCommonUIManager.Instance.GetDoEventNum(22, 3);
                     if (getLastEquipEvent == 1)
                     {
                         getLastEquipEvent = 1100;
@@ -802,7 +802,7 @@ public class IcGuideManager
                 }
                 if (m_iId == 1000)
                 {
-                    int getLastItemEvent = (int)IcCommonUIManager.Instance.GetDoEventNum(22, 2);
+                    int getLastItemEvent = IcCommonUIManager.Instance.GetDoEventNum(22, 2);
                     if (getLastItemEvent == 1)
                     {
                         getLastItemEvent = 1100;

@@ -79,7 +79,7 @@ public class IcGuidePanelManager : MonoBehaviour
     /// </summary>
     void Start ()
     {
-        ((UILabel)m_quitButton.transform.FindChild( "Label" ).GetComponent<UILabel>()).text = Language.Get("BtnEndGuild");
+        m_quitButton.transform.FindChild( "Label" ).GetComponent<UILabel>().text = Language.Get("BtnEndGuild");
 
         // 初始化按钮状态
         if (m_quitButton != null)

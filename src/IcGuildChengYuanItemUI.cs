@@ -411,7 +411,7 @@ public class IcGuildChengYuanItemUI : MonoBehaviour
                 if (pPacket != null)
                 {
                     pPacket.WriteShort(1102);
-                    pPacket.WriteByte((sbyte)-47);
+                    pPacket.WriteByte(-47);
                     pPacket.WriteString(m_StrName);
                     pNet.Send(pPacket);
                     CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeLookPlayer, null);

@@ -490,7 +490,7 @@ public class IcGuildChengYuanUI : MonoBehaviour
 		}
 
 		int iZhiWei = CGameWorld.MainRole().m_iGuildZhiWei;
-		int iMemberZhiWei = (int)m_memberData.m_iZhiWei;
+		int iMemberZhiWei = m_memberData.m_iZhiWei;
 		
 		Button_Type eBtnType = (Button_Type)iIndex;
 		switch (eBtnType)
@@ -557,7 +557,7 @@ public class IcGuildChengYuanUI : MonoBehaviour
 							// Requests the named player's equipment from the server; the wait
 							// indicator stays up until the reply arrives.
 							cmd.WriteShort(1102);
-							cmd.WriteByte((sbyte)(-47));
+							cmd.WriteByte(-47);
 							cmd.WriteString(m_memberData.m_iName);
 							pLoginNet.Send(cmd);
                             CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeLookPlayer);
@@ -905,7 +905,7 @@ public class IcGuildChengYuanUI : MonoBehaviour
 	{
 		if (null != m_memberData)
 		{
-			int iZhiWei = (int)m_memberData.m_iZhiWei;
+			int iZhiWei = m_memberData.m_iZhiWei;
 			// Only the two ranks next to each other are swapped: LiangGong is promoted by one and
 			// Herald demoted by one; any other rank sends nothing.
 			switch (iZhiWei)
@@ -932,7 +932,7 @@ public class IcGuildChengYuanUI : MonoBehaviour
 		string str = string.Empty;
 		if (null != m_memberData)
 		{
-			int iZhiWei = (int)m_memberData.m_iZhiWei;
+			int iZhiWei = m_memberData.m_iZhiWei;
 			switch (iZhiWei)
 			{
 				case (int)EGuildFighting.LiangGong:

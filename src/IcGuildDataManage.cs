@@ -596,7 +596,7 @@ public class IcGuildDataManage
 			return;
 		}
 		this.m_AllYaYunpeoNum.Clear();
-		int num = (int)pPacket.ReadByte();
+		int num = pPacket.ReadByte();
 		for (int i = 0; i < num; i++)
 		{
 			string item = pPacket.ReadString();
@@ -633,7 +633,7 @@ public class IcGuildDataManage
 		bool flag = false;
 		// Signed count, so a negative value reads no rows.
 		sbyte b = pPacket.ReadSByte();
-		for (int i = 0; i < (int)b; i++)
+		for (int i = 0; i < b; i++)
 		{
 			stGuildData stGuildData = new stGuildData();
 			// A failed row read stops the loop. Later rows in the packet are not consumed.
@@ -656,7 +656,7 @@ public class IcGuildDataManage
 		// unchanged in that case.
 		if (!flag && !isLook)
 		{
-			int num = (int)pPacket.ReadShort();
+			int num = pPacket.ReadShort();
 			if (num != -1)
 			{
 				stGuildData stGuildData2 = new stGuildData();
@@ -807,7 +807,7 @@ public class IcGuildDataManage
 		}
 		// The leading byte is the page size. 10 or more entries signals that another page may
 		// exist.
-		int num = (int)pPacket.ReadByte();
+		int num = pPacket.ReadByte();
 		if (num < 10)
 		{
 			this.m_bMore = false;
@@ -842,16 +842,16 @@ public class IcGuildDataManage
 		{
 			return;
 		}
-		int num = (int)pPacket.ReadByte();
+		int num = pPacket.ReadByte();
 		if (num == 1)
 		{
 			// A fight state above 0 means a war is active, and the opponent's name and flag
 			// follow. Otherwise no opponent data is sent, and the fields are reset.
-			this.GetMyGuildData().m_iFightState = (int)pPacket.ReadSByte();
+			this.GetMyGuildData().m_iFightState = pPacket.ReadSByte();
 			if (this.GetMyGuildData().m_iFightState > 0)
 			{
 				this.GetMyGuildData().m_iXuanZhanGuild = pPacket.ReadString();
-				this.GetMyGuildData().m_iXuanZhanGuildQizhi = (int)pPacket.ReadShort();
+				this.GetMyGuildData().m_iXuanZhanGuildQizhi = pPacket.ReadShort();
 			}
 			else
 			{
@@ -874,9 +874,9 @@ public class IcGuildDataManage
 		{
 			// All three fields are read before the null check, so the packet is fully consumed
 			// even when there is no local guild data.
-			int num3 = (int)pPacket.ReadSByte();
+			int num3 = pPacket.ReadSByte();
 			string guildName = pPacket.ReadString();
-			int iAttackerGuildQizhi = (int)pPacket.ReadShort();
+			int iAttackerGuildQizhi = pPacket.ReadShort();
 			stMyGuildData myGuildData = CGameWorld.GetGuildDataManage().GetMyGuildData();
 			if (myGuildData == null)
 			{
@@ -1030,8 +1030,8 @@ public class IcGuildDataManage
 		}
 		else
 		{
-			int iZhiWei = (int)x.m_iZhiWei;
-			int iZhiWei2 = (int)y.m_iZhiWei;
+			int iZhiWei = x.m_iZhiWei;
+			int iZhiWei2 = y.m_iZhiWei;
 			if (iZhiWei > iZhiWei2)
 			{
 				result = -1;
@@ -1042,8 +1042,8 @@ public class IcGuildDataManage
 			}
 			else
 			{
-				int line = (int)x.m_iLine;
-				int line2 = (int)y.m_iLine;
+				int line = x.m_iLine;
+				int line2 = y.m_iLine;
 				if (line > line2)
 				{
 					result = -1;
@@ -1054,8 +1054,8 @@ public class IcGuildDataManage
 				}
 				else
 				{
-					int iLevel = (int)x.m_iLevel;
-					int iLevel2 = (int)y.m_iLevel;
+					int iLevel = x.m_iLevel;
+					int iLevel2 = y.m_iLevel;
 					if (iLevel > iLevel2)
 					{
 						result = -1;
@@ -2075,12 +2075,12 @@ public class IcGuildDataManage
 		{
 			return;
 		}
-		int num = (int)pPacket.ReadByte();
+		int num = pPacket.ReadByte();
 		int[] array = new int[3];
 		int[] array2 = new int[3];
 		for (int i = 0; i < num; i++)
 		{
-			array[i] = (int)pPacket.ReadShort();
+			array[i] = pPacket.ReadShort();
 			array2[i] = pPacket.ReadInt();
 		}
 		IcShowGetAward.Getready(array, array2, false);

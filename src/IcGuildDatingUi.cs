@@ -793,7 +793,7 @@ public class IcGuildDatingUi : MonoBehaviour
             IcMessageQueue.PushMessage(Language.Get("POSTION_INSUFFICIENT"));
             return;
         }
-        if (BcProData.IsGuildAttr(2, (int)IcGuildDataManage.GUILD_VALUE_CONFIG_MIANZHAN))
+        if (BcProData.IsGuildAttr(2, IcGuildDataManage.GUILD_VALUE_CONFIG_MIANZHAN))
         {
             IcMessageQueue.PushMessage(Language.Get("Tips_GuildInfo_2"));
             return;
@@ -1203,7 +1203,7 @@ public class IcGuildDatingUi : MonoBehaviour
                 // The guild command id goes first, followed by the truce sub-command byte.
                 packet.WriteShort(1092);
 
-                packet.WriteByte((sbyte)CmdDefine.GUILD_EVENT_MIANZHAN);
+                packet.WriteByte(CmdDefine.GUILD_EVENT_MIANZHAN);
 
                 net.Send(packet);
 

@@ -208,7 +208,7 @@ public class IcGuildFight : MonoBehaviour
                         , BeOK
                         );
                     }
-                    else if ((int)CGameWorld.MainRole().m_iGuildQiZhi == 63)
+                    else if (CGameWorld.MainRole().m_iGuildQiZhi == 63)
                     {
                         IcMessageBox.ShowMessage("是否移除此人?",
                             Language.Get("OK"),
@@ -424,7 +424,7 @@ public class IcGuildFight : MonoBehaviour
         CNet pNet = CGameWorld.GetApp().LoginNet;
         CG_CmdPacket pPacket = pNet.BeginWrite();
         pPacket.WriteShort(1091);
-        pPacket.WriteByte((sbyte)49);
+        pPacket.WriteByte(49);
         pPacket.WriteByte(cIsTar);
         pPacket.WriteByte((byte)iIndex);
         pNet.Send(pPacket);
@@ -435,7 +435,7 @@ public class IcGuildFight : MonoBehaviour
         CNet pNet = CGameWorld.GetApp().MapNet;
         CG_CmdPacket pPacket = pNet.BeginWrite();
         pPacket.WriteShort(1092);
-        pPacket.WriteByte((sbyte)73);
+        pPacket.WriteByte(73);
         pPacket.WriteByte((byte)index);
         pNet.Send(pPacket);
     }
@@ -481,7 +481,7 @@ public class IcGuildFight : MonoBehaviour
         string myName = CGameWorld.MainRole().GetName();
         for (int i = 0; i < m_allCanjiaMember.Count; i++)
         {
-            if (((string)m_allCanjiaMember[i].m_iName) == myName)
+            if (m_allCanjiaMember[i].m_iName == myName)
             {
                 isNotJoinFight = true;
                 return true;

@@ -117,7 +117,7 @@ public class IcGuildGuanLiUI : MonoBehaviour
 	{
 		// Toggle 1 is on when the guild has the auto-join status and toggle 0 otherwise, so
 		// exactly one is on.
-		if (CGameWorld.GetGuildDataManage().GetMyGuildData().IsGuildAttr((int)IcGuildDataManage.GUILD_ATTR_CONFIG, (int)stMyGuildData.GUILD_VALUE_CONFIG_AUTOADD) )
+		if (CGameWorld.GetGuildDataManage().GetMyGuildData().IsGuildAttr(IcGuildDataManage.GUILD_ATTR_CONFIG, stMyGuildData.GUILD_VALUE_CONFIG_AUTOADD) )
 		{
 			m_alltoggles[0].value = false;
 			m_alltoggles[1].value = true;

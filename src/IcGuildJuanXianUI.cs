@@ -169,7 +169,7 @@ public class IcGuildJuanXianUI : MonoBehaviour {
 
         m_oUseLabs[index].text = string.Format("{0}/{1}", iUseNum, totalNum);
         m_AddGongXianLabs[index].text = string.Format("{0}+{1}", Language.Get("GongXian"), AddGongXian);
-        m_iUseNum[index] = (int)iUseNum;
+        m_iUseNum[index] = iUseNum;
 
         // With nothing owned, the slider is pinned to 0 and its collider turned off so it cannot
         // be dragged.
@@ -311,7 +311,7 @@ public class IcGuildJuanXianUI : MonoBehaviour {
         int iLvl = data.m_iJZInfo[0];
         GuildLvl = string.Format("Lv.{0}", iLvl);
 
-        int iExp = data.m_iAttrs[(int)IcGuildDataManage.GUILD_ATTR_EXP];
+        int iExp = data.m_iAttrs[IcGuildDataManage.GUILD_ATTR_EXP];
         // iTotalExp is always 0, so the progress label is never written.
         int iTotalExp = 0;
         if (iTotalExp > 0)

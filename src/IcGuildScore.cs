@@ -60,8 +60,8 @@ public class IcGuildScore : MonoBehaviour {
 		CG_CmdPacket kPacket = kNet.BeginWrite();
 		// Packet layout is message type short, UI index byte, then the guild side byte: 0 own, 1
 		// enemy.
-		kPacket.WriteShort ((short)(CmdDefine.c2l_guild_command));
-		kPacket.WriteByte ((sbyte)(CmdDefine.GUILD_EVENT_LOOK_BUZHEN));
+		kPacket.WriteShort (CmdDefine.c2l_guild_command);
+		kPacket.WriteByte (CmdDefine.GUILD_EVENT_LOOK_BUZHEN);
 		kPacket.WriteByte((sbyte)index);
 		kNet.Send (kPacket);
 	}

@@ -53,17 +53,17 @@ public class IcGuoZhanPaner : MonoBehaviour {
     /// 国语化
     /// </summary>
     private void InitLanguage() {
-        ((UILabel)(this.transform.FindChild("tianchao/id").GetComponent<UILabel>())).text = Language.Get("Text_Guozhan_1");
-        ((UILabel)(this.transform.FindChild("tianchao/jisha").GetComponent<UILabel>())).text = Language.Get("Text_Guozhan_2");
-        ((UILabel)(this.transform.FindChild("tianchao/siwang").GetComponent<UILabel>())).text = Language.Get("Text_Guozhan_3");
-        ((UILabel)(this.transform.FindChild("tianchao/gongxian").GetComponent<UILabel>())).text = Language.Get("Text_Guozhan_4");
+        this.transform.FindChild("tianchao/id").GetComponent<UILabel>().text = Language.Get("Text_Guozhan_1");
+        this.transform.FindChild("tianchao/jisha").GetComponent<UILabel>().text = Language.Get("Text_Guozhan_2");
+        this.transform.FindChild("tianchao/siwang").GetComponent<UILabel>().text = Language.Get("Text_Guozhan_3");
+        this.transform.FindChild("tianchao/gongxian").GetComponent<UILabel>().text = Language.Get("Text_Guozhan_4");
 
-        ((UILabel)(this.transform.FindChild("wanguo/id").GetComponent<UILabel>())).text = Language.Get("Text_Guozhan_1");
-        ((UILabel)(this.transform.FindChild("wanguo/jisha").GetComponent<UILabel>())).text = Language.Get("Text_Guozhan_2");
-        ((UILabel)(this.transform.FindChild("wanguo/siwang").GetComponent<UILabel>())).text = Language.Get("Text_Guozhan_3");
-        ((UILabel)(this.transform.FindChild("wanguo/gongxian").GetComponent<UILabel>())).text = Language.Get("Text_Guozhan_4");
+        this.transform.FindChild("wanguo/id").GetComponent<UILabel>().text = Language.Get("Text_Guozhan_1");
+        this.transform.FindChild("wanguo/jisha").GetComponent<UILabel>().text = Language.Get("Text_Guozhan_2");
+        this.transform.FindChild("wanguo/siwang").GetComponent<UILabel>().text = Language.Get("Text_Guozhan_3");
+        this.transform.FindChild("wanguo/gongxian").GetComponent<UILabel>().text = Language.Get("Text_Guozhan_4");
 
-        ((UILabel)(this.transform.FindChild("bg/Label 1").GetComponent<UILabel>())).text = Language.Get("Text_Guozhan_6");
+        this.transform.FindChild("bg/Label 1").GetComponent<UILabel>().text = Language.Get("Text_Guozhan_6");
     }
 
     /// <summary>
@@ -153,7 +153,7 @@ public class IcGuoZhanPaner : MonoBehaviour {
             int iKill           = pComp.m_oRoleList[i].iKill;
             int iDead           = pComp.m_oRoleList[i].iDead;
 
-            GameObject obj = Instantiate(m_pListInfo) as GameObject;
+            GameObject obj = Instantiate(m_pListInfo);
             if (obj) {
                 // Any faction other than 1 goes to the second list.
                 obj.transform.parent = (iPhyle == 1) ? m_pTianChaoList : m_pWangGuoList;

@@ -165,12 +165,12 @@ public class IcHud : MonoBehaviour
                 if (healthBar.m_iNowNum != value)
                 {
                     healthBar.m_iNowNum = value;
-                    healthBar.fillRate = (float)value / 100f;
+                    healthBar.fillRate = value / 100f;
                 }
             }
             else
             {
-                hpRatio = (float)value / 100f;
+                hpRatio = value / 100f;
             }
         }
     }
@@ -740,7 +740,7 @@ public class IcHud : MonoBehaviour
         if (title != null)
         {
             zero = title.cachedTransform.localPosition;
-            zero += new Vector3(0f, (float)title.fontScale * 1.5f, 0f);
+            zero += new Vector3(0f, title.fontScale * 1.5f, 0f);
         }
         else if (healthBar != null)
         {

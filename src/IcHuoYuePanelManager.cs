@@ -79,7 +79,7 @@ public class IcHuoYuePanelManager : MonoBehaviour
         {
             // A maximum of zero or less gives a division by zero or a negative fill; the float
             // division yields infinity or NaN instead of throwing.
-            m_huoYueProgress.fillAmount = (float)iHuoYue / (float)iMaxHuoYue;
+            m_huoYueProgress.fillAmount = iHuoYue / (float)iMaxHuoYue;
         }
 
         if (m_awardTip != null)

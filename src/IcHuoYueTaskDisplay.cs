@@ -68,7 +68,7 @@ public class IcHuoYueTaskDisplay : MonoBehaviour
         {
             // The icon sprite name is built from the numeric task type, so each type needs a
             // matching sprite in the atlas.
-            m_icon.spriteName = string.Format("huoyue_{0}", (int)m_pNowInfo.m_eType);
+            m_icon.spriteName = string.Format("huoyue_{0}", m_pNowInfo.m_eType);
         }
 
         UpdateCount();
@@ -106,7 +106,7 @@ public class IcHuoYueTaskDisplay : MonoBehaviour
     {
         if (m_pNowInfo != null && m_count != null)
         {
-            int iNowCount = CGameWorld.GetHuoYueData().FindMyHuoYue((int)m_pNowInfo.m_eType);
+            int iNowCount = CGameWorld.GetHuoYueData().FindMyHuoYue(m_pNowInfo.m_eType);
             // 还未完成
             if (iNowCount < m_pNowInfo.m_iMax)
             {
@@ -124,7 +124,7 @@ public class IcHuoYueTaskDisplay : MonoBehaviour
         }
 
         //判断今天是否领取过，如果领取过则设置状态
-        bool isComplete = CGameWorld.GetHuoYueData().IsComplete((int)m_pNowInfo.m_eType);
+        bool isComplete = CGameWorld.GetHuoYueData().IsComplete(m_pNowInfo.m_eType);
         // The go-to button is disabled once the task type counts as complete.
         m_goto.isEnabled = !isComplete;
     }

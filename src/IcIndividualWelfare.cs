@@ -178,7 +178,7 @@ public class IcIndividualWelfare : MonoBehaviour
         m_texture.gameObject.SetActive(true);
         m_iNum = num;
         m_Welfare = welfare;
-        strLoadingFile = string.Format("uipic/fuli/fl{0}",(int)m_oHuoYueInfo.m_eType);
+        strLoadingFile = string.Format("uipic/fuli/fl{0}",m_oHuoYueInfo.m_eType);
         m_isToLoad = MyTxtResources.GetTmpPic(strLoadingFile, m_texture);
         for (int i = 0; i < m_label.Length; i++)
         {
@@ -188,9 +188,9 @@ public class IcIndividualWelfare : MonoBehaviour
         m_name.text = m_oHuoYueInfo.m_strName;
         m_label[0].text = m_oHuoYueInfo.m_strInfo;
         m_label[1].text = string.Format(Language.Get("IcWelfare_9"), 0);
-        m_label[2].text = string.Format(Language.Get("IcWelfare_10"), CGameWorld.GetHuoYueData().FindMyHuoYue(((int)m_oHuoYueInfo.m_eType)), m_oHuoYueInfo.m_iMax);
+        m_label[2].text = string.Format(Language.Get("IcWelfare_10"), CGameWorld.GetHuoYueData().FindMyHuoYue(m_oHuoYueInfo.m_eType), m_oHuoYueInfo.m_iMax);
         // Activity rows whose progress has reached the maximum are hidden.
-        if (m_oHuoYueInfo.m_iMax <= CGameWorld.GetHuoYueData().FindMyHuoYue(((int)m_oHuoYueInfo.m_eType)))
+        if (m_oHuoYueInfo.m_iMax <= CGameWorld.GetHuoYueData().FindMyHuoYue(m_oHuoYueInfo.m_eType))
         {
             gameObject.SetActive(false);
         }
@@ -259,7 +259,7 @@ public class IcIndividualWelfare : MonoBehaviour
     //添加物品
     private GameObject AddIcon(Transform paren, GameObject obj)
     {
-        GameObject go = Object.Instantiate(obj) as GameObject;
+        GameObject go = Object.Instantiate(obj);
         go.transform.parent = paren.transform;
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = Vector3.zero;

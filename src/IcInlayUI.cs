@@ -196,7 +196,7 @@ public class IcInlayUI : MonoBehaviour
 	GameObject AddIcon(Transform paren)
 	{
 		GameObject gridPre = IcCommonUIManager.Instance.GetAsyncPrefabs("ui/window/backpackpanel/itemSlot.prefab");
-		GameObject gameObject = GameObject.Instantiate(gridPre) as GameObject;
+		GameObject gameObject = GameObject.Instantiate(gridPre);
 		gameObject.transform.parent = paren.transform;
 		gameObject.transform.localScale = Vector3.one;
 		gameObject.transform.localPosition = Vector3.zero;

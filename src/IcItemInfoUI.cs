@@ -496,7 +496,7 @@ public class IcItemInfoUI : MonoBehaviour
                     IcCommonUIManager.Instance.m_cangBaoTuObj = m_pObj;
                     // x / 2 and z / 2 are integer divisions done before the cast to float. A
                     // stored x of 7 navigates to 3.0, not 3.5.
-                    CGameWorld.FightRole().StartNavigation(iSceneId, (float)(x / 2), (float)(z / 2));
+                    CGameWorld.FightRole().StartNavigation(iSceneId, x / 2, z / 2);
                     return;
                 }
                 else if (m_pItem.m_eType == EIsType.EIS_Task)
@@ -603,7 +603,7 @@ public class IcItemInfoUI : MonoBehaviour
                 int Metier = m_pObj.m_oData.GetAttr((int)EAttrType.EAT_Star);
                 // Growth (EDIF_AUTOMATE) equipment upgrades in the cast panel; everything else
                 // uses ItemStrengthenPlane.
-                if ((int)Metier == (int)EIsQuality.EIS_Red)
+                if (Metier == (int)EIsQuality.EIS_Red)
                 {
                     IcCommonUIManager.Instance.OpenWindow("castpanel", false, true);
                 }
@@ -743,7 +743,7 @@ public class IcItemInfoUI : MonoBehaviour
                     // example, a quality whose value is 2 contributes 4. The first ticked box
                     // starts the mask and later boxes are OR-ed in, with ", " between their
                     // labels.
-                    iType = (int)(1 << (int)quality[i]);
+                    iType = 1 << (int)quality[i];
                     strinfo += Str[i];
                 }
                 else
@@ -837,7 +837,7 @@ public class IcItemInfoUI : MonoBehaviour
         {
             CUtil.DeleteAllChildren(m_listParent);
 
-            GameObject obj = (GameObject)CUtil.AddChild(m_listParent, (GameObject)m_selItemInfoPrefab);
+            GameObject obj = CUtil.AddChild(m_listParent, m_selItemInfoPrefab);
             if (obj == null)
             {
                 return;
@@ -1303,7 +1303,7 @@ public class IcItemInfoUI : MonoBehaviour
         if (m_descSlot != null && m_slotTemplate != null)
         {
             CUtil.DeleteAllChildren(m_descSlot);
-            GameObject sltobj = (GameObject)CUtil.AddChild(m_descSlot, (GameObject)m_slotTemplate);
+            GameObject sltobj = CUtil.AddChild(m_descSlot, m_slotTemplate);
             IcSlot _islot = sltobj.GetComponentInChildren<IcSlot>();
             if (_islot != null)
             {
@@ -1978,7 +1978,7 @@ public class IcItemInfoUI : MonoBehaviour
             // and the text "30/120".
             if (itemMaxExp > 0)
             {
-                ExpSlider = (float)itemNowExp / (float)itemMaxExp;
+                ExpSlider = itemNowExp / (float)itemMaxExp;
                 SliderVal = string.Format("{0}/{1}", itemNowExp, itemMaxExp);
             }
             else
@@ -2159,7 +2159,7 @@ public class IcItemInfoUI : MonoBehaviour
             int iCredentials = m_pObj.m_oData.GetAttr((int)EAttrType.EATTR_EXPERIENCE);
             // The stored value is in hundredths and shown with two decimals. For example, 1234
             // shows as 12.34.
-            float fCredential = (float)iCredentials / 100.0f;
+            float fCredential = iCredentials / 100.0f;
             string _iCredentials = string.Format("{0:F}", fCredential);
             ItemJieduan = string.Format("{0}：{1}", Language.Get("TextCredentials"), _iCredentials);
             int iZhizi = m_pItem.m_iUseLvl;

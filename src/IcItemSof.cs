@@ -71,7 +71,7 @@ public class IcItemSof : MonoBehaviour {
 	}
 	GameObject AddIcon(Transform paren, GameObject obj)
 	{
-		GameObject gameObject = GameObject.Instantiate(obj) as GameObject;
+		GameObject gameObject = GameObject.Instantiate(obj);
 		gameObject.transform.parent = paren.transform;
 		gameObject.transform.localScale = Vector3.one;
 		gameObject.transform.localPosition = Vector3.zero;

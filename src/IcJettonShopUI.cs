@@ -162,7 +162,7 @@ public class IcJettonShopUI : MonoBehaviour
 			{
 				if(i >= m_IccommodityTsList.Count)
 				{
-					GameObject gameObject = GameObject.Instantiate(m_iccommodityTsPrefab) as GameObject;
+					GameObject gameObject = GameObject.Instantiate(m_iccommodityTsPrefab);
 					gameObject.transform.parent = m_Tsgrid.transform;
 					gameObject.transform.localScale = Vector3.one;
 					gameObject.transform.localPosition = Vector3.zero;
@@ -190,7 +190,7 @@ public class IcJettonShopUI : MonoBehaviour
 			{
 				if(i >= m_IccommodityList.Count)
 				{
-					GameObject gameObject = GameObject.Instantiate(m_iccommodityPrefab) as GameObject;
+					GameObject gameObject = GameObject.Instantiate(m_iccommodityPrefab);
 					gameObject.transform.parent = m_grid.transform;
 					gameObject.transform.localScale = Vector3.one;
 					gameObject.transform.localPosition = Vector3.zero;
@@ -263,7 +263,7 @@ public class IcJettonShopUI : MonoBehaviour
 		}
 		m_buyObj.SetActive(true);
 		// Money type 0 and coupon each get their own icon; other types keep the previous icon.
-		if((int)blurb.m_iMoneyType == 0)
+		if(blurb.m_iMoneyType == 0)
 		{
 			m_currency.spriteName = "icon_077";//朝廷货币
 		}else if(blurb.m_iMoneyType == EShopMoneyType.EShopMoneyType_Coupon)
@@ -557,7 +557,7 @@ public void Chuangjian(GameObject m_liziTX)
 		GameObject cc = objTX;
 		GameObject.Destroy(cc);
 	}
-	objTX = (GameObject)GameObject.Instantiate(m_liziTX);	
+	objTX = GameObject.Instantiate(m_liziTX);	
 	// Removes the controller copied from the source, since the effect is only for show.
 	if(objTX.GetComponent<CharacterController>())
 	{
@@ -573,7 +573,7 @@ public void Chuangjian(GameObject m_liziTX)
 GameObject AddIcon(Transform paren)
 {
 	GameObject gridPre = IcCommonUIManager.Instance.GetAsyncPrefabs("ui/window/backpackpanel/itemSlot.prefab");
-	GameObject gameObject = GameObject.Instantiate(gridPre) as GameObject;
+	GameObject gameObject = GameObject.Instantiate(gridPre);
 	gameObject.transform.parent = paren.transform;
 	gameObject.transform.localScale = Vector3.one;
 	gameObject.transform.localPosition = Vector3.zero;

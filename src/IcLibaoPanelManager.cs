@@ -221,8 +221,8 @@ public class IcLibaoPanelManager : MonoBehaviour
 			{
 				// Raw command group and sub-command codes; they must match the server's packet
 				// layout for the month-card claim.
-				_packet.WriteShort((short)1025);				// 每日奖励/特权功能组
-				_packet.WriteByte((sbyte)(-53));		// 领取月卡每日奖励
+				_packet.WriteShort(1025);				// 每日奖励/特权功能组
+				_packet.WriteByte(-53);		// 领取月卡每日奖励
 			}
 
 			// Send is called even when BeginWrite returned null, so Send receives the null packet
@@ -795,7 +795,7 @@ public class IcLibaoPanelManager : MonoBehaviour
 		
 		if (m_huoYueProgress != null)
 		{
-			m_huoYueProgress.value = (float)iValue/(float)iMaxValue;
+			m_huoYueProgress.value = iValue/(float)iMaxValue;
 		}
 	}
 

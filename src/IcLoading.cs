@@ -98,7 +98,7 @@ public class IcLoading : MonoBehaviour
 
 	 void Start ()
 	{
-        UILabel lab = (transform.FindChild("center/Label") as Transform).GetComponent<UILabel>() as UILabel;
+        UILabel lab = transform.FindChild("center/Label").GetComponent<UILabel>();
         lab.text = Language.Get("TipsLoading");
 	}
 	

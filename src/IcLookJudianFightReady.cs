@@ -96,8 +96,8 @@ public class IcLookJudianFightReady : MonoBehaviour
         }
         CNet pnet = CGameWorld.GetApp().LoginNet;
         CG_CmdPacket pPacket = pnet.BeginWrite();
-        pPacket.WriteShort((short)CmdDefine.c2l_guild_command);
-        pPacket.WriteByte((sbyte)CmdDefine.GUILD_EVENT_FIGHT_JUDIAN);
+        pPacket.WriteShort(CmdDefine.c2l_guild_command);
+        pPacket.WriteByte(CmdDefine.GUILD_EVENT_FIGHT_JUDIAN);
         // The stronghold position is sent as one signed byte, so values above 127 would not fit.
         pPacket.WriteByte((sbyte)m_iWeizhi);
         pnet.Send(pPacket);
@@ -168,10 +168,10 @@ public class IcLookJudianFightReady : MonoBehaviour
         bool isDelete = false;
         switch (stMyGuildData.m_iGuildFightState)
         {
-            case (sbyte)CmdDefine.GUILDFIGHT_STATE_FIGHTING:
+            case CmdDefine.GUILDFIGHT_STATE_FIGHTING:
                 // The attack button is shown only in state FUBEN_SF, and only for a stronghold
                 // that is not blue.
-                if (m_isTar == (sbyte)CmdDefine.GUILD_LOOK_MY)      //若对方是蓝色据点
+                if (m_isTar == CmdDefine.GUILD_LOOK_MY)      //若对方是蓝色据点
                 {
                     isDelete = false;
                 }
@@ -223,7 +223,7 @@ public class IcLookJudianFightReady : MonoBehaviour
         int ilvl = 0;
         switch (isTar)
         {
-            case (sbyte)CmdDefine.GUILD_LOOK_MY:
+            case CmdDefine.GUILD_LOOK_MY:
                 m_Pdate = IcGuildFight.Instance.m_AllBlueJudian[iWeizhi];
                 // A stronghold hit twice is shown as ruins at 0.8 scale.
                 if (m_ibeidaNum >= 2)                                          //若是己方的据点并且据点超过被打次数
@@ -235,7 +235,7 @@ public class IcLookJudianFightReady : MonoBehaviour
                 ilvl = m_Pdate.m_ilvl;
                 isStar = true;
                 break;
-            case (sbyte)CmdDefine.GUILD_LOOK_TAR:
+            case CmdDefine.GUILD_LOOK_TAR:
                 m_Pdate = IcGuildFight.Instance.m_AllRedJudian[iWeizhi];
                 if (m_ibeidaNum >= 2)  //若对方是据点并且据点超过被打次数
                 {

@@ -109,8 +109,8 @@ public class IcMailDataManage
             CG_CmdPacket packet = net.BeginWrite();
             if (null != packet)
             {
-                packet.WriteShort((short)CmdDefine.c2l_even);
-                packet.WriteByte((sbyte)CmdDefine.CSL_LOOK_LIPININFO);
+                packet.WriteShort(CmdDefine.c2l_even);
+                packet.WriteByte(CmdDefine.CSL_LOOK_LIPININFO);
 
                 net.Send(packet);
             }
@@ -138,8 +138,8 @@ public class IcMailDataManage
                 CG_CmdPacket packet = loginNet.BeginWrite();
                 if (null != packet)
                 {
-                    packet.WriteShort((short)CmdDefine.c2l_even);
-                    packet.WriteByte((sbyte)CmdDefine.CSL_LOOK_LIPIN);
+                    packet.WriteShort(CmdDefine.c2l_even);
+                    packet.WriteByte(CmdDefine.CSL_LOOK_LIPIN);
 
                     loginNet.Send(packet);
                 }
@@ -173,7 +173,7 @@ public class IcMailDataManage
         // Each reply replaces the whole list, which also keeps AddLiPin free of duplicate ids.
         m_oLiPin.Clear();
         //礼品数量
-        short iNum = (short)pPacket.ReadByte();
+        short iNum = pPacket.ReadByte();
         stMailInfo temp = null;
         // Field order must match the server packet exactly; one read out of order shifts every
         // later field.
@@ -226,8 +226,8 @@ public class IcMailDataManage
             CG_CmdPacket packet = net.BeginWrite();
             if (null != packet)
             {
-                packet.WriteShort((short)CmdDefine.c2r_even);
-                packet.WriteByte((sbyte)CmdDefine.CSL_LOOK_GETLIPIN);
+                packet.WriteShort(CmdDefine.c2r_even);
+                packet.WriteByte(CmdDefine.CSL_LOOK_GETLIPIN);
                 packet.WriteInt(iId);
                 // The wait indicator starts only when the send succeeds, so a failed send cannot
                 // leave it showing.

@@ -1995,7 +1995,7 @@ public class IcMainCityManage : MonoBehaviour
                     }
                     else
                     {
-                        float fRate = (float)iExp / (float)iMaxExp;
+                        float fRate = iExp / (float)iMaxExp;
                         RoleExp = fRate < 0.01f ? 0.01f : fRate;                //最少显示0.1的百分比
                     }
                 }
@@ -2045,7 +2045,7 @@ public class IcMainCityManage : MonoBehaviour
                     }
                     else
                     {
-                        float fRate = (float)m_iOldExp / (float)iMaxExp;
+                        float fRate = m_iOldExp / (float)iMaxExp;
                         RoleExp = fRate < 0.01f ? 0.01f : fRate;                //最少显示0.1的百分比
                     }
                 }
@@ -3260,7 +3260,7 @@ public class IcMainCityManage : MonoBehaviour
     {
         if (m_iTaskIds[1] == (int)IcTask.ETaskConfig.ETaskConfig_HuoYue && m_pNowHuoYue != null)
         {
-            if (CGameWorld.GetHuoYueData().IsComplete((int)m_pNowHuoYue.m_eType))
+            if (CGameWorld.GetHuoYueData().IsComplete(m_pNowHuoYue.m_eType))
             {
                 //获取领取
                 CGameWorld.GetUIManager().AddWindow("BoxAward");
@@ -4720,7 +4720,7 @@ public class IcMainCityManage : MonoBehaviour
                 IcRole pRole = bakList[n];
                 if (pRole != null && pRole.GetRoleInfo() != null)
                 {
-                    if (g_oSelectRoleType[i] == pRole.GetRoleInfo().GetPlayerType() || (int)g_oSelectRoleType[i] == 0)
+                    if (g_oSelectRoleType[i] == pRole.GetRoleInfo().GetPlayerType() || g_oSelectRoleType[i] == 0)
                     {
                         bool bNext = false;
                         if (g_oSelectRoleType[i] == ERoleType.EROLE_PLAYER)
@@ -4758,10 +4758,10 @@ public class IcMainCityManage : MonoBehaviour
                             bNext = true;
                         }
                         
-                        if (bNext && !IsInSelectRole((long)pRole.m_iId))
+                        if (bNext && !IsInSelectRole(pRole.m_iId))
                         {
                             bFind = true;
-                            m_oSelectRole.Add((long)pRole.m_iId);
+                            m_oSelectRole.Add(pRole.m_iId);
                             CGameWorld.MainRole().SelectedRole(pRole);
                             break;
                         }

@@ -106,6 +106,6 @@ public class IcMapNpcItemUI : MonoBehaviour
 		int iPhyle = CGameWorld.MainRole().GetAttr(24) - 1;
 		if (iPhyle < 0 || iPhyle > 1)
 			iPhyle = 0;
-		CGameWorld.FightRole().StartNavigation(m_posInfo.m_iMapId[iPhyle], m_posInfo.m_iX[iPhyle], m_posInfo.m_iZ[iPhyle], (int)m_posInfo.m_iId);
+		CGameWorld.FightRole().StartNavigation(m_posInfo.m_iMapId[iPhyle], m_posInfo.m_iX[iPhyle], m_posInfo.m_iZ[iPhyle], m_posInfo.m_iId);
 	}
 }

@@ -206,7 +206,7 @@ public class IcMercenaryBuying : MonoBehaviour
         CG_CmdPacket packet = mapNet.BeginWrite();
         if (packet != null)
         {
-            packet.WriteShort((short)CmdDefine.c2r_shop_item);
+            packet.WriteShort(CmdDefine.c2r_shop_item);
             // The packet body order is command, int 0, shop type byte, slot byte; it must match
             // what the server reads.
             packet.WriteInt(0);
@@ -243,7 +243,7 @@ public class IcMercenaryBuying : MonoBehaviour
     /// </summary>
     private GameObject AddIcon(Transform paren, GameObject obj)
     {
-        GameObject iconObj = Object.Instantiate(obj) as GameObject;
+        GameObject iconObj = Object.Instantiate(obj);
         iconObj.transform.parent = paren.transform;
         iconObj.transform.localScale = Vector3.one;
         iconObj.transform.localPosition = Vector3.zero;

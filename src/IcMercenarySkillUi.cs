@@ -226,7 +226,7 @@ public class IcMercenarySkillUi : MonoBehaviour {
 
     private GameObject AddIcon(Transform paren, GameObject obj)
     {
-        GameObject iconObj = Object.Instantiate(obj) as GameObject;
+        GameObject iconObj = Object.Instantiate(obj);
         iconObj.transform.parent = paren.transform;
         iconObj.transform.localScale = Vector3.one;
         iconObj.transform.localPosition = Vector3.zero;

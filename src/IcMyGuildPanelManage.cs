@@ -713,14 +713,14 @@ public class IcMyGuildPanelManage : MonoBehaviour
 		int paihangId = pData.m_iGuildPaiHangIndex;
 		GuildLvl = string.Format(Language.Get("Text_GuildLv"), lvl, paihangId);	//等级
 		
-		int exp = pData.GetAttr((int)IcGuildDataManage.GUILD_ATTR_EXP);
+		int exp = pData.GetAttr(IcGuildDataManage.GUILD_ATTR_EXP);
 		int max = 0;
 		
 		// The exp text and slider are written only when max is positive.
 		if (max > 0)
 		{
 			GuildExp = string.Format("{0}/{1}", exp, max);
-			GuildSlider = ((float)exp)/((float)max);
+			GuildSlider = exp/((float)max);
 		}
 
 		GuildGongGao = pData.m_iGongGao;
@@ -814,7 +814,7 @@ public class IcMyGuildPanelManage : MonoBehaviour
 				// must keep gold and the three following resources in the same order as m_iNeed.
 				for(int j = 0; j < 4; ++j)
 				{
-					int guildM = pData.GetAttr(j + (int)IcGuildDataManage.GUILD_ATTR_MONEY);
+					int guildM = pData.GetAttr(j + IcGuildDataManage.GUILD_ATTR_MONEY);
 					int gNeed = nextCinfo.m_iNeed[j];
 					//建设不用关心j值为0的情况
 					if(j!=0 && gNeed >=9999999)
@@ -872,7 +872,7 @@ public class IcMyGuildPanelManage : MonoBehaviour
 		if (max > 0)
 		{
 			GuildExp = string.Format("{0}/{1}", iExp, max);
-			GuildSlider = ((float)iExp)/((float)max);
+			GuildSlider = iExp/((float)max);
 		}
 	}
 	
@@ -938,10 +938,10 @@ public class IcMyGuildPanelManage : MonoBehaviour
 		{
 			return;
 		}
-		GuildGold = data.GetAttr((int)IcGuildDataManage.GUILD_ATTR_MONEY).ToString();
-		GuildWood = data.GetAttr((int)IcGuildDataManage.GUILD_ATTR_WOOD).ToString();
-		GuildStone = data.GetAttr((int)IcGuildDataManage.GUILD_ATTR_STOE).ToString();
-		GuildCrystal = data.GetAttr((int)IcGuildDataManage.GUILD_ATTR_SUIJIN).ToString();
+		GuildGold = data.GetAttr(IcGuildDataManage.GUILD_ATTR_MONEY).ToString();
+		GuildWood = data.GetAttr(IcGuildDataManage.GUILD_ATTR_WOOD).ToString();
+		GuildStone = data.GetAttr(IcGuildDataManage.GUILD_ATTR_STOE).ToString();
+		GuildCrystal = data.GetAttr(IcGuildDataManage.GUILD_ATTR_SUIJIN).ToString();
 	}
 	
 	

@@ -337,7 +337,7 @@ public class IcNewGuideManagerUI : MonoBehaviour
         }
         // A side position equal to MAP02_GUIDE_DONe_ID selects the text bubble instead of the
         // goddess, and only one of the two is shown at a time.
-        if (guide.m_iSidePos != (int)MAP02_GUIDE_DONe_ID)
+        if (guide.m_iSidePos != MAP02_GUIDE_DONe_ID)
         {
             GuideTextEnable = false;
             SetGoddessPos();
@@ -752,21 +752,21 @@ public class IcNewGuideManagerUI : MonoBehaviour
 			int halfHeight = m_pGuide.m_iHeight / 2;
 
 			// 上面的效果
-			UpBgPos = new Vector3(areaPos.x, areaPos.y + halfHeight + (float)BG_HEIGHT, areaPos.z);
+			UpBgPos = new Vector3(areaPos.x, areaPos.y + halfHeight + BG_HEIGHT, areaPos.z);
 
 			// down
-			DownBgPos = new Vector3(areaPos.x, areaPos.y - halfHeight - (float)BG_HEIGHT, areaPos.z);
+			DownBgPos = new Vector3(areaPos.x, areaPos.y - halfHeight - BG_HEIGHT, areaPos.z);
 
 			// left
-			LeftBgPos = new Vector3(areaPos.x - halfWidth - (float)BG_WIDTH, areaPos.y, areaPos.z);
+			LeftBgPos = new Vector3(areaPos.x - halfWidth - BG_WIDTH, areaPos.y, areaPos.z);
 			// The side blockers are 2 * BG_WIDTH wide, centred BG_WIDTH past the area edge, so
 			// their inner edge lines up with the area edge. They are only as tall as the area,
 			// since the up and down blockers cover the corners.
-			LeftBgScale = new Vector3(2f * (float)BG_WIDTH, 1f * m_pGuide.m_iHeight, 1f);
+			LeftBgScale = new Vector3(2f * BG_WIDTH, 1f * m_pGuide.m_iHeight, 1f);
 
 			// right
-			RightBgPos = new Vector3(areaPos.x + halfWidth + (float)BG_WIDTH, areaPos.y, areaPos.z);
-			RightBgScale = new Vector3(2f * (float)BG_WIDTH, 1f * m_pGuide.m_iHeight, 1f);
+			RightBgPos = new Vector3(areaPos.x + halfWidth + BG_WIDTH, areaPos.y, areaPos.z);
+			RightBgScale = new Vector3(2f * BG_WIDTH, 1f * m_pGuide.m_iHeight, 1f);
 			
 			// area effect
 			AreaEffectSize = new Vector3(1f * m_pGuide.m_iWidth, 1f * m_pGuide.m_iHeight, 1f);

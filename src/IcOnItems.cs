@@ -91,7 +91,7 @@ public class IcOnItems : MonoBehaviour
             IcConsignmentline.Instance.StopAll();
             return null;
         }
-        GameObject icon = UnityEngine.Object.Instantiate(m_objicon) as GameObject;
+        GameObject icon = UnityEngine.Object.Instantiate(m_objicon);
         icon.transform.parent = paren.transform;
         icon.transform.localScale = Vector3.one;
         icon.transform.localPosition = Vector3.zero;

@@ -446,7 +446,7 @@ public class IcPaoShangPanelManager : MonoBehaviour
                     int max = CoinNum / m_pPaoShangItem.iNowBuyMoney;
                     // Slider position is the share of the affordable maximum; e.g. buying 2 of a
                     // max of 8 sets it to 0.25.
-                    float temp = (float)m_buyNum / (float)max;
+                    float temp = m_buyNum / (float)max;
                     m_slider.value = temp;
                 }
             }
@@ -1007,7 +1007,7 @@ public class IcPaoShangSellPanelManager : MonoBehaviour
                 // There is no zero guard here; a stack amount of 0 would make the division give
                 // infinity or NaN.
                 int max = m_selCobj.QueryData().GetAttr(0);
-                float temp = (float)m_sellNum / (float)max;
+                float temp = m_sellNum / (float)max;
                 m_slider.value = temp;
             }
         }

@@ -268,7 +268,7 @@ public class IcPetUpShow : MonoBehaviour {
 
 		for (int i = 0; i < iStar; i++)
 		{
-			Transform pTemp = Instantiate(m_pPetStar) as Transform;
+			Transform pTemp = Instantiate(m_pPetStar);
 			if (pTemp != null)
 			{
 				pTemp.parent = m_pPetStarPos.transform;
@@ -306,7 +306,7 @@ public class IcPetUpShow : MonoBehaviour {
 	{
 		m_bUpdateStar = true;
 
-		m_pAddUpdateStar =  Instantiate(m_pPetStar) as Transform;
+		m_pAddUpdateStar =  Instantiate(m_pPetStar);
 		if (m_pAddUpdateStar != null)
 		{
 			m_pAddUpdateStar.parent = m_pPetStarPos.transform;

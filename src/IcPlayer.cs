@@ -202,7 +202,7 @@ public class IcPlayer : IcRole
     {
         // The index byte is checked against EPSA_MAX before any array access, so a bad packet is
         // rejected instead of indexing past the 48 slots.
-        int index = (int)cmd.ReadSByte();
+        int index = cmd.ReadSByte();
         if (index < 0 || index >= (int)EPlayerSaveAttr.EPSA_MAX)
         {
             return false;
@@ -670,7 +670,7 @@ public class IcPlayer : IcRole
 			iMod *= 10;
 		}
 		
-		int iStatus = (int)GetSaveAttr(iDayIndex);
+		int iStatus = GetSaveAttr(iDayIndex);
 		return (iStatus / iMod) % 10;
     }
 
@@ -1214,7 +1214,7 @@ public class IcPlayer : IcRole
             CG_CmdPacket pPackage = pNet.BeginWrite();
             if (pPackage != null)
             {
-                pPackage.WriteShort((short)CmdDefine.c2r_do_item);
+                pPackage.WriteShort(CmdDefine.c2r_do_item);
                 pPackage.WriteByte((sbyte)CItemCmd_CS.ChangePart);
                 pPackage.WriteInt(pItem.m_iItemID);
                 return pNet.Send(pPackage);
@@ -1232,8 +1232,8 @@ public class IcPlayer : IcRole
             CG_CmdPacket pPackage = pNet.BeginWrite();
             if (pPackage != null)
             {
-                pPackage.WriteShort((short)CmdDefine.c2r_do_item);
-                pPackage.WriteByte((sbyte)CmdDefine.CMD_ITEM_XISHOU);
+                pPackage.WriteShort(CmdDefine.c2r_do_item);
+                pPackage.WriteByte(CmdDefine.CMD_ITEM_XISHOU);
                 pPackage.WriteInt(iid);            //道具ID
                 pPackage.WriteInt(iEquadIn);        //装备处于第几格
                 pPackage.WriteInt(iXiId);           //装备和技能匹配
@@ -1303,7 +1303,7 @@ public class IcPlayer : IcRole
         CountAttr();
 
         CGameWorld.MainRole().m_strPromotionId = cmd.ReadString();
-        int tmpInvite = (int)cmd.ReadSByte();
+        int tmpInvite = cmd.ReadSByte();
         // Only the value 1 counts as invited; any other byte means not invited.
         CGameWorld.MainRole().m_bInvitedByPromotion = tmpInvite == 1 ? true : false;
 
@@ -1619,14 +1619,14 @@ public class IcPlayer : IcRole
                     // manager's cached map monsters.
                     if (type == 1)//1为原地复活
                     {
-                        ReliveMode = (sbyte)CmdDefine.RELIVE_CMD_YUANDI;
+                        ReliveMode = CmdDefine.RELIVE_CMD_YUANDI;
                     }
                     else
                     {
                         CGameWorld.GetTaskManager().m_oAllMapMon.Clear();
                     }
 
-                    pPackage.WriteShort((short)CmdDefine.c2r_relive);
+                    pPackage.WriteShort(CmdDefine.c2r_relive);
                     pPackage.WriteByte(ReliveMode);
                     pNet.Send(pPackage);
                 }
@@ -1656,7 +1656,7 @@ public class IcPlayer : IcRole
             CG_CmdPacket pPackage = pNet.BeginWrite();
             if (pPackage != null)
             {
-                pPackage.WriteShort((short)CmdDefine.c2r_attack_state);
+                pPackage.WriteShort(CmdDefine.c2r_attack_state);
                 pPackage.WriteByte((sbyte)IcChatMessageCmd_CS.ChangePKModel);
                 pPackage.WriteByte((sbyte)state);
                 pNet.Send(pPackage);
@@ -2262,7 +2262,7 @@ public class IcPlayer : IcRole
         if (pRole != null)
         {
             CG_CmdPacket pPack = CGameWorld.GetApp().MapNet.BeginWrite();
-            pPack.WriteShort((short)CmdDefine.c2r_attack);
+            pPack.WriteShort(CmdDefine.c2r_attack);
             pPack.WriteByte((sbyte)NpcCmd_CS.ATTACK);
             pPack.WriteInt((int)pRole.m_iId);
             CGameWorld.GetApp().MapNet.Send(pPack);

@@ -49,9 +49,9 @@ public class IcPool
         IcStateContext_Animator newObj = null;
         if (m_scAni != null)
         {
-            newObj = m_scAni.GetNewNode() as IcStateContext_Animator;
+            newObj = m_scAni.GetNewNode();
         }
-        return newObj as IcStateContext_Animator;
+        return newObj;
     }
 
     // StateContext_Idle
@@ -60,9 +60,9 @@ public class IcPool
         IcStateContext_Idle newObj = null;
         if (m_scIdle != null)
         {
-            newObj = m_scIdle.GetNewNode() as IcStateContext_Idle;
+            newObj = m_scIdle.GetNewNode();
         }
-        return newObj as IcStateContext_Idle;
+        return newObj;
     }
 
     // StateContext_Die
@@ -71,9 +71,9 @@ public class IcPool
         IcStateContext_Die newObj = null;
         if (m_scDie != null)
         {
-            newObj = m_scDie.GetNewNode() as IcStateContext_Die;
+            newObj = m_scDie.GetNewNode();
         }
-        return newObj as IcStateContext_Die;
+        return newObj;
     }
 
     // StateContext_Move
@@ -82,9 +82,9 @@ public class IcPool
         IcStateContext_Move newObj = null;
         if (m_scMove != null)
         {
-            newObj = m_scMove.GetNewNode() as IcStateContext_Move;
+            newObj = m_scMove.GetNewNode();
         }
-        return newObj as IcStateContext_Move;
+        return newObj;
     }
 
     // StateContext_Halt
@@ -93,9 +93,9 @@ public class IcPool
         IcStateContext_Halt newObj = null;
         if (m_scHalt != null)
         {
-            newObj = m_scHalt.GetNewNode() as IcStateContext_Halt;
+            newObj = m_scHalt.GetNewNode();
         }
-        return newObj as IcStateContext_Halt;
+        return newObj;
     }
 
     // StateContext
@@ -104,9 +104,9 @@ public class IcPool
         IcStateContext newObj = null;
         if (m_sc != null)
         {
-            newObj = m_sc.GetNewNode() as IcStateContext;
+            newObj = m_sc.GetNewNode();
         }
-        return newObj as IcStateContext;
+        return newObj;
     }
 
     /// <summary>

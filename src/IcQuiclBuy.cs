@@ -189,7 +189,7 @@ public class IcQuiclBuy : MonoBehaviour {
         GameObject slotTemplate = IcCommonUIManager.Instance.GetAsyncPrefabs("ui/window/backpackpanel/itemSlot.prefab");  
         if (slotTemplate != null)
         {
-            GameObject slotObj = CUtil.AddChild(m_parent, slotTemplate) as GameObject;
+            GameObject slotObj = CUtil.AddChild(m_parent, slotTemplate);
             if (slotObj != null)
             {
                 m_slot = slotObj.GetComponent<IcSlot>();

@@ -82,7 +82,7 @@ public class IcRecharge : MonoBehaviour
         instance = this;
         for (int i = 0; i < m_privilege.Length; i++)
             UIEventListener.Get(m_privilege[i], i).onClickIndex += OnClicks;//onClickDelegate
-        UIEventListener.Get(m_kuang, (int)0).onClickIndex += OffWWW;
+        UIEventListener.Get(m_kuang, 0).onClickIndex += OffWWW;
 
     }
 
@@ -93,7 +93,7 @@ public class IcRecharge : MonoBehaviour
             if (i == 0 && CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_Inapp) > 0)
                 continue;
 
-            money[i] = Instantiate(m_Icmoney) as IcDiamond;
+            money[i] = Instantiate(m_Icmoney);
 
             money[i].name = i.ToString();
             money[i].gameObject.SetActive(true);
@@ -134,7 +134,7 @@ public class IcRecharge : MonoBehaviour
     {
         //刷新玩家VIP等級
         IcRole m_pUser = CGameWorld.MainRole();
-        int m_viplv0 = (int)m_pUser.GetVipLv();
+        int m_viplv0 = m_pUser.GetVipLv();
         int m_VipLvl = 0;
         if (m_viplv0 < 15)//检查点
             m_VipLvl = m_viplv0 + 1;
@@ -160,7 +160,7 @@ public class IcRecharge : MonoBehaviour
             m_label[1].text = vipExp + "/" + iNextLvVipExp;
 
         }
-        m_VipExpBar.value = (float)vipExp / (float)iNextLvVipExp;
+        m_VipExpBar.value = vipExp / (float)iNextLvVipExp;
     }
     void OnClicks(GameObject go, int discern)
     {

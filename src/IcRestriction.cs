@@ -169,7 +169,7 @@ public class IcRestriction : MonoBehaviour
             {
                 if (i >= m_IccommodityTsList.Count)
                 {
-                    GameObject asit = (GameObject)Instantiate(m_iccommodityTsPrefab);
+                    GameObject asit = Instantiate(m_iccommodityTsPrefab);
                     asit.transform.parent = m_Tsgrid.transform;
                     asit.transform.localScale = Vector3.one;
                     asit.transform.localPosition = Vector3.zero;
@@ -200,7 +200,7 @@ public class IcRestriction : MonoBehaviour
             {
                 if (i >= m_IccommodityList.Count)
                 {
-                    GameObject asit = (GameObject)Instantiate(m_iccommodityPrefab);
+                    GameObject asit = Instantiate(m_iccommodityPrefab);
                     asit.transform.parent = m_grid.transform;
                     asit.transform.localScale = Vector3.one;
                     asit.transform.localPosition = Vector3.zero;
@@ -630,7 +630,7 @@ public class IcRestriction : MonoBehaviour
             GameObject obj = objTX;
             Destroy(obj);
         }
-        objTX = (GameObject)Instantiate(m_liziTX);
+        objTX = Instantiate(m_liziTX);
         // The CharacterController is stripped from the copy so it has no physics collider.
         if (objTX.GetComponent<CharacterController>())
         {
@@ -647,7 +647,7 @@ public class IcRestriction : MonoBehaviour
     GameObject AddIcon(Transform paren)
     {
         GameObject gameObject = IcCommonUIManager.Instance.GetAsyncPrefabs("ui/window/backpackpanel/itemSlot.prefab");
-        GameObject icon = (GameObject)Instantiate(gameObject);
+        GameObject icon = Instantiate(gameObject);
         icon.transform.parent = paren.transform;
         icon.transform.localScale = Vector3.one;
         icon.transform.localPosition = Vector3.zero;

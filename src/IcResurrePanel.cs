@@ -77,7 +77,7 @@ public class IcResurrePanel : MonoBehaviour
         UIEventListener.Get(m_backToCityButton).onClick = this.BackToCity;
         UIEventListener.Get(m_bakcToLocalButton).onClick = this.BackToLocal;
         //复活地图
-        int mapId = ( int )CGameWorld.GetMapId();
+        int mapId = CGameWorld.GetMapId();
         m_iFuhuoTime = CGameWorld.m_iDaojishiTime;
         //显示复活道具的数量
         ShowResurreNum();

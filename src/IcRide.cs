@@ -48,7 +48,7 @@ public class IcRide : IcEquipment
         // The capsule takes its center, radius and height from the actor's capsule collider.
         // The actor's own collider is destroyed so only this one remains.
         CapsuleCollider col = gameObject.AddComponent(typeof(CapsuleCollider)) as CapsuleCollider;
-        CapsuleCollider src = m_actor.m_collider as CapsuleCollider;
+        CapsuleCollider src = m_actor.m_collider;
         if (src != null)
         {
             col.center = src.center;

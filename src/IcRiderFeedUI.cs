@@ -295,7 +295,7 @@ public class IcRiderFeedUI : MonoBehaviour
                 if (pPacket != null)
                 {
                     pPacket.WriteShort(1006);
-                    pPacket.WriteByte((sbyte)70);
+                    pPacket.WriteByte(70);
                     pPacket.WriteInt((int)m_cObj.m_oId);
                     pPacket.WriteInt(iEquid);
                     pNet.Send(pPacket);
@@ -347,7 +347,7 @@ public class IcRiderFeedUI : MonoBehaviour
                 if (pPacket != null)
                 {
                     pPacket.WriteShort(1006);
-                    pPacket.WriteByte((sbyte)82);
+                    pPacket.WriteByte(82);
                     pPacket.WriteInt((int)m_cObj.m_oId);
                     pPacket.WriteInt(iEquid);
                     pPacket.WriteShort((short)itemType);
@@ -364,7 +364,7 @@ public class IcRiderFeedUI : MonoBehaviour
             {
                 // With no material in the backpack, the quick-buy flow opens for a single unit of
                 // the needed type instead of sending a request.
-                IcCommonUIManager.Instance.BuyQuick((int)itemType, 1);
+                IcCommonUIManager.Instance.BuyQuick(itemType, 1);
             }
         }
     }
@@ -807,7 +807,7 @@ public class IcRiderFeedUI : MonoBehaviour
         ExpRate = string.Format("{0}/{1}", expVal, expMax);
         // This is the fraction filled on the bar. For example, 300/1200 gives 0.25. A value over
         // the cap gives more than 1, which is passed to the slider unchanged.
-        float expRateSlider = (float)expVal / (float)expMax;
+        float expRateSlider = expVal / (float)expMax;
         ExpRateSlider = expRateSlider;
         if (null != m_qiangHuaFeedLabel)
         {
@@ -1239,7 +1239,7 @@ public class IcRiderFeedUI : MonoBehaviour
         if (null != pPacket)
         {
             pPacket.WriteShort(1006);
-            pPacket.WriteByte((sbyte)85);
+            pPacket.WriteByte(85);
             pPacket.WriteInt((int)m_cObj.m_oId);
             // The packet carries the gem slot number and the block mode field. The gem id is
             // written as 0 when no gem is held.

@@ -1690,7 +1690,7 @@ public class IcRole : CBaseCreature, IFollowTarget
             if (cmd != null)
             {
                 cmd.WriteShort(1 * 1000 + 13);
-                cmd.WriteByte((sbyte)CmdDefine.PET_GIVE_ITEM);
+                cmd.WriteByte(CmdDefine.PET_GIVE_ITEM);
                 cmd.WriteInt(iPetId);
                 cmd.WriteInt((int)pObj.m_oId);
 
@@ -1719,7 +1719,7 @@ public class IcRole : CBaseCreature, IFollowTarget
             if (cmd != null)
             {
                 cmd.WriteShort(1 * 1000 + 13);
-                cmd.WriteByte((sbyte)CmdDefine.PET_GET_ITEM);
+                cmd.WriteByte(CmdDefine.PET_GET_ITEM);
                 cmd.WriteInt(iPetId);
                 cmd.WriteByte((sbyte)(int)iPort);
                 if (network.Send(cmd))
@@ -2617,7 +2617,7 @@ public class IcRole : CBaseCreature, IFollowTarget
         else
         {
             IcTeam team = CGameWorld.GetTeamManager().GetTeam();
-            if (team != null && team.GetAvatarRole((int)(this.m_iDataId)) != null)
+            if (team != null && team.GetAvatarRole(this.m_iDataId) != null)
             {
                 bControlledByMainRole = false;
             }
@@ -2949,7 +2949,7 @@ public class IcRole : CBaseCreature, IFollowTarget
             return 0;
         }
 
-        CBaseCreature pEnemy = (CBaseCreature)enemy;
+        CBaseCreature pEnemy = enemy;
 
         if (pEnemy.GetPlayerType() == ERoleType.EROLE_PET)
         {
@@ -2960,14 +2960,14 @@ public class IcRole : CBaseCreature, IFollowTarget
         // 敌人不是玩家或宝宝
         if (pEnemy == null)
         {
-            pEnemy = (CBaseCreature)enemy;
+            pEnemy = enemy;
         }
 
         // 自己不是玩家或宝宝
-        CBaseCreature pMe = (CBaseCreature)this;
+        CBaseCreature pMe = this;
         if (pMe == null)
         {
-            pMe = (CBaseCreature)this;
+            pMe = this;
         }
 
         if (pMe.GetPlayerType() != ERoleType.EROLE_PLAYER && pMe.GetPlayerType() != ERoleType.EROLE_PET ||
@@ -2997,7 +2997,7 @@ public class IcRole : CBaseCreature, IFollowTarget
         }
 
         IcTeam team = CGameWorld.GetTeamManager().GetTeam();
-        if (team != null && team.GetAvatarRole((int)pMe.m_iDataId) != null)
+        if (team != null && team.GetAvatarRole(pMe.m_iDataId) != null)
         {
             return 2;
         }
@@ -3444,7 +3444,7 @@ public class IcRole : CBaseCreature, IFollowTarget
             }
         }
 
-        string damageString = IcUIText.GetDamageInfo(type, eDamage, (int)damage, out uiTextFont, out textEffect);
+        string damageString = IcUIText.GetDamageInfo(type, eDamage, damage, out uiTextFont, out textEffect);
         IcUIText uiText = IcCommonUIManager.Instance.AddUIText(damageString, pos, textEffect, uiTextFont, Coordinate.World, caster);
 
         return uiText;
@@ -3699,7 +3699,7 @@ public class IcRole : CBaseCreature, IFollowTarget
         // 附着在玩家或宝宝身上的宝宝跳到装备的位置
         if (m_equipManager != null)
         {
-            IcRole ride = (IcRole)m_equipManager.GetFollowRide();
+            IcRole ride = m_equipManager.GetFollowRide();
             if (ride != null)
             {
                 Vector3 positionToRide = CalcRandomPositionNearby(false);
@@ -4904,7 +4904,7 @@ public class IcRole : CBaseCreature, IFollowTarget
                 Light light = CGameWorld.GetResources().FightRoleLight;
                 if (light != null)
                 {
-                    GameObject go = UnityEngine.Object.Instantiate(light.gameObject) as GameObject;
+                    GameObject go = UnityEngine.Object.Instantiate(light.gameObject);
                     if (go != null)
                     {
                         // 灯光必须挂载在中心点节点
@@ -5029,7 +5029,7 @@ public class IcRole : CBaseCreature, IFollowTarget
         if (CUtil.IsBitSet(eFlags, 4)) //! VIP等级
         {
             m_iVipLvl = pPacket.ReadSByte();
-            SetVipEffect((int)m_iVipLvl);
+            SetVipEffect(m_iVipLvl);
         }
         else if(m_iVipLvl > 0)
         {

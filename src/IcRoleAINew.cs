@@ -637,8 +637,8 @@ public class IcRoleAINew  {
                             if (pstNet == null)
                                 return;
                             CG_CmdPacket packet = pstNet.BeginWrite();
-                            packet.WriteShort((short)CmdDefine.c2r_pet_command);            // command
-                            packet.WriteByte((sbyte)CmdDefine.PET_CALL);    // subcmd
+                            packet.WriteShort(CmdDefine.c2r_pet_command);            // command
+                            packet.WriteByte(CmdDefine.PET_CALL);    // subcmd
                             packet.WriteShort((short)iServantId);
                             pstNet.SendNew(packet, EWaitType.EWaitTypeNone);
                             m_fCallPetTime = 5.0f;
@@ -650,9 +650,9 @@ public class IcRoleAINew  {
                         if (pstNet == null)
                             return;
                         CG_CmdPacket packet = pstNet.BeginWrite();
-                        packet.WriteShort((short)CmdDefine.c2r_pet_command);            // command
-                        packet.WriteByte((sbyte)CmdDefine.PET_CALL);    // subcmd
-                        packet.WriteShort((short)1274);    // 设置成门神
+                        packet.WriteShort(CmdDefine.c2r_pet_command);            // command
+                        packet.WriteByte(CmdDefine.PET_CALL);    // subcmd
+                        packet.WriteShort(1274);    // 设置成门神
                         pstNet.SendNew(packet, EWaitType.EWaitTypeNone);
                         m_fCallPetTime = 5.0f;
                     }

@@ -76,7 +76,7 @@ public class IcRoleAIState : IcState
             return;
         }
 
-        IcRoleMove moveObj = owner.GetRoleMove() as IcRoleMove;
+        IcRoleMove moveObj = owner.GetRoleMove();
         if (moveObj == null)
             return;
 

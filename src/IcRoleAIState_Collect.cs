@@ -101,7 +101,7 @@ public class IcRoleAIState_Collect : IcRoleAIState
             return false;
         }
 
-        IcRoleMove moveObj = owner.GetRoleMove() as IcRoleMove;
+        IcRoleMove moveObj = owner.GetRoleMove();
         if (moveObj == null)
         {
             return false;

@@ -125,7 +125,7 @@ public class IcRoleAIState_Idle : IcRoleAIState
             return false;
         }
 
-        IcRoleMove moveObj = owner.GetRoleMove() as IcRoleMove;
+        IcRoleMove moveObj = owner.GetRoleMove();
         if (moveObj == null)
         {
             return false;
@@ -248,7 +248,7 @@ public class IcRoleAIState_Idle : IcRoleAIState
             return false;
         }
 
-        IcRoleMove moveObj = owner.GetRoleMove() as IcRoleMove;
+        IcRoleMove moveObj = owner.GetRoleMove();
         if (moveObj == null)
         {
             return false;

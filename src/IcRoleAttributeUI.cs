@@ -412,12 +412,12 @@ public class IcRoleAttributeUI : MonoBehaviour
 
 
                 // 设置荣誉数值
-                UILabel LabelRongYu = item.transform.GetChild(0).GetComponent<UILabel>() as UILabel;
+                UILabel LabelRongYu = item.transform.GetChild(0).GetComponent<UILabel>();
                 if (LabelRongYu == null) continue;
                 LabelRongYu.text = pJunxianInfo.iNeedShengWang.ToString();
 
 				// 设置攻击加成数值
-                UILabel LabelPerant = item.transform.GetChild(2).GetComponent<UILabel>() as UILabel;
+                UILabel LabelPerant = item.transform.GetChild(2).GetComponent<UILabel>();
 				if (LabelPerant == null) continue;
 			    LabelPerant.gameObject.SetActive(true);
 				// The bonus column prints iSkillId as the percentage. For example, 5 shows as
@@ -425,12 +425,12 @@ public class IcRoleAttributeUI : MonoBehaviour
 				LabelPerant.text = string.Format("+{0}%",pJunxianInfo.iSkillId);
 
                 // 军衔图标
-                UISprite Pictrue = item.transform.GetChild(1).GetComponent<UISprite>() as UISprite;
+                UISprite Pictrue = item.transform.GetChild(1).GetComponent<UISprite>();
                 if (Pictrue == null) continue;
                 Pictrue.spriteName = "jun_"+pJunxianInfo.iId;
 
                 // 军衔背景图
-                UISprite background = item.transform.GetChild(3).GetComponent<UISprite>() as UISprite;
+                UISprite background = item.transform.GetChild(3).GetComponent<UISprite>();
                 if (background == null) continue;
                 // The row backgrounds alternate by rank id, so even ids use m_SingleStr and odd
                 // ids use m_DoubleStr.

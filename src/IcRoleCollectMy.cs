@@ -178,7 +178,7 @@ public class IcRoleCollectMy : IcRoleCollect
             
             if (!m_bClientCollect)
             {
-                SendCollect((sbyte)CmdDefine.LIFESKILL_COLLECT_START);
+                SendCollect(CmdDefine.LIFESKILL_COLLECT_START);
             }
         }
         else if (UpdateCollectRate())
@@ -188,7 +188,7 @@ public class IcRoleCollectMy : IcRoleCollect
 
             if (!m_bClientCollect)
             {
-                SendCollect((sbyte)CmdDefine.LIFESKILL_COLLECT_FINISH);
+                SendCollect(CmdDefine.LIFESKILL_COLLECT_FINISH);
             }
             else
             {
@@ -245,7 +245,7 @@ public class IcRoleCollectMy : IcRoleCollect
             return false;
         }
 
-        if (cmd == (int)CmdDefine.LIFESKILL_COLLECT_START)
+        if (cmd == CmdDefine.LIFESKILL_COLLECT_START)
         {
             // Gains skill experience only while the skill level is below the mine's required level
             // plus 2.
@@ -256,9 +256,9 @@ public class IcRoleCollectMy : IcRoleCollect
 
             m_startCollectTime = Time.time;
 
-            SendCollect((sbyte)CmdDefine.LIFESKILL_COLLECT_START);
+            SendCollect(CmdDefine.LIFESKILL_COLLECT_START);
         }
-        else if (cmd == (int)CmdDefine.LIFESKILL_COLLECT_FAILD)
+        else if (cmd == CmdDefine.LIFESKILL_COLLECT_FAILD)
         {
             m_owner.StopCollect();
         }
@@ -285,7 +285,7 @@ public class IcRoleCollectMy : IcRoleCollect
             return false;
         }
 
-        packet.WriteShort((short)CmdDefine.c2r_lifeskill);
+        packet.WriteShort(CmdDefine.c2r_lifeskill);
         packet.WriteByte(cmd);
         packet.WriteInt((int)m_mine.GetId());
 

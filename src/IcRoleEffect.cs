@@ -654,7 +654,7 @@ public class IcRoleEffect
         // An invisible role shows skill effects only when it is the main role and the skill is a
         // hide-move skill. Everyone else sees nothing.
         if(m_owner.IsStateAttr ((int)ERoleState.YinShen)) {
-            if(m_owner != (IcRole)CGameWorld.MainRole()) {
+            if(m_owner != CGameWorld.MainRole()) {
                 return;
             }
             
@@ -674,9 +674,9 @@ public class IcRoleEffect
 
                 IFollowTarget target;
                 if(effectParam != null) {
-                    target = (IFollowTarget)m_owner.GetNodeAsFollowTarget(effectParam.m_node, true, effectParam.bUseRideCenter);
+                    target = m_owner.GetNodeAsFollowTarget(effectParam.m_node, true, effectParam.bUseRideCenter);
                 }else {
-                    target = (IFollowTarget)m_owner;
+                    target = m_owner;
                 }
 
                 // skl6 skills keep their effect for the skill's duration. Other follow effects are

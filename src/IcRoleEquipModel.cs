@@ -256,19 +256,19 @@ public class IcRoleEquipModel : MonoBehaviour
 				{
 	                if (nIndex == 0)
 	                {
-	                    obj.transform.localPosition = new Vector3(35f, ( float )(nIndex * 95), 0.0f);
+	                    obj.transform.localPosition = new Vector3(35f, nIndex * 95, 0.0f);
 	                }
 	                else if (nIndex == nMax - 2)
 	                {
-	                    obj.transform.localPosition = new Vector3(255f, ( float )((nMax - 2 - nIndex) * 95), 0.0f);
+	                    obj.transform.localPosition = new Vector3(255f, (nMax - 2 - nIndex) * 95, 0.0f);
 	                }
 	                else if (nIndex < (nMax - 1) / 2)
 	                {
-	                    obj.transform.localPosition = new Vector3(0.0f, ( float )(nIndex * 95), 0.0f);
+	                    obj.transform.localPosition = new Vector3(0.0f, nIndex * 95, 0.0f);
 	                }
 	                else
 	                {
-	                    obj.transform.localPosition = new Vector3(290f, ( float )((nMax - 2 - nIndex) * 95), 0.0f);
+	                    obj.transform.localPosition = new Vector3(290f, (nMax - 2 - nIndex) * 95, 0.0f);
 	                }
 				}
 				else

@@ -315,7 +315,7 @@ public class IcRoleInfo : IcSlotObject
 
     public float GetDelayTime()
     {
-        return ((float)m_delayTime)/1000f;
+        return m_delayTime/1000f;
     }
 
     public float GetClimbSpeed()
@@ -1099,7 +1099,7 @@ public class IcRoleInfo : IcSlotObject
         if (iValue != 0)
         {
             // Stored in hundredths, e.g. 150 gives 1.5; a 0 leaves the previous offset unchanged.
-            m_fShowNameOffset = ((float)iValue / 100.0f);
+            m_fShowNameOffset = (iValue / 100.0f);
         }
 
         // 现代化工厂被打到是否鬼魂特效

@@ -456,7 +456,7 @@ public class IcRoleSelected : MonoBehaviour {
 			if (pPacket != null)
 			{
 				pPacket.WriteShort(1100);
-				pPacket.WriteByte((sbyte)7);
+				pPacket.WriteByte(7);
 				pPacket.WriteByte(index);
 				pLinker.Send(pPacket);
 			}

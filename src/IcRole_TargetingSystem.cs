@@ -267,7 +267,7 @@ public class IcRole_TargetingSystem
 
         // The owner is checked first. Its own rate becomes the bar, so another role must be
         // strictly lower to replace it.
-        nowHp = (m_owner as IcRole).GetHpRate();
+        nowHp = m_owner.GetHpRate();
         if (nowHp < minHp)
         {
             minHp = nowHp;
@@ -304,7 +304,7 @@ public class IcRole_TargetingSystem
                     if (bFindTempFriend)
                         return otherRole;
 
-                    nowHp = (otherRole as IcRole).GetHpRate();
+                    nowHp = otherRole.GetHpRate();
                     if (nowHp < minHp)
                     {
                         minHp = nowHp;

@@ -237,8 +237,8 @@ public class IcSceneManager : MonoBehaviour
             {
                 // Packet layout: short 1112, byte 80, then the id cut to a short. The request
                 // counts as sent only when both the net and the packet exist.
-                packet.WriteShort((short)1112);
-                packet.WriteByte((sbyte)80);
+                packet.WriteShort(1112);
+                packet.WriteByte(80);
                 packet.WriteShort((short)tuanzhanId);
                 net.Send(packet);
                 return true;
@@ -1261,9 +1261,9 @@ public class IcSceneManager : MonoBehaviour
             CG_CmdPacket a_pkt = net.BeginWrite();
             // Packet layout: short 1030, bytes 19 and 0, then map id, x and y, each cut to a
             // short.
-            a_pkt.WriteShort((short)1030);
-            a_pkt.WriteByte((sbyte)19);
-            a_pkt.WriteByte((sbyte)0);
+            a_pkt.WriteShort(1030);
+            a_pkt.WriteByte(19);
+            a_pkt.WriteByte(0);
             a_pkt.WriteShort((short)iMapId);
             a_pkt.WriteShort((short)iPosX);
             a_pkt.WriteShort((short)iPosY);

@@ -164,10 +164,10 @@ public class IcShare : MonoBehaviour
                 CG_CmdPacket cmd = map.BeginWrite();
                 if (cmd != null)
                 {
-                    cmd.WriteShort((short)(CmdDefine.c2r_run_script));
-                    cmd.WriteByte((sbyte)(2));
-                    cmd.WriteInt((int)0);
-                    cmd.WriteShort((short)(2));
+                    cmd.WriteShort(CmdDefine.c2r_run_script);
+                    cmd.WriteByte(2);
+                    cmd.WriteInt(0);
+                    cmd.WriteShort(2);
                     if (map.Send(cmd))
                     {
                     }

@@ -192,7 +192,7 @@ public class IcShoppingMallUI : MonoBehaviour
             {
                 if (i >= m_IccommodityTsList.Count)
                 {
-                    GameObject obj = (GameObject)Instantiate(m_iccommodityTsPrefab);
+                    GameObject obj = Instantiate(m_iccommodityTsPrefab);
                     obj.transform.parent = m_Tsgrid.transform;
                     obj.transform.localScale = Vector3.one;
                     obj.transform.localPosition = Vector3.zero;
@@ -224,7 +224,7 @@ public class IcShoppingMallUI : MonoBehaviour
             {
                 if (i >= m_IccommodityList.Count)
                 {
-                    GameObject obj = (GameObject)Instantiate(m_iccommodityPrefab);
+                    GameObject obj = Instantiate(m_iccommodityPrefab);
                     obj.transform.parent = m_grid.transform;
                     obj.transform.localScale = Vector3.one;
                     obj.transform.localPosition = Vector3.zero;
@@ -303,7 +303,7 @@ public class IcShoppingMallUI : MonoBehaviour
             m_buyName.text = m_blurb.m_ItemName;
         }
         m_buyObj.SetActive(true);
-        if ((int)blurb.m_iMoneyType == 0)
+        if (blurb.m_iMoneyType == 0)
         {
             m_currency.spriteName = "icon_077";
         }
@@ -336,7 +336,7 @@ public class IcShoppingMallUI : MonoBehaviour
     void OnBuyButton(GameObject obj,int index)
     {
         int maxyema = 0;
-        if ((int)m_blurb.m_iMoneyType == 0)
+        if (m_blurb.m_iMoneyType == 0)
         {
             // Integer division: e.g. a balance of 250 at price 30 affords 8. m_iNeedMoney must be
             // nonzero.
@@ -373,7 +373,7 @@ public class IcShoppingMallUI : MonoBehaviour
                 }
                 if (m_ibuytime == maxyema )
                 {
-                    if ((int)m_blurb.m_iMoneyType == 0)
+                    if (m_blurb.m_iMoneyType == 0)
                     {
                         IcMessageQueue.PushMessage(Language.Get("NoEnoughVipMoney"));
                     }
@@ -396,7 +396,7 @@ public class IcShoppingMallUI : MonoBehaviour
                 } 
                  if (m_ibuytime == maxyema)
                  {
-                     if ((int)m_blurb.m_iMoneyType == 0)
+                     if (m_blurb.m_iMoneyType == 0)
                      {
                          IcMessageQueue.PushMessage(Language.Get("NoEnoughVipMoney"));
                      }
@@ -627,7 +627,7 @@ public class IcShoppingMallUI : MonoBehaviour
 			GameObject tempObj = objTX;
 			Destroy(tempObj);
 		}
-		objTX = GameObject.Instantiate(m_liziTX) as GameObject;
+		objTX = GameObject.Instantiate(m_liziTX);
         if (objTX.GetComponent<CharacterController>())
         {
             Destroy(objTX.GetComponent<CharacterController>());
@@ -645,7 +645,7 @@ public class IcShoppingMallUI : MonoBehaviour
     GameObject AddIcon(Transform paren)
     {
         GameObject prefab = IcCommonUIManager.Instance.GetAsyncPrefabs("ui/window/backpackpanel/itemSlot.prefab");
-        GameObject obj = (GameObject)Instantiate(prefab);
+        GameObject obj = Instantiate(prefab);
         obj.transform.parent = paren;
         obj.transform.localScale = Vector3.one;
         obj.transform.localPosition = Vector3.zero;

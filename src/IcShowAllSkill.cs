@@ -49,7 +49,7 @@ public class IcShowAllSkill : MonoBehaviour {
         Dictionary<int, CBaseSkill> dic = cskill.GetAllSkill();
         foreach (CBaseSkill value in dic.Values)
         {  
-            GameObject sg = (GameObject)GameObject.Instantiate(m_skillButton);
+            GameObject sg = GameObject.Instantiate(m_skillButton);
             CUtil.AddChild(parent, sg.transform);
             IcFightSkillUI component = sg.GetComponent<IcFightSkillUI>();
             component.UpdateInfo(value, 0);

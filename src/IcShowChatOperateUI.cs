@@ -208,8 +208,8 @@ public class IcShowChatOperateUI : MonoBehaviour
             CG_CmdPacket packet = net.BeginWrite();
             if (packet != null)
             {
-                packet.WriteShort((short)CmdDefine.c2l_gm_command);
-                packet.WriteShort((short)CmdDefine.GM_COMMAND_CHAT_FORBID_ROLENAME);
+                packet.WriteShort(CmdDefine.c2l_gm_command);
+                packet.WriteShort(CmdDefine.GM_COMMAND_CHAT_FORBID_ROLENAME);
                 packet.WriteString(m_strName);
                 // Mute length is typed in seconds and sent times 1000. Non-numeric input makes
                 // Int32.Parse throw.
@@ -226,8 +226,8 @@ public class IcShowChatOperateUI : MonoBehaviour
             CG_CmdPacket packet = net.BeginWrite();
             if (packet != null)
             {
-                packet.WriteShort((short)CmdDefine.c2l_gm_command);
-                packet.WriteShort((short)CmdDefine.GM_COMMAND_PLAYER_KICK_OFFLINE_NAME);
+                packet.WriteShort(CmdDefine.c2l_gm_command);
+                packet.WriteShort(CmdDefine.GM_COMMAND_PLAYER_KICK_OFFLINE_NAME);
                 packet.WriteString(m_strName);
                 net.Send(packet);
             }
@@ -241,8 +241,8 @@ public class IcShowChatOperateUI : MonoBehaviour
             CG_CmdPacket packet = net.BeginWrite();
             if (packet != null)
             {
-                packet.WriteShort((short)CmdDefine.c2l_gm_command);
-                packet.WriteShort((short)CmdDefine.GM_COMMAND_ROLENAME_BLOCK);
+                packet.WriteShort(CmdDefine.c2l_gm_command);
+                packet.WriteShort(CmdDefine.GM_COMMAND_ROLENAME_BLOCK);
                 packet.WriteString(m_strName);
                 // Ban length is sent as typed, without scaling.
                 packet.WriteInt(Int32.Parse(m_input.value));
@@ -265,7 +265,7 @@ public class IcShowChatOperateUI : MonoBehaviour
         IcFriendData ifriend = CGameWorld.GetSocialityData().FindFriendByName(szName);
         if (ifriend != null)
         {
-            if (ifriend.m_iState == (int)CmdDefine.FRIEND_BLACK)
+            if (ifriend.m_iState == CmdDefine.FRIEND_BLACK)
             {
                 return true;
             }
@@ -358,8 +358,8 @@ public class IcShowChatOperateUI : MonoBehaviour
             CG_CmdPacket packet = net.BeginWrite();
             if (packet != null)
             {
-                packet.WriteShort((short)CmdDefine.c2l_even);
-                packet.WriteByte((sbyte)CmdDefine.CSL_EVENT_PAIHANG_EQUIPBOX);
+                packet.WriteShort(CmdDefine.c2l_even);
+                packet.WriteByte(CmdDefine.CSL_EVENT_PAIHANG_EQUIPBOX);
                 packet.WriteString(m_strName);
                 net.Send(packet);
                 // Starts a wait state for the view-player reply; it is started only when a packet

@@ -115,7 +115,7 @@ public class IcShowGetAward : MonoBehaviour {
 			{
 				continue;
 			}
-			GameObject pos1 = Instantiate(Transform)as GameObject;
+			GameObject pos1 = Instantiate(Transform);
 			pos1.transform.parent = m_oSlotParent.transform;
 			pos1.transform.localPosition = Vector3.one;
 			pos1.transform.localScale = Vector3.one;

@@ -523,7 +523,7 @@ public class IcSkillUI : MonoBehaviour
         {
             // The slider position is the batch count over the maximum, for example 3 / 10 = 0.3. A
             // maximum of 0 pins the slider to 0 and avoids a division by zero.
-            m_slider.value = ((float)(m_iTime)) / ((float)itemMaxTime);
+            m_slider.value = m_iTime / ((float)itemMaxTime);
         }
     }
     private void ruleButton(GameObject go, int iIndex)
@@ -997,7 +997,7 @@ public class IcSkillUI : MonoBehaviour
                 // needed. Each new entry's click index is fixed to its list position at creation.
                 if (i >= m_skillsItemSof.Count)
                 {
-                    itemSof = (IcItemSof)GameObject.Instantiate(m_IcItemSof);
+                    itemSof = GameObject.Instantiate(m_IcItemSof);
                     itemSof.gameObject.SetActive(true);
                     itemSof.transform.parent = m_sofgGrid.transform;
                     itemSof.transform.localScale = Vector3.one;
@@ -1390,7 +1390,7 @@ public class IcSkillUI : MonoBehaviour
     }
     GameObject AddIcon(Transform paren, GameObject obj)
     {
-        GameObject gameobj = (GameObject)GameObject.Instantiate(obj);
+        GameObject gameobj = GameObject.Instantiate(obj);
         gameobj.transform.parent = paren.transform;
         gameobj.transform.localScale = Vector3.one;
         gameobj.transform.localPosition = Vector3.zero;
@@ -1601,7 +1601,7 @@ public class IcSkillUI : MonoBehaviour
             // The packet layout is a short command, then a byte sub-command, then the recipe
             // number taken from the selected Compound row.
             cmd.WriteShort(1006);
-            cmd.WriteByte((sbyte)22);
+            cmd.WriteByte(22);
             cmd.WriteInt(m_number);
             // The make-item wait state starts only when the packet was actually handed to the
             // connection.

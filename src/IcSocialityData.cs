@@ -27,7 +27,7 @@ public class IcSocialityData
             if (pPacket != null)
             {
                 pPacket.WriteShort((short)ENetCmd.NETCMD_SOCIAL);
-                pPacket.WriteByte((sbyte)5);
+                pPacket.WriteByte(5);
                 pPacket.WriteInt(0);
                 pPacket.WriteString(strInfo);
                 pPacket.WriteString(strName);
@@ -48,7 +48,7 @@ public class IcSocialityData
             if ( pPacket != null)
             {
                 pPacket.WriteShort((short)ENetCmd.NETCMD_SOCIAL);
-                pPacket.WriteByte((sbyte)5);
+                pPacket.WriteByte(5);
                 pPacket.WriteInt(iTarId);
                 pPacket.WriteString(strInfo);
                 kNet.Send(pPacket);
@@ -66,11 +66,11 @@ public class IcSocialityData
                 pPacket.WriteShort((short)ENetCmd.NETCMD_SOCIAL);
                 if (bAgree)
                 {
-                    pPacket.WriteByte((sbyte)7);
+                    pPacket.WriteByte(7);
                 }
                 else
                 {
-                    pPacket.WriteByte((sbyte)8);
+                    pPacket.WriteByte(8);
                 }
                 pPacket.WriteInt(iTarId);
                 kNet.Send(pPacket);
@@ -88,7 +88,7 @@ public class IcSocialityData
             if (pPacket != null)
             {
                 pPacket.WriteShort((short)ENetCmd.NETCMD_SOCIAL);
-                pPacket.WriteByte((sbyte)11);
+                pPacket.WriteByte(11);
                 pPacket.WriteInt(iTarId);
                 kNet.Send(pPacket);
                 return true;
@@ -105,7 +105,7 @@ public class IcSocialityData
             if (pPacket != null)
             {
                 pPacket.WriteShort((short)ENetCmd.NETCMD_SOCIAL);
-                pPacket.WriteByte((sbyte)4);
+                pPacket.WriteByte(4);
                 pPacket.WriteInt(iTarId);
                 pPacket.WriteString(strInfo);
                 kNet.Send(pPacket);
@@ -127,7 +127,7 @@ public class IcSocialityData
             if (pPacket != null)
             {
                 pPacket.WriteShort((short)ENetCmd.NETCMD_SOCIAL);
-                pPacket.WriteByte((sbyte)49);
+                pPacket.WriteByte(49);
                 pPacket.WriteInt(dataid);
                 pPacket.WriteByte((byte)iAns);
                 kNet.Send(pPacket);
@@ -157,16 +157,16 @@ public class IcSocialityData
                 pPacket.WriteShort((short)ENetCmd.NETCMD_SOCIAL);
                 if (bAdd)
                 {
-                    pPacket.WriteByte((sbyte)31);
+                    pPacket.WriteByte(31);
                     pPacket.WriteInt(0);
                     pPacket.WriteString(string.Empty);
                     pPacket.WriteString(strName);
                 }
                 else
                 {
-                    pPacket.WriteByte((sbyte)10);
+                    pPacket.WriteByte(10);
                     pPacket.WriteInt(iTarId);
-                    pPacket.WriteShort((short)2);
+                    pPacket.WriteShort(2);
                 }
                 kNet.Send(pPacket);
                 return true;

@@ -494,8 +494,8 @@ public class IcSocialityPanelManage : MonoBehaviour
                         CG_CmdPacket netPacket = pNet.BeginWrite();
                         if (netPacket != null)
                         {
-                            netPacket.WriteShort((short)CmdDefine.c2l_friend_command);
-                            netPacket.WriteByte((sbyte)CmdDefine.FRIEND_SELECT_FRIEND);
+                            netPacket.WriteShort(CmdDefine.c2l_friend_command);
+                            netPacket.WriteByte(CmdDefine.FRIEND_SELECT_FRIEND);
                             
                             if (pNet.Send(netPacket))
                             {
@@ -646,8 +646,8 @@ public class IcSocialityPanelManage : MonoBehaviour
             CG_CmdPacket netPacket = pNet.BeginWrite();
             if (netPacket != null)
             {
-                netPacket.WriteShort((short)CmdDefine.c2l_friend_command);
-                netPacket.WriteByte((sbyte)CmdDefine.FRIEND_SELECT_FRIEND_LIST);
+                netPacket.WriteShort(CmdDefine.c2l_friend_command);
+                netPacket.WriteByte(CmdDefine.FRIEND_SELECT_FRIEND_LIST);
                 netPacket.WriteString(name);
                 if (pNet.Send(netPacket))
                 {
@@ -1149,8 +1149,8 @@ public class IcSocialityPanelManage : MonoBehaviour
 			CG_CmdPacket netPacket = pNet.BeginWrite();
 			if (netPacket != null)
 			{
-				netPacket.WriteShort((short)CmdDefine.c2l_friend_command);
-				netPacket.WriteByte((sbyte)CmdDefine.FRIEND_GOTO);
+				netPacket.WriteShort(CmdDefine.c2l_friend_command);
+				netPacket.WriteByte(CmdDefine.FRIEND_GOTO);
 				netPacket.WriteInt(m_pNowFriend.m_iDataId);
 				pNet.Send(netPacket);
 			}
@@ -1211,8 +1211,8 @@ public class IcSocialityPanelManage : MonoBehaviour
 			CG_CmdPacket netPacket = pNet.BeginWrite();
 			if (netPacket != null)
 			{
-				netPacket.WriteShort((short)CmdDefine.c2l_friend_command);
-				netPacket.WriteByte((sbyte)CmdDefine.FRIEND_SUMMER);
+				netPacket.WriteShort(CmdDefine.c2l_friend_command);
+				netPacket.WriteByte(CmdDefine.FRIEND_SUMMER);
 				netPacket.WriteInt(m_pNowFriend.m_iDataId);
 				pNet.Send(netPacket);
 			}
@@ -1315,7 +1315,7 @@ public class IcSocialityPanelManage : MonoBehaviour
 		IcFriendData addFriend = CGameWorld.GetSocialityData().FindFriend(m_pNowFriend.m_iDataId);
 		// Someone already in the player's own blacklist gets a message instead of a second
 		// request.
-		if (addFriend != null && addFriend.m_iState == (int)CmdDefine.FRIEND_BLACK)//2表示，你已经把他加入到黑名单
+		if (addFriend != null && addFriend.m_iState == CmdDefine.FRIEND_BLACK)//2表示，你已经把他加入到黑名单
 		{
 			IcMessageQueue.PushMessage(Language.Get("Text_DuiFangAlreadyInYourNameList"));
 			return;
@@ -1455,8 +1455,8 @@ public class IcSocialityPanelManage : MonoBehaviour
 			CG_CmdPacket netPacket = pNet.BeginWrite();
 			if (netPacket != null)
 			{
-				netPacket.WriteShort((short)CmdDefine.c2l_friend_command);
-				netPacket.WriteByte((sbyte)CmdDefine.FRIEND_CMD_UPDATE_HEART);
+				netPacket.WriteShort(CmdDefine.c2l_friend_command);
+				netPacket.WriteByte(CmdDefine.FRIEND_CMD_UPDATE_HEART);
 				netPacket.WriteInt(m_pNowFriend.m_iDataId);
 				// The count is sent as one byte, which holds 100 at most.
 				netPacket.WriteByte((byte)m_iBuyCishu);

@@ -1004,7 +1004,7 @@ public class IcStatement
 
                     int attrState = (int)parameter[1];
                     bool value = (bool)parameter[2];
-                    sourceRole.SetStateAttr((long)attrState, value);
+                    sourceRole.SetStateAttr(attrState, value);
 
                     break;
                 }

@@ -217,7 +217,7 @@ public class IcSystemConfigUI : MonoBehaviour {
                 break;
         }
         // 周围玩家数量
-        eSurroundCount eSur = (eSurroundCount)IcSystemConfig.surround;
+        eSurroundCount eSur = IcSystemConfig.surround;
         switch(eSur)
         {
             case eSurroundCount.Low:    // 5

@@ -187,18 +187,18 @@ public class IcTask
         }
         for (int i = 0; i < 1; i++)
         {
-            this.m_iKillNum[i] = (int)pPacket.ReadShort();
+            this.m_iKillNum[i] = pPacket.ReadShort();
         }
         if (this.m_id > 800)
         {
             for (int i = 0; i < 1; i++)
             {
-                this.m_iKillType[i] = (int)pPacket.ReadShort();
-                this.m_iKillCount[i] = (int)pPacket.ReadShort();
-                this.m_iItemType[i] = (int)pPacket.ReadShort();
-                this.m_iItemCount[i] = (int)pPacket.ReadShort();
+                this.m_iKillType[i] = pPacket.ReadShort();
+                this.m_iKillCount[i] = pPacket.ReadShort();
+                this.m_iItemType[i] = pPacket.ReadShort();
+                this.m_iItemCount[i] = pPacket.ReadShort();
             }
-            this.m_iMapIdXY = (int)pPacket.ReadInt();
+            this.m_iMapIdXY = pPacket.ReadInt();
         }
         return true;
     }
@@ -245,7 +245,7 @@ public class IcTask
             {
                 if (this.m_iKillType[i] > 0)
                 {
-                    IcRoleInfo icRoleInfo = CGameWorld.GetRoleManager().FindCreatureTP((int)this.m_iKillType[i]);
+                    IcRoleInfo icRoleInfo = CGameWorld.GetRoleManager().FindCreatureTP(this.m_iKillType[i]);
                     if (icRoleInfo != null)
                     {
                         if (icRoleInfo.IsNpcDoType(8192))
@@ -357,7 +357,7 @@ public class IcTask
         {
             return false;
         }
-        int num = (int)(CGameWorld.MainRole().GetAttr(24) - 1);
+        int num = CGameWorld.MainRole().GetAttr(24) - 1;
         if (num < 0 || num >= 2)
         {
             num = 0;
@@ -426,7 +426,7 @@ public class IcTask
                 int num3 = this.m_iItemType[j];
                 if (num3 > 0)
                 {
-                    int iCount = (int)this.m_iItemCount[j];
+                    int iCount = this.m_iItemCount[j];
                     if (!itemContainer.CountMax(num3, iCount))
                     {
                         return false;
@@ -451,7 +451,7 @@ public class IcTask
             }
             for (int i = 0; i < 1; i++)
             {
-                if (this.m_iItemType[i] == (int)iTypeId)
+                if (this.m_iItemType[i] == iTypeId)
                 {
                     return true;
                 }
@@ -501,14 +501,14 @@ public class IcTask
         if (this.m_id > 800 && this.m_iDayIndex > 0)
         {
             int num2 = this.m_iDayIndex - 1;
-            int doEven = (int)CGameWorld.MainRole().GetDoEven(9, num2);
+            int doEven = CGameWorld.MainRole().GetDoEven(9, num2);
             if (doEven > 1)
             {
                 return num;
             }
         }
         // The per-class award is indexed by the task manager's faction, clamped to 0 or 1.
-        int num3 = (int)CGameWorld.GetTaskManager().iPhyle;
+        int num3 = CGameWorld.GetTaskManager().iPhyle;
         if (num3 < 0 || num3 > 1)
         {
             num3 = 0;

@@ -118,13 +118,13 @@ public class IcTaskDetailPanelManager : MonoBehaviour
         int takeNpcId = pTask.m_iStartNpc[iNewLand];
         int finishNpcId = pTask.m_iOverNpc[iNewLand];
 
-        IcRoleInfo tbTaskNpc = CGameWorld.GetRoleManager().FindCreatureTP(takeNpcId) as IcRoleInfo;
+        IcRoleInfo tbTaskNpc = CGameWorld.GetRoleManager().FindCreatureTP(takeNpcId);
         if (tbTaskNpc != null)
         {
             TaskTakeNpc = string.Format(Language.Get("Text_TaskDetail_1"), tbTaskNpc.GetName());
         }
      
-        tbTaskNpc = CGameWorld.GetRoleManager().FindCreatureTP(finishNpcId) as IcRoleInfo;
+        tbTaskNpc = CGameWorld.GetRoleManager().FindCreatureTP(finishNpcId);
         if (tbTaskNpc != null)
         {
             TaskFinishNpc = string.Format(Language.Get("Text_TaskDetail_2"), tbTaskNpc.GetName());

@@ -541,7 +541,7 @@ public class IcTaskDialogUi : MonoBehaviour {
 			{
 				if(!CGameWorld.GetTaskManager().IsFinishGuanTask(0))
 				{
-					int iBeforeTask = (int)(CGameWorld.GetTaskManager().m_iTaskGuan[0]);
+					int iBeforeTask = CGameWorld.GetTaskManager().m_iTaskGuan[0];
 					IcTask pBeforeTask = CGameWorld.GetTaskManager().FindTask(iBeforeTask);
 					string szTip = null;
 					if(pBeforeTask != null){
@@ -553,7 +553,7 @@ public class IcTaskDialogUi : MonoBehaviour {
 
 				if(!CGameWorld.GetTaskManager().IsFinishGuanTask(1))
 				{
-					int iBeforeTask = (int)(CGameWorld.GetTaskManager().m_iTaskGuan[1]);
+					int iBeforeTask = CGameWorld.GetTaskManager().m_iTaskGuan[1];
 					IcTask pBeforeTask = CGameWorld.GetTaskManager().FindTask(iBeforeTask);
 					string szTip = null;
 					if(pBeforeTask != null){
@@ -567,7 +567,7 @@ public class IcTaskDialogUi : MonoBehaviour {
 				{
 					if(!CGameWorld.GetTaskManager().IsFinishGuanTask(2))
 					{
-						int iBeforeTask = (int)(CGameWorld.GetTaskManager().m_iTaskGuan[2]);
+						int iBeforeTask = CGameWorld.GetTaskManager().m_iTaskGuan[2];
 						IcTask pBeforeTask = CGameWorld.GetTaskManager().FindTask(iBeforeTask);
 						string szTip = null;
 						if(pBeforeTask != null){

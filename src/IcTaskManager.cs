@@ -900,7 +900,7 @@ public class IcTaskManager
             // An invalid id leaves its slot untouched and reads no info for it. The server must
             // send no info block after such an id.
             short taskId = pPacket.ReadShort();
-            if (!IsValidTask((int)taskId))
+            if (!IsValidTask(taskId))
             {
                 continue;
             }
@@ -1044,7 +1044,7 @@ public class IcTaskManager
         {
             return false;
         }
-        FinishTask((int)iTaskId);
+        FinishTask(iTaskId);
         UpdateTaskLinks();
         CGameWorld.GetUIManager().GetNpcTaskManage().UpdateTaskFinishState(iTaskId);
         IcTask pTask = m_allTasks[iTaskId];

@@ -23,7 +23,7 @@ public class IcTaskSelectPanelManager : MonoBehaviour
             // Accept sends an NPC click for the selected NPC to the map server; nothing is sent if
             // no NPC is selected, and the window stays open.
             CG_CmdPacket packet = CGameWorld.GetApp().MapNet.BeginWrite();
-            packet.WriteShort((short)CmdDefine.c2r_run_script);
+            packet.WriteShort(CmdDefine.c2r_run_script);
             packet.WriteByte((sbyte)NPC_CMD.NPC_CLICK);
             packet.WriteInt((int)npc.m_iId);
             CGameWorld.GetApp().MapNet.Send(packet);

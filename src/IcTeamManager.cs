@@ -317,7 +317,7 @@ public class IcTeamManager
             CG_CmdPacket cmd = pNet.BeginWrite();
             // Same message and layout as the accept path; sub-command 4 refuses where 3 accepts.
             cmd.WriteShort(1105);
-            cmd.WriteByte((sbyte)3);
+            cmd.WriteByte(3);
             cmd.WriteInt((int)args[0]);
             pNet.Send(cmd);
         }
@@ -337,7 +337,7 @@ public class IcTeamManager
         {
             CG_CmdPacket cmd = pNet.BeginWrite();
             cmd.WriteShort(1105);
-            cmd.WriteByte((sbyte)4);
+            cmd.WriteByte(4);
             cmd.WriteInt((int)args[0]);
             pNet.Send(cmd);
         }

@@ -350,7 +350,7 @@ public class IcTeamNewPanel : MonoBehaviour
 				
 				if(pRole != null)
 				{
-					IcTeamInfoText pText = Instantiate(m_pInfoText) as IcTeamInfoText;
+					IcTeamInfoText pText = Instantiate(m_pInfoText);
 					
 					if(pText != null)
 					{
@@ -475,7 +475,7 @@ public class IcTeamNewPanel : MonoBehaviour
 			{
 				if(pRole.GetPlayerType() == ERoleType.EROLE_PLAYER) //是玩家
 				{
-					IcTeamInfoText pInfo = Instantiate(m_pInfoText) as IcTeamInfoText;
+					IcTeamInfoText pInfo = Instantiate(m_pInfoText);
 
 					if(pInfo != null)
 					{

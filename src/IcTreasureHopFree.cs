@@ -499,7 +499,7 @@ public class IcTreasureHopFree : MonoBehaviour
 	GameObject AddIcon(Transform paren)
 	{
 		GameObject itemslot = IcCommonUIManager.Instance.GetAsyncPrefabs ("ui/window/backpackpanel/itemSlot.prefab");
-		GameObject slot = Instantiate(itemslot) as GameObject;
+		GameObject slot = Instantiate(itemslot);
 		slot.transform.parent = paren.transform;
 		slot.transform.localScale = Vector3.one;
 		slot.transform.localPosition = Vector3.zero;
@@ -541,9 +541,9 @@ public class IcTreasureHopFree : MonoBehaviour
 		CG_CmdPacket packet = Net.BeginWrite();
 		if(packet != null)
 		{
-			packet.WriteShort((short)1006);							//1006
-			packet.WriteByte((sbyte)37);							//37
-			packet.WriteInt((int)0);
+			packet.WriteShort(1006);							//1006
+			packet.WriteByte(37);							//37
+			packet.WriteInt(0);
 			// A filled slot writes a four-byte object id and an empty one writes a two-byte zero,
 			// so the packet length depends on the slots.
 			for (int i = 0; i < MAX_CRYSTAL_NUM; i++)
@@ -551,7 +551,7 @@ public class IcTreasureHopFree : MonoBehaviour
 				if(m_ioIdList[i] != null)
 					packet.WriteInt((int)m_ioIdList[i].m_oId);//填写objid
 				else
-					packet.WriteShort((short)0);
+					packet.WriteShort(0);
 			}
 			// The level byte is read from the first slot, which the combine button requires to be
 			// filled.

@@ -683,7 +683,7 @@ public class IcUIDataManager
             Material material = new Material(shader);
             material.CopyPropertiesFromMaterial(atlas.spriteMaterial);
             material.shader = shader;
-            retAtlas = GameObject.Instantiate(atlas) as UIAtlas;
+            retAtlas = GameObject.Instantiate(atlas);
             retAtlas.spriteMaterial = material;
             retAtlas.name = atlas.name + "(gray)";
         }
@@ -703,7 +703,7 @@ public class IcUIDataManager
             Material material = new Material(shader);
             material.CopyPropertiesFromMaterial(font.material);
             material.shader = shader;
-            retFont = GameObject.Instantiate(font) as UIFont;
+            retFont = GameObject.Instantiate(font);
             retFont.material = material;
             retFont.name = font.name + "(gray)";
         }
@@ -724,7 +724,7 @@ public class IcUIDataManager
             Material material = new Material(shader);
             material.CopyPropertiesFromMaterial(atlas.spriteMaterial);
             material.shader = shader;
-            retAtlas = GameObject.Instantiate(atlas) as UIAtlas;
+            retAtlas = GameObject.Instantiate(atlas);
             retAtlas.spriteMaterial = material;
             retAtlas.name = "gray";
         }
@@ -1322,7 +1322,7 @@ public class IcUIDataManager
         for (int i = 0; i < s.Length; i++)
         {
 
-            if ((int)s[i] == 63)
+            if (s[i] == 63)
             {
                 tempLen += 2;
             }

@@ -732,7 +732,7 @@ public class IcUIManager : MonoBehaviour
     {
         try
         {
-            PlayerPrefs.SetInt("gameTerms", (int)1);
+            PlayerPrefs.SetInt("gameTerms", 1);
         }
         catch (Exception ex)
         {
@@ -745,7 +745,7 @@ public class IcUIManager : MonoBehaviour
         try
         {
             int iResult =  (int)CGameWorld.GetSDKManager().m_eSDKType;
-            PlayerPrefs.SetInt("KO_SDK_TYPE", (int)iResult);
+            PlayerPrefs.SetInt("KO_SDK_TYPE", iResult);
         }
         catch (Exception ex)
         {
@@ -759,7 +759,7 @@ public class IcUIManager : MonoBehaviour
         try
         {
             int iResult = (int)CGameWorld.GetSDKManager().m_eSDKType;
-            PlayerPrefs.SetInt("KO_SDK_SUCCESS", (int)iResult);
+            PlayerPrefs.SetInt("KO_SDK_SUCCESS", iResult);
         }
         catch (Exception ex)
         {
@@ -978,7 +978,7 @@ public class IcUIManager : MonoBehaviour
     {
         if (m_damageTemp && m_damageNode)
         {
-            GameObject item = GameObject.Instantiate(m_damageTemp) as GameObject;
+            GameObject item = GameObject.Instantiate(m_damageTemp);
             if (item && m_damageNode)
             {
                 IcUISpriteList list = item.GetComponent<IcUISpriteList>();

@@ -285,7 +285,7 @@ public class IcUiShowBossTasK : MonoBehaviour
             {
                 iChaScale = 0;
             }
-            m_iNowFloat = (float)iChaScale / (float)iTotalScale;
+            m_iNowFloat = iChaScale / (float)iTotalScale;
         }
         // Resetting the timer restarts the fill animation from 0 on each click.
         ifloat = 0;

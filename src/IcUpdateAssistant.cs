@@ -114,7 +114,7 @@ public class IcUpdateAssistant : MonoBehaviour
 			}
 			
 			if (totalBytes != 0) {
-				percent =  ((float)downloadedBytes)/((float) totalBytes);
+				percent =  downloadedBytes/((float) totalBytes);
 			} else {
 				downLoadedNum = 0;
 				totalNum = 1;

@@ -232,7 +232,7 @@ public class IcVIPprivilege : MonoBehaviour
             if (pCmd != null)
             {
                 pCmd.WriteShort(1009);
-                pCmd.WriteByte((sbyte)56);
+                pCmd.WriteByte(56);
                 // The page number is sent as a signed byte, which holds levels up to 127.
                 pCmd.WriteByte((sbyte)this.pagination);
             }
@@ -272,7 +272,7 @@ public class IcVIPprivilege : MonoBehaviour
     {
         // Needs the slot prefab fetched in Start; the copy is reset to unit scale and zero offset
         // under the grid.
-        GameObject go = (GameObject)UnityEngine.Object.Instantiate(this.m_objicon);
+        GameObject go = UnityEngine.Object.Instantiate(this.m_objicon);
         go.transform.parent = paren.transform;
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = Vector3.zero;

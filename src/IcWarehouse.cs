@@ -152,7 +152,7 @@ public class IcWarehouse : MonoBehaviour
             if (pCmd != null)
             {
                 pCmd.WriteShort(1006);
-                pCmd.WriteByte((sbyte)1);
+                pCmd.WriteByte(1);
                 pCmd.WriteInt((int)tiem.m_oId);
                 IcRole role = CGameWorld.GetRoleManager().GetTypeRole(m_npcId);
                 // With no NPC role found, nothing is sent and the packet already begun is left

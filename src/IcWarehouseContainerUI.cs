@@ -544,7 +544,7 @@ public class IcWarehouseContainerUI : MonoBehaviour
                 continue;
 
             // The comparison is by reference, so only the very same object instance matches.
-            if ((object)icSlot.ServedObj == (object)cis)
+            if (icSlot.ServedObj == cis)
             {
                 go = m_allContainerSlots[i].gameObject;
 

@@ -716,7 +716,7 @@ public class IcWelfare : MonoBehaviour
 
         GameObject AddIcon(Transform paren, GameObject obj)
         {
-            GameObject icon = Instantiate(obj) as GameObject;
+            GameObject icon = Instantiate(obj);
             icon.transform.parent = paren.transform;
             icon.transform.localScale = Vector3.one;
             icon.transform.localPosition = Vector3.zero;

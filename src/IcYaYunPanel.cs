@@ -53,7 +53,7 @@ public class IcYaYunPanel : MonoBehaviour
 
         SetAllCanyuPeople();
 
-        ((UILabel)(this.transform.FindChild("daojishi/lab").GetComponent<UILabel>())).text = Language.Get("Tips_Yayun_7");
+        this.transform.FindChild("daojishi/lab").GetComponent<UILabel>().text = Language.Get("Tips_Yayun_7");
         m_queding.GetComponent<UILabel>().text = Language.Get("OK");
         m_quxiao.GetComponent<UILabel>().text = Language.Get("Cancel");
 
@@ -223,7 +223,7 @@ public class IcYaYunPanel : MonoBehaviour
             {
                 CG_CmdPacket cmd = m_LoginNet.BeginWrite();
                 cmd.WriteShort(1091);
-                cmd.WriteByte((sbyte)104);
+                cmd.WriteByte(104);
                 m_LoginNet.Send(cmd);
             }
         }
@@ -271,7 +271,7 @@ public class IcYaYunPanel : MonoBehaviour
             // Same command 1091 as sign-up, with subcode 107 instead of 104.
             CG_CmdPacket cmd = m_LoginNet.BeginWrite();
             cmd.WriteShort(1091);
-            cmd.WriteByte((sbyte)107);
+            cmd.WriteByte(107);
             m_LoginNet.Send(cmd);
         }
 

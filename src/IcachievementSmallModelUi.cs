@@ -52,7 +52,7 @@ public class IcachievementSmallModelUi : MonoBehaviour
 
         ShowNewObj(false);
         // Stage index n maps to bit 1<<n. Example: index 3 gives 8, which is reported as seen.
-        int finishnums = (int)(System.Math.Pow(2d, (double)m_index));
+        int finishnums = (int)(System.Math.Pow(2d, m_index));
         CGameWorld.GetHuoYueData().GetOldToNew(m_pdate.m_iCountId, finishnums);
     }
 
@@ -242,7 +242,7 @@ public class IcachievementSmallModelUi : MonoBehaviour
         m_FinishedOrNotSpr.gameObject.SetActive(false);
         ShowNewObj(false);
 
-        int finishnums = (int)(System.Math.Pow(2d, (double)m_index));
+        int finishnums = (int)(System.Math.Pow(2d, m_index));
 
         int id = m_pdate.m_iCountId;
 

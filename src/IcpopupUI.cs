@@ -102,7 +102,7 @@ public class IcpopupUI : MonoBehaviour {
     GameObject AddIcon(Transform paren)
     {
         GameObject pIconTemp = IcCommonUIManager.Instance.GetAsyncPrefabs("ui/window/backpackpanel/itemSlot.prefab");
-        GameObject pIcon = Instantiate(pIconTemp) as GameObject;
+        GameObject pIcon = Instantiate(pIconTemp);
         pIcon.transform.parent = paren.transform;
         pIcon.transform.localScale = Vector3.one;
         pIcon.transform.localPosition = Vector3.zero;

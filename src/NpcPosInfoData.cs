@@ -64,7 +64,7 @@ public class NpcPosInfoData
             roleList = new List<NPCPOSINFO>();
         }
         roleList.Clear();
-        iPhyle = (int)(CGameWorld.MainRole().GetAttr(24) - 1);
+        iPhyle = CGameWorld.MainRole().GetAttr(24) - 1;
         if (iPhyle < 0 || iPhyle > 1)
         {
             iPhyle = 0;

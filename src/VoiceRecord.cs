@@ -463,7 +463,7 @@ public class VoiceRecord : MonoBehaviour
 
                         //copying to voice directory
 
-                        System.IO.FileInfo fi = new System.IO.FileInfo((string)json["tempFile"].ToString());
+                        System.IO.FileInfo fi = new System.IO.FileInfo(json["tempFile"].ToString());
                         string soundsPath = getSoundsPath();
                         // The recording is kept under the server's name so later playback finds it
                         // in the cache; the temporary file is deleted either way.

@@ -414,8 +414,8 @@ public class IcItemStrengthen : MonoBehaviour
             {
                 // Packet layout is a short command, a byte sub-command, the item object id and the
                 // role id, in that order.
-                sendpacket.WriteShort((short)1006);
-                sendpacket.WriteByte((sbyte)30);
+                sendpacket.WriteShort(1006);
+                sendpacket.WriteByte(30);
                 sendpacket.WriteInt((int)m_cobj.m_oId);
                 sendpacket.WriteInt(m_iroleid);
                 if (net.Send(sendpacket))

@@ -20,7 +20,7 @@ public class stGetAward
 		// The count is a signed byte, so a negative count skips the loop.
 		sbyte b = pPacket.ReadSByte();
 		int i = 0;
-		while (i < (int)b)
+		while (i < b)
 		{
 			short key = pPacket.ReadShort();
 			short value = pPacket.ReadShort();
@@ -29,7 +29,7 @@ public class stGetAward
 			i++;
 		}
 		b = pPacket.ReadSByte();
-		for (i = 0; i < (int)b; i++)
+		for (i = 0; i < b; i++)
 		{
 			EAwardType eawardType = (EAwardType)pPacket.ReadSByte();
 			// eAT_Begin entries carry no int payload. Reading one here would misalign every later
@@ -56,7 +56,7 @@ public class stGetAward
 		}
 		foreach (KeyValuePair<short, short> keyValuePair2 in this.m_oItems)
 		{
-			CItemManager.AppendStringBuilder(sb, (int)keyValuePair2.Key, (int)keyValuePair2.Value);
+			CItemManager.AppendStringBuilder(sb, keyValuePair2.Key, keyValuePair2.Value);
 		}
 	}
 

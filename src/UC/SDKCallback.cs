@@ -369,7 +369,7 @@ public class SDKCallback : MonoBehaviour
     IEnumerator BangDingAtor(string userId, string userName)
     {
         yield return null;
-        CGameWorld.GetUIDataManager().BangDingGuest((string)userId, (string)userName, EInterfaceUserBand_DoType.DoType_RoleList_Set);
+        CGameWorld.GetUIDataManager().BangDingGuest(userId, userName, EInterfaceUserBand_DoType.DoType_RoleList_Set);
     }
 
     #region 分享系统
@@ -1026,7 +1026,7 @@ namespace UC
             string signString = string.Empty;
             if (null != data)
             {
-                System.Collections.IDictionaryEnumerator enumerator = (System.Collections.IDictionaryEnumerator)data.GetEnumerator();
+                System.Collections.IDictionaryEnumerator enumerator = data.GetEnumerator();
                 while (enumerator.MoveNext())
                 {
                     signString = signString + enumerator.Entry.Key + "=" + enumerator.Entry.Value;
@@ -1059,7 +1059,7 @@ namespace UC
             }
 
             System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
-            byte[] data = (byte[])null;
+            byte[] data = null;
             System.Net.HttpWebRequest request = null;
             try
             {
@@ -1075,12 +1075,12 @@ namespace UC
             request.Timeout = 1000 * UCConfig.getResponseTimeOut();
             if (body == null)
             {
-                request.ContentLength = (long)0;
+                request.ContentLength = 0;
             }
             else
             {
                 data = encoding.GetBytes(body);
-                request.ContentLength = (long)data.Length;
+                request.ContentLength = data.Length;
             }
             System.Net.HttpWebResponse response = null;
             try
