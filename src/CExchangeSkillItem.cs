@@ -174,7 +174,7 @@ public class CExchangeSkillItem : MonoBehaviour
             CG_CmdPacket oPak = oNet.BeginWrite();
             if (oPak != null)
             {
-                oPak.WriteShort(1016);
+                oPak.WriteShort(CmdDefine.c2r_shop_item);
                 oPak.WriteInt(0);
                 oPak.WriteByte(17);
                 oPak.WriteByte((byte)Min);

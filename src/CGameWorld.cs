@@ -958,7 +958,7 @@ public class CGameWorld : MonoBehaviour {
             CG_CmdPacket packet = pLoginNet.BeginWrite();
             if (null != packet)
             {
-                packet.WriteShort(1102);    // look rank
+                packet.WriteShort(CmdDefine.c2l_even);    // look rank
                 packet.WriteByte(106);      // rank dialog
                 packet.WriteByte((sbyte)iIndex);
                 pLoginNet.Send(packet);
@@ -1102,7 +1102,7 @@ public class CGameWorld : MonoBehaviour {
         ResetGameWorld();
 
         CG_CmdPacket packet = GetApp().MapNet.BeginWrite();
-        packet.WriteShort(1021);    // ClientReqGameOp
+        packet.WriteShort(CmdDefine.c2r_leave_game);    // ClientReqGameOp
         packet.WriteByte(1);        // quit game
         GetApp().MapNet.Send(packet);
         GetApp().LoginNet.OnClose(false); //关闭登录服务器
@@ -1113,7 +1113,7 @@ public class CGameWorld : MonoBehaviour {
         ResetGameWorld();
 
         CG_CmdPacket packet = GetApp().MapNet.BeginWrite();
-        packet.WriteShort(1021);    // ClientReqGameOp
+        packet.WriteShort(CmdDefine.c2r_leave_game);    // ClientReqGameOp
         packet.WriteByte(3);        // login game
         GetApp().MapNet.Send(packet);
         GetApp().LoginNet.OnClose(false); //关闭登录服务器
@@ -1126,7 +1126,7 @@ public class CGameWorld : MonoBehaviour {
         ResetGameWorld();
 
         CG_CmdPacket packet = GetApp().MapNet.BeginWrite();
-        packet.WriteShort(1021);    // ClientReqGameOp
+        packet.WriteShort(CmdDefine.c2r_leave_game);    // ClientReqGameOp
         packet.WriteByte(2);        // login select controller
         GetApp().MapNet.Send(packet);
     }

@@ -1447,7 +1447,7 @@ public class CItemManager
             CG_CmdPacket pPacket = pNet.BeginWrite();
             if (pPacket != null)
             {
-                pPacket.WriteShort(1016);
+                pPacket.WriteShort(CmdDefine.c2r_shop_item);
                 pPacket.WriteInt(0);
                 pPacket.WriteByte(23);
                 pNet.Send(pPacket);
@@ -1498,7 +1498,7 @@ public class CItemManager
             CG_CmdPacket pPacket = pNet.BeginWrite();
             if (pPacket != null)
             {
-                pPacket.WriteShort(1016);
+                pPacket.WriteShort(CmdDefine.c2r_shop_item);
                 pPacket.WriteInt(0);
                 pPacket.WriteByte(9);
                 pPacket.WriteShort((short)pData.m_iItemId);
@@ -1678,7 +1678,7 @@ public class CItemManager
             CG_CmdPacket pPacket = pNet.BeginWrite();
             if (pPacket != null)
             {
-                pPacket.WriteShort(1040);
+                pPacket.WriteShort(CmdDefine.c2r_comp_item);
                 pPacket.WriteByte(14);
                 pPacket.WriteInt(iOid);
                 pNet.Send(pPacket);
@@ -1697,7 +1697,7 @@ public class CItemManager
                 CG_CmdPacket pPacket = pNet.BeginWrite();
                 if (pPacket != null)
                 {
-                    pPacket.WriteShort(1040);
+                    pPacket.WriteShort(CmdDefine.c2r_comp_item);
                     pPacket.WriteByte(13);
                     pPacket.WriteInt(iOid);
                     pNet.Send(pPacket);
@@ -2926,7 +2926,7 @@ public class CItemManager
             CG_CmdPacket pPacket = pNet.BeginWrite();
             if (pPacket != null)
             {
-                pPacket.WriteShort(1030);
+                pPacket.WriteShort(CmdDefine.c2r_even);
                 pPacket.WriteByte(92);
                 pPacket.WriteByte(2);
                 pPacket.WriteInt(iNpcId);
@@ -2947,7 +2947,7 @@ public class CItemManager
             CG_CmdPacket pPacket = pNet.BeginWrite();
             if (pPacket != null)
             {
-                pPacket.WriteShort(1030);
+                pPacket.WriteShort(CmdDefine.c2r_even);
                 pPacket.WriteByte(92);
                 pPacket.WriteByte(3);
                 pPacket.WriteInt(iNpcId);
@@ -2972,7 +2972,7 @@ public class CItemManager
             CG_CmdPacket pPacket = pNet.BeginWrite();
             if (pPacket != null)
             {
-                pPacket.WriteShort(1030);
+                pPacket.WriteShort(CmdDefine.c2r_even);
                 pPacket.WriteByte(92);
                 pPacket.WriteByte(4);
                 pPacket.WriteInt(iNpcId);

@@ -7,14 +7,14 @@ public class CLoginNet : CNet
     public void RegisterCmdFunction()
     {
         BindCmd(1001, new NETCMD_FUN(CNetReceiver.net_r2c_login_chat));
-        BindCmd(1100, new NETCMD_FUN(CNetReceiver.net_l2c_login_server));
-        BindCmd(1104, new NETCMD_FUN(CNetReceiver.net_l2c_friend_command));
-        BindCmd(999, new NETCMD_FUN(CNetReceiver.net_l2c_chat));
-        BindCmd(2024, new NETCMD_FUN(CNetReceiver.net_l2c_team));
-        BindCmd(2004, new NETCMD_FUN(CNetReceiver.net_l2c_even));
-        BindCmd(1103, new NETCMD_FUN(CNetReceiver.net_l2c_guild_command));
-        BindCmd(977, new NETCMD_FUN(CNetReceiver.net_l2c_new_2_even));
-        BindCmd(5012, new NETCMD_FUN(CNetReceiver.net_db2a_guildpkserver));
+        BindCmd(CmdDefine.l2c_login_server, new NETCMD_FUN(CNetReceiver.net_l2c_login_server));
+        BindCmd(CmdDefine.l2c_friend_command, new NETCMD_FUN(CNetReceiver.net_l2c_friend_command));
+        BindCmd(CmdDefine.l2c_chat, new NETCMD_FUN(CNetReceiver.net_l2c_chat));
+        BindCmd(CmdDefine.l2c_team, new NETCMD_FUN(CNetReceiver.net_l2c_team));
+        BindCmd(CmdDefine.l2c_even, new NETCMD_FUN(CNetReceiver.net_l2c_even));
+        BindCmd(CmdDefine.l2c_guild_command, new NETCMD_FUN(CNetReceiver.net_l2c_guild_command));
+        BindCmd(CmdDefine.l2c_new_2_even, new NETCMD_FUN(CNetReceiver.net_l2c_new_2_even));
+        BindCmd(CmdDefine.db2a_guildpkserver, new NETCMD_FUN(CNetReceiver.net_db2a_guildpkserver));
     }
 
     public override void Login(string strUsername, string strPassword, sbyte iStyle = 1)

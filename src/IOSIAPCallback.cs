@@ -55,7 +55,7 @@ public class IOSIAPCallback : MonoBehaviour
         if (ntwork != null)
         {
             CG_CmdPacket cmd = ntwork.BeginWrite();
-            cmd.WriteShort(1030);
+            cmd.WriteShort(CmdDefine.c2r_even);
             // Code 102 marks an iOS receipt; id and content go as raw strings followed by the
             // bundle id.
             cmd.WriteByte(102);

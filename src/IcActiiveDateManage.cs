@@ -1219,7 +1219,7 @@ public class IcActiiveDateManage
                 // Packet layout: a short of value 1112, a byte of value 81, then the feature-event
                 // id written as a 16-bit value. Ids above the Int16 range wrap around. Returns
                 // false when there is no connection or packet.
-                pkPacket.WriteShort(1112);
+                pkPacket.WriteShort(CmdDefine.c2r_dungeon);
                 pkPacket.WriteByte(81);
                 pkPacket.WriteShort((Int16)TeSeid);       //发送活动ID
                 pkNet.Send(pkPacket);

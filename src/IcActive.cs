@@ -124,7 +124,7 @@ public class IcActive : MonoBehaviour
       if (pPacket != null)
       {
         // Packet layout is command 1109, sub-type 6, then the activity index as a short.
-        pPacket.WriteShort(1109);
+        pPacket.WriteShort(CmdDefine.c2r_chengjiu);
         pPacket.WriteByte(6);
         pPacket.WriteShort((short)m_data.m_iIndex);
       }

@@ -378,7 +378,7 @@ public class IcActivePlane : MonoBehaviour
 					CG_CmdPacket pPacket = pNet.BeginWrite();
 					if (pPacket != null)
 					{
-						pPacket.WriteShort(1009);
+						pPacket.WriteShort(CmdDefine.c2r_run_script);
 						pPacket.WriteByte(2);
 						pPacket.WriteInt(0);
 						pPacket.WriteShort((short)m_pdata.m_iSetnpcId);

@@ -260,7 +260,7 @@ public class IcActivityYZShopItemUI : MonoBehaviour
 			CG_CmdPacket cPacket = cConnection.BeginWrite();
             if (null != cPacket)
             {
-                cPacket.WriteShort(1030);
+                cPacket.WriteShort(CmdDefine.c2r_even);
                 cPacket.WriteByte(-71);
 				cPacket.WriteShort((short)m_heishiType);
 				cPacket.WriteByte(m_index);

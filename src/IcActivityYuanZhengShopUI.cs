@@ -355,7 +355,7 @@ public class IcActivityYuanZhengShopUI : MonoBehaviour
 
             if (cPacket != null)
             {
-                cPacket.WriteShort(1030);
+                cPacket.WriteShort(CmdDefine.c2r_even);
                 cPacket.WriteByte(-70);
                 cPacket.WriteShort((short)m_heishiType);
                 
@@ -376,7 +376,7 @@ public class IcActivityYuanZhengShopUI : MonoBehaviour
 
             if (cPacket != null)
             {
-                cPacket.WriteShort(1030);
+                cPacket.WriteShort(CmdDefine.c2r_even);
                 cPacket.WriteByte(-72);
                 cPacket.WriteShort((short)m_heishiType);
                 cPacket.WriteByte((byte)type);

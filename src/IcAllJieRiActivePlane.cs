@@ -230,7 +230,7 @@ public class IcAllJieRiActivePlane : MonoBehaviour
                 CG_CmdPacket packet = pNet.BeginWrite();
                 if (packet != null)
                 {
-                    packet.WriteShort(1009);
+                    packet.WriteShort(CmdDefine.c2r_run_script);
                     packet.WriteByte(2);
                     packet.WriteInt(0);
                     packet.WriteShort((short)m_pdata.m_iGetnpcId[1]);

@@ -407,7 +407,7 @@ public class IcCaiquanActive : MonoBehaviour
                 // Packet layout: command short, sub-type byte, NPC role id cast to int, then the
                 // payment mode (1 is normal, 2 is diamonds). The server must read the fields in
                 // this order.
-                sendpacket.WriteShort(1009);//命令号                          
+                sendpacket.WriteShort(CmdDefine.c2r_run_script);//命令号                          
                 sendpacket.WriteByte(2);
                 sendpacket.WriteInt((int)iRoleId);
                 //判断是不是用元宝开始

@@ -269,7 +269,7 @@ public class IcCastXiShouUI : MonoBehaviour
 				{
 					// The field order is command short, sub-byte, main id, equip owner, absorbed
 					// id, material id. It must match what the server reads.
-					packet.WriteShort(1006);
+					packet.WriteShort(CmdDefine.c2r_do_item);
 					packet.WriteByte(38);
 					packet.WriteInt((int)mainObj.m_oId);
 					packet.WriteInt(iEquidIn);
@@ -298,7 +298,7 @@ public class IcCastXiShouUI : MonoBehaviour
 			CG_CmdPacket packet = mapNet.BeginWrite();
 			if (packet != null)
 			{
-				packet.WriteShort(1006);
+				packet.WriteShort(CmdDefine.c2r_do_item);
 				packet.WriteByte(38);
 				packet.WriteInt((int)mainObj.m_oId);
 				packet.WriteInt(mainObj.m_oData.m_iEquidIn);

@@ -663,7 +663,7 @@ public class IcChargePanelManager : MonoBehaviour
 			CG_CmdPacket packet = net.BeginWrite();
 			if(null != packet)
 			{
-				packet.WriteShort(1025);
+				packet.WriteShort(CmdDefine.c2r_lifeskill);
 				packet.WriteByte(-53);
 			}
 			net.Send(packet);

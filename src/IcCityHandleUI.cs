@@ -1276,7 +1276,7 @@ public class IcCityHandleUI : MonoBehaviour
 			if (cG_CmdPacket != null)
 			{
 				// Packet layout: command 1102 as short, sub-type byte 1, then the signal id.
-				cG_CmdPacket.WriteShort(1102);
+				cG_CmdPacket.WriteShort(CmdDefine.c2l_even);
 				cG_CmdPacket.WriteByte(1);
 				cG_CmdPacket.WriteInt(id);
 				loginNet.Send(cG_CmdPacket);

@@ -152,7 +152,7 @@ public class IcCommonUIManager : MonoBehaviour
             return;
         }
         CG_CmdPacket cmd = pNet.BeginWrite();
-        cmd.WriteShort(1112);
+        cmd.WriteShort(CmdDefine.c2r_dungeon);
         cmd.WriteByte	(1);
         pNet.Send(cmd);
     }
@@ -183,7 +183,7 @@ public class IcCommonUIManager : MonoBehaviour
             CG_CmdPacket pPacket = pNet.BeginWrite();
             if (pPacket != null)
             {
-                pPacket.WriteShort(1009);
+                pPacket.WriteShort(CmdDefine.c2r_run_script);
                 pPacket.WriteByte(2);								//传送
                 // The 64-bit role id is cut to int for the packet; the point id is cut to short in
                 // the same way.
@@ -214,7 +214,7 @@ public class IcCommonUIManager : MonoBehaviour
             return;
         }
         CG_CmdPacket cmd = pNet.BeginWrite();
-        cmd.WriteShort(1112);
+        cmd.WriteShort(CmdDefine.c2r_dungeon);
         cmd.WriteByte(1);
         pNet.Send(cmd);
         CGameWorld.MainRole().SetAutoFight(false);
@@ -1469,7 +1469,7 @@ public class IcCommonUIManager : MonoBehaviour
         }
         CNet pNet = CGameWorld.GetApp().MapNet;
         CG_CmdPacket cmd = pNet.BeginWrite();
-        cmd.WriteShort(1009);
+        cmd.WriteShort(CmdDefine.c2r_run_script);
         cmd.WriteByte(32);
         cmd.WriteInt((int)npc.m_iId);
         pNet.Send(cmd);

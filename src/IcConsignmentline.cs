@@ -1261,7 +1261,7 @@ public class IcConsignmentline : MonoBehaviour
         CG_CmdPacket pPacket = p.BeginWrite();
         if (pPacket != null)
         {
-            pPacket.WriteShort(6000);
+            pPacket.WriteShort(CmdDefine.c2r_Configment);
             pPacket.WriteByte(0);
             pPacket.WriteInt((int)m_cobj.m_oId);
             pPacket.WriteInt(price);
@@ -1308,7 +1308,7 @@ public class IcConsignmentline : MonoBehaviour
         CG_CmdPacket pPacket = p.BeginWrite();
         if (pPacket != null)
         {
-            pPacket.WriteShort(6000);
+            pPacket.WriteShort(CmdDefine.c2r_Configment);
             pPacket.WriteByte(4);
             pPacket.WriteInt(0);
             pPacket.WriteInt(m_hjPages);
@@ -1340,7 +1340,7 @@ public class IcConsignmentline : MonoBehaviour
 
         if (pPacket != null)
         {
-            pPacket.WriteShort(6000);
+            pPacket.WriteShort(CmdDefine.c2r_Configment);
 
             // isXiajia picks between taking an unsold item down (3) and collecting a sold listing
             // (6). A listing in state 10 is sent as a collect.
@@ -1420,7 +1420,7 @@ public class IcConsignmentline : MonoBehaviour
             // file sends 0 to list an item, 1 to search, 2 to buy, 3 to take down, 4 to fetch the
             // own shelf and 6 to collect. The server reads the fields in the order written, so
             // field order and width must not change.
-            pPacket.WriteShort(6000);
+            pPacket.WriteShort(CmdDefine.c2r_Configment);
             pPacket.WriteByte(1);
             // The int after the sub-command picks the list. 1 requests the listings sent to this
             // player by name, 0 the public listings.
@@ -1452,7 +1452,7 @@ public class IcConsignmentline : MonoBehaviour
         CG_CmdPacket pPacket = p.BeginWrite();
         if (pPacket != null)
         {
-            pPacket.WriteShort(6000);
+            pPacket.WriteShort(CmdDefine.c2r_Configment);
             pPacket.WriteByte(2);
             pPacket.WriteInt(m_SousuoData.m_oData.m_iDataId);
             pPacket.WriteInt(m_Sousuoprice);

@@ -432,7 +432,7 @@ public class IcCrystalMosaic : MonoBehaviour
         {
             // Layout: 1006, sub-type 92, equipment id, its container, three crystal ids (0 for
             // empty), booster id, then the equipment id again.
-            packet.WriteShort(1006);
+            packet.WriteShort(CmdDefine.c2r_do_item);
             packet.WriteByte(92);
             packet.WriteInt((int)m_cObj.m_oId);
             packet.WriteInt(m_cObj.m_oData.m_iEquidIn);

@@ -222,7 +222,7 @@ public class IcEngraveUI : MonoBehaviour
 				// The packet layout is a short command, then a byte subcommand, the item id, the
 				// owner id from m_iEquidIn, and the stone id narrowed to a short; the server reads
 				// the fields in this order.
-				cg_CmdPacket.WriteShort(1006);
+				cg_CmdPacket.WriteShort(CmdDefine.c2r_do_item);
 				cg_CmdPacket.WriteByte(32);
 				cg_CmdPacket.WriteInt((int)this.m_cobj.m_oId);
 				cg_CmdPacket.WriteInt(this.m_cobj.m_oData.m_iEquidIn);

@@ -196,7 +196,7 @@ public class IcExchangeList : MonoBehaviour {
 		CG_CmdPacket pErr = pNet.BeginWrite();
 		if( pErr != null)
 		{
-			pErr.WriteShort(1006);
+			pErr.WriteShort(CmdDefine.c2r_do_item);
 			pErr.WriteByte(90);
 			pErr.WriteByte((byte)iIndex);					
 			if( true == pNet.Send(pErr) )

@@ -338,7 +338,7 @@ public class IcExtension : MonoBehaviour {
 			if(pPacket != null)
 			{
 				
-				pPacket.WriteShort(1102);
+				pPacket.WriteShort(CmdDefine.c2l_even);
 				pPacket.WriteByte(-1);
 				pPacket.WriteString(number);
 				

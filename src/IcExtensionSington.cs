@@ -148,7 +148,7 @@ public class IcExtensionSington : MonoBehaviour {
 			if(pPacket != null)
 			{
 				
-				pPacket.WriteShort(1102);
+				pPacket.WriteShort(CmdDefine.c2l_even);
 				
 					
 				// m_num selects both the sub-command byte and the payload: the level for level

@@ -352,7 +352,7 @@ public class IcFightManager
         // Skill ids go on the wire as shorts, so ids outside the short range would be truncated.
         short sSkillId = (short)skill.m_iTypeId;
 
-        pPacket.WriteShort(1004);
+        pPacket.WriteShort(CmdDefine.c2r_use_skill);
         pPacket.WriteShort(sSkillId);
 
         bool bSend = false;
@@ -432,7 +432,7 @@ public class IcFightManager
 
         short sSkillId = (short)skill.m_iTypeId;
 
-        pPacket.WriteShort(1004);
+        pPacket.WriteShort(CmdDefine.c2r_use_skill);
         pPacket.WriteShort(sSkillId);
 
         if (net.Send(pPacket))
@@ -458,7 +458,7 @@ public class IcFightManager
 
         short sSkillId = (short)skill.m_iTypeId;
 
-        pPacket.WriteShort(1004);
+        pPacket.WriteShort(CmdDefine.c2r_use_skill);
         pPacket.WriteShort(sSkillId);
 
         // 默认-1表示没有指定，则认为是攻击周围
@@ -506,7 +506,7 @@ public class IcFightManager
 
         short sSkillId = (short)skill.m_iTypeId;
 
-        pPacket.WriteShort(1004);
+        pPacket.WriteShort(CmdDefine.c2r_use_skill);
         pPacket.WriteShort(sSkillId);
 
         // The target id is sent only when the skill has bit 256 set and the attack target is a

@@ -424,7 +424,7 @@ public class IcFriendItemUI : MonoBehaviour
                     CG_CmdPacket kCmd = kNet.BeginWrite();
                     if ( kCmd != null)
                     {
-                        kCmd.WriteShort(1102);
+                        kCmd.WriteShort(CmdDefine.c2l_even);
                         kCmd.WriteByte(-47);
                         kCmd.WriteString(m_StrName);
                         kNet.Send(kCmd);

@@ -214,7 +214,7 @@ public class IcFuHeroWar : MonoBehaviour
         CG_CmdPacket packet = net.BeginWrite();
         // The packet layout is: command short, operation byte, then type id as a short, so ids
         // above 32767 do not fit.
-        packet.WriteShort(1112);
+        packet.WriteShort(CmdDefine.c2r_dungeon);
         packet.WriteByte((sbyte)eOpreatorType.ET_HireServant);
         packet.WriteShort((short)itypeid);
         net.Send(packet);

@@ -448,7 +448,7 @@ public class IcFuJiangJiCheng : MonoBehaviour {
             CG_CmdPacket packet = net.BeginWrite();
             if (packet != null)
             {
-                packet.WriteShort(1006);
+                packet.WriteShort(CmdDefine.c2r_do_item);
                 packet.WriteByte(96);
                 packet.WriteInt(0);
                 packet.WriteInt(m_SelectRole.m_iDataId);

@@ -64,7 +64,7 @@ public class IcFuMoPKDataManager {
             return;
         // Every room request shares header 1112 and differs only in the sub-command byte. Chat is
         // the exception and uses 999.
-        sendPacket.WriteShort(1112);
+        sendPacket.WriteShort(CmdDefine.c2r_dungeon);
         sendPacket.WriteByte(90);
         net.Send(sendPacket);
     }
@@ -79,7 +79,7 @@ public class IcFuMoPKDataManager {
         CG_CmdPacket sendPacket = net.BeginWrite();
         if (null == sendPacket)
             return;
-        sendPacket.WriteShort(1112);
+        sendPacket.WriteShort(CmdDefine.c2r_dungeon);
         sendPacket.WriteByte(89);
         net.Send(sendPacket);
     }
@@ -96,7 +96,7 @@ public class IcFuMoPKDataManager {
         CG_CmdPacket sendPacket = net.BeginWrite();
         if (null == sendPacket)
             return;
-        sendPacket.WriteShort(1112);
+        sendPacket.WriteShort(CmdDefine.c2r_dungeon);
         sendPacket.WriteByte(94);
         // Narrowed to a byte, so the area index must fit in a signed byte. Valid areas are 0 to 9.
         sendPacket.WriteByte((sbyte)iIndex);
@@ -111,7 +111,7 @@ public class IcFuMoPKDataManager {
         CG_CmdPacket sendPacket = net.BeginWrite();
         if (null == sendPacket)
             return;
-        sendPacket.WriteShort(1112);
+        sendPacket.WriteShort(CmdDefine.c2r_dungeon);
         sendPacket.WriteByte(95);
         net.Send(sendPacket);
     }
@@ -127,7 +127,7 @@ public class IcFuMoPKDataManager {
         CG_CmdPacket sendPacket = net.BeginWrite();
         if (null == sendPacket)
             return;
-        sendPacket.WriteShort(999);
+        sendPacket.WriteShort(CmdDefine.c2r_chat);
         sendPacket.WriteByte(30);
         // The sender's id is written along with the text. ReadOtherPlayerTalkInRoom finds the
         // speaker by this id and drops chat from anyone not in the local list.
@@ -222,7 +222,7 @@ public class IcFuMoPKDataManager {
         CG_CmdPacket sendPacket = net.BeginWrite();
         if (null == sendPacket)
             return;
-        sendPacket.WriteShort(1112);//发送战绩命令
+        sendPacket.WriteShort(CmdDefine.c2r_dungeon);//发送战绩命令
         sendPacket.WriteByte(97);
         // Sent with SendPacket, not Send as in the other requests.
         net.SendPacket(sendPacket);

@@ -426,7 +426,7 @@ public class IcGameHandler : MonoBehaviour
 		{
 			// The chosen index is cached before sending so the reply can be matched to it.
 			CGameWorld.GetApp().m_cachedSelectedRoleIndex = index;
-			packet.WriteShort(1100);
+			packet.WriteShort(CmdDefine.c2l_login_server);
 			packet.WriteByte(13);
 			packet.WriteByte((sbyte)index);
 			net.Send(packet);
@@ -444,7 +444,7 @@ public class IcGameHandler : MonoBehaviour
 			CG_CmdPacket packet = net.BeginWrite();
 			if (packet != null)
 			{
-				packet.WriteShort(1100);
+				packet.WriteShort(CmdDefine.c2l_login_server);
 				packet.WriteByte(31);
 				packet.WriteByte((sbyte)index);
 				net.Send(packet);
@@ -503,7 +503,7 @@ public class IcGameHandler : MonoBehaviour
 		CG_CmdPacket packet = net.BeginWrite();
 		if (packet != null)
 		{
-			packet.WriteShort(1100);
+			packet.WriteShort(CmdDefine.c2l_login_server);
 			packet.WriteByte(4);
 			
 			// 类型
@@ -536,7 +536,7 @@ public class IcGameHandler : MonoBehaviour
 			CG_CmdPacket packet = net.BeginWrite();
 			if (packet != null)
 			{
-				packet.WriteShort(1100);
+				packet.WriteShort(CmdDefine.c2l_login_server);
 				packet.WriteByte(33);
 				net.Send(packet);
 			}
@@ -748,7 +748,7 @@ public class IcGameHandler : MonoBehaviour
 			}
 
             CG_CmdPacket packet = net.BeginWrite();
-			packet.WriteShort(977);
+			packet.WriteShort(CmdDefine.c2r_new_2_even);
 			if (iOpType == 1)
 			{
 				packet.WriteByte(121);
@@ -916,7 +916,7 @@ public class IcGameHandler : MonoBehaviour
 			if (net != null)
 			{
 				CG_CmdPacket packet = net.BeginWrite();
-				packet.WriteShort(1088);
+				packet.WriteShort(CmdDefine.c2r_gm_command);
 				packet.WriteByte(88);
 				packet.WriteInt(id);
 				packet.WriteShort((short)iSoul);
@@ -1460,7 +1460,7 @@ public class IcGameHandler : MonoBehaviour
 			if (packet != null)
 			{
 				
-				packet.WriteShort(1003);
+				packet.WriteShort(CmdDefine.c2r_walk_to);
 				packet.WriteShort(serverX);
 				packet.WriteShort(serverY);
 				
@@ -1621,7 +1621,7 @@ public class IcGameHandler : MonoBehaviour
 			{
 				// Leave request type 3 is sent before ClearAll closes the connections, so the
 				// server is told first.
-				packet.WriteShort(1021);
+				packet.WriteShort(CmdDefine.c2r_leave_game);
 				packet.WriteByte(3);
 				mapNet.Send(packet);
 			}
@@ -1642,7 +1642,7 @@ public class IcGameHandler : MonoBehaviour
 			CG_CmdPacket packet = mapNet.BeginWrite();
 			if (packet != null)
 			{
-				packet.WriteShort(1021);
+				packet.WriteShort(CmdDefine.c2r_leave_game);
 				packet.WriteByte(2);
 				mapNet.Send(packet);
 			}
@@ -1758,7 +1758,7 @@ public class IcGameHandler : MonoBehaviour
 			CG_CmdPacket packet = net.BeginWrite();
 			if (packet != null)
 			{
-				packet.WriteShort(1006);
+				packet.WriteShort(CmdDefine.c2r_do_item);
 				packet.WriteByte(19);
 				packet.WriteInt((int)item.m_oId);
 				
@@ -1788,7 +1788,7 @@ public class IcGameHandler : MonoBehaviour
 		{
 			return false;
 		}
-		packet.WriteShort(1009);
+		packet.WriteShort(CmdDefine.c2r_run_script);
 	    packet.WriteByte((byte)iType);
 		
 		switch(iType)
@@ -2177,7 +2177,7 @@ public class IcGameHandler : MonoBehaviour
 			CG_CmdPacket packet = net.BeginWrite();
 			if (packet != null)
 			{
-				packet.WriteShort(999);
+				packet.WriteShort(CmdDefine.c2r_chat);
 				
 				IcChatInfoData chatInfoData1 = CGameWorld.GetUIManager().GetSendChatData();
 				if (chatInfoData1.HaveData())

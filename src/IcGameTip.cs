@@ -162,7 +162,7 @@ public class IcGameTip : MonoBehaviour
         if (pNet != null)
         {
             CG_CmdPacket pWrite = pNet.BeginWrite();
-            pWrite.WriteShort(1091);
+            pWrite.WriteShort(CmdDefine.c2l_guild_command);
             pWrite.WriteByte(65);
             pWrite.WriteInt(aData.iGuildId);
             pNet.Send(pWrite);
@@ -180,7 +180,7 @@ public class IcGameTip : MonoBehaviour
         if (pNet != null)
         {
             CG_CmdPacket pWrite = pNet.BeginWrite();
-            pWrite.WriteShort(1091);
+            pWrite.WriteShort(CmdDefine.c2l_guild_command);
             pWrite.WriteByte(66);
             pWrite.WriteInt(aData.iHuiZhangId);
             pNet.Send(pWrite);

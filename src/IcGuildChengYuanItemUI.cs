@@ -410,7 +410,7 @@ public class IcGuildChengYuanItemUI : MonoBehaviour
                 CG_CmdPacket pPacket = pNet.BeginWrite();
                 if (pPacket != null)
                 {
-                    pPacket.WriteShort(1102);
+                    pPacket.WriteShort(CmdDefine.c2l_even);
                     pPacket.WriteByte(-47);
                     pPacket.WriteString(m_StrName);
                     pNet.Send(pPacket);

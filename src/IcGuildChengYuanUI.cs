@@ -556,7 +556,7 @@ public class IcGuildChengYuanUI : MonoBehaviour
 						{
 							// Requests the named player's equipment from the server; the wait
 							// indicator stays up until the reply arrives.
-							cmd.WriteShort(1102);
+							cmd.WriteShort(CmdDefine.c2l_even);
 							cmd.WriteByte(-47);
 							cmd.WriteString(m_memberData.m_iName);
 							pLoginNet.Send(cmd);

@@ -1084,7 +1084,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1091);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 			cG_CmdPacket.WriteByte(9);
 			cG_CmdPacket.WriteShort((short)iBeginIndex);
 			cG_CmdPacket.WriteByte((sbyte)iCount);
@@ -1100,7 +1100,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1091);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 			cG_CmdPacket.WriteByte(103);
 			loginNet.Send(cG_CmdPacket);
 			CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeGuild, null);
@@ -1113,7 +1113,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1091);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 			cG_CmdPacket.WriteByte(85);
 			cG_CmdPacket.WriteShort((short)iBeginIndex);
 			cG_CmdPacket.WriteByte((sbyte)iCount);
@@ -1135,7 +1135,7 @@ public class IcGuildDataManage
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			if (cG_CmdPacket != null)
 			{
-				cG_CmdPacket.WriteShort(1091);
+				cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 				cG_CmdPacket.WriteByte(34);
 				iStart *= iCount;
 				cG_CmdPacket.WriteShort((short)iStart);
@@ -1155,7 +1155,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1091);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 			cG_CmdPacket.WriteByte(14);
 			loginNet.Send(cG_CmdPacket);
 		}
@@ -1167,7 +1167,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1091);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 			cG_CmdPacket.WriteByte(10);
 			cG_CmdPacket.WriteInt(iGuildId);
 			loginNet.Send(cG_CmdPacket);
@@ -1187,7 +1187,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1091);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 			cG_CmdPacket.WriteByte(11);
 			cG_CmdPacket.WriteInt(pData.m_iDataId);
 			// The spinner starts only if the send succeeded, so a failed send does not leave the
@@ -1207,7 +1207,7 @@ public class IcGuildDataManage
 			if (loginNet != null)
 			{
 				CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-				cG_CmdPacket.WriteShort(1091);
+				cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 				cG_CmdPacket.WriteByte(12);
 				cG_CmdPacket.WriteInt(pData.m_iDataId);
 				if (loginNet.Send(cG_CmdPacket))
@@ -1228,7 +1228,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1091);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 			cG_CmdPacket.WriteByte(37);
 			cG_CmdPacket.WriteByte((sbyte)Index);
 			if (loginNet.Send(cG_CmdPacket))
@@ -1251,7 +1251,7 @@ public class IcGuildDataManage
 		if (mapNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = mapNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1092);
+			cG_CmdPacket.WriteShort(CmdDefine.c2r_guild_command);
 			cG_CmdPacket.WriteByte(42);
 			cG_CmdPacket.WriteByte((byte)ifubenId);
 			if (mapNet.Send(cG_CmdPacket))
@@ -1271,7 +1271,7 @@ public class IcGuildDataManage
 		if (mapNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = mapNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1092);
+			cG_CmdPacket.WriteShort(CmdDefine.c2r_guild_command);
 			cG_CmdPacket.WriteByte(41);
 			cG_CmdPacket.WriteByte((byte)ifubenId);
 			if (mapNet.Send(cG_CmdPacket))
@@ -1291,7 +1291,7 @@ public class IcGuildDataManage
 		if (mapNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = mapNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1092);
+			cG_CmdPacket.WriteShort(CmdDefine.c2r_guild_command);
 			cG_CmdPacket.WriteByte(36);
 			cG_CmdPacket.WriteByte(1);
 			if (mapNet.Send(cG_CmdPacket))
@@ -1307,7 +1307,7 @@ public class IcGuildDataManage
 		if (mapNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = mapNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1092);
+			cG_CmdPacket.WriteShort(CmdDefine.c2r_guild_command);
 			cG_CmdPacket.WriteByte(36);
 			cG_CmdPacket.WriteByte(3);
 			if (mapNet.Send(cG_CmdPacket))
@@ -1323,7 +1323,7 @@ public class IcGuildDataManage
 		if (mapNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = mapNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1092);
+			cG_CmdPacket.WriteShort(CmdDefine.c2r_guild_command);
 			cG_CmdPacket.WriteByte(36);
 			cG_CmdPacket.WriteByte(2);
 			cG_CmdPacket.WriteInt(iPainum);
@@ -1349,7 +1349,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1091);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 			cG_CmdPacket.WriteByte(13);
 			cG_CmdPacket.WriteShort((short)iStartIndex);
 			cG_CmdPacket.WriteShort((short)iCount);
@@ -1366,7 +1366,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1091);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 			cG_CmdPacket.WriteByte(28);
 			cG_CmdPacket.WriteString(strXuanYan);
 			if (loginNet.Send(cG_CmdPacket))
@@ -1416,7 +1416,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1091);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 			cG_CmdPacket.WriteByte(27);
 			if (loginNet.Send(cG_CmdPacket))
 			{
@@ -1447,7 +1447,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1091);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 			cG_CmdPacket.WriteByte(24);
 			cG_CmdPacket.WriteByte(1);
 			// The count is sent as one unsigned byte before the start index, in the order the
@@ -1467,7 +1467,7 @@ public class IcGuildDataManage
 		if (mapNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = mapNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1092);
+			cG_CmdPacket.WriteShort(CmdDefine.c2r_guild_command);
 			cG_CmdPacket.WriteByte(31);
 			cG_CmdPacket.WriteByte((byte)iZhiyuanId);
 			cG_CmdPacket.WriteInt(inum);
@@ -1484,7 +1484,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1091);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 			cG_CmdPacket.WriteByte(30);
 			cG_CmdPacket.WriteByte((byte)index);
 			if (loginNet.Send(cG_CmdPacket))
@@ -1500,7 +1500,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1091);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 			cG_CmdPacket.WriteByte(83);
 			cG_CmdPacket.WriteString(strInfo);
 			if (loginNet.Send(cG_CmdPacket))
@@ -1519,7 +1519,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1091);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 			cG_CmdPacket.WriteByte(102);
 			cG_CmdPacket.WriteByte(-1);
 			cG_CmdPacket.WriteInt(iTime);
@@ -1536,7 +1536,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1091);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 			cG_CmdPacket.WriteByte(23);
 			cG_CmdPacket.WriteInt(iDataId);
 			if (loginNet.Send(cG_CmdPacket))
@@ -1552,7 +1552,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1091);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 			cG_CmdPacket.WriteByte(25);
 			cG_CmdPacket.WriteInt(iDataId);
 			cG_CmdPacket.WriteByte(iZhiWei);
@@ -1569,7 +1569,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1091);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 			cG_CmdPacket.WriteByte(63);
 			cG_CmdPacket.WriteInt(iDataId);
 			cG_CmdPacket.WriteByte(iZhiWei);
@@ -1586,7 +1586,7 @@ public class IcGuildDataManage
 		if (mapNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = mapNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1092);
+			cG_CmdPacket.WriteShort(CmdDefine.c2r_guild_command);
 			cG_CmdPacket.WriteByte(1);
 			cG_CmdPacket.WriteString(strName);
 			cG_CmdPacket.WriteString(strXuanYan);
@@ -1606,7 +1606,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1091);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 			cG_CmdPacket.WriteByte(2);
 			cG_CmdPacket.WriteInt(iDataId);
 			cG_CmdPacket.WriteString(strName);
@@ -1621,7 +1621,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(977);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_new_2_even);
 			cG_CmdPacket.WriteByte(85);
 			if (loginNet.Send(cG_CmdPacket))
 			{
@@ -1753,7 +1753,7 @@ public class IcGuildDataManage
 		if (mapNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = mapNet.BeginWrite();
-			cG_CmdPacket.WriteShort(977);
+			cG_CmdPacket.WriteShort(CmdDefine.c2r_new_2_even);
 			cG_CmdPacket.WriteByte(83);
 			if (mapNet.Send(cG_CmdPacket))
 			{
@@ -1787,7 +1787,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(977);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_new_2_even);
 			cG_CmdPacket.WriteByte(108);
 			cG_CmdPacket.WriteByte((byte)iGong);
 			loginNet.Send(cG_CmdPacket);
@@ -1813,7 +1813,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(977);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_new_2_even);
 			cG_CmdPacket.WriteByte(112);
 			cG_CmdPacket.WriteByte((byte)iIsInMap);
 			loginNet.Send(cG_CmdPacket);
@@ -1856,7 +1856,7 @@ public class IcGuildDataManage
 		if (mapNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = mapNet.BeginWrite();
-			cG_CmdPacket.WriteShort(977);
+			cG_CmdPacket.WriteShort(CmdDefine.c2r_new_2_even);
 			cG_CmdPacket.WriteByte(109);
 			cG_CmdPacket.WriteInt(iRoleId);
 			if (mapNet.Send(cG_CmdPacket))
@@ -1904,7 +1904,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(977);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_new_2_even);
 			cG_CmdPacket.WriteByte(110);
 			cG_CmdPacket.WriteInt(iRoleId);
 			loginNet.Send(cG_CmdPacket);
@@ -1927,7 +1927,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(977);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_new_2_even);
 			cG_CmdPacket.WriteByte(111);
 			cG_CmdPacket.WriteByte((byte)num);
 			loginNet.Send(cG_CmdPacket);
@@ -1941,7 +1941,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1091);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 			cG_CmdPacket.WriteByte(68);
 			cG_CmdPacket.WriteString(strTarName);
 			loginNet.Send(cG_CmdPacket);
@@ -1959,7 +1959,7 @@ public class IcGuildDataManage
 		{
 			CNet loginNet = CGameWorld.GetApp().LoginNet;
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1091);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 			cG_CmdPacket.WriteByte(51);
 			loginNet.Send(cG_CmdPacket);
 		}
@@ -1975,7 +1975,7 @@ public class IcGuildDataManage
 		{
 			CNet loginNet = CGameWorld.GetApp().LoginNet;
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1091);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 			cG_CmdPacket.WriteByte(59);
 			loginNet.Send(cG_CmdPacket);
 		}
@@ -1993,7 +1993,7 @@ public class IcGuildDataManage
 			return;
 		}
 		CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-		cG_CmdPacket.WriteShort(1091);
+		cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 		cG_CmdPacket.WriteByte(58);
 		loginNet.Send(cG_CmdPacket);
 	}
@@ -2057,7 +2057,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1091);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 			cG_CmdPacket.WriteByte(65);
 			cG_CmdPacket.WriteInt(guildYaoQingData.iGuildId);
 			loginNet.Send(cG_CmdPacket);
@@ -2097,7 +2097,7 @@ public class IcGuildDataManage
 		if (loginNet != null)
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
-			cG_CmdPacket.WriteShort(1091);
+			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
 			cG_CmdPacket.WriteByte(66);
 			cG_CmdPacket.WriteInt(guildYaoQingData.iHuiZhangId);
 			loginNet.Send(cG_CmdPacket);

@@ -1201,7 +1201,7 @@ public class IcGuildDatingUi : MonoBehaviour
                     return;
 
                 // The guild command id goes first, followed by the truce sub-command byte.
-                packet.WriteShort(1092);
+                packet.WriteShort(CmdDefine.c2r_guild_command);
 
                 packet.WriteByte(CmdDefine.GUILD_EVENT_MIANZHAN);
 

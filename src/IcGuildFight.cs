@@ -423,7 +423,7 @@ public class IcGuildFight : MonoBehaviour
         // map connection.
         CNet pNet = CGameWorld.GetApp().LoginNet;
         CG_CmdPacket pPacket = pNet.BeginWrite();
-        pPacket.WriteShort(1091);
+        pPacket.WriteShort(CmdDefine.c2l_guild_command);
         pPacket.WriteByte(49);
         pPacket.WriteByte(cIsTar);
         pPacket.WriteByte((byte)iIndex);
@@ -434,7 +434,7 @@ public class IcGuildFight : MonoBehaviour
         //向服务器发数据，我要上阵
         CNet pNet = CGameWorld.GetApp().MapNet;
         CG_CmdPacket pPacket = pNet.BeginWrite();
-        pPacket.WriteShort(1092);
+        pPacket.WriteShort(CmdDefine.c2r_guild_command);
         pPacket.WriteByte(73);
         pPacket.WriteByte((byte)index);
         pNet.Send(pPacket);

@@ -94,7 +94,7 @@ public class IcRankItem : MonoBehaviour {
 				{
 					// Packet layout: short 1102, then the negated message id as a byte, then the
 					// player name.
-					cmd.WriteShort(1102);
+					cmd.WriteShort(CmdDefine.c2l_even);
 					cmd.WriteByte(-(sbyte)(ECharMessageId.ECharMessageIdLookPlayer));
 					cmd.WriteString(m_StrName);
 					Net.Send(cmd);

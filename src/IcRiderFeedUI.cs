@@ -294,7 +294,7 @@ public class IcRiderFeedUI : MonoBehaviour
                 CG_CmdPacket pPacket = pNet.BeginWrite();
                 if (pPacket != null)
                 {
-                    pPacket.WriteShort(1006);
+                    pPacket.WriteShort(CmdDefine.c2r_do_item);
                     pPacket.WriteByte(70);
                     pPacket.WriteInt((int)m_cObj.m_oId);
                     pPacket.WriteInt(iEquid);
@@ -346,7 +346,7 @@ public class IcRiderFeedUI : MonoBehaviour
                 CG_CmdPacket pPacket = pNet.BeginWrite();
                 if (pPacket != null)
                 {
-                    pPacket.WriteShort(1006);
+                    pPacket.WriteShort(CmdDefine.c2r_do_item);
                     pPacket.WriteByte(82);
                     pPacket.WriteInt((int)m_cObj.m_oId);
                     pPacket.WriteInt(iEquid);
@@ -1238,7 +1238,7 @@ public class IcRiderFeedUI : MonoBehaviour
         CG_CmdPacket pPacket = pNet.BeginWrite();
         if (null != pPacket)
         {
-            pPacket.WriteShort(1006);
+            pPacket.WriteShort(CmdDefine.c2r_do_item);
             pPacket.WriteByte(85);
             pPacket.WriteInt((int)m_cObj.m_oId);
             // The packet carries the gem slot number and the block mode field. The gem id is

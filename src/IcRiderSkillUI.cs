@@ -369,7 +369,7 @@ public class IcRiderSkillUI : MonoBehaviour
             {
                 // The field order (short, byte, rider ID, equid, book ID) is the wire layout the
                 // server reads, so it must not be reordered.
-                pPak.WriteShort(1006);
+                pPak.WriteShort(CmdDefine.c2r_do_item);
                 pPak.WriteByte(81);
                 pPak.WriteInt((int)m_cObj.m_oId);
                 pPak.WriteInt(equid);

@@ -455,7 +455,7 @@ public class IcRoleSelected : MonoBehaviour {
 			CG_CmdPacket pPacket = pLinker.BeginWrite();
 			if (pPacket != null)
 			{
-				pPacket.WriteShort(1100);
+				pPacket.WriteShort(CmdDefine.c2l_login_server);
 				pPacket.WriteByte(7);
 				pPacket.WriteByte(index);
 				pLinker.Send(pPacket);

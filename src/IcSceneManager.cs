@@ -237,7 +237,7 @@ public class IcSceneManager : MonoBehaviour
             {
                 // Packet layout: short 1112, byte 80, then the id cut to a short. The request
                 // counts as sent only when both the net and the packet exist.
-                packet.WriteShort(1112);
+                packet.WriteShort(CmdDefine.c2r_dungeon);
                 packet.WriteByte(80);
                 packet.WriteShort((short)tuanzhanId);
                 net.Send(packet);
@@ -1261,7 +1261,7 @@ public class IcSceneManager : MonoBehaviour
             CG_CmdPacket a_pkt = net.BeginWrite();
             // Packet layout: short 1030, bytes 19 and 0, then map id, x and y, each cut to a
             // short.
-            a_pkt.WriteShort(1030);
+            a_pkt.WriteShort(CmdDefine.c2r_even);
             a_pkt.WriteByte(19);
             a_pkt.WriteByte(0);
             a_pkt.WriteShort((short)iMapId);

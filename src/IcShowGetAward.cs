@@ -256,7 +256,7 @@ public class IcShowGetAward : MonoBehaviour {
                     }
                     CG_CmdPacket cmd = MapNet.BeginWrite();
 
-                    cmd.WriteShort(1112);
+                    cmd.WriteShort(CmdDefine.c2r_dungeon);
                     cmd.WriteByte(1);
 
                     MapNet.Send(cmd);

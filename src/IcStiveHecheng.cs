@@ -83,7 +83,7 @@ public class IcStiveHecheng : MonoBehaviour
             {
                 // Field order and widths make up the request layout and must match what the server
                 // reads.
-                packet.WriteShort(1006);
+                packet.WriteShort(CmdDefine.c2r_do_item);
                 packet.WriteByte(31);
                 packet.WriteInt(0);
 

@@ -245,7 +245,7 @@ public class IcTaozhuangHc : MonoBehaviour
             {
                 // Packet layout: short 1006, operation-mode byte, int 0, then one int object id
                 // per chosen piece. The receiver must read it in this order.
-                pPacket.WriteShort(1006);
+                pPacket.WriteShort(CmdDefine.c2r_do_item);
                 pPacket.WriteByte((sbyte)TO_CMD.EOM_Suit_Compose);
                 pPacket.WriteInt(0);
 

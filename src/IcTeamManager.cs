@@ -316,7 +316,7 @@ public class IcTeamManager
         {
             CG_CmdPacket cmd = pNet.BeginWrite();
             // Same message and layout as the accept path; sub-command 4 refuses where 3 accepts.
-            cmd.WriteShort(1105);
+            cmd.WriteShort(CmdDefine.c2l_team);
             cmd.WriteByte(3);
             cmd.WriteInt((int)args[0]);
             pNet.Send(cmd);
@@ -336,7 +336,7 @@ public class IcTeamManager
             && args[0] is int)
         {
             CG_CmdPacket cmd = pNet.BeginWrite();
-            cmd.WriteShort(1105);
+            cmd.WriteShort(CmdDefine.c2l_team);
             cmd.WriteByte(4);
             cmd.WriteInt((int)args[0]);
             pNet.Send(cmd);

@@ -174,7 +174,7 @@ public class IcTeamNewPanel : MonoBehaviour
 			if( null != pNet )
 			{
 				CG_CmdPacket pPacket = pNet.BeginWrite();
-				pPacket.WriteShort(1105);
+				pPacket.WriteShort(CmdDefine.c2l_team);
 				pPacket.WriteByte(25);
 				pPacket.WriteString(m_Input.value);         //名字
 				pNet.Send(pPacket);
@@ -188,7 +188,7 @@ public class IcTeamNewPanel : MonoBehaviour
 				if( null != pNet )
 				{
 					CG_CmdPacket pPacket = pNet.BeginWrite();
-					pPacket.WriteShort(1105);
+					pPacket.WriteShort(CmdDefine.c2l_team);
 					pPacket.WriteByte(2);
 					pPacket.WriteInt(m_pSelectRole.m_pRole.m_iDataId);        //人物ID
 					pNet.Send(pPacket);
@@ -222,7 +222,7 @@ public class IcTeamNewPanel : MonoBehaviour
 		if( null != pNet )
 		{
 			CG_CmdPacket pPacket = pNet.BeginWrite();
-			pPacket.WriteShort(1105);
+			pPacket.WriteShort(CmdDefine.c2l_team);
 
 			if(team == null)        //创建队伍
 			{
@@ -268,7 +268,7 @@ public class IcTeamNewPanel : MonoBehaviour
 		if( null != pNet )
 		{
 			CG_CmdPacket pPacket = pNet.BeginWrite();
-			pPacket.WriteShort(1105);
+			pPacket.WriteShort(CmdDefine.c2l_team);
 			pPacket.WriteByte(15);     //物品分配模式
 			pPacket.WriteInt(iIndex);        //模式
 			pNet.Send(pPacket);
@@ -285,7 +285,7 @@ public class IcTeamNewPanel : MonoBehaviour
 			if( null != pNet )
 			{
 				CG_CmdPacket pPacket = pNet.BeginWrite();
-				pPacket.WriteShort(1105);
+				pPacket.WriteShort(CmdDefine.c2l_team);
 				pPacket.WriteByte(10);     
 				pPacket.WriteInt(m_pSelectRole.m_pRole.m_iDataId);        
 				pNet.Send(pPacket);
@@ -304,7 +304,7 @@ public class IcTeamNewPanel : MonoBehaviour
 			if( null != pNet )
 			{
 				CG_CmdPacket pPacket = pNet.BeginWrite();
-				pPacket.WriteShort(1105);
+				pPacket.WriteShort(CmdDefine.c2l_team);
 				pPacket.WriteByte(13);     
 				pPacket.WriteInt(m_pSelectRole.m_pRole.m_iDataId);        
 				pNet.Send(pPacket);

@@ -667,7 +667,7 @@ public class IcTeseUi : MonoBehaviour
             CG_CmdPacket packet = net.BeginWrite();
             if (packet != null)
             {
-                packet.WriteShort(977);
+                packet.WriteShort(CmdDefine.c2r_new_2_even);
                 packet.WriteByte(73);
                 packet.WriteInt(roleId);
                 net.Send(packet);

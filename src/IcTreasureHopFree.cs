@@ -541,7 +541,7 @@ public class IcTreasureHopFree : MonoBehaviour
 		CG_CmdPacket packet = Net.BeginWrite();
 		if(packet != null)
 		{
-			packet.WriteShort(1006);							//1006
+			packet.WriteShort(CmdDefine.c2r_do_item);							//1006
 			packet.WriteByte(37);							//37
 			packet.WriteInt(0);
 			// A filled slot writes a four-byte object id and an empty one writes a two-byte zero,

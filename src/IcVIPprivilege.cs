@@ -231,7 +231,7 @@ public class IcVIPprivilege : MonoBehaviour
             CG_CmdPacket pCmd = nNet.BeginWrite();
             if (pCmd != null)
             {
-                pCmd.WriteShort(1009);
+                pCmd.WriteShort(CmdDefine.c2r_run_script);
                 pCmd.WriteByte(56);
                 // The page number is sent as a signed byte, which holds levels up to 127.
                 pCmd.WriteByte((sbyte)this.pagination);

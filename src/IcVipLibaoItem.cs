@@ -82,7 +82,7 @@ public class IcVipLibaoItem : MonoBehaviour
             {
                 // Header order is fixed: a short command, then a byte subcommand, then the VIP
                 // level as one byte.
-                pkg.WriteShort(1009);
+                pkg.WriteShort(CmdDefine.c2r_run_script);
                 pkg.WriteByte(56); 
 
                 // The cast to sbyte wraps levels above 127 to negative values.

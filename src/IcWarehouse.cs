@@ -151,7 +151,7 @@ public class IcWarehouse : MonoBehaviour
             CG_CmdPacket pCmd = nNet.BeginWrite();
             if (pCmd != null)
             {
-                pCmd.WriteShort(1006);
+                pCmd.WriteShort(CmdDefine.c2r_do_item);
                 pCmd.WriteByte(1);
                 pCmd.WriteInt((int)tiem.m_oId);
                 IcRole role = CGameWorld.GetRoleManager().GetTypeRole(m_npcId);

@@ -222,7 +222,7 @@ public class IcYaYunPanel : MonoBehaviour
             if (m_LoginNet != null)
             {
                 CG_CmdPacket cmd = m_LoginNet.BeginWrite();
-                cmd.WriteShort(1091);
+                cmd.WriteShort(CmdDefine.c2l_guild_command);
                 cmd.WriteByte(104);
                 m_LoginNet.Send(cmd);
             }
@@ -270,7 +270,7 @@ public class IcYaYunPanel : MonoBehaviour
         {
             // Same command 1091 as sign-up, with subcode 107 instead of 104.
             CG_CmdPacket cmd = m_LoginNet.BeginWrite();
-            cmd.WriteShort(1091);
+            cmd.WriteShort(CmdDefine.c2l_guild_command);
             cmd.WriteByte(107);
             m_LoginNet.Send(cmd);
         }

@@ -251,7 +251,7 @@ public class IcUpdateLvl : MonoBehaviour
           return;
         }
         CG_CmdPacket pPacket = pNet.BeginWrite();
-        pPacket.WriteShort(1112);
+        pPacket.WriteShort(CmdDefine.c2r_dungeon);
         pPacket.WriteByte(2);
         pNet.Send(pPacket);
     }

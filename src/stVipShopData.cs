@@ -71,7 +71,7 @@ public class stVipShopData
 			{
 				// Field order and widths must match what the map server reads. Each short cast
 				// keeps only the low 16 bits.
-				cG_CmdPacket.WriteShort(1016);
+				cG_CmdPacket.WriteShort(CmdDefine.c2r_shop_item);
 				cG_CmdPacket.WriteInt(0);
 				if (m_srcMoney == 0)
 				{
