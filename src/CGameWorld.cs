@@ -959,7 +959,7 @@ public class CGameWorld : MonoBehaviour {
             if (null != packet)
             {
                 packet.WriteShort(CmdDefine.c2l_even);    // look rank
-                packet.WriteByte(106);      // rank dialog
+                packet.WriteByte(CmdDefine.CSL_EVENT_PAIHANG);      // rank dialog
                 packet.WriteByte((sbyte)iIndex);
                 pLoginNet.Send(packet);
                 GetApp().WaitStart(EWaitType.EWaitTypePaiHang);
@@ -1103,7 +1103,7 @@ public class CGameWorld : MonoBehaviour {
 
         CG_CmdPacket packet = GetApp().MapNet.BeginWrite();
         packet.WriteShort(CmdDefine.c2r_leave_game);    // ClientReqGameOp
-        packet.WriteByte(1);        // quit game
+        packet.WriteByte(CmdDefine.LEAVEGAME_ALL);        // quit game
         GetApp().MapNet.Send(packet);
         GetApp().LoginNet.OnClose(false); //关闭登录服务器
     }
@@ -1114,7 +1114,7 @@ public class CGameWorld : MonoBehaviour {
 
         CG_CmdPacket packet = GetApp().MapNet.BeginWrite();
         packet.WriteShort(CmdDefine.c2r_leave_game);    // ClientReqGameOp
-        packet.WriteByte(3);        // login game
+        packet.WriteByte(CmdDefine.LEAVEGAME_PWD);        // login game
         GetApp().MapNet.Send(packet);
         GetApp().LoginNet.OnClose(false); //关闭登录服务器
 
@@ -1127,7 +1127,7 @@ public class CGameWorld : MonoBehaviour {
 
         CG_CmdPacket packet = GetApp().MapNet.BeginWrite();
         packet.WriteShort(CmdDefine.c2r_leave_game);    // ClientReqGameOp
-        packet.WriteByte(2);        // login select controller
+        packet.WriteByte(CmdDefine.LEAVEGAME_SELECT);        // login select controller
         GetApp().MapNet.Send(packet);
     }
 

@@ -1679,7 +1679,7 @@ public class CItemManager
             if (pPacket != null)
             {
                 pPacket.WriteShort(CmdDefine.c2r_comp_item);
-                pPacket.WriteByte(14);
+                pPacket.WriteByte(CmdDefine.COMP_ITEM_FENJIE_ALL);
                 pPacket.WriteInt(iOid);
                 pNet.Send(pPacket);
             }
@@ -1698,7 +1698,7 @@ public class CItemManager
                 if (pPacket != null)
                 {
                     pPacket.WriteShort(CmdDefine.c2r_comp_item);
-                    pPacket.WriteByte(13);
+                    pPacket.WriteByte(CmdDefine.COMP_ITEM_FENJIE);
                     pPacket.WriteInt(iOid);
                     pNet.Send(pPacket);
                 }
@@ -2927,7 +2927,7 @@ public class CItemManager
             if (pPacket != null)
             {
                 pPacket.WriteShort(CmdDefine.c2r_even);
-                pPacket.WriteByte(92);
+                pPacket.WriteByte(CmdDefine.CSL_EVEN_PAOSHANG);
                 pPacket.WriteByte(2);
                 pPacket.WriteInt(iNpcId);
                 pNet.Send(pPacket);
@@ -2948,7 +2948,7 @@ public class CItemManager
             if (pPacket != null)
             {
                 pPacket.WriteShort(CmdDefine.c2r_even);
-                pPacket.WriteByte(92);
+                pPacket.WriteByte(CmdDefine.CSL_EVEN_PAOSHANG);
                 pPacket.WriteByte(3);
                 pPacket.WriteInt(iNpcId);
                 // The item id and count are sent as shorts, so values beyond the short range wrap.
@@ -2973,7 +2973,7 @@ public class CItemManager
             if (pPacket != null)
             {
                 pPacket.WriteShort(CmdDefine.c2r_even);
-                pPacket.WriteByte(92);
+                pPacket.WriteByte(CmdDefine.CSL_EVEN_PAOSHANG);
                 pPacket.WriteByte(4);
                 pPacket.WriteInt(iNpcId);
                 pPacket.WriteShort((short)iItemId);

@@ -113,7 +113,7 @@ public class CShiLianZhiDiInfo : MonoBehaviour
                     // Packet layout: command short, sub-type byte, player int (sent as 0),
                     // difficulty short.
                     packet.WriteShort(CmdDefine.c2r_run_script);
-                    packet.WriteByte(2);
+                    packet.WriteByte(CmdDefine.SCRIPT_NPC);
                     packet.WriteInt(0);//玩家id
                     packet.WriteShort((short)m_iLuaNum);
 

@@ -1220,7 +1220,7 @@ public class IcActiiveDateManage
                 // id written as a 16-bit value. Ids above the Int16 range wrap around. Returns
                 // false when there is no connection or packet.
                 pkPacket.WriteShort(CmdDefine.c2r_dungeon);
-                pkPacket.WriteByte(81);
+                pkPacket.WriteByte(CmdDefine.DUNGEON_TESE);
                 pkPacket.WriteShort((Int16)TeSeid);       //发送活动ID
                 pkNet.Send(pkPacket);
 

@@ -379,7 +379,7 @@ public class IcActivePlane : MonoBehaviour
 					if (pPacket != null)
 					{
 						pPacket.WriteShort(CmdDefine.c2r_run_script);
-						pPacket.WriteByte(2);
+						pPacket.WriteByte(CmdDefine.SCRIPT_NPC);
 						pPacket.WriteInt(0);
 						pPacket.WriteShort((short)m_pdata.m_iSetnpcId);
 						if (pNet.Send(pPacket) == true)

@@ -261,7 +261,7 @@ public class IcActivityYZShopItemUI : MonoBehaviour
             if (null != cPacket)
             {
                 cPacket.WriteShort(CmdDefine.c2r_even);
-                cPacket.WriteByte(-71);
+                cPacket.WriteByte(CmdDefine.CSL_EVEN_BUY_HEISHI);
 				cPacket.WriteShort((short)m_heishiType);
 				cPacket.WriteByte(m_index);
 				cConnection.Send(cPacket);

@@ -356,7 +356,7 @@ public class IcActivityYuanZhengShopUI : MonoBehaviour
             if (cPacket != null)
             {
                 cPacket.WriteShort(CmdDefine.c2r_even);
-                cPacket.WriteByte(-70);
+                cPacket.WriteByte(CmdDefine.CSL_EVEN_LOOK_HEISHI);
                 cPacket.WriteShort((short)m_heishiType);
                 
                 conn.Send(cPacket);
@@ -377,7 +377,7 @@ public class IcActivityYuanZhengShopUI : MonoBehaviour
             if (cPacket != null)
             {
                 cPacket.WriteShort(CmdDefine.c2r_even);
-                cPacket.WriteByte(-72);
+                cPacket.WriteByte(CmdDefine.CSL_EVEN_SHUAXIN_HEISHI);
                 cPacket.WriteShort((short)m_heishiType);
                 cPacket.WriteByte((byte)type);
 

@@ -231,7 +231,7 @@ public class IcAllJieRiActivePlane : MonoBehaviour
                 if (packet != null)
                 {
                     packet.WriteShort(CmdDefine.c2r_run_script);
-                    packet.WriteByte(2);
+                    packet.WriteByte(CmdDefine.SCRIPT_NPC);
                     packet.WriteInt(0);
                     packet.WriteShort((short)m_pdata.m_iGetnpcId[1]);
                     if (pNet.Send(packet))

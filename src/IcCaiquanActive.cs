@@ -408,7 +408,7 @@ public class IcCaiquanActive : MonoBehaviour
                 // payment mode (1 is normal, 2 is diamonds). The server must read the fields in
                 // this order.
                 sendpacket.WriteShort(CmdDefine.c2r_run_script);//命令号                          
-                sendpacket.WriteByte(2);
+                sendpacket.WriteByte(CmdDefine.SCRIPT_NPC);
                 sendpacket.WriteInt((int)iRoleId);
                 //判断是不是用元宝开始
                 if (m_bUserVipMoney)

@@ -270,7 +270,7 @@ public class IcCastXiShouUI : MonoBehaviour
 					// The field order is command short, sub-byte, main id, equip owner, absorbed
 					// id, material id. It must match what the server reads.
 					packet.WriteShort(CmdDefine.c2r_do_item);
-					packet.WriteByte(38);
+					packet.WriteByte(CmdDefine.CMD_ITEM_XISHOU);
 					packet.WriteInt((int)mainObj.m_oId);
 					packet.WriteInt(iEquidIn);
 					packet.WriteInt(absorbedId);
@@ -299,7 +299,7 @@ public class IcCastXiShouUI : MonoBehaviour
 			if (packet != null)
 			{
 				packet.WriteShort(CmdDefine.c2r_do_item);
-				packet.WriteByte(38);
+				packet.WriteByte(CmdDefine.CMD_ITEM_XISHOU);
 				packet.WriteInt((int)mainObj.m_oId);
 				packet.WriteInt(mainObj.m_oData.m_iEquidIn);
 				packet.WriteInt(absorbedId);

@@ -664,7 +664,7 @@ public class IcChargePanelManager : MonoBehaviour
 			if(null != packet)
 			{
 				packet.WriteShort(CmdDefine.c2r_lifeskill);
-				packet.WriteByte(-53);
+				packet.WriteByte(CmdDefine.CITY_EVEN_MONTHVIP_GETAWORD);
 			}
 			net.Send(packet);
 		}

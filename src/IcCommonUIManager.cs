@@ -184,7 +184,7 @@ public class IcCommonUIManager : MonoBehaviour
             if (pPacket != null)
             {
                 pPacket.WriteShort(CmdDefine.c2r_run_script);
-                pPacket.WriteByte(2);								//传送
+                pPacket.WriteByte(CmdDefine.SCRIPT_NPC);								//传送
                 // The 64-bit role id is cut to int for the packet; the point id is cut to short in
                 // the same way.
                 pPacket.WriteInt((int)iPetId);						//随从ID
@@ -1470,7 +1470,7 @@ public class IcCommonUIManager : MonoBehaviour
         CNet pNet = CGameWorld.GetApp().MapNet;
         CG_CmdPacket cmd = pNet.BeginWrite();
         cmd.WriteShort(CmdDefine.c2r_run_script);
-        cmd.WriteByte(32);
+        cmd.WriteByte(CmdDefine.SCRIPT_FIGHT_NPC);
         cmd.WriteInt((int)npc.m_iId);
         pNet.Send(cmd);
     }

@@ -1262,7 +1262,7 @@ public class IcConsignmentline : MonoBehaviour
         if (pPacket != null)
         {
             pPacket.WriteShort(CmdDefine.c2r_Configment);
-            pPacket.WriteByte(0);
+            pPacket.WriteByte(CmdDefine.CONFIGMENT_ADD);
             pPacket.WriteInt((int)m_cobj.m_oId);
             pPacket.WriteInt(price);
             // Quantity is written as a short, so m_inumber above 32767 would wrap.
@@ -1309,7 +1309,7 @@ public class IcConsignmentline : MonoBehaviour
         if (pPacket != null)
         {
             pPacket.WriteShort(CmdDefine.c2r_Configment);
-            pPacket.WriteByte(4);
+            pPacket.WriteByte(CmdDefine.CONFIGMENT_GET_MY_INFO);
             pPacket.WriteInt(0);
             pPacket.WriteInt(m_hjPages);
             if (p.Send(pPacket))
@@ -1421,7 +1421,7 @@ public class IcConsignmentline : MonoBehaviour
             // own shelf and 6 to collect. The server reads the fields in the order written, so
             // field order and width must not change.
             pPacket.WriteShort(CmdDefine.c2r_Configment);
-            pPacket.WriteByte(1);
+            pPacket.WriteByte(CmdDefine.CONFIGMENT_SEARCH);
             // The int after the sub-command picks the list. 1 requests the listings sent to this
             // player by name, 0 the public listings.
             if(m_isJiSouList)
@@ -1453,7 +1453,7 @@ public class IcConsignmentline : MonoBehaviour
         if (pPacket != null)
         {
             pPacket.WriteShort(CmdDefine.c2r_Configment);
-            pPacket.WriteByte(2);
+            pPacket.WriteByte(CmdDefine.CONFIGMENT_BUY);
             pPacket.WriteInt(m_SousuoData.m_oData.m_iDataId);
             pPacket.WriteInt(m_Sousuoprice);
             pPacket.WriteByte(ismail);

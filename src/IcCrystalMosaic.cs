@@ -433,7 +433,7 @@ public class IcCrystalMosaic : MonoBehaviour
             // Layout: 1006, sub-type 92, equipment id, its container, three crystal ids (0 for
             // empty), booster id, then the equipment id again.
             packet.WriteShort(CmdDefine.c2r_do_item);
-            packet.WriteByte(92);
+            packet.WriteByte(CmdDefine.CMD_ITEM_FUMO);
             packet.WriteInt((int)m_cObj.m_oId);
             packet.WriteInt(m_cObj.m_oData.m_iEquidIn);
             bool isHav = false;

@@ -223,7 +223,7 @@ public class IcEngraveUI : MonoBehaviour
 				// owner id from m_iEquidIn, and the stone id narrowed to a short; the server reads
 				// the fields in this order.
 				cg_CmdPacket.WriteShort(CmdDefine.c2r_do_item);
-				cg_CmdPacket.WriteByte(32);
+				cg_CmdPacket.WriteByte(CmdDefine.CMD_ITEM_MINGKE);
 				cg_CmdPacket.WriteInt((int)this.m_cobj.m_oId);
 				cg_CmdPacket.WriteInt(this.m_cobj.m_oData.m_iEquidIn);
 				cg_CmdPacket.WriteShort((short)this.m_mkShicobj.m_oData.m_iID);

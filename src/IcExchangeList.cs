@@ -197,7 +197,7 @@ public class IcExchangeList : MonoBehaviour {
 		if( pErr != null)
 		{
 			pErr.WriteShort(CmdDefine.c2r_do_item);
-			pErr.WriteByte(90);
+			pErr.WriteByte(CmdDefine.CMD_ITEM_JIZI);
 			pErr.WriteByte((byte)iIndex);					
 			if( true == pNet.Send(pErr) )
 			{

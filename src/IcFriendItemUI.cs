@@ -425,7 +425,7 @@ public class IcFriendItemUI : MonoBehaviour
                     if ( kCmd != null)
                     {
                         kCmd.WriteShort(CmdDefine.c2l_even);
-                        kCmd.WriteByte(-47);
+                        kCmd.WriteByte(CmdDefine.CSL_EVENT_PAIHANG_EQUIPBOX);
                         kCmd.WriteString(m_StrName);
                         kNet.Send(kCmd);
                         CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeLookPlayer);

@@ -449,7 +449,7 @@ public class IcFuJiangJiCheng : MonoBehaviour {
             if (packet != null)
             {
                 packet.WriteShort(CmdDefine.c2r_do_item);
-                packet.WriteByte(96);
+                packet.WriteByte(CmdDefine.CMD_ITEM_XISHOU_JIANG);
                 packet.WriteInt(0);
                 packet.WriteInt(m_SelectRole.m_iDataId);
                 packet.WriteInt(m_ChuanChengRole.m_iDataId);

@@ -65,7 +65,7 @@ public class IcFuMoPKDataManager {
         // Every room request shares header 1112 and differs only in the sub-command byte. Chat is
         // the exception and uses 999.
         sendPacket.WriteShort(CmdDefine.c2r_dungeon);
-        sendPacket.WriteByte(90);
+        sendPacket.WriteByte(CmdDefine.GAME_INTOGAME);
         net.Send(sendPacket);
     }
 
@@ -80,7 +80,7 @@ public class IcFuMoPKDataManager {
         if (null == sendPacket)
             return;
         sendPacket.WriteShort(CmdDefine.c2r_dungeon);
-        sendPacket.WriteByte(89);
+        sendPacket.WriteByte(CmdDefine.GAME_LEAVE_ROOM);
         net.Send(sendPacket);
     }
 
@@ -97,7 +97,7 @@ public class IcFuMoPKDataManager {
         if (null == sendPacket)
             return;
         sendPacket.WriteShort(CmdDefine.c2r_dungeon);
-        sendPacket.WriteByte(94);
+        sendPacket.WriteByte(CmdDefine.GAME_YA_FEN);
         // Narrowed to a byte, so the area index must fit in a signed byte. Valid areas are 0 to 9.
         sendPacket.WriteByte((sbyte)iIndex);
         sendPacket.WriteInt(yaFen);
@@ -112,7 +112,7 @@ public class IcFuMoPKDataManager {
         if (null == sendPacket)
             return;
         sendPacket.WriteShort(CmdDefine.c2r_dungeon);
-        sendPacket.WriteByte(95);
+        sendPacket.WriteByte(CmdDefine.GAME_CLIENT_OK);
         net.Send(sendPacket);
     }
 
@@ -128,7 +128,7 @@ public class IcFuMoPKDataManager {
         if (null == sendPacket)
             return;
         sendPacket.WriteShort(CmdDefine.c2r_chat);
-        sendPacket.WriteByte(30);
+        sendPacket.WriteByte(CmdDefine.CHAT_CHANNEL_ROOM);
         // The sender's id is written along with the text. ReadOtherPlayerTalkInRoom finds the
         // speaker by this id and drops chat from anyone not in the local list.
         sendPacket.WriteInt(CGameWorld.MainRole().m_iDataId);
@@ -223,7 +223,7 @@ public class IcFuMoPKDataManager {
         if (null == sendPacket)
             return;
         sendPacket.WriteShort(CmdDefine.c2r_dungeon);//发送战绩命令
-        sendPacket.WriteByte(97);
+        sendPacket.WriteByte(CmdDefine.GAME_LOOK_JILU);
         // Sent with SendPacket, not Send as in the other requests.
         net.SendPacket(sendPacket);
     }

@@ -427,7 +427,7 @@ public class IcGameHandler : MonoBehaviour
 			// The chosen index is cached before sending so the reply can be matched to it.
 			CGameWorld.GetApp().m_cachedSelectedRoleIndex = index;
 			packet.WriteShort(CmdDefine.c2l_login_server);
-			packet.WriteByte(13);
+			packet.WriteByte(CmdDefine.LOGIN_SELECT_ROLE);
 			packet.WriteByte((sbyte)index);
 			net.Send(packet);
 		}
@@ -445,7 +445,7 @@ public class IcGameHandler : MonoBehaviour
 			if (packet != null)
 			{
 				packet.WriteShort(CmdDefine.c2l_login_server);
-				packet.WriteByte(31);
+				packet.WriteByte(CmdDefine.LOGIN_QUXIAO_DELETE);
 				packet.WriteByte((sbyte)index);
 				net.Send(packet);
 			}
@@ -504,7 +504,7 @@ public class IcGameHandler : MonoBehaviour
 		if (packet != null)
 		{
 			packet.WriteShort(CmdDefine.c2l_login_server);
-			packet.WriteByte(4);
+			packet.WriteByte(CmdDefine.LOGIN_CREATE);
 			
 			// 类型
 			packet.WriteByte(typeIndex);
@@ -537,7 +537,7 @@ public class IcGameHandler : MonoBehaviour
 			if (packet != null)
 			{
 				packet.WriteShort(CmdDefine.c2l_login_server);
-				packet.WriteByte(33);
+				packet.WriteByte(CmdDefine.LOGIN_QUXIAO_CREATE);
 				net.Send(packet);
 			}
 		}
@@ -1622,7 +1622,7 @@ public class IcGameHandler : MonoBehaviour
 				// Leave request type 3 is sent before ClearAll closes the connections, so the
 				// server is told first.
 				packet.WriteShort(CmdDefine.c2r_leave_game);
-				packet.WriteByte(3);
+				packet.WriteByte(CmdDefine.LEAVEGAME_PWD);
 				mapNet.Send(packet);
 			}
 		}
@@ -1643,7 +1643,7 @@ public class IcGameHandler : MonoBehaviour
 			if (packet != null)
 			{
 				packet.WriteShort(CmdDefine.c2r_leave_game);
-				packet.WriteByte(2);
+				packet.WriteByte(CmdDefine.LEAVEGAME_SELECT);
 				mapNet.Send(packet);
 			}
 		}
@@ -1759,7 +1759,7 @@ public class IcGameHandler : MonoBehaviour
 			if (packet != null)
 			{
 				packet.WriteShort(CmdDefine.c2r_do_item);
-				packet.WriteByte(19);
+				packet.WriteByte(CmdDefine.CMD_ITEM_GETITEM);
 				packet.WriteInt((int)item.m_oId);
 				
 				net.Send(packet);

@@ -163,7 +163,7 @@ public class IcGameTip : MonoBehaviour
         {
             CG_CmdPacket pWrite = pNet.BeginWrite();
             pWrite.WriteShort(CmdDefine.c2l_guild_command);
-            pWrite.WriteByte(65);
+            pWrite.WriteByte(CmdDefine.GUILD_EVENT_YAOQING_ALLOW);
             pWrite.WriteInt(aData.iGuildId);
             pNet.Send(pWrite);
             CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeDuoCheng);
@@ -181,7 +181,7 @@ public class IcGameTip : MonoBehaviour
         {
             CG_CmdPacket pWrite = pNet.BeginWrite();
             pWrite.WriteShort(CmdDefine.c2l_guild_command);
-            pWrite.WriteByte(66);
+            pWrite.WriteByte(CmdDefine.GUILD_EVENT_YAOQING_REFUSE);
             pWrite.WriteInt(aData.iHuiZhangId);
             pNet.Send(pWrite);
         }

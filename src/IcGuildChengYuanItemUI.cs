@@ -411,7 +411,7 @@ public class IcGuildChengYuanItemUI : MonoBehaviour
                 if (pPacket != null)
                 {
                     pPacket.WriteShort(CmdDefine.c2l_even);
-                    pPacket.WriteByte(-47);
+                    pPacket.WriteByte(CmdDefine.CSL_EVENT_PAIHANG_EQUIPBOX);
                     pPacket.WriteString(m_StrName);
                     pNet.Send(pPacket);
                     CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeLookPlayer, null);

@@ -557,7 +557,7 @@ public class IcGuildChengYuanUI : MonoBehaviour
 							// Requests the named player's equipment from the server; the wait
 							// indicator stays up until the reply arrives.
 							cmd.WriteShort(CmdDefine.c2l_even);
-							cmd.WriteByte(-47);
+							cmd.WriteByte(CmdDefine.CSL_EVENT_PAIHANG_EQUIPBOX);
 							cmd.WriteString(m_memberData.m_iName);
 							pLoginNet.Send(cmd);
                             CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeLookPlayer);

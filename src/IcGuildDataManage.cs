@@ -1085,7 +1085,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-			cG_CmdPacket.WriteByte(9);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_LOOK_ALLGUILD);
 			cG_CmdPacket.WriteShort((short)iBeginIndex);
 			cG_CmdPacket.WriteByte((sbyte)iCount);
 			cG_CmdPacket.WriteString(key);
@@ -1101,7 +1101,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-			cG_CmdPacket.WriteByte(103);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_GUILDYABIAO_SPONSOR);
 			loginNet.Send(cG_CmdPacket);
 			CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeGuild, null);
 		}
@@ -1114,7 +1114,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-			cG_CmdPacket.WriteByte(85);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_LOOK_GUILD_PAIHANG);
 			cG_CmdPacket.WriteShort((short)iBeginIndex);
 			cG_CmdPacket.WriteByte((sbyte)iCount);
 			cG_CmdPacket.WriteString(key);
@@ -1136,7 +1136,7 @@ public class IcGuildDataManage
 			if (cG_CmdPacket != null)
 			{
 				cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-				cG_CmdPacket.WriteByte(34);
+				cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_XUANZHANLIST);
 				iStart *= iCount;
 				cG_CmdPacket.WriteShort((short)iStart);
 				cG_CmdPacket.WriteByte((byte)iCount);
@@ -1156,7 +1156,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-			cG_CmdPacket.WriteByte(14);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_LOOK_MYGUILD);
 			loginNet.Send(cG_CmdPacket);
 		}
 	}
@@ -1168,7 +1168,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-			cG_CmdPacket.WriteByte(10);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_REQUEST_ADD);
 			cG_CmdPacket.WriteInt(iGuildId);
 			loginNet.Send(cG_CmdPacket);
 		}
@@ -1188,7 +1188,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-			cG_CmdPacket.WriteByte(11);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_REQUEST_ALLOW);
 			cG_CmdPacket.WriteInt(pData.m_iDataId);
 			// The spinner starts only if the send succeeded, so a failed send does not leave the
 			// UI waiting.
@@ -1208,7 +1208,7 @@ public class IcGuildDataManage
 			{
 				CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 				cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-				cG_CmdPacket.WriteByte(12);
+				cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_REQUEST_REFUSE);
 				cG_CmdPacket.WriteInt(pData.m_iDataId);
 				if (loginNet.Send(cG_CmdPacket))
 				{
@@ -1229,7 +1229,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-			cG_CmdPacket.WriteByte(37);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_UPDATE_AUTOADD);
 			cG_CmdPacket.WriteByte((sbyte)Index);
 			if (loginNet.Send(cG_CmdPacket))
 			{
@@ -1252,7 +1252,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = mapNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2r_guild_command);
-			cG_CmdPacket.WriteByte(42);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_FUBEN_FIGHT);
 			cG_CmdPacket.WriteByte((byte)ifubenId);
 			if (mapNet.Send(cG_CmdPacket))
 			{
@@ -1272,7 +1272,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = mapNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2r_guild_command);
-			cG_CmdPacket.WriteByte(41);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_FUBEN_CHONGZHI);
 			cG_CmdPacket.WriteByte((byte)ifubenId);
 			if (mapNet.Send(cG_CmdPacket))
 			{
@@ -1292,8 +1292,8 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = mapNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2r_guild_command);
-			cG_CmdPacket.WriteByte(36);
-			cG_CmdPacket.WriteByte(1);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_ZAJINHUA);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_ZAJINHUA_START);
 			if (mapNet.Send(cG_CmdPacket))
 			{
 				CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeGuild, null);
@@ -1308,8 +1308,8 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = mapNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2r_guild_command);
-			cG_CmdPacket.WriteByte(36);
-			cG_CmdPacket.WriteByte(3);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_ZAJINHUA);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_ZAJINHUA_AWARD);
 			if (mapNet.Send(cG_CmdPacket))
 			{
 				CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeGuild, null);
@@ -1324,8 +1324,8 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = mapNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2r_guild_command);
-			cG_CmdPacket.WriteByte(36);
-			cG_CmdPacket.WriteByte(2);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_ZAJINHUA);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_ZAJINHUA_HUAN);
 			cG_CmdPacket.WriteInt(iPainum);
 			if (mapNet.Send(cG_CmdPacket))
 			{
@@ -1350,7 +1350,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-			cG_CmdPacket.WriteByte(13);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_LOOK_REQUEST);
 			cG_CmdPacket.WriteShort((short)iStartIndex);
 			cG_CmdPacket.WriteShort((short)iCount);
 			if (loginNet.Send(cG_CmdPacket))
@@ -1367,7 +1367,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-			cG_CmdPacket.WriteByte(28);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_UPDATE_XUANYAN);
 			cG_CmdPacket.WriteString(strXuanYan);
 			if (loginNet.Send(cG_CmdPacket))
 			{
@@ -1417,7 +1417,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-			cG_CmdPacket.WriteByte(27);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_TUICHU);
 			if (loginNet.Send(cG_CmdPacket))
 			{
 				CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeGuild, null);
@@ -1448,7 +1448,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-			cG_CmdPacket.WriteByte(24);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_LOOK_HUIYUAN);
 			cG_CmdPacket.WriteByte(1);
 			// The count is sent as one unsigned byte before the start index, in the order the
 			// server expects.
@@ -1468,7 +1468,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = mapNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2r_guild_command);
-			cG_CmdPacket.WriteByte(31);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_ADD_RES);
 			cG_CmdPacket.WriteByte((byte)iZhiyuanId);
 			cG_CmdPacket.WriteInt(inum);
 			if (mapNet.Send(cG_CmdPacket))
@@ -1485,7 +1485,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-			cG_CmdPacket.WriteByte(30);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_LEVELUP);
 			cG_CmdPacket.WriteByte((byte)index);
 			if (loginNet.Send(cG_CmdPacket))
 			{
@@ -1501,7 +1501,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-			cG_CmdPacket.WriteByte(83);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_ADD_GONGGAO);
 			cG_CmdPacket.WriteString(strInfo);
 			if (loginNet.Send(cG_CmdPacket))
 			{
@@ -1520,7 +1520,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-			cG_CmdPacket.WriteByte(102);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_LOOK_EVEN);
 			cG_CmdPacket.WriteByte(-1);
 			cG_CmdPacket.WriteInt(iTime);
 			if (loginNet.Send(cG_CmdPacket))
@@ -1537,7 +1537,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-			cG_CmdPacket.WriteByte(23);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_KAICHU);
 			cG_CmdPacket.WriteInt(iDataId);
 			if (loginNet.Send(cG_CmdPacket))
 			{
@@ -1553,7 +1553,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-			cG_CmdPacket.WriteByte(25);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_UPDATE_WEIZHI);
 			cG_CmdPacket.WriteInt(iDataId);
 			cG_CmdPacket.WriteByte(iZhiWei);
 			if (loginNet.Send(cG_CmdPacket))
@@ -1570,7 +1570,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-			cG_CmdPacket.WriteByte(63);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_HUAN_HUIZHANG);
 			cG_CmdPacket.WriteInt(iDataId);
 			cG_CmdPacket.WriteByte(iZhiWei);
 			if (loginNet.Send(cG_CmdPacket))
@@ -1587,7 +1587,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = mapNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2r_guild_command);
-			cG_CmdPacket.WriteByte(1);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_CREATE);
 			cG_CmdPacket.WriteString(strName);
 			cG_CmdPacket.WriteString(strXuanYan);
 			cG_CmdPacket.WriteByte((sbyte)iQiZhi);
@@ -1607,7 +1607,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-			cG_CmdPacket.WriteByte(2);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_SAMENAME);
 			cG_CmdPacket.WriteInt(iDataId);
 			cG_CmdPacket.WriteString(strName);
 			loginNet.Send(cG_CmdPacket);
@@ -1622,7 +1622,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_new_2_even);
-			cG_CmdPacket.WriteByte(85);
+			cG_CmdPacket.WriteByte(CmdDefine.CSL_2E_XINYAN_LOOK);
 			if (loginNet.Send(cG_CmdPacket))
 			{
 				CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeDuoCheng, null);
@@ -1754,7 +1754,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = mapNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2r_new_2_even);
-			cG_CmdPacket.WriteByte(83);
+			cG_CmdPacket.WriteByte(CmdDefine.CSL_2E_XINYAN_XUANZHAN);
 			if (mapNet.Send(cG_CmdPacket))
 			{
 				CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeDuoCheng, null);
@@ -1788,7 +1788,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_new_2_even);
-			cG_CmdPacket.WriteByte(108);
+			cG_CmdPacket.WriteByte(CmdDefine.CSL_2E_XINYAN_SUPPORT);
 			cG_CmdPacket.WriteByte((byte)iGong);
 			loginNet.Send(cG_CmdPacket);
 			CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeDuoCheng, null);
@@ -1814,7 +1814,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_new_2_even);
-			cG_CmdPacket.WriteByte(112);
+			cG_CmdPacket.WriteByte(CmdDefine.CSL_2E_XINYAN_LOOKCHENYUAN);
 			cG_CmdPacket.WriteByte((byte)iIsInMap);
 			loginNet.Send(cG_CmdPacket);
 			CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeDuoCheng, null);
@@ -1857,7 +1857,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = mapNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2r_new_2_even);
-			cG_CmdPacket.WriteByte(109);
+			cG_CmdPacket.WriteByte(CmdDefine.CSL_2E_XINYAN_HUANXIA);
 			cG_CmdPacket.WriteInt(iRoleId);
 			if (mapNet.Send(cG_CmdPacket))
 			{
@@ -1905,7 +1905,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_new_2_even);
-			cG_CmdPacket.WriteByte(110);
+			cG_CmdPacket.WriteByte(CmdDefine.CSL_2E_XINYAN_YAOQING);
 			cG_CmdPacket.WriteInt(iRoleId);
 			loginNet.Send(cG_CmdPacket);
 			CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeDuoCheng, null);
@@ -1928,7 +1928,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_new_2_even);
-			cG_CmdPacket.WriteByte(111);
+			cG_CmdPacket.WriteByte(CmdDefine.CSL_2E_XINYAN_YAOQING_ANSWER);
 			cG_CmdPacket.WriteByte((byte)num);
 			loginNet.Send(cG_CmdPacket);
 			CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeDuoCheng, null);
@@ -1942,7 +1942,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-			cG_CmdPacket.WriteByte(68);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_YAOQING_ADDBYNAME);
 			cG_CmdPacket.WriteString(strTarName);
 			loginNet.Send(cG_CmdPacket);
 		}
@@ -1960,7 +1960,7 @@ public class IcGuildDataManage
 			CNet loginNet = CGameWorld.GetApp().LoginNet;
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-			cG_CmdPacket.WriteByte(51);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_LOOK_BUZHEN);
 			loginNet.Send(cG_CmdPacket);
 		}
 	}
@@ -1976,7 +1976,7 @@ public class IcGuildDataManage
 			CNet loginNet = CGameWorld.GetApp().LoginNet;
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-			cG_CmdPacket.WriteByte(59);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_LOOKMY_BAOMING);
 			loginNet.Send(cG_CmdPacket);
 		}
 		else
@@ -1994,7 +1994,7 @@ public class IcGuildDataManage
 		}
 		CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 		cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-		cG_CmdPacket.WriteByte(58);
+		cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_FIGHT_BAOMING);
 		loginNet.Send(cG_CmdPacket);
 	}
 
@@ -2058,7 +2058,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-			cG_CmdPacket.WriteByte(65);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_YAOQING_ALLOW);
 			cG_CmdPacket.WriteInt(guildYaoQingData.iGuildId);
 			loginNet.Send(cG_CmdPacket);
 			CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeDuoCheng, null);
@@ -2098,7 +2098,7 @@ public class IcGuildDataManage
 		{
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_guild_command);
-			cG_CmdPacket.WriteByte(66);
+			cG_CmdPacket.WriteByte(CmdDefine.GUILD_EVENT_YAOQING_REFUSE);
 			cG_CmdPacket.WriteInt(guildYaoQingData.iHuiZhangId);
 			loginNet.Send(cG_CmdPacket);
 		}

@@ -424,7 +424,7 @@ public class IcGuildFight : MonoBehaviour
         CNet pNet = CGameWorld.GetApp().LoginNet;
         CG_CmdPacket pPacket = pNet.BeginWrite();
         pPacket.WriteShort(CmdDefine.c2l_guild_command);
-        pPacket.WriteByte(49);
+        pPacket.WriteByte(CmdDefine.GUILD_EVENT_FIGHT_LOOKJUDIAN);
         pPacket.WriteByte(cIsTar);
         pPacket.WriteByte((byte)iIndex);
         pNet.Send(pPacket);
@@ -435,7 +435,7 @@ public class IcGuildFight : MonoBehaviour
         CNet pNet = CGameWorld.GetApp().MapNet;
         CG_CmdPacket pPacket = pNet.BeginWrite();
         pPacket.WriteShort(CmdDefine.c2r_guild_command);
-        pPacket.WriteByte(73);
+        pPacket.WriteByte(CmdDefine.GUILD_EVENT_FIGHT_MYBUZHEN);
         pPacket.WriteByte((byte)index);
         pNet.Send(pPacket);
     }

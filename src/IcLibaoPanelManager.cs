@@ -222,7 +222,7 @@ public class IcLibaoPanelManager : MonoBehaviour
 				// Raw command group and sub-command codes; they must match the server's packet
 				// layout for the month-card claim.
 				_packet.WriteShort(CmdDefine.c2r_lifeskill);				// 每日奖励/特权功能组
-				_packet.WriteByte(-53);		// 领取月卡每日奖励
+				_packet.WriteByte(CmdDefine.CITY_EVEN_MONTHVIP_GETAWORD);		// 领取月卡每日奖励
 			}
 
 			// Send is called even when BeginWrite returned null, so Send receives the null packet

@@ -295,7 +295,7 @@ public class IcRiderFeedUI : MonoBehaviour
                 if (pPacket != null)
                 {
                     pPacket.WriteShort(CmdDefine.c2r_do_item);
-                    pPacket.WriteByte(70);
+                    pPacket.WriteByte(CmdDefine.CMD_ITEM_RIDE_LVLUP);
                     pPacket.WriteInt((int)m_cObj.m_oId);
                     pPacket.WriteInt(iEquid);
                     pNet.Send(pPacket);
@@ -347,7 +347,7 @@ public class IcRiderFeedUI : MonoBehaviour
                 if (pPacket != null)
                 {
                     pPacket.WriteShort(CmdDefine.c2r_do_item);
-                    pPacket.WriteByte(82);
+                    pPacket.WriteByte(CmdDefine.CMD_ITEM_RIDE_FEED);
                     pPacket.WriteInt((int)m_cObj.m_oId);
                     pPacket.WriteInt(iEquid);
                     pPacket.WriteShort((short)itemType);
@@ -1239,7 +1239,7 @@ public class IcRiderFeedUI : MonoBehaviour
         if (null != pPacket)
         {
             pPacket.WriteShort(CmdDefine.c2r_do_item);
-            pPacket.WriteByte(85);
+            pPacket.WriteByte(CmdDefine.CMD_ITEM_ADD_OLD_BLOCK);
             pPacket.WriteInt((int)m_cObj.m_oId);
             // The packet carries the gem slot number and the block mode field. The gem id is
             // written as 0 when no gem is held.

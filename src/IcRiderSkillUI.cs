@@ -370,7 +370,7 @@ public class IcRiderSkillUI : MonoBehaviour
                 // The field order (short, byte, rider ID, equid, book ID) is the wire layout the
                 // server reads, so it must not be reordered.
                 pPak.WriteShort(CmdDefine.c2r_do_item);
-                pPak.WriteByte(81);
+                pPak.WriteByte(CmdDefine.CMD_ITEM_RIDE_LEARN_SKILL);
                 pPak.WriteInt((int)m_cObj.m_oId);
                 pPak.WriteInt(equid);
                 pPak.WriteInt((int)m_bookObj.m_oId);

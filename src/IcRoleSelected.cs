@@ -456,7 +456,7 @@ public class IcRoleSelected : MonoBehaviour {
 			if (pPacket != null)
 			{
 				pPacket.WriteShort(CmdDefine.c2l_login_server);
-				pPacket.WriteByte(7);
+				pPacket.WriteByte(CmdDefine.LOGIN_DELETE);
 				pPacket.WriteByte(index);
 				pLinker.Send(pPacket);
 			}

@@ -238,7 +238,7 @@ public class IcSceneManager : MonoBehaviour
                 // Packet layout: short 1112, byte 80, then the id cut to a short. The request
                 // counts as sent only when both the net and the packet exist.
                 packet.WriteShort(CmdDefine.c2r_dungeon);
-                packet.WriteByte(80);
+                packet.WriteByte(CmdDefine.DUNGEON_TUANZHAN);
                 packet.WriteShort((short)tuanzhanId);
                 net.Send(packet);
                 return true;

@@ -165,7 +165,7 @@ public class IcShare : MonoBehaviour
                 if (cmd != null)
                 {
                     cmd.WriteShort(CmdDefine.c2r_run_script);
-                    cmd.WriteByte(2);
+                    cmd.WriteByte(CmdDefine.SCRIPT_NPC);
                     cmd.WriteInt(0);
                     cmd.WriteShort(2);
                     if (map.Send(cmd))

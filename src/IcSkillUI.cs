@@ -1601,7 +1601,7 @@ public class IcSkillUI : MonoBehaviour
             // The packet layout is a short command, then a byte sub-command, then the recipe
             // number taken from the selected Compound row.
             cmd.WriteShort(CmdDefine.c2r_do_item);
-            cmd.WriteByte(22);
+            cmd.WriteByte(CmdDefine.CMD_ITEM_ADVANCE);
             cmd.WriteInt(m_number);
             // The make-item wait state starts only when the packet was actually handed to the
             // connection.

@@ -84,7 +84,7 @@ public class IcStiveHecheng : MonoBehaviour
                 // Field order and widths make up the request layout and must match what the server
                 // reads.
                 packet.WriteShort(CmdDefine.c2r_do_item);
-                packet.WriteByte(31);
+                packet.WriteByte(CmdDefine.CMD_ITEM_HECHENG);
                 packet.WriteInt(0);
 
                 packet.WriteShort(SHOUSHI_FENMO);

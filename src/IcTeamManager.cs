@@ -317,7 +317,7 @@ public class IcTeamManager
             CG_CmdPacket cmd = pNet.BeginWrite();
             // Same message and layout as the accept path; sub-command 4 refuses where 3 accepts.
             cmd.WriteShort(CmdDefine.c2l_team);
-            cmd.WriteByte(3);
+            cmd.WriteByte(CmdDefine.TEAM_ALLOW);
             cmd.WriteInt((int)args[0]);
             pNet.Send(cmd);
         }
@@ -337,7 +337,7 @@ public class IcTeamManager
         {
             CG_CmdPacket cmd = pNet.BeginWrite();
             cmd.WriteShort(CmdDefine.c2l_team);
-            cmd.WriteByte(4);
+            cmd.WriteByte(CmdDefine.TEAM_REFUSE);
             cmd.WriteInt((int)args[0]);
             pNet.Send(cmd);
         }

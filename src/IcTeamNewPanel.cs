@@ -175,7 +175,7 @@ public class IcTeamNewPanel : MonoBehaviour
 			{
 				CG_CmdPacket pPacket = pNet.BeginWrite();
 				pPacket.WriteShort(CmdDefine.c2l_team);
-				pPacket.WriteByte(25);
+				pPacket.WriteByte(CmdDefine.TEAM_REQUEST_NAME);
 				pPacket.WriteString(m_Input.value);         //名字
 				pNet.Send(pPacket);
 			}
@@ -189,7 +189,7 @@ public class IcTeamNewPanel : MonoBehaviour
 				{
 					CG_CmdPacket pPacket = pNet.BeginWrite();
 					pPacket.WriteShort(CmdDefine.c2l_team);
-					pPacket.WriteByte(2);
+					pPacket.WriteByte(CmdDefine.TEAM_REQUEST);
 					pPacket.WriteInt(m_pSelectRole.m_pRole.m_iDataId);        //人物ID
 					pNet.Send(pPacket);
 				}
@@ -269,7 +269,7 @@ public class IcTeamNewPanel : MonoBehaviour
 		{
 			CG_CmdPacket pPacket = pNet.BeginWrite();
 			pPacket.WriteShort(CmdDefine.c2l_team);
-			pPacket.WriteByte(15);     //物品分配模式
+			pPacket.WriteByte(CmdDefine.TEAM_CHANGEITEMSHARE);     //物品分配模式
 			pPacket.WriteInt(iIndex);        //模式
 			pNet.Send(pPacket);
 		}
@@ -286,7 +286,7 @@ public class IcTeamNewPanel : MonoBehaviour
 			{
 				CG_CmdPacket pPacket = pNet.BeginWrite();
 				pPacket.WriteShort(CmdDefine.c2l_team);
-				pPacket.WriteByte(10);     
+				pPacket.WriteByte(CmdDefine.TEAM_KICKOUT);     
 				pPacket.WriteInt(m_pSelectRole.m_pRole.m_iDataId);        
 				pNet.Send(pPacket);
 			}
@@ -305,7 +305,7 @@ public class IcTeamNewPanel : MonoBehaviour
 			{
 				CG_CmdPacket pPacket = pNet.BeginWrite();
 				pPacket.WriteShort(CmdDefine.c2l_team);
-				pPacket.WriteByte(13);     
+				pPacket.WriteByte(CmdDefine.TEAM_SETCAP);     
 				pPacket.WriteInt(m_pSelectRole.m_pRole.m_iDataId);        
 				pNet.Send(pPacket);
 			}

@@ -668,7 +668,7 @@ public class IcTeseUi : MonoBehaviour
             if (packet != null)
             {
                 packet.WriteShort(CmdDefine.c2r_new_2_even);
-                packet.WriteByte(73);
+                packet.WriteByte(CmdDefine.CSL_2E_TESE_TOUPIAN);
                 packet.WriteInt(roleId);
                 net.Send(packet);
             }

@@ -542,7 +542,7 @@ public class IcTreasureHopFree : MonoBehaviour
 		if(packet != null)
 		{
 			packet.WriteShort(CmdDefine.c2r_do_item);							//1006
-			packet.WriteByte(37);							//37
+			packet.WriteByte(CmdDefine.CMD_ITEM_HECHENG_BAOSHI);							//37
 			packet.WriteInt(0);
 			// A filled slot writes a four-byte object id and an empty one writes a two-byte zero,
 			// so the packet length depends on the slots.

@@ -232,7 +232,7 @@ public class IcVIPprivilege : MonoBehaviour
             if (pCmd != null)
             {
                 pCmd.WriteShort(CmdDefine.c2r_run_script);
-                pCmd.WriteByte(56);
+                pCmd.WriteByte(CmdDefine.SCRIPT_VIP_AWARD);
                 // The page number is sent as a signed byte, which holds levels up to 127.
                 pCmd.WriteByte((sbyte)this.pagination);
             }

@@ -83,7 +83,7 @@ public class IcVipLibaoItem : MonoBehaviour
                 // Header order is fixed: a short command, then a byte subcommand, then the VIP
                 // level as one byte.
                 pkg.WriteShort(CmdDefine.c2r_run_script);
-                pkg.WriteByte(56); 
+                pkg.WriteByte(CmdDefine.SCRIPT_VIP_AWARD); 
 
                 // The cast to sbyte wraps levels above 127 to negative values.
                 pkg.WriteByte(((sbyte)vipLevel));                    

@@ -152,7 +152,7 @@ public class IcWarehouse : MonoBehaviour
             if (pCmd != null)
             {
                 pCmd.WriteShort(CmdDefine.c2r_do_item);
-                pCmd.WriteByte(1);
+                pCmd.WriteByte(CmdDefine.CMD_ITEM_MOVE);
                 pCmd.WriteInt((int)tiem.m_oId);
                 IcRole role = CGameWorld.GetRoleManager().GetTypeRole(m_npcId);
                 // With no NPC role found, nothing is sent and the packet already begun is left

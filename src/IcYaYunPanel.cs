@@ -223,7 +223,7 @@ public class IcYaYunPanel : MonoBehaviour
             {
                 CG_CmdPacket cmd = m_LoginNet.BeginWrite();
                 cmd.WriteShort(CmdDefine.c2l_guild_command);
-                cmd.WriteByte(104);
+                cmd.WriteByte(CmdDefine.GUILD_EVENT_GUILDYABIAO_JOIN);
                 m_LoginNet.Send(cmd);
             }
         }
@@ -271,7 +271,7 @@ public class IcYaYunPanel : MonoBehaviour
             // Same command 1091 as sign-up, with subcode 107 instead of 104.
             CG_CmdPacket cmd = m_LoginNet.BeginWrite();
             cmd.WriteShort(CmdDefine.c2l_guild_command);
-            cmd.WriteByte(107);
+            cmd.WriteByte(CmdDefine.GUILD_EVENT_GUILDYABIAO_GOTO);
             m_LoginNet.Send(cmd);
         }
 

@@ -415,7 +415,7 @@ public class IcItemStrengthen : MonoBehaviour
                 // Packet layout is a short command, a byte sub-command, the item object id and the
                 // role id, in that order.
                 sendpacket.WriteShort(CmdDefine.c2r_do_item);
-                sendpacket.WriteByte(30);
+                sendpacket.WriteByte(CmdDefine.CMD_ITEM_QIANG_HUA_FANGJU);
                 sendpacket.WriteInt((int)m_cobj.m_oId);
                 sendpacket.WriteInt(m_iroleid);
                 if (net.Send(sendpacket))
