@@ -1113,7 +1113,7 @@ public class CItemManager
         }
         // Attribute 22 of the main role is compared with the absorbed item's use level, so the
         // absorbed item cannot be above it.
-        if (luck_tiem.m_iUseLvl > CGameWorld.MainRole().GetAttr(22))
+        if (luck_tiem.m_iUseLvl > CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL))
         {
             IcMessageQueue.PushMessage(Language.Get("Tips_ItemManage_3"));
             return false;
@@ -3098,7 +3098,7 @@ public class CItemManager
     public void SetExtensionB()
     {
         // B entries are reached by the main role's attribute 22, compared with each entry's level.
-        int role = CGameWorld.MainRole().GetAttr(22);
+        int role = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
         for (int i = 0; i < m_inviteawardbData.Count; i++)
         {
             m_inviteawardbData[i].m_current = role;

@@ -176,7 +176,7 @@ class CNetReceiver
         {
             // The selection screen is refreshed only when the handler reports that a role was
             // actually removed.
-            case 8:             // -------------- 删除角色成功
+            case CmdDefine.LOGIN_DELETE_OK:             // -------------- 删除角色成功
                 if (CGameWorld.GetGameHandler().DeletePlayerRole(pPacket))
                 {
                     IcRoleSelected roleSelect = IcCommonUIManager.Instance.RoleSelectedManage;
@@ -186,7 +186,7 @@ class CNetReceiver
                     }
                 }
                 break;
-            case 5:             // -------------- 创建角色回复
+            case CmdDefine.LOGIN_CREATE_OK:             // -------------- 创建角色回复
                 CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeCreate);
                 // After a role is created it is auto-selected, and CreateRoleOk is raised. The
                 // first item update that follows consumes this flag (see net_r2c_update_item).

@@ -239,7 +239,7 @@ public class IcActivePlane : MonoBehaviour
                     return;
 
         //等级限制
-        int mySkillLvl = CGameWorld.MainRole().GetAttr(22);//玩家等级
+        int mySkillLvl = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);//玩家等级
         int openLvl = tesept.m_Openlvl;
         if (mySkillLvl < openLvl)
         {
@@ -281,7 +281,7 @@ public class IcActivePlane : MonoBehaviour
 		}
 
 		//等级限制
-		int mySkillLvl = CGameWorld.MainRole().GetAttr(22);//玩家等级
+		int mySkillLvl = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);//玩家等级
 		int openLvl = m_pdata.m_iOpenLvl;
 		if(mySkillLvl < openLvl)
 		{
@@ -978,7 +978,7 @@ public class IcActivePlane : MonoBehaviour
 		if(pdata == null)return ;
 		
 		int iNeedlvl = pdata.m_iOpenLvl;
-		int iMylvl = CGameWorld.MainRole().GetAttr(22);
+		int iMylvl = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
 		if(iMylvl >= iNeedlvl)
 		{
 			StopAllCoroutines();

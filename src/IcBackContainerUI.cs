@@ -590,7 +590,7 @@ public class IcBackContainerUI : MonoBehaviour
         }
         //都比较不过 则描红quan 比较等级不足和足够则不进行描红
         //等级比较不过
-        int mainRoleLvl = mainRole.GetAttr(22);
+        int mainRoleLvl = mainRole.GetAttr((int)ERoleAttr.ERA_LEVEL);
         int selObjLvl = pItem.m_iUseLvl;
         if (selObjLvl > mainRoleLvl)
         {

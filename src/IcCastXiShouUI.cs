@@ -858,7 +858,7 @@ public class IcCastXiShouUI : MonoBehaviour
 				// of the main role is below the cost.
 				string costText = CRoleDefine.GetUnitByNum(absorbedItem.m_iUseLvl * absorbedItem.m_iUseLvl * 100);
 				int cost = absorbedItem.m_iUseLvl * absorbedItem.m_iUseLvl * 100;
-				int coins = CGameWorld.MainRole().GetSaveAttr(0);
+				int coins = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI);
 				Color color = (coins < cost) ? Color.red : Color.green;
 				this.m_coinNum.color = color;
 				this.CoinNum = string.Format("{0}", costText);

@@ -697,7 +697,7 @@ public class IcChargePanelManager : MonoBehaviour
 		}
 		else
 		{
-			int num2 = CGameWorld.MainRole().GetSaveAttr(0);
+			int num2 = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI);
 			if (gemNum != num2)
 			{
 				GemNum = CRoleDefine.GetNumBySeparator(num2);

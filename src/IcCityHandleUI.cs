@@ -574,7 +574,7 @@ public class IcCityHandleUI : MonoBehaviour
 	private bool BshowActivePromt()
 	{
 		int num = 0;
-		int attr = CGameWorld.MainRole().GetAttr(22);
+		int attr = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
 		if (attr < 29)
 		{
 			return false;
@@ -685,7 +685,7 @@ public class IcCityHandleUI : MonoBehaviour
 			if (i == 0)
 			{
 				bool flag = false;
-				int saveAttr = CGameWorld.MainRole().GetSaveAttr(7);
+				int saveAttr = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_LOGDAY_COUNT);
 				// Only the last two decimal digits count: a saved value of 1207 gives 7 claimable
 				// daily awards, j = 0..6, checked as days 1..7.
 				int num = saveAttr % 100;
@@ -713,7 +713,7 @@ public class IcCityHandleUI : MonoBehaviour
 			if (i == 1)
 			{
 				bool flag2 = false;
-				int attr = CGameWorld.MainRole().GetAttr(22);
+				int attr = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
 				stLevelAward[] pLvlAwardList = CGameWorld.GetItemManager().m_pLvlAwardList;
 				if (pLvlAwardList == null)
 				{
@@ -775,12 +775,12 @@ public class IcCityHandleUI : MonoBehaviour
 			{
 				// A positive saved attribute 38 means the growth plan is owned; iAwardId[0] acts
 				// as the required level.
-				int saveAttr2 = CGameWorld.MainRole().GetSaveAttr(38);
+				int saveAttr2 = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_GROW_AWARD);
 				if (saveAttr2 > 0)
 				{
 					for (int n = 0; n < CGameWorld.GetItemManager().m_growthPlanDataList.Count; n++)
 					{
-						if (CGameWorld.GetItemManager().m_growthPlanDataList[n].iAwardId[0] <= CGameWorld.MainRole().GetAttr(22) && !CGameWorld.MainRole().IsGrowthPlanning(n))
+						if (CGameWorld.GetItemManager().m_growthPlanDataList[n].iAwardId[0] <= CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL) && !CGameWorld.MainRole().IsGrowthPlanning(n))
 						{
 							return true;
 						}
@@ -791,7 +791,7 @@ public class IcCityHandleUI : MonoBehaviour
 			{
 				// Attribute 37 holds an end time compared to server time; the counter must equal
 				// exactly 1.
-				long saveAttr3 = CGameWorld.MainRole().GetSaveAttr(37);
+				long saveAttr3 = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_MONTH_TIME);
 				if (CGameWorld.GetApp().serverTime <= saveAttr3)
 				{
 					int doEven = CGameWorld.MainRole().GetDoEven(8, 1);

@@ -319,7 +319,7 @@ public class IcExtension : MonoBehaviour {
 	{
 		
 		// Level over 10 blocks binding, e.g. level 11 is rejected while 10 is allowed.
-		if(CGameWorld.MainRole().GetAttr(22)>BEINVITELEVEL)
+		if(CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL)>BEINVITELEVEL)
 		{
 			IcMessageQueue.PushMessage("等级超过10级无法受邀");
 			return;	

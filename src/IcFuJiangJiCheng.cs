@@ -342,7 +342,7 @@ public class IcFuJiangJiCheng : MonoBehaviour {
             }
         }
 
-        int Jinbi = CGameWorld.MainRole().GetSaveAttr(0);
+        int Jinbi = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI);
         // Green and red only mark affordability; JiChengClick checks the gold again before
         // sending.
         m_JinbiNum.color = (Jinbi >= m_iNeedMoney) ? Color.green : Color.red;
@@ -403,7 +403,7 @@ public class IcFuJiangJiCheng : MonoBehaviour {
             return;
         }
 
-        int Jinbi = CGameWorld.MainRole().GetSaveAttr(0);
+        int Jinbi = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI);
 
         if (Jinbi < m_iNeedMoney)
         {

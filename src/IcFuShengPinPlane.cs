@@ -156,7 +156,7 @@ public class IcFuShengPinPlane : MonoBehaviour {
         }
  
 
-        int Jinbi = CGameWorld.MainRole().GetSaveAttr(0);
+        int Jinbi = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI);
 
         Color color = (Jinbi >= m_qualitydata.m_iNeedMoney) ? Color.green : Color.red;
         m_ConstmNum.text = IcColorDB.GetColorFormatStr(color, m_qualitydata.m_iNeedMoney.ToString());

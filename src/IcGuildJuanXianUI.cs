@@ -318,7 +318,7 @@ public class IcGuildJuanXianUI : MonoBehaviour {
         {
             GuildRate = string.Format("{0}/{1}", iExp, iTotalExp);
         }
-        int iGongXian = CGameWorld.MainRole().GetSaveAttr(26);
+        int iGongXian = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_GONGXIAN);
         // Format "#,###" renders 0 as an empty string.
         GongXianValue = iGongXian.ToString("#,###");
 
@@ -333,7 +333,7 @@ public class IcGuildJuanXianUI : MonoBehaviour {
         {
             GuildRate = string.Format("{0}/{1}", iExp, iTotalExp);
         }
-        int iGongXian = CGameWorld.MainRole().GetSaveAttr(26);
+        int iGongXian = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_GONGXIAN);
         GongXianValue = iGongXian.ToString("#,###");
 
     }

@@ -700,7 +700,7 @@ public class IcRiderFeedUI : MonoBehaviour
                 m_qiangHuaFeedLabel.text = Language.Get("TextStreng");
                 if (CGameWorld.MainRole() != null)
                 {
-                    if (CGameWorld.MainRole().GetSaveAttr(0) >= m_needGold)
+                    if (CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) >= m_needGold)
                     {
                         PlayQiangHuaBtnEffect();
                     }
@@ -828,7 +828,7 @@ public class IcRiderFeedUI : MonoBehaviour
                 m_qiangHuaFeedLabel.text = Language.Get("TextStreng");
                 if (CGameWorld.MainRole() != null)
                 {
-                    if (CGameWorld.MainRole().GetSaveAttr(0) >= m_needGold)
+                    if (CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) >= m_needGold)
                     {
                         PlayQiangHuaBtnEffect();
                     }

@@ -469,7 +469,7 @@ public class IcRoleAttributeUI : MonoBehaviour
         }
         // The honour still needed is clamped at 0. For example, if the next rank needs 500 and the
         // role has 620, the hint shows 0 rather than -120.
-        int nNeedHonourNum = NextsinLine.iNeedShengWang - CGameWorld.MainRole().GetSaveAttr(14);
+        int nNeedHonourNum = NextsinLine.iNeedShengWang - CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_SHENGWANG);
         if (nNeedHonourNum <= 0)
         {
             nNeedHonourNum = 0;

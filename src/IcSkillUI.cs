@@ -658,7 +658,7 @@ public class IcSkillUI : MonoBehaviour
                     IcRole mainRole = CGameWorld.MainRole();
 
                     // The book must be usable and its use level must not exceed the role's level.
-                    if ((CGameWorld.MainRole().TryUseItem(item1, false, 1)) && (item1.m_pItem.m_iUseLvl <= mainRole.GetAttr(22)))
+                    if ((CGameWorld.MainRole().TryUseItem(item1, false, 1)) && (item1.m_pItem.m_iUseLvl <= mainRole.GetAttr((int)ERoleAttr.ERA_LEVEL)))
                     {
 						CGameWorld.MainRole().UseItem(item1, 1, 0);
                         // This book also plays an effect on the fifth summon slot.
@@ -674,7 +674,7 @@ public class IcSkillUI : MonoBehaviour
                     CIsObject item1 = CGameWorld.MainRole().GetBackPack().GetFirstType(m_skillbookID);
                     IcRole mainRole = CGameWorld.MainRole();
 
-                    if ((CGameWorld.MainRole().TryUseItem(item1, false, 1)) && (item1.m_pItem.m_iUseLvl <= mainRole.GetAttr(22)))
+                    if ((CGameWorld.MainRole().TryUseItem(item1, false, 1)) && (item1.m_pItem.m_iUseLvl <= mainRole.GetAttr((int)ERoleAttr.ERA_LEVEL)))
                     {
 						CGameWorld.MainRole().UseItem(item1, 1, 0);
                     }
@@ -944,7 +944,7 @@ public class IcSkillUI : MonoBehaviour
             if (((bs.m_iExp >= bs.UseMaxExp()) && (((bs.m_iLevel + 1) % 10 == 0) || (skillCon.FindSkill(skillId) == null))) || ((hasPotentiate == true) || (skillCon.FindSkill(skillId) == null)))
             {
                 IcRole mainRole = CGameWorld.MainRole();
-                if (item.m_iUseLvl <= mainRole.GetAttr(22))
+                if (item.m_iUseLvl <= mainRole.GetAttr((int)ERoleAttr.ERA_LEVEL))
                 {
                     m_xuexispr.spriteName = "icon_006";
                     if (m_uilabel) m_uilabel.color = Color.white;

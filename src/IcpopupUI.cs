@@ -122,7 +122,7 @@ public class IcpopupUI : MonoBehaviour {
                     return;
                 }
 
-                int sellCount = CGameWorld.MainRole().GetSaveAttr(30);
+                int sellCount = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_JISHOU_CISHU);
                 // Saved attribute 30 counts current sales, and at 20 or more confirming is
                 // refused.
                 if (sellCount >= 20)

@@ -789,7 +789,7 @@ public class IcItemStrengthen : MonoBehaviour
         {
             return;
         }
-        int itongban = CGameWorld.MainRole().GetSaveAttr(0);
+        int itongban = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI);
         // The cost turns green when the player's coins cover it, red otherwise. m_money is the
         // amount checked in qianghuaClick.
         Color color = itongban >= fanginfo.m_iMoney[ilvl] ? Color.green : Color.red;
