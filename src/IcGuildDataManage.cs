@@ -37,13 +37,13 @@ public class IcGuildDataManage
 		{
 			return false;
 		}
-		int num = 0;
-		if (!icCSVFile.TextGetInt(out num, IcCSVFile.NEXTLINE))
+		int rowCount = 0;
+		if (!icCSVFile.TextGetInt(out rowCount, IcCSVFile.NEXTLINE))
 		{
 			return false;
 		}
 		int i;
-		for (i = 0; i < num; i++)
+		for (i = 0; i < rowCount; i++)
 		{
 			stGuildFuBenData stGuildFuBenData = new stGuildFuBenData();
 			if (!icCSVFile.TextGetInt(out stGuildFuBenData.m_iId, IcCSVFile.NEXTWORD))
@@ -93,9 +93,9 @@ public class IcGuildDataManage
 			// Skips any trailing columns so the next row starts at its own line.
 			icCSVFile.NextLine();
 		}
-		// Each early failure returns false inside the loop, so reaching this line means all num
-		// rows were read.
-		return i == num;
+		// Each early failure returns false inside the loop, so reaching this line means all rows
+		// were read.
+		return i == rowCount;
 	}
 
 	/// <summary>
@@ -130,7 +130,7 @@ public class IcGuildDataManage
 	/// </summary>
 	private bool InitZaJinhua()
 	{
-		int num = 0;
+		int row = 0;
 		string path = "otherdata/attrres/zhajinhuaaward";
 		IcCSVFile icCSVFile = CGameWorld.GetResources().GetCSVFile(path, false);
 		if (icCSVFile == null)
@@ -141,12 +141,12 @@ public class IcGuildDataManage
 		{
 			return false;
 		}
-		int num2 = 0;
-		if (!icCSVFile.TextGetInt(out num2, IcCSVFile.NEXTLINE))
+		int rowCount = 0;
+		if (!icCSVFile.TextGetInt(out rowCount, IcCSVFile.NEXTLINE))
 		{
 			return false;
 		}
-		for (num = 0; num < num2; num++)
+		for (row = 0; row < rowCount; row++)
 		{
 			IcGuildDataManage.ZajinhuaAwarddate zajinhuaAwarddate = new IcGuildDataManage.ZajinhuaAwarddate();
 			if (!icCSVFile.TextGetInt(out zajinhuaAwarddate.m_iId, IcCSVFile.NEXTWORD))
@@ -191,7 +191,7 @@ public class IcGuildDataManage
 			{
 				return false;
 			}
-			this.m_oAllZajinhuaAward[num] = zajinhuaAwarddate;
+			this.m_oAllZajinhuaAward[row] = zajinhuaAwarddate;
 			icCSVFile.NextLine();
 		}
 		return true;
@@ -221,7 +221,7 @@ public class IcGuildDataManage
 	/// </summary>
 	private bool InitGuildJudian()
 	{
-		int num = 0;
+		int rowCount = 0;
 		string path = "otherdata/attrres/guild/guildjudian";
 		IcCSVFile icCSVFile = CGameWorld.GetResources().GetCSVFile(path, false);
 		if (icCSVFile == null)
@@ -232,11 +232,11 @@ public class IcGuildDataManage
 		{
 			return false;
 		}
-		if (!icCSVFile.TextGetInt(out num, IcCSVFile.NEXTLINE))
+		if (!icCSVFile.TextGetInt(out rowCount, IcCSVFile.NEXTLINE))
 		{
 			return false;
 		}
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < rowCount; i++)
 		{
 			IcGuildDataManage.CGuildJudian cGuildJudian = new IcGuildDataManage.CGuildJudian();
 			if (!icCSVFile.TextGetInt(out cGuildJudian.JudianID, IcCSVFile.NEXTWORD))
@@ -309,7 +309,7 @@ public class IcGuildDataManage
 	/// </summary>
 	private bool InitGuildPower()
 	{
-		int num = 0;
+		int row = 0;
 		string path = "otherdata/attrres/guild/power";
 		IcCSVFile icCSVFile = CGameWorld.GetResources().GetCSVFile(path, false);
 		if (icCSVFile == null)
@@ -320,12 +320,12 @@ public class IcGuildDataManage
 		{
 			return false;
 		}
-		int num2 = 0;
-		if (!icCSVFile.TextGetInt(out num2, IcCSVFile.NEXTLINE))
+		int rowCount = 0;
+		if (!icCSVFile.TextGetInt(out rowCount, IcCSVFile.NEXTLINE))
 		{
 			return false;
 		}
-		for (num = 0; num < num2; num++)
+		for (row = 0; row < rowCount; row++)
 		{
 			IcGuildDataManage.CGuildPowerdate cGuildPowerdate = new IcGuildDataManage.CGuildPowerdate();
 			if (!icCSVFile.TextGetInt(out cGuildPowerdate.m_iId, IcCSVFile.NEXTWORD))
@@ -351,7 +351,7 @@ public class IcGuildDataManage
 				}
 				i++;
 			}
-			this.m_oAllGuildPower[num] = cGuildPowerdate;
+			this.m_oAllGuildPower[row] = cGuildPowerdate;
 			icCSVFile.NextLine();
 		}
 		return true;
@@ -385,7 +385,7 @@ public class IcGuildDataManage
 	/// </summary>
 	private bool InitGuildJianzhu()
 	{
-		int num = 0;
+		int rowCount = 0;
 		string path = "otherdata/attrres/guild/jianzhu";
 		IcCSVFile icCSVFile = CGameWorld.GetResources().GetCSVFile(path, false);
 		if (icCSVFile == null)
@@ -396,42 +396,42 @@ public class IcGuildDataManage
 		{
 			return false;
 		}
-		if (!icCSVFile.TextGetInt(out num, IcCSVFile.NEXTLINE))
+		if (!icCSVFile.TextGetInt(out rowCount, IcCSVFile.NEXTLINE))
 		{
 			return false;
 		}
-		string text = string.Empty;
-		int num2 = 0;
-		for (int i = 0; i < 11; i++)
+		string name = string.Empty;
+		int value = 0;
+		for (int i = 0; i < JZ_MAX_LEVEL; i++)
 		{
-			for (int j = 0; j < 7; j++)
+			for (int j = 0; j < GUILD_JZ_MAX; j++)
 			{
 				IcGuildDataManage.CjzUpInfo cjzUpInfo = new IcGuildDataManage.CjzUpInfo();
-				if (!icCSVFile.TextGetString(out text, IcCSVFile.NEXTWORD))
+				if (!icCSVFile.TextGetString(out name, IcCSVFile.NEXTWORD))
 				{
 					return false;
 				}
-				cjzUpInfo.m_strName = text;
+				cjzUpInfo.m_strName = name;
 				// Each row has four requirement values, then the level's value (m_iVNum), then the
 				// required level.
 				for (int k = 0; k < 4; k++)
 				{
-					if (!icCSVFile.TextGetInt(out num2, IcCSVFile.NEXTWORD))
+					if (!icCSVFile.TextGetInt(out value, IcCSVFile.NEXTWORD))
 					{
 						return false;
 					}
-					cjzUpInfo.m_iNeed[k] = num2;
+					cjzUpInfo.m_iNeed[k] = value;
 				}
-				if (!icCSVFile.TextGetInt(out num2, IcCSVFile.NEXTWORD))
+				if (!icCSVFile.TextGetInt(out value, IcCSVFile.NEXTWORD))
 				{
 					return false;
 				}
-				cjzUpInfo.m_iVNum = num2;
-				if (!icCSVFile.TextGetInt(out num2, IcCSVFile.NEXTWORD))
+				cjzUpInfo.m_iVNum = value;
+				if (!icCSVFile.TextGetInt(out value, IcCSVFile.NEXTWORD))
 				{
 					return false;
 				}
-				cjzUpInfo.m_NeedLvl = num2;
+				cjzUpInfo.m_NeedLvl = value;
 				this.m_GuildJzInfo[i, j] = cjzUpInfo;
 				icCSVFile.NextLine();
 			}
@@ -449,11 +449,11 @@ public class IcGuildDataManage
 		{
 			this.m_bLoadJianzhu = this.InitGuildJianzhu();
 		}
-		if (iJzIndex < 0 || iJzIndex >= 7)
+		if (iJzIndex < 0 || iJzIndex >= GUILD_JZ_MAX)
 		{
 			return null;
 		}
-		if (iLvl < 0 || iLvl >= 11)
+		if (iLvl < 0 || iLvl >= JZ_MAX_LEVEL)
 		{
 			return null;
 		}
@@ -468,28 +468,28 @@ public class IcGuildDataManage
 	public bool IsJuanXianMoneyEnough(int iIndex)
 	{
 		IcGuildDataManage.Guild_JUANXIAN_TYPE guild_JUANXIAN_TYPE = (IcGuildDataManage.Guild_JUANXIAN_TYPE)iIndex;
-		int num = 0;
+		int funds = 0;
 		switch (guild_JUANXIAN_TYPE)
 		{
 		case IcGuildDataManage.Guild_JUANXIAN_TYPE.GJT_Gold:
-			num = CGameWorld.MainRole().GetSaveAttr(0);
-			if (num < 100000)
+			funds = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI);
+			if (funds < 100000)
 			{
 				IcMessageQueue.PushMessage(Language.Get("GuildGoldNotEnough"));
 				return false;
 			}
 			break;
 		case IcGuildDataManage.Guild_JUANXIAN_TYPE.GJT_S_Gem:
-			num = CGameWorld.MainRole().GetVipMoney();
-			if (num < 30)
+			funds = CGameWorld.MainRole().GetVipMoney();
+			if (funds < 30)
 			{
 				IcMessageQueue.PushMessage(Language.Get("NoEnoughVipMoney"));
 				return false;
 			}
 			break;
 		case IcGuildDataManage.Guild_JUANXIAN_TYPE.GJT_B_Gem:
-			num = CGameWorld.MainRole().GetVipMoney();
-			if (num < 300)
+			funds = CGameWorld.MainRole().GetVipMoney();
+			if (funds < 300)
 			{
 				IcMessageQueue.PushMessage(Language.Get("NoEnoughVipMoney"));
 				return false;
@@ -537,10 +537,10 @@ public class IcGuildDataManage
 		{
 			return 0;
 		}
-		// m_iJZInfo holds per-building levels indexed by the GUILD_JZ_* constants. Index 1 is the
-		// building whose value sets the member cap.
-		int num = myGuildData.m_iJZInfo[1];
-		IcGuildDataManage.CjzUpInfo guildJzInfo = CGameWorld.GetGuildDataManage().GetGuildJzInfo(num, 1);
+		// m_iJZInfo holds per-building levels indexed by the GUILD_JZ_* constants. The tavern's
+		// value sets the member cap.
+		int level = myGuildData.m_iJZInfo[GUILD_JZ_JIUGUAN];
+		IcGuildDataManage.CjzUpInfo guildJzInfo = CGameWorld.GetGuildDataManage().GetGuildJzInfo(level, GUILD_JZ_JIUGUAN);
 		if (guildJzInfo != null)
 		{
 			return guildJzInfo.m_iVNum;
@@ -596,8 +596,8 @@ public class IcGuildDataManage
 			return;
 		}
 		this.m_AllYaYunpeoNum.Clear();
-		int num = pPacket.ReadByte();
-		for (int i = 0; i < num; i++)
+		int count = pPacket.ReadByte();
+		for (int i = 0; i < count; i++)
 		{
 			string item = pPacket.ReadString();
 			this.m_AllYaYunpeoNum.Add(item);
@@ -630,7 +630,7 @@ public class IcGuildDataManage
 	{
 		CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeGuild);
 		this.ClearGuildList();
-		bool flag = false;
+		bool foundMyGuild = false;
 		// Signed count, so a negative value reads no rows.
 		sbyte b = pPacket.ReadSByte();
 		for (int i = 0; i < b; i++)
@@ -647,20 +647,20 @@ public class IcGuildDataManage
 			{
 				stGuildData.m_iRanking = i;
 				this.m_MyGuildLook = stGuildData;
-				flag = true;
+				foundMyGuild = true;
 			}
 			this.m_pGuildList.Add(stGuildData);
 		}
 		// The server appends the player's guild and its rank only for a ranking view that did not
 		// already contain it. A rank of -1 means no such entry follows. m_MyGuildLook is left
 		// unchanged in that case.
-		if (!flag && !isLook)
+		if (!foundMyGuild && !isLook)
 		{
-			int num = pPacket.ReadShort();
-			if (num != -1)
+			int myRanking = pPacket.ReadShort();
+			if (myRanking != -1)
 			{
 				stGuildData stGuildData2 = new stGuildData();
-				stGuildData2.m_iRanking = num;
+				stGuildData2.m_iRanking = myRanking;
 				stGuildData2.ReadPaiHang(pPacket, isLook);
 				this.m_MyGuildLook = stGuildData2;
 			}
@@ -724,27 +724,23 @@ public class IcGuildDataManage
 	/// </summary>
 	public void ReadRequistList(CG_CmdPacket pPacket)
 	{
-		int num = -1;
-		int num2 = 0;
-		int count = this.m_pGuildRequistList.Count;
-		int num3 = 0;
-		// Each record reports in num whether more follow. 0 ends the page, and a failed read also
-		// stops.
-		while (num != 0)
+		int iDataId = -1;
+		int readCount = 0;
+		// Each record reports in iDataId whether more follow. 0 ends the page, and a failed read
+		// also stops.
+		while (iDataId != 0)
 		{
 			stGuildRequestData stGuildRequestData = new stGuildRequestData();
-			if (!stGuildRequestData.ReadInfo(pPacket, out num))
+			if (!stGuildRequestData.ReadInfo(pPacket, out iDataId))
 			{
 				break;
 			}
 			this.m_pGuildRequistList.Add(stGuildRequestData);
-			num2++;
+			readCount++;
 		}
-		num3 = this.m_pGuildRequistList.Count;
-		int num4 = num3 - count;
 		// A full page of 10 entries means more may exist, so the "more" flag drives the next-page
 		// request.
-		if (num2 >= 10)
+		if (readCount >= 10)
 		{
 			this.m_bMoreReq = true;
 		}
@@ -775,11 +771,11 @@ public class IcGuildDataManage
 	public void ReadAllGuildMemberList(CG_CmdPacket pPacket)
 	{
 		this.m_allGuildMember.Clear();
-		int num = 0;
-		while (num != -1)
+		int iRoleType = 0;
+		while (iRoleType != -1)
 		{
 			stGuildMemberData stGuildMemberData = new stGuildMemberData();
-			if (!stGuildMemberData.ReadInfo(pPacket, out num))
+			if (!stGuildMemberData.ReadInfo(pPacket, out iRoleType))
 			{
 				break;
 			}
@@ -807,8 +803,8 @@ public class IcGuildDataManage
 		}
 		// The leading byte is the page size. 10 or more entries signals that another page may
 		// exist.
-		int num = pPacket.ReadByte();
-		if (num < 10)
+		int pageSize = pPacket.ReadByte();
+		if (pageSize < 10)
 		{
 			this.m_bMore = false;
 		}
@@ -816,11 +812,11 @@ public class IcGuildDataManage
 		{
 			this.m_bMore = true;
 		}
-		int num2 = 0;
-		while (num2 != -1)
+		int iRoleType = 0;
+		while (iRoleType != -1)
 		{
 			stGuildData item = new stGuildData();
-			if (!item.ReadXuanzhanInfo(pPacket, out num2))
+			if (!item.ReadXuanzhanInfo(pPacket, out iRoleType))
 			{
 				break;
 			}
@@ -842,8 +838,8 @@ public class IcGuildDataManage
 		{
 			return;
 		}
-		int num = pPacket.ReadByte();
-		if (num == 1)
+		int result = pPacket.ReadByte();
+		if (result == XUANZHAN_OK)
 		{
 			// A fight state above 0 means a war is active, and the opponent's name and flag
 			// follow. Otherwise no opponent data is sent, and the fields are reset.
@@ -858,33 +854,31 @@ public class IcGuildDataManage
 				this.GetMyGuildData().m_iXuanZhanGuild = string.Empty;
 				this.GetMyGuildData().m_iXuanZhanGuildQizhi = 0;
 			}
-			string text = string.Format(Language.Get("WarIsSuccessful"), this.GetMyGuildData().m_iXuanZhanGuild);
-			IcMessageQueue.PushMessage(text);
-			// The war cost is deducted locally from guild attribute 3 (money) instead of waiting
-			// for a refresh. This must match CANXUANGUILDFIGHTRES (300000).
-			int num2 = this.GetMyGuildData().GetAttr(3);
-			num2 -= 300000;
-			this.GetMyGuildData().SetAttr(3, num2);
+			IcMessageQueue.PushMessage(string.Format(Language.Get("WarIsSuccessful"), this.GetMyGuildData().m_iXuanZhanGuild));
+			// The war cost is deducted locally from the guild's money instead of waiting for a
+			// refresh.
+			int money = this.GetMyGuildData().GetAttr(GUILD_ATTR_MONEY);
+			money -= CANXUANGUILDFIGHTRES;
+			this.GetMyGuildData().SetAttr(GUILD_ATTR_MONEY, money);
 			if (IcCommonUIManager.Instance.MyGuildPanelManage != null)
 			{
 				IcCommonUIManager.Instance.MyGuildPanelManage.UpdateLookAgain();
 			}
 		}
-		else if (num == 9)
+		else if (result == XUANZHAN_BEIXUANZHAN)
 		{
 			// All three fields are read before the null check, so the packet is fully consumed
 			// even when there is no local guild data.
-			int num3 = pPacket.ReadSByte();
+			int iFightState = pPacket.ReadSByte();
 			string guildName = pPacket.ReadString();
 			int iAttackerGuildQizhi = pPacket.ReadShort();
 			stMyGuildData myGuildData = CGameWorld.GetGuildDataManage().GetMyGuildData();
 			if (myGuildData == null)
 			{
-				string text2 = string.Format(Language.Get("PeerWarIsSuccessful"), guildName);
-				IcMessageQueue.PushMessage(text2);
+				IcMessageQueue.PushMessage(string.Format(Language.Get("PeerWarIsSuccessful"), guildName));
 				return;
 			}
-			this.GetMyGuildData().m_iFightState = num3;
+			this.GetMyGuildData().m_iFightState = iFightState;
 			if (this.GetMyGuildData().m_iFightState > 0)
 			{
 				this.GetMyGuildData().m_iXuanZhanGuild = guildName;
@@ -895,8 +889,7 @@ public class IcGuildDataManage
 				this.GetMyGuildData().m_iXuanZhanGuild = string.Empty;
 				this.GetMyGuildData().m_iXuanZhanGuildQizhi = 0;
 			}
-			string text3 = string.Format(Language.Get("PeerWarIsSuccessful"), this.GetMyGuildData().m_iXuanZhanGuild);
-			IcMessageQueue.PushMessage(text3);
+			IcMessageQueue.PushMessage(string.Format(Language.Get("PeerWarIsSuccessful"), this.GetMyGuildData().m_iXuanZhanGuild));
 			if (IcCommonUIManager.Instance.MyGuildPanelManage != null)
 			{
 				IcCommonUIManager.Instance.MyGuildPanelManage.BXuanzhanBack();
@@ -904,7 +897,7 @@ public class IcGuildDataManage
 		}
 		else
 		{
-			this.ShowMsg(num);
+			this.ShowMsg(result);
 		}
 	}
 
@@ -916,70 +909,59 @@ public class IcGuildDataManage
 	{
 		switch (icr)
 		{
-		case 2:
+		case XUANZHAN_MY_NOLVL:
 		{
-			string text = string.Format(Language.Get("WarfailsByLevel"), 3);
-			IcMessageQueue.PushMessage(text);
+			IcMessageQueue.PushMessage(string.Format(Language.Get("WarfailsByLevel"), GUILD_XUANZHAN_LEVEL));
 			break;
 		}
-		case 3:
+		case XUANZHAN_TAR_NOLVL:
 		{
-			string text = string.Format(Language.Get("WarfailsByPeerLevel"), new object[0]);
-			IcMessageQueue.PushMessage(text);
+			IcMessageQueue.PushMessage(string.Format(Language.Get("WarfailsByPeerLevel"), new object[0]));
 			break;
 		}
-		case 4:
+		case XUANZHAN_TOO_CHALVL:
 		{
-			string text = string.Format(Language.Get("WarfailsTheGuildLevelVaryMoreThan"), 3);
-			IcMessageQueue.PushMessage(text);
+			IcMessageQueue.PushMessage(string.Format(Language.Get("WarfailsTheGuildLevelVaryMoreThan"), 3));
 			break;
 		}
-		case 5:
+		case XUANZHAN_MY_FIGHTING:
 		{
-			string text = string.Format(Language.Get("WarfailsOnWars"), new object[0]);
-			IcMessageQueue.PushMessage(text);
+			IcMessageQueue.PushMessage(string.Format(Language.Get("WarfailsOnWars"), new object[0]));
 			break;
 		}
-		case 6:
+		case XUANZHAN_TAR_FIGHTING:
 		{
-			string text = string.Format(Language.Get("WarfailsOnPeerWars"), new object[0]);
-			IcMessageQueue.PushMessage(text);
+			IcMessageQueue.PushMessage(string.Format(Language.Get("WarfailsOnPeerWars"), new object[0]));
 			break;
 		}
-		case 7:
+		case XUANZHAN_MY_STOPFIGHT:
 		{
-			string text = string.Format(Language.Get("WarfailsOnRefusalToFight"), new object[0]);
-			IcMessageQueue.PushMessage(text);
+			IcMessageQueue.PushMessage(string.Format(Language.Get("WarfailsOnRefusalToFight"), new object[0]));
 			break;
 		}
-		case 8:
+		case XUANZHAN_TAR_STOPFIGHT:
 		{
-			string text = string.Format(Language.Get("WarfailsOnPeerRefusalToFight"), new object[0]);
-			IcMessageQueue.PushMessage(text);
+			IcMessageQueue.PushMessage(string.Format(Language.Get("WarfailsOnPeerRefusalToFight"), new object[0]));
 			break;
 		}
-		case 10:
+		case XUANZHAN_FIGHTING:
 		{
-			string text = string.Format(Language.Get("WarsFails"), new object[0]);
-			IcMessageQueue.PushMessage(text);
+			IcMessageQueue.PushMessage(string.Format(Language.Get("WarsFails"), new object[0]));
 			break;
 		}
-		case 11:
+		case XUANZHAN_MY_NOMEMBER:
 		{
-			string text = string.Format(Language.Get("WarfailsOnGuildNumber"), new object[0]);
-			IcMessageQueue.PushMessage(text);
+			IcMessageQueue.PushMessage(string.Format(Language.Get("WarfailsOnGuildNumber"), new object[0]));
 			break;
 		}
-		case 12:
+		case XUANZHAN_TAR_NOMEMBER:
 		{
-			string text = string.Format(Language.Get("WarfailsOnPeerGuildNumber"), new object[0]);
-			IcMessageQueue.PushMessage(text);
+			IcMessageQueue.PushMessage(string.Format(Language.Get("WarfailsOnPeerGuildNumber"), new object[0]));
 			break;
 		}
-		case 13:
+		case XUANZHAN_NO_MONEY:
 		{
-			string text = string.Format(Language.Get("WarfailsOnMoney"), 300000);
-			IcMessageQueue.PushMessage(text);
+			IcMessageQueue.PushMessage(string.Format(Language.Get("WarfailsOnMoney"), CANXUANGUILDFIGHTRES));
 			break;
 		}
 		}
@@ -1702,8 +1684,8 @@ public class IcGuildDataManage
 		}
 		// The current time is parsed as a float and compared with hour bounds, so 10.x through
 		// 15.x pass.
-		float num = float.Parse(CUtil.GetCurrentTime(CGameWorld.GetApp().serverTime));
-		if (num < 10f || num >= 16f)
+		float hour = float.Parse(CUtil.GetCurrentTime(CGameWorld.GetApp().serverTime));
+		if (hour < 10f || hour >= 16f)
 		{
 			IcMessageQueue.PushMessage(Language.Get("Tips_GuildFight_2"));
 			return;
@@ -1713,14 +1695,14 @@ public class IcGuildDataManage
 			IcMessageQueue.PushMessage(Language.Get("Tips_GuildFight_1"));
 			return;
 		}
-		int num2 = CGameWorld.GetGuildDataManage().GetMyGuildData().m_iJZInfo[0];
-		if (num2 < 3)
+		int iHallLevel = CGameWorld.GetGuildDataManage().GetMyGuildData().m_iJZInfo[GUILD_JZ_YISHITING];
+		if (iHallLevel < 3)
 		{
 			IcMessageQueue.PushMessage(Language.Get("Tips_GuildFight_3"));
 			return;
 		}
-		int num3 = CGameWorld.GetGuildDataManage().GetMyGuildData().GetAttr(3);
-		if (num3 < 1000000)
+		int money = CGameWorld.GetGuildDataManage().GetMyGuildData().GetAttr(GUILD_ATTR_MONEY);
+		if (money < 1000000)
 		{
 			IcMessageQueue.PushMessage(Language.Get("Tips_GuildFight_4"));
 			return;
@@ -1737,14 +1719,14 @@ public class IcGuildDataManage
 			IcMessageQueue.PushMessage(Language.Get("Tips_GuildFight_6"));
 			return;
 		}
-		if (CGameWorld.MainRole().GetAttr(22) < 45)
+		if (CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL) < 45)
 		{
 			IcMessageQueue.PushMessage(Language.Get("Tips_GuildFight_7"));
 			return;
 		}
 		CIsContainer backPack = CGameWorld.MainRole().GetBackPack();
-		int num4 = backPack.Count(20066);
-		if (num4 <= 0)
+		int itemCount = backPack.Count(20066);
+		if (itemCount <= 0)
 		{
 			IcMessageQueue.PushMessage(Language.Get("Tips_GuildFight_8"));
 			return;
@@ -1836,11 +1818,11 @@ public class IcGuildDataManage
 	public void ReadXinYangCityMember(CG_CmdPacket pPacket)
 	{
 		this.m_allXinYangCityMember.Clear();
-		int num = 0;
-		while (num != -1)
+		int iRoleType = 0;
+		while (iRoleType != -1)
 		{
 			stGuildMemberData stGuildMemberData = new stGuildMemberData();
-			if (!stGuildMemberData.ReadXinYangCityInfo(pPacket, out num))
+			if (!stGuildMemberData.ReadXinYangCityInfo(pPacket, out iRoleType))
 			{
 				break;
 			}
@@ -1914,14 +1896,14 @@ public class IcGuildDataManage
 
 	public void LookXinYangCityInviteAnswer(bool bAccept)
 	{
-		int num;
+		int answer;
 		if (bAccept)
 		{
-			num = 1;
+			answer = 1;
 		}
 		else
 		{
-			num = 0;
+			answer = 0;
 		}
 		CNet loginNet = CGameWorld.GetApp().LoginNet;
 		if (loginNet != null)
@@ -1929,7 +1911,7 @@ public class IcGuildDataManage
 			CG_CmdPacket cG_CmdPacket = loginNet.BeginWrite();
 			cG_CmdPacket.WriteShort(CmdDefine.c2l_new_2_even);
 			cG_CmdPacket.WriteByte(CmdDefine.CSL_2E_XINYAN_YAOQING_ANSWER);
-			cG_CmdPacket.WriteByte((byte)num);
+			cG_CmdPacket.WriteByte((byte)answer);
 			loginNet.Send(cG_CmdPacket);
 			CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeDuoCheng, null);
 		}
@@ -2075,15 +2057,15 @@ public class IcGuildDataManage
 		{
 			return;
 		}
-		int num = pPacket.ReadByte();
-		int[] array = new int[3];
-		int[] array2 = new int[3];
-		for (int i = 0; i < num; i++)
+		int count = pPacket.ReadByte();
+		int[] itemIds = new int[3];
+		int[] itemNums = new int[3];
+		for (int i = 0; i < count; i++)
 		{
-			array[i] = pPacket.ReadShort();
-			array2[i] = pPacket.ReadInt();
+			itemIds[i] = pPacket.ReadShort();
+			itemNums[i] = pPacket.ReadInt();
 		}
-		IcShowGetAward.Getready(array, array2, false);
+		IcShowGetAward.Getready(itemIds, itemNums, false);
 		IcCommonUIManager.Instance.OpenGetAwardPanel();
 	}
 
@@ -2262,7 +2244,7 @@ public class IcGuildDataManage
 	/// <summary>
 	/// Indexed [building level 0..10, building GUILD_JZ_* 0..6].
 	/// </summary>
-	public IcGuildDataManage.CjzUpInfo[,] m_GuildJzInfo = new IcGuildDataManage.CjzUpInfo[11, 7];
+	public IcGuildDataManage.CjzUpInfo[,] m_GuildJzInfo = new IcGuildDataManage.CjzUpInfo[JZ_MAX_LEVEL, GUILD_JZ_MAX];
 
 	public int GUILD_MIN_Member = 21;
 
