@@ -48,13 +48,13 @@ public class IcCityHandleUI : MonoBehaviour
 	/// Sized to PROMPT_MAX; any Prompt value cast to an index must stay below 11 or the indexers
 	/// throw.
 	/// </summary>
-	private IcCityHandleUI.ShowPrompt[] m_ShowPrompt = new IcCityHandleUI.ShowPrompt[11];
+	private IcCityHandleUI.ShowPrompt[] m_ShowPrompt = new IcCityHandleUI.ShowPrompt[(int)Prompt.Prompt_Max];
 
 	/// <summary>
 	/// Holds the last value pushed for each slot so a callback added later can be replayed through
 	/// ResetPromptShow.
 	/// </summary>
-	private bool[] m_PromptStatus = new bool[11];
+	private bool[] m_PromptStatus = new bool[(int)Prompt.Prompt_Max];
 
 	public bool BneedShowPromt = true;
 
@@ -192,18 +192,18 @@ public class IcCityHandleUI : MonoBehaviour
 	/// </summary>
 	public void SetPromptStatus(Prompt pTemp, bool bIsShow)
 	{
-		int num = (int)pTemp;
-		m_PromptStatus[num] = bIsShow;
-		if (m_ShowPrompt[num] != null)
+		int index = (int)pTemp;
+		m_PromptStatus[index] = bIsShow;
+		if (m_ShowPrompt[index] != null)
 		{
-			m_ShowPrompt[num](bIsShow);
+			m_ShowPrompt[index](bIsShow);
 		}
 	}
 
 	public bool GetPromptStatus(Prompt pTemp)
 	{
-		int num = (int)pTemp;
-		return m_PromptStatus[num];
+		int index = (int)pTemp;
+		return m_PromptStatus[index];
 	}
 
 	/// <summary>
@@ -212,9 +212,9 @@ public class IcCityHandleUI : MonoBehaviour
 	/// </summary>
 	public void ResetPromptShow()
 	{
-		int num = 11;
+		int promptCount = (int)Prompt.Prompt_Max;
 		bool arg = false;
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < promptCount; i++)
 		{
 			arg = m_PromptStatus[i];
 			if (m_ShowPrompt[i] != null)
@@ -226,11 +226,11 @@ public class IcCityHandleUI : MonoBehaviour
 
 	public void ResetPromptShow(Prompt pTemp)
 	{
-		int num = (int)pTemp;
-		bool arg = m_PromptStatus[num];
-		if (m_ShowPrompt[num] != null)
+		int index = (int)pTemp;
+		bool arg = m_PromptStatus[index];
+		if (m_ShowPrompt[index] != null)
 		{
-			m_ShowPrompt[num](arg);
+			m_ShowPrompt[index](arg);
 		}
 	}
 
@@ -269,19 +269,19 @@ public class IcCityHandleUI : MonoBehaviour
 	/// </summary>
 	public void ShowSwitchPromt()
 	{
-		bool flag = false;
+		bool bQianghua = false;
 		if (bNotShowQianghua)
 		{
-			flag = false;
+			bQianghua = false;
 		}
 		else
 		{
-			flag = ShowCzExpPromt();
+			bQianghua = ShowCzExpPromt();
 		}
-		bool num = ShowServantBigPromt();
+		bool bServantBig = ShowServantBigPromt();
 		bool bIsShow = AchievementPromt();
 		bool bIsShow2 = false;
-		if (flag || num || bIsShow)
+		if (bQianghua || bServantBig || bIsShow)
 		{
 			bIsShow2 = true;
 		}
@@ -326,14 +326,14 @@ public class IcCityHandleUI : MonoBehaviour
 	/// </summary>
 	public bool ShowServantBigPromt()
 	{
-		bool flag = BShowServantExpPromt();
-		SetPromptStatus(Prompt.promt_ServantExp, flag);
-		bool flag2 = BHaveFitEquip();
-		SetPromptStatus(Prompt.promt_ServantEquip, flag2);
-		bool flag3 = BservantCzQiangahua();
-		bool flag4 = bServantLvlUp();
+		bool bServantExp = BShowServantExpPromt();
+		SetPromptStatus(Prompt.promt_ServantExp, bServantExp);
+		bool bFitEquip = BHaveFitEquip();
+		SetPromptStatus(Prompt.promt_ServantEquip, bFitEquip);
+		bool bCzQianghua = BservantCzQiangahua();
+		bool bLvlUp = bServantLvlUp();
 		bool bIsShow = false;
-		if (flag || flag2 || flag3 || flag4)
+		if (bServantExp || bFitEquip || bCzQianghua || bLvlUp)
 		{
 			bIsShow = true;
 		}
@@ -355,8 +355,8 @@ public class IcCityHandleUI : MonoBehaviour
 		for (int i = 0; i < 6; i++)
 		{
 			int itemId = 22001 + i;
-			int num = CGameWorld.MainRole().GetBackPack().Count(itemId);
-			if (num > 0)
+			int count = CGameWorld.MainRole().GetBackPack().Count(itemId);
+			if (count > 0)
 			{
 				return true;
 			}
@@ -459,8 +459,8 @@ public class IcCityHandleUI : MonoBehaviour
 					if (attr2 >= 0 && attr2 < 20)
 					{
 						int attr3 = cIsObject.m_oData.GetAttr(5);
-						int num = CGameWorld.GetItemManager().g_iChengZhangExp[attr2];
-						if (attr3 >= num)
+						int needExp = CGameWorld.GetItemManager().g_iChengZhangExp[attr2];
+						if (attr3 >= needExp)
 						{
 							return true;
 						}
@@ -499,14 +499,14 @@ public class IcCityHandleUI : MonoBehaviour
 		{
 			return false;
 		}
-		int num = 0;
+		int debrisItemId = 0;
 		int attr = icRole.GetAttr(43);
-		num = 20014;
+		debrisItemId = 20014;
 		if (attr >= 7)
 		{
 			return false;
 		}
-		if (CGameWorld.GetRoleManager().HaveNumByStar(num) < CGameWorld.GetRoleManager().GetNeedDebrisNumByStar(icRole))
+		if (CGameWorld.GetRoleManager().HaveNumByStar(debrisItemId) < CGameWorld.GetRoleManager().GetNeedDebrisNumByStar(icRole))
 		{
 			return false;
 		}
@@ -515,9 +515,9 @@ public class IcCityHandleUI : MonoBehaviour
 
 	public bool ShowCzExpPromt()
 	{
-		bool flag = BshowCzExpPromt();
-		SetPromptStatus(Prompt.promt_qianghua, flag);
-		return flag;
+		bool bShow = BshowCzExpPromt();
+		SetPromptStatus(Prompt.promt_qianghua, bShow);
+		return bShow;
 	}
 
 	/// <summary>
@@ -551,8 +551,8 @@ public class IcCityHandleUI : MonoBehaviour
 			return false;
 		}
 		int attr2 = cIsObject.m_oData.GetAttr(5);
-		int num = CGameWorld.GetItemManager().g_iChengZhangExp[attr];
-		if (attr2 >= num)
+		int needExp = CGameWorld.GetItemManager().g_iChengZhangExp[attr];
+		if (attr2 >= needExp)
 		{
 			return true;
 		}
@@ -573,7 +573,7 @@ public class IcCityHandleUI : MonoBehaviour
 	/// </summary>
 	private bool BshowActivePromt()
 	{
-		int num = 0;
+		int count = 0;
 		int attr = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
 		if (attr < 29)
 		{
@@ -594,32 +594,32 @@ public class IcCityHandleUI : MonoBehaviour
 			}
 			if (i == 9)
 			{
-				num = IcCommonUIManager.Instance.GetDoEventNum(25, 2);
-				if (num > 0)
+				count = IcCommonUIManager.Instance.GetDoEventNum(25, 2);
+				if (count > 0)
 				{
 					return true;
 				}
 			}
 			else if (i == 11)
 			{
-				num = IcCommonUIManager.Instance.GetDoEventNum(25, 0);
-				if (num > 0)
+				count = IcCommonUIManager.Instance.GetDoEventNum(25, 0);
+				if (count > 0)
 				{
 					return true;
 				}
 			}
 			else if (i == 16)
 			{
-				num = IcCommonUIManager.Instance.GetDoEventNum(25, 3);
-				if (num > 0)
+				count = IcCommonUIManager.Instance.GetDoEventNum(25, 3);
+				if (count > 0)
 				{
 					return true;
 				}
 			}
 			else if (i == 17)
 			{
-				num = IcCommonUIManager.Instance.GetDoEventNum(25, 4);
-				if (num > 0)
+				count = IcCommonUIManager.Instance.GetDoEventNum(25, 4);
+				if (count > 0)
 				{
 					return true;
 				}
@@ -629,17 +629,17 @@ public class IcCityHandleUI : MonoBehaviour
 				// The exchange table is loaded before IsCHangeBook is asked about the count of
 				// item 22503.
 				IsChangeBook();
-				num = CGameWorld.MainRole().GetBackPack().Count(22503);
-				bool flag = CGameWorld.GetActiveDataManage().IsCHangeBook(num);
-				if (flag)
+				count = CGameWorld.MainRole().GetBackPack().Count(22503);
+				bool bCanChange = CGameWorld.GetActiveDataManage().IsCHangeBook(count);
+				if (bCanChange)
 				{
 					return true;
 				}
 			}
 			else if (i == 27)
 			{
-				num = IcCommonUIManager.Instance.GetDoEventNum(25, 8);
-				if (num > 0)
+				count = IcCommonUIManager.Instance.GetDoEventNum(25, 8);
+				if (count > 0)
 				{
 					return true;
 				}
@@ -656,8 +656,8 @@ public class IcCityHandleUI : MonoBehaviour
 				IcTask icTask = CGameWorld.GetTaskManager().FindTask(iGetnpcId);
 				if (icTask != null)
 				{
-					int num2 = icTask.m_iDayIndex - 1;
-					int doEven = CGameWorld.MainRole().GetDoEven(9, num2);
+					int dayIndex = icTask.m_iDayIndex - 1;
+					int doEven = CGameWorld.MainRole().GetDoEven(9, dayIndex);
 					if (doEven > 0)
 					{
 						return true;
@@ -684,11 +684,11 @@ public class IcCityHandleUI : MonoBehaviour
 		{
 			if (i == 0)
 			{
-				bool flag = false;
+				bool bClaimable = false;
 				int saveAttr = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_LOGDAY_COUNT);
 				// Only the last two decimal digits count: a saved value of 1207 gives 7 claimable
 				// daily awards, j = 0..6, checked as days 1..7.
-				int num = saveAttr % 100;
+				int awardDays = saveAttr % 100;
 				stDayAward[] pDayAwardList = CGameWorld.GetItemManager().m_pDayAwardList;
 				if (pDayAwardList == null)
 				{
@@ -696,15 +696,15 @@ public class IcCityHandleUI : MonoBehaviour
 				}
 				for (int j = 0; j < pDayAwardList.Length; j++)
 				{
-					if (j < num)
+					if (j < awardDays)
 					{
-						flag = true;
+						bClaimable = true;
 					}
 					else
 					{
-						flag = false;
+						bClaimable = false;
 					}
-					if (flag && !CGameWorld.MainRole().IsDayAward(j + 1))
+					if (bClaimable && !CGameWorld.MainRole().IsDayAward(j + 1))
 					{
 						return true;
 					}
@@ -712,7 +712,7 @@ public class IcCityHandleUI : MonoBehaviour
 			}
 			if (i == 1)
 			{
-				bool flag2 = false;
+				bool bReached = false;
 				int attr = CGameWorld.MainRole().GetAttr((int)ERoleAttr.ERA_LEVEL);
 				stLevelAward[] pLvlAwardList = CGameWorld.GetItemManager().m_pLvlAwardList;
 				if (pLvlAwardList == null)
@@ -723,13 +723,13 @@ public class IcCityHandleUI : MonoBehaviour
 				{
 					if (pLvlAwardList[k].m_iNeedLvl <= attr)
 					{
-						flag2 = true;
+						bReached = true;
 					}
 					else
 					{
-						flag2 = false;
+						bReached = false;
 					}
-					if (flag2 && !CGameWorld.MainRole().IsLevelAward(k))
+					if (bReached && !CGameWorld.MainRole().IsLevelAward(k))
 					{
 						return true;
 					}
@@ -753,8 +753,8 @@ public class IcCityHandleUI : MonoBehaviour
 						{
 							if (extensionList.m_isDaCheng)
 							{
-								bool flag3 = CGameWorld.MainRole().IsInviteAwardaA(m);
-								if (!flag3)
+								bool bClaimedA = CGameWorld.MainRole().IsInviteAwardaA(m);
+								if (!bClaimedA)
 								{
 									return true;
 								}
@@ -762,8 +762,8 @@ public class IcCityHandleUI : MonoBehaviour
 						}
 						else if (CGameWorld.MainRole().m_bInvitedByPromotion)
 						{
-							bool flag4 = CGameWorld.MainRole().IsInviteAwardaB(m);
-							if (!flag4 && CGameWorld.MainRole().GetLevel() >= extensionList.m_level)
+							bool bClaimedB = CGameWorld.MainRole().IsInviteAwardaB(m);
+							if (!bClaimedB && CGameWorld.MainRole().GetLevel() >= extensionList.m_level)
 							{
 								return true;
 							}
@@ -863,14 +863,14 @@ public class IcCityHandleUI : MonoBehaviour
 		{
 			return false;
 		}
-		int num = 0;
+		int debrisItemId = 0;
 		int attr = icRole.GetAttr(43);
-		num = 20015;
+		debrisItemId = 20015;
 		if (attr >= 6)
 		{
 			return false;
 		}
-		if (CGameWorld.GetRoleManager().HaveNumByStar(num) < CGameWorld.GetRoleManager().GetNeedDebrisNumByStar(icRole))
+		if (CGameWorld.GetRoleManager().HaveNumByStar(debrisItemId) < CGameWorld.GetRoleManager().GetNeedDebrisNumByStar(icRole))
 		{
 			return false;
 		}
@@ -1044,13 +1044,13 @@ public class IcCityHandleUI : MonoBehaviour
 			string msg2 = string.Empty;
 			// Walks from the end toward the start, so the earliest entry with id above 10 is what
 			// finally sets the text and coordinates.
-			for (int num = TheStateSignalList.Count - 1; num > -1; num--)
+			for (int signalIndex = TheStateSignalList.Count - 1; signalIndex > -1; signalIndex--)
 			{
-				if (TheStateSignalList[num].m_id > 10)
+				if (TheStateSignalList[signalIndex].m_id > 10)
 				{
-					msg2 = TheStateSignalList[num].m_describe;
-					m_ix = TheStateSignalList[num].m_ix;
-					m_iy = TheStateSignalList[num].m_iy;
+					msg2 = TheStateSignalList[signalIndex].m_describe;
+					m_ix = TheStateSignalList[signalIndex].m_ix;
+					m_iy = TheStateSignalList[signalIndex].m_iy;
 				}
 			}
 			IcMessageBox.ShowMessage(msg2, Language.Get("OK"), Language.Get("Cancel"), TheStateSignal, TheStateSignalClose);
@@ -1243,8 +1243,8 @@ public class IcCityHandleUI : MonoBehaviour
 		m_dynamicButtons[4].SetActive(value: false);
 		if (TheStateSignalList.Count >= 1)
 		{
-			int num = TheStateSignalList.Count - 1;
-			SendChaXunMail(TheStateSignalList[num].m_id, m_ix, m_iy);
+			int last = TheStateSignalList.Count - 1;
+			SendChaXunMail(TheStateSignalList[last].m_id, m_ix, m_iy);
 		}
 	}
 
@@ -1535,9 +1535,9 @@ public class IcCityHandleUI : MonoBehaviour
 			}
 			IcGradeGuild icGradeGuild = null;
 			// Searches downward from the new level, e.g. 15 then 14 down to CurrentLvl + 1.
-			for (int num = roleLvl; num >= uIDataManager.CurrentLvl + 1; num--)
+			for (int lvl = roleLvl; lvl >= uIDataManager.CurrentLvl + 1; lvl--)
 			{
-				icGradeGuild = CGameWorld.GetRoleManager().GetGuildByLvl(num);
+				icGradeGuild = CGameWorld.GetRoleManager().GetGuildByLvl(lvl);
 				if (icGradeGuild != null)
 				{
 					break;
@@ -1650,7 +1650,7 @@ public class IcCityHandleUI : MonoBehaviour
 					m_newItem.SetActive(value: true);
 					return;
 				}
-				int num = 0;
+				int zhanLiGain = 0;
 				// Weapons and mounts use the main-role power variant; the gain is measured with
 				// the new item at the equipped item's attribute 1 level.
 				if (cIsItem.m_ePart == EEquipPart.EEP_Weapon || cIsItem.m_ePart == EEquipPart.EEP_Ride)
@@ -1661,11 +1661,11 @@ public class IcCityHandleUI : MonoBehaviour
 						int zhanLi = cIsObject.GetZhanLi(true);
 						int attr = cIsObject.m_oData.GetAttr(1);
 						int zhanLiToLvl = m_newObject.GetZhanLiToLvl(attr);
-						num = zhanLiToLvl - zhanLi;
+						zhanLiGain = zhanLiToLvl - zhanLi;
 					}
 					else
 					{
-						num = m_newObject.GetZhanLi(true);
+						zhanLiGain = m_newObject.GetZhanLi(true);
 					}
 				}
 				else
@@ -1676,15 +1676,15 @@ public class IcCityHandleUI : MonoBehaviour
 						int zhanLi2 = cIsObject2.GetZhanLi();
 						int attr2 = cIsObject2.m_oData.GetAttr(1);
 						int zhanLiToLvl2 = m_newObject.GetZhanLiToLvl(attr2);
-						num = zhanLiToLvl2 - zhanLi2;
+						zhanLiGain = zhanLiToLvl2 - zhanLi2;
 					}
 					else
 					{
-						num = m_newObject.GetZhanLi();
+						zhanLiGain = m_newObject.GetZhanLi();
 					}
 				}
 				m_zhanliObj.SetActive(value: true);
-				m_zhanlilab.text = $"{num}";
+				m_zhanlilab.text = $"{zhanLiGain}";
 				LabelName = m_newObject.QualityName;
 				m_newItem.SetActive(value: true);
 				m_TishiLab.text = Language.Get("TishiNewItem_Zb");
