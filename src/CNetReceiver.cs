@@ -1198,7 +1198,7 @@ class CNetReceiver
                     }
                     int svrid = pPacket.ReadInt();
                     string friendname = pPacket.ReadString();
-                    int num = pPacket.ReadShort();
+                    int openHistory = pPacket.ReadShort();
                     int gold = pPacket.ReadInt();
                     // A packet with no gold left shows a notice instead of opening the red packet
                     // window.
@@ -1209,7 +1209,7 @@ class CNetReceiver
                     else
                     {
                         CGameWorld.GetRoleManager().m_NowOpenSpecialHongbao = new stSpecialHongBaoInfo();
-                        CGameWorld.GetRoleManager().m_NowOpenSpecialHongbao.Readdata(openid, restate, svrid, friendname, num, gold);
+                        CGameWorld.GetRoleManager().m_NowOpenSpecialHongbao.Readdata(openid, restate, svrid, friendname, openHistory, gold);
 
                         IcCommonUIManager.Instance.gotoTarget = EMaterialDefault.EMD_LOOKHONGBAO;
                         CGameWorld.GetUIManager().AddWindow("hongbaoPlane", 0.0f, false);
@@ -2191,13 +2191,13 @@ class CNetReceiver
             return false;
         CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeUseItem);
 
-        int num = 1;
+        int useCount = 1;
         int id = pPacket.ReadInt();
         // A negative id means a quantity short follows and the real id is the absolute value. A
         // positive id means exactly one was used.
         if (id < 0)
         {
-            num = pPacket.ReadShort();
+            useCount = pPacket.ReadShort();
             id = -id;
         }
         CIsContainer pBackPaek = CGameWorld.MainRole().GetItemContainer(EItemContainer.ITEM_PACK);
@@ -2207,7 +2207,7 @@ class CNetReceiver
             if (pItem != null && pItem.QueryData() != null)
             {
                 // The quantity is subtracted locally to mirror the server.
-                pItem.QueryData().AddAttr((int)(EAttrType.EAT_Num), -num);
+                pItem.QueryData().AddAttr((int)(EAttrType.EAT_Num), -useCount);
                 if (IcCommonUIManager.Instance.BackContainerUI != null)
                 {
                     IcCommonUIManager.Instance.BackContainerUI.UpdateBackPack(pItem);
@@ -2268,8 +2268,8 @@ class CNetReceiver
         int id = pPacket.ReadInt();
         CGameWorld.MainRole().ReadSnapShotAsMainRole(pPacket);
 
-        int num = pPacket.ReadShort();
-        for (int i = 0; i < num; i++)
+        int roleCount = pPacket.ReadShort();
+        for (int i = 0; i < roleCount; i++)
         {
             id = pPacket.ReadInt();
             IcRole pRole = CGameWorld.GetRoleManager().GetRole(id);
@@ -2843,14 +2843,14 @@ class CNetReceiver
             case (int)(EToClientMsg.Msg_Award_Item):
                 {
                     short mapId = pPacket.ReadShort();
-                    // Reward list of num entries, each a type short and a count int. The arrays
-                    // are sized exactly by the count byte.
-                    int num = pPacket.ReadByte();
+                    // Reward list of awardCount entries, each a type short and a count int. The
+                    // arrays are sized exactly by the count byte.
+                    int awardCount = pPacket.ReadByte();
 
-                    int[] _type = new int[num];
-                    int[] _num = new int[num];
+                    int[] _type = new int[awardCount];
+                    int[] _num = new int[awardCount];
 
-                    for (int i = 0; i < num; i++)
+                    for (int i = 0; i < awardCount; i++)
                     {
                         _type[i] = pPacket.ReadShort();
                         _num[i] = pPacket.ReadInt();
@@ -4044,10 +4044,10 @@ class CNetReceiver
                 else if (ll >= 3 && ll <= 6)
                 {
                     IcMessageQueue.PushMessage(Language.Get("JuanXianSuccess"));
-                    int num = pPacket.ReadInt();
+                    int count = pPacket.ReadInt();
                     if (IcCommonUIManager.Instance.MyGuildPanelManage != null)
                     {
-                        IcCommonUIManager.Instance.MyGuildPanelManage.UpdateCaiLiaoInfo(ll, num);
+                        IcCommonUIManager.Instance.MyGuildPanelManage.UpdateCaiLiaoInfo(ll, count);
                     }
                 }
                 break;
@@ -4506,13 +4506,13 @@ class CNetReceiver
 
                     case EYaoQingGame.EYL_SERER:
                         {
-                            int num = pPacket.ReadByte();
+                            int position = pPacket.ReadByte();
                             int between = pPacket.ReadByte();
                             maigN = pPacket.ReadByte();
 
                             if (IcCommonUIManager.Instance.MyGuildPanelManage != null)
                             {
-                                IcCommonUIManager.Instance.MyGuildPanelManage.UpdateChangeYule(between, num, maigN);
+                                IcCommonUIManager.Instance.MyGuildPanelManage.UpdateChangeYule(between, position, maigN);
                             }
                         }
                         break;
@@ -4993,8 +4993,7 @@ class CNetReceiver
                 break;
 
             case (sbyte)EToClientMsg.MSG_CONFIGMENT_MYAUCTIONITEMS:
-                int num = pPacket.ReadInt();
-                num++;
+                pPacket.ReadInt();
                 int huo = pPacket.ReadSByte();
                 if (huo == 0)
                 {
@@ -5031,8 +5030,7 @@ class CNetReceiver
                 break;
 
             case (sbyte)EToClientMsg.MSG_CONFIGMENT_QURYRESULT:
-                int num1 = pPacket.ReadInt();
-                num1++;
+                pPacket.ReadInt();
                 int huo1 = pPacket.ReadSByte();
                 if (huo1 == 0)
                 {

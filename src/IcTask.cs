@@ -117,8 +117,8 @@ public class IcTask
 
     public bool IsQiangHuaTask()
     {
-        int num = this.m_iKillType[0];
-        return num == 8037 || num == 8038;
+        int killType = this.m_iKillType[0];
+        return killType == 8037 || killType == 8038;
     }
 
     /// <summary>
@@ -169,9 +169,9 @@ public class IcTask
         {
             return this.m_awardExp;
         }
-        int num = CGameWorld.GetRoleManager().GetTaskLevelExe(CGameWorld.MainRole().GetLevel());
-        num *= this.m_awardExp;
-        return num;
+        int exp = CGameWorld.GetRoleManager().GetTaskLevelExe(CGameWorld.MainRole().GetLevel());
+        exp *= this.m_awardExp;
+        return exp;
     }
 
     /// <summary>
@@ -233,12 +233,12 @@ public class IcTask
     }
 
     /// <summary>
-    /// Builds progress text. Kill goals use the type-4 bit, item goals the 24 mask, and open-UI
+    /// Builds progress state. Kill goals use the type-4 bit, item goals the 24 mask, and open-UI
     /// goals the 512 bit; only the first matching branch runs.
     /// </summary>
     public string GetTaskState()
     {
-        string text = string.Empty;
+        string state = string.Empty;
         if (this.IsType(4))
         {
             for (int i = 0; i < 1; i++)
@@ -250,7 +250,7 @@ public class IcTask
                     {
                         if (icRoleInfo.IsNpcDoType(8192))
                         {
-                            text += string.Format(Language.Get("TextTaskType_1"), icRoleInfo.GetName(), this.m_iKillNum[i], this.m_iKillCount[i]);
+                            state += string.Format(Language.Get("TextTaskType_1"), icRoleInfo.GetName(), this.m_iKillNum[i], this.m_iKillCount[i]);
                         }
                         else
                         {
@@ -259,11 +259,11 @@ public class IcTask
                             {
                                 // Types 8037 and 8038 are shown in red with a fixed format instead
                                 // of a localized string.
-                                text += string.Format("[ff0000]{0}[-]:({1}/{2})\t", icRoleInfo.GetName(), this.m_iKillNum[i], this.m_iKillCount[i]);
+                                state += string.Format("[ff0000]{0}[-]:({1}/{2})\t", icRoleInfo.GetName(), this.m_iKillNum[i], this.m_iKillCount[i]);
                             }
                             else
                             {
-                                text += string.Format(Language.Get("TextTaskType_2"), icRoleInfo.GetName(), this.m_iKillNum[i], this.m_iKillCount[i]);
+                                state += string.Format(Language.Get("TextTaskType_2"), icRoleInfo.GetName(), this.m_iKillNum[i], this.m_iKillCount[i]);
                             }
                         }
                     }
@@ -275,12 +275,12 @@ public class IcTask
             IcPlayer icPlayer = CGameWorld.MainRole();
             if (icPlayer == null)
             {
-                return text;
+                return state;
             }
             CIsContainer itemContainer = icPlayer.GetItemContainer(EItemContainer.ITEM_PACK);
             if (itemContainer == null)
             {
-                return text;
+                return state;
             }
             for (int j = 0; j < 1; j++)
             {
@@ -288,8 +288,8 @@ public class IcTask
                 {
                     string colorFormatStr = IcColorDB.GetColorFormatStr(IcColorDB.golden, CGameWorld.GetItemManager().ItemName(this.m_iItemType[j], false));
                     // Item progress is read live from the pack, not from the stored counters.
-                    int num = itemContainer.Count((short)this.m_iItemType[j]);
-                    text += string.Format(Language.Get("TextTaskType_3"), colorFormatStr, num, this.m_iItemCount[j]);
+                    int count = itemContainer.Count((short)this.m_iItemType[j]);
+                    state += string.Format(Language.Get("TextTaskType_3"), colorFormatStr, count, this.m_iItemCount[j]);
                 }
             }
         }
@@ -298,14 +298,14 @@ public class IcTask
             switch ((EOpenUIType)this.m_iKillType[0])
             {
                 case EOpenUIType.EOpenUIType_DuanZhao:
-                    text = Language.Get("TextStrengWeapon");
+                    state = Language.Get("TextStrengWeapon");
                     break;
                 case EOpenUIType.EOpenUIType_XiShou:
-                    text = Language.Get("TextXishouWeapon");
+                    state = Language.Get("TextXishouWeapon");
                     break;
             }
         }
-        return text;
+        return state;
     }
 
     /// <summary>
@@ -329,22 +329,22 @@ public class IcTask
     /// </summary>
     public int GetItemMax(int index = -1)
     {
-        int num = 0;
+        int itemMax = 0;
         if (index < 0)
         {
             for (int i = 0; i < 1; i++)
             {
                 if (this.m_iItemType[i] > 0)
                 {
-                    num += this.m_iItemCount[i];
+                    itemMax += this.m_iItemCount[i];
                 }
             }
         }
         else if (index < 1)
         {
-            num = this.m_iItemCount[index];
+            itemMax = this.m_iItemCount[index];
         }
-        return num;
+        return itemMax;
     }
 
     /// <summary>
@@ -357,12 +357,12 @@ public class IcTask
         {
             return false;
         }
-        int num = CGameWorld.MainRole().GetAttr(24) - 1;
-        if (num < 0 || num >= 2)
+        int phyle = CGameWorld.MainRole().GetAttr(24) - 1;
+        if (phyle < 0 || phyle >= 2)
         {
-            num = 0;
+            phyle = 0;
         }
-        if (iNpcTypeId != 1 && iNpcTypeId != this.m_iOverNpc[num])
+        if (iNpcTypeId != 1 && iNpcTypeId != this.m_iOverNpc[phyle])
         {
             return false;
         }
@@ -375,10 +375,10 @@ public class IcTask
         {
             for (int i = 0; i < 1; i++)
             {
-                int num2 = this.m_iKillType[i];
+                int killType = this.m_iKillType[i];
                 // A slot with no kill type ends the check, so a kill quest with no target counts
                 // as finished.
-                if (num2 < 1)
+                if (killType < 1)
                 {
                     break;
                 }
@@ -423,11 +423,11 @@ public class IcTask
             }
             for (int j = 0; j < 1; j++)
             {
-                int num3 = this.m_iItemType[j];
-                if (num3 > 0)
+                int itemType = this.m_iItemType[j];
+                if (itemType > 0)
                 {
                     int iCount = this.m_iItemCount[j];
-                    if (!itemContainer.CountMax(num3, iCount))
+                    if (!itemContainer.CountMax(itemType, iCount))
                     {
                         return false;
                     }
@@ -482,42 +482,42 @@ public class IcTask
     /// </summary>
     public int GetAwardCount()
     {
-        int num = 0;
+        int count = 0;
         if (this.m_awardMoney > 0)
         {
-            num++;
+            count++;
         }
         if (this.m_awardExp > 0)
         {
-            num++;
+            count++;
         }
         for (int i = 0; i < 1; i++)
         {
             if (this.m_awardItemId[i] != 0 && this.m_awardItemCount[i] != 0)
             {
-                num++;
+                count++;
             }
         }
         if (this.m_id > 800 && this.m_iDayIndex > 0)
         {
-            int num2 = this.m_iDayIndex - 1;
-            int doEven = CGameWorld.MainRole().GetDoEven(9, num2);
+            int dayIndex = this.m_iDayIndex - 1;
+            int doEven = CGameWorld.MainRole().GetDoEven(9, dayIndex);
             if (doEven > 1)
             {
-                return num;
+                return count;
             }
         }
         // The per-class award is indexed by the task manager's faction, clamped to 0 or 1.
-        int num3 = CGameWorld.GetTaskManager().iPhyle;
-        if (num3 < 0 || num3 > 1)
+        int phyle = CGameWorld.GetTaskManager().iPhyle;
+        if (phyle < 0 || phyle > 1)
         {
-            num3 = 0;
+            phyle = 0;
         }
-        if (this.m_iMetierAwardType[num3] > 0)
+        if (this.m_iMetierAwardType[phyle] > 0)
         {
-            num++;
+            count++;
         }
-        return num;
+        return count;
     }
 
     public int m_id;
