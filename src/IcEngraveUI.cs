@@ -413,21 +413,21 @@ public class IcEngraveUI : MonoBehaviour
 		{
 			this.m_mingKeLabel[0].text = string.Format("{0}/{1}", this.m_cobj.QueryData().m_iMingKeNum, this.m_mkShicobj.m_pItem.m_iVNum1);
 		}
-		string text = string.Empty;
+		string attrName = string.Empty;
 		if (cobj.m_pItem.m_iVNum2 == 1)
 		{
-			text = "防御";
+			attrName = "防御";
 		}
 		else if (cobj.m_pItem.m_iVNum2 == 2)
 		{
-			text = "攻击";
+			attrName = "攻击";
 		}
 		else if (cobj.m_pItem.m_iVNum2 == 3)
 		{
-			text = "生命";
+			attrName = "生命";
 		}
-		this.m_mingKeLabel[1].text = string.Format("前次铭刻提升{0}{1}点", text, this.m_lastTime);
-		this.m_mingKeLabel[2].text = string.Format("本次铭刻提升{0}{1}点", text, this.m_cobj.m_oData.m_iMingKeNum);
+		this.m_mingKeLabel[1].text = string.Format("前次铭刻提升{0}{1}点", attrName, this.m_lastTime);
+		this.m_mingKeLabel[2].text = string.Format("本次铭刻提升{0}{1}点", attrName, this.m_cobj.m_oData.m_iMingKeNum);
 		this.m_mingKeLabel[1].gameObject.SetActive(isminke);
 		this.m_mingKeLabel[2].gameObject.SetActive(isminke);
 		// Both operands are cast to float so the slider gets a fraction rather than an integer
@@ -461,48 +461,48 @@ public class IcEngraveUI : MonoBehaviour
 			}
 		}
 		this.m_iconSlots.gameObject.SetActive(true);
-		int num = 0;
+		int needNum = 0;
 		// Material need follows the level from GetAttr(1): index 1 needs level minus 4, capped at
 		// 5 (always 5 for ShiZhuang), and other indices need level plus 1, so level 3 needs 4
 		// stones.
 		if (this.m_cobj == null)
 		{
-			num = 0;
+			needNum = 0;
 		}
 		else if (index == 1)
 		{
 			if (this.m_cobj.m_pItem.m_eType == EIsType.EIS_ShiZhuang)
 			{
-				num = 5;
+				needNum = 5;
 			}
 			else
 			{
 				int attr = this.m_cobj.m_oData.GetAttr(1);
-				num = attr - 4;
-				if (num > 5)
+				needNum = attr - 4;
+				if (needNum > 5)
 				{
-					num = 5;
+					needNum = 5;
 				}
 			}
 		}
 		else
 		{
 			int attr2 = this.m_cobj.m_oData.GetAttr(1);
-			num = attr2 + 1;
+			needNum = attr2 + 1;
 		}
 		this.m_iconSlots.ServedObj = cobj;
 		this.m_iconSlots.IsEnable = false;
 		this.m_iconSlots.SetTrace(1, false);
 		this.m_NumLab.text = cobj.m_pItem.Description;
 		CIsContainer backPack = CGameWorld.MainRole().GetBackPack();
-		int num2 = backPack.Count(cobj.QueryItem().m_iItemID);
+		int haveNum = backPack.Count(cobj.QueryItem().m_iItemID);
 		// A negative backpack count is taken as a failed query, and in that case the
 		// enough-material flag is left unchanged.
-		if (num2 < 0)
+		if (haveNum < 0)
 		{
 			return;
 		}
-		if (num2 >= num)
+		if (haveNum >= needNum)
 		{
 			this.isEnoughCailiao[index] = true;
 		}
@@ -512,7 +512,7 @@ public class IcEngraveUI : MonoBehaviour
 			// of 4 gives m_iNeedBuyNum 2.
 			this.m_iconSlots.IsEnable = true;
 			this.isEnoughCailiao[index] = false;
-			this.m_iNeedBuyNum = num - num2;
+			this.m_iNeedBuyNum = needNum - haveNum;
 		}
 	}
 
@@ -541,27 +541,26 @@ public class IcEngraveUI : MonoBehaviour
 		{
 			return;
 		}
-		int num = 0;
-		num += 8400;
-		int num2 = newEnhanceInfo.m_iBaseLuck[attr];
+		int luckScale = 8400;
+		int baseLuck = newEnhanceInfo.m_iBaseLuck[attr];
 		// A base luck below 1 is replaced by a large divisor, which keeps the division from
 		// hitting zero and drives the rate down to the 1% floor.
-		if (num2 < 1)
+		if (baseLuck < 1)
 		{
-			num2 = 1000000;
+			baseLuck = 1000000;
 		}
 		// Integer division happens before the widening to long, so the ratio truncates: with 8400
 		// over a base luck of 84 the rate is 100, over 100 it is 84, and over 85 it is 98.
-		long num3 = num / num2;
-		if (num3 < 1L)
+		long rate = luckScale / baseLuck;
+		if (rate < 1L)
 		{
-			num3 = 1L;
+			rate = 1L;
 		}
-		else if (num3 > 100L)
+		else if (rate > 100L)
 		{
-			num3 = 100L;
+			rate = 100L;
 		}
-		this.m_SuccessLab.text = string.Format("{0}:{1}%", Language.Get("SuccessRate"), num3);
+		this.m_SuccessLab.text = string.Format("{0}:{1}%", Language.Get("SuccessRate"), rate);
 	}
 
 	private void ShowShuxingInfo(CIsObject cobj, int index)
@@ -585,25 +584,25 @@ public class IcEngraveUI : MonoBehaviour
 		if (cisItem.m_eType == EIsType.EIS_Necklace || cisItem.m_eType == EIsType.EIS_Amulets)
 		{
 			this.m_FirstQianghuaInfo[index].transform.parent.gameObject.SetActive(true);
-			int num = cisData.GetAttr(5);
+			int potency = cisData.GetAttr(5);
 			// The displayed potency is three times attribute 5.
-			num *= 3;
-			this.m_FirstQianghuaInfo[index].text = string.Format("[FFD34B]" + Language.Get("PotencyAttack") + "[-]", num);
+			potency *= 3;
+			this.m_FirstQianghuaInfo[index].text = string.Format("[FFD34B]" + Language.Get("PotencyAttack") + "[-]", potency);
 			this.m_shuxingParendGrid[index].enabled = true;
 		}
 		else if (cisItem.m_iRoleAttr1 == 20 && cisItem.m_iRoleAttr2 == 21)
 		{
 			this.m_FirstQianghuaInfo[index].transform.parent.gameObject.SetActive(true);
-			int num2 = 0;
-			int num3 = 0;
-			bool attrNumTow = cisData.GetAttrNumTow(out num2, out num3, cisItem);
+			int attrMin = 0;
+			int attrMax = 0;
+			bool attrNumTow = cisData.GetAttrNumTow(out attrMin, out attrMax, cisItem);
 			if (attrNumTow)
 			{
-				this.m_FirstQianghuaInfo[index].text = string.Format("[ceb089]{0}:[-][FF64FF]{1}~{2}[-]", CRoleDefine.GetRoleAttrString(cisItem.m_iRoleAttr1), num2, num3);
+				this.m_FirstQianghuaInfo[index].text = string.Format("[ceb089]{0}:[-][FF64FF]{1}~{2}[-]", CRoleDefine.GetRoleAttrString(cisItem.m_iRoleAttr1), attrMin, attrMax);
 			}
 			else
 			{
-				this.m_FirstQianghuaInfo[index].text = string.Format("[ceb089]{0}:{1}~{2}", CRoleDefine.GetRoleAttrString(cisItem.m_iRoleAttr1), num2, num3);
+				this.m_FirstQianghuaInfo[index].text = string.Format("[ceb089]{0}:{1}~{2}", CRoleDefine.GetRoleAttrString(cisItem.m_iRoleAttr1), attrMin, attrMax);
 			}
 			this.m_shuxingParendGrid[index].enabled = true;
 		}

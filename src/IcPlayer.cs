@@ -912,9 +912,9 @@ public class IcPlayer : IcRole
     {
         // Bit n of the day mask marks day n, so day 3 tests the value 8. Bit 0 is never used by
         // the 1-based day rewards.
-        int num = dayIndex % 32;
+        int shift = dayIndex % 32;
         long bit = 1;
-        bit <<= num;
+        bit <<= shift;
 
         long iDayBitMask = GetSaveAttr((int)EPlayerSaveAttr.EPSA_DayBitMask);
         if ((iDayBitMask & bit) != 0)
@@ -932,9 +932,9 @@ public class IcPlayer : IcRole
     /// <returns></returns>
     public bool IsGrowthPlanning(int dayIndex)
     {
-        int num = dayIndex % 32;
+        int shift = dayIndex % 32;
         long bit = 1;
-        bit <<= num;
+        bit <<= shift;
 
         long iDayBitMask = GetSaveAttr((int)EPlayerSaveAttr.EPSA_GrowthPlan);
         if ((iDayBitMask & bit) != 0)
@@ -964,9 +964,9 @@ public class IcPlayer : IcRole
 
     public bool IsVipAward(int index)
     {
-        int num = index % 32;
+        int shift = index % 32;
         long bit = 1;
-        bit <<= num;
+        bit <<= shift;
 
         int iVipMask = GetSaveAttr((int)EPlayerSaveAttr.EPSA_VipLvlBitMask);
         if ((iVipMask & bit) != 0)
@@ -1036,9 +1036,9 @@ public class IcPlayer : IcRole
     {
         // Level reward bits are shifted by one, so index 0 tests bit 1 (value 2) and index 16
         // tests bit 17.
-        int num = (iIndex + 1) % 32;
+        int shift = (iIndex + 1) % 32;
         long bit = 1;
-        bit <<= num;
+        bit <<= shift;
 
         long iLevelMask = GetSaveAttr((int)EPlayerSaveAttr.EPSA_LvlBitMask);
         if ((iLevelMask & bit) != 0)
@@ -1057,9 +1057,9 @@ public class IcPlayer : IcRole
     /// <returns></returns>
     public bool IsInviteAwardaA(int iIndex)
     {
-        int num = iIndex % 32;
+        int shift = iIndex % 32;
         long bit = 1;
-        bit <<= num;
+        bit <<= shift;
         long iMask = GetSaveAttr((int)EPlayerSaveAttr.EPSA_InviteAwardA);
         if ((iMask & bit) != 0)
         {
@@ -1071,9 +1071,9 @@ public class IcPlayer : IcRole
     //是否已领取 银票
     public bool IsInviteAwardaB(int iIndex)
     {
-        int num = iIndex % 32;
+        int shift = iIndex % 32;
         long bit = 1;
-        bit <<= num;
+        bit <<= shift;
 
         long iMask = GetSaveAttr((int)EPlayerSaveAttr.EPSA_InviteAwardB);
         if ((iMask & bit) != 0)

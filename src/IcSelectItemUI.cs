@@ -211,27 +211,27 @@ public class IcSelectItemUI : MonoBehaviour {
         }
         //镶嵌页面不显示已镶嵌物品
         else if (IcCrystalMosaic.Instance != null) {
-            int num = IcCrystalMosaic.Instance.GetNum(cObj);
-            if (num <= 0) {
+            int count = IcCrystalMosaic.Instance.GetNum(cObj);
+            if (count <= 0) {
                 // Hides the element when the mosaic page holds none of this item; otherwise the
                 // slot shows the held count.
                 gameObject.SetActive(false);
             }
             else {
                 // item is null here if the slot prefab had no IcSlot component.
-                item.Num = num;
+                item.Num = count;
             }
 
 
         }
         //探宝斗转星移不显示已镶嵌物品
         else if (IcTreasureHopFree.Instance != null) {
-            int num = IcTreasureHopFree.Instance.GetNum(cObj);
-            if (num <= 0) {
+            int count = IcTreasureHopFree.Instance.GetNum(cObj);
+            if (count <= 0) {
                 gameObject.SetActive(false);
             }
             else {
-                item.Num = num;
+                item.Num = count;
             }
         }
         
@@ -351,17 +351,17 @@ public class IcSelectItemUI : MonoBehaviour {
 
             }
             else {
-                int num1 = 0;
-                int num2 = 0;
-                bool num = data.GetAttrNumTow(out num1, out num2, item);
-                if (num) {
+                int attrValue1 = 0;
+                int attrValue2 = 0;
+                bool bGotAttrs = data.GetAttrNumTow(out attrValue1, out attrValue2, item);
+                if (bGotAttrs) {
                     if (item.m_iRoleAttr1 > 0) {
-                        itemifo = string.Format("[ceb089]{0}:[-]  [FF64FF]{1}[-]", CRoleDefine.GetRoleAttrString(item.m_iRoleAttr1), num1);
+                        itemifo = string.Format("[ceb089]{0}:[-]  [FF64FF]{1}[-]", CRoleDefine.GetRoleAttrString(item.m_iRoleAttr1), attrValue1);
                     }
                     if (item.m_iRoleAttr2 > 0) {
                         // Appends the second stat as a new line under the text the first stat
                         // wrote.
-                        itemifo = string.Format("{0}\n[ceb089]{1}:[-]  [FF64FF]{2}[-]", m_itemifo.text, CRoleDefine.GetRoleAttrString(item.m_iRoleAttr2), num2);
+                        itemifo = string.Format("{0}\n[ceb089]{1}:[-]  [FF64FF]{2}[-]", m_itemifo.text, CRoleDefine.GetRoleAttrString(item.m_iRoleAttr2), attrValue2);
                     }
                 }
                 else {
@@ -564,8 +564,8 @@ public class IcSelectItemUI : MonoBehaviour {
             m_ranDianObj.SetActive( false );
             return;
         }
-		int num = data.GetAttr( 6 ); 
-		if( num > 0 ){
+		int runeCount = data.GetAttr( 6 ); 
+		if( runeCount > 0 ){
 			// Clears old rune sprites first so a refresh does not stack new sprites onto old ones.
 			CUtil.DeleteAllChildren(m_ranDianParent);
             m_ranDianObj.SetActive( true );
@@ -582,10 +582,10 @@ public class IcSelectItemUI : MonoBehaviour {
 				}
                 
 				// Up to five runes are drawn as separate animated sprites, the first one above
-				// plus num-1 more here. Six or more show one sprite and an "xN" count label
-				// instead.
-				if( num < 6 ){
-					for( int i = 1; i < num;i ++ ){
+				// plus runeCount-1 more here. Six or more show one sprite and an "xN" count
+				// label instead.
+				if( runeCount < 6 ){
+					for( int i = 1; i < runeCount;i ++ ){
 						sprite = NGUITools.AddSprite(m_ranDianParent, m_ranAtlas, "ran_00");
 						if( sprite != null ){
 							sprite.pivot = UIWidget.Pivot.Left;
@@ -608,7 +608,7 @@ public class IcSelectItemUI : MonoBehaviour {
                     }
                     m_radianLab.transform.localPosition = new Vector3(m_radianLabBasePos.Value.x + 15.0f, m_radianLabBasePos.Value.y, 0.0f);
                     m_radianLab.gameObject.SetActive( true );
-                    m_radianLab.text = string.Format( "x{0}", num );
+                    m_radianLab.text = string.Format( "x{0}", runeCount );
 				}
                 
 			}
@@ -619,22 +619,22 @@ public class IcSelectItemUI : MonoBehaviour {
             m_radianLab.text = string.Format( "{0}", 0 );
 		}
 
-        int num1 = data.GetAttr(1);
+        int level = data.GetAttr(1);
         // Clamps the level index to 19 before indexing the growth-exp table, so any level of 20 or
         // more reads the last entry, index 19.
-        if (num1 >= 20) {
-        num1 = 19;
+        if (level >= 20) {
+        level = 19;
         }
-        int num2 = data.GetAttr(5);
+        int exp = data.GetAttr(5);
 
         // The slider and label are set only when the table entry is positive, which avoids
         // dividing by zero; on zero they keep their earlier values.
-        int num3 = CGameWorld.GetItemManager().g_iChengZhangExp[num1];
-        if (num3 > 0) {
+        int needExp = CGameWorld.GetItemManager().g_iChengZhangExp[level];
+        if (needExp > 0) {
             // Divides as float so partial progress shows: 30 exp out of 120 sets the slider to
             // 0.25, where integer division would give 0.
-            m_RandianExpSli.value = (float)(num2 / (float)num3);
-            m_RandianExpLab.text = string.Format("{0}/{1}", num2, num3);
+            m_RandianExpSli.value = (float)(exp / (float)needExp);
+            m_RandianExpLab.text = string.Format("{0}/{1}", exp, needExp);
         }
 
 		//刷新符文节点的UIGrid
