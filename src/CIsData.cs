@@ -285,9 +285,9 @@ public class CIsData
     /// </summary>
     public void ReadRideSkill(CG_CmdPacket cmd)
     {
-        int num = cmd.ReadSByte();
+        int skillCount = cmd.ReadSByte();
 
-        for (int i = 0; i < num; ++i)
+        for (int i = 0; i < skillCount; ++i)
         {
             short iSId = cmd.ReadShort();
             CIsObjectAttr pSkill = CGameWorld.GetItemManager().FindObjectAttr(iSId);
@@ -424,14 +424,14 @@ public class CIsData
         for (int i = 0; i < iCountEndAttr; ++i)
         {
             short sAttrId = cmd.ReadShort();
-            short num = cmd.ReadShort();
+            short value = cmd.ReadShort();
 
             CIsObjectAttr pObjAttr = CGameWorld.GetItemManager().FindObjectAttr(sAttrId);
             if (pObjAttr == null)
             {
                 continue;
             }
-            AddEndAttr(num, pObjAttr, sAttrId);
+            AddEndAttr(value, pObjAttr, sAttrId);
         }
         return true;
     }
@@ -456,7 +456,7 @@ public class CIsData
         {
             short sAttrId = pPacket.ReadShort();
             if (sAttrId == 0) break;
-            short num = pPacket.ReadShort();
+            short value = pPacket.ReadShort();
             if (i >= (int)EQUIP_END_ATTRS.EEA_COUNT) continue;
             CIsObjectAttr pObjAttr = CGameWorld.GetItemManager().FindObjectAttr(sAttrId);
             if (pObjAttr == null)
@@ -464,7 +464,7 @@ public class CIsData
                 continue;
             }
 
-            AddEndAttr(num, pObjAttr, sAttrId);
+            AddEndAttr(value, pObjAttr, sAttrId);
         }
 
         return true;

@@ -584,11 +584,11 @@ public class IcChargePanelManager : MonoBehaviour
 		
 		CItemManager itemManager = CGameWorld.GetItemManager();
 		
-		int num = itemManager.GetVipLvlPkgCount();
+		int pkgCount = itemManager.GetVipLvlPkgCount();
 		// The array is sized by the pack count only on the first call. Later calls reuse it.
 		if (m_vipItemsList == null)
-		m_vipItemsList = new IcVipLibaoItem[num];
-		for (int i = 0; i < num; ++i)
+		m_vipItemsList = new IcVipLibaoItem[pkgCount];
+		for (int i = 0; i < pkgCount; ++i)
 		{
 			GameObject vipItem = NGUITools.AddChild(m_vipItems, m_vipItemTemplate);
 			
@@ -688,20 +688,20 @@ public class IcChargePanelManager : MonoBehaviour
 		
 		if (IsVipMoney == 1)
 		{
-			int num1 = CGameWorld.MainRole().GetVipMoney();
-			if (gemNum != num1)
+			int vipMoney = CGameWorld.MainRole().GetVipMoney();
+			if (gemNum != vipMoney)
 			{
-				GemNum = CRoleDefine.GetNumBySeparator(num1);
-				gemNum = num1;
+				GemNum = CRoleDefine.GetNumBySeparator(vipMoney);
+				gemNum = vipMoney;
 			}
 		}
 		else
 		{
-			int num2 = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI);
-			if (gemNum != num2)
+			int money = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI);
+			if (gemNum != money)
 			{
-				GemNum = CRoleDefine.GetNumBySeparator(num2);
-				gemNum = num2;
+				GemNum = CRoleDefine.GetNumBySeparator(money);
+				gemNum = money;
 			}
 		}
 	}

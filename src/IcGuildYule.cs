@@ -461,14 +461,14 @@ public class IcGuildYule : MonoBehaviour {
             return;
         }
         // Card index = suit*13 + rank. For example, 27 gives suit 2 and rank 1, shown as "2".
-        int num1 = iPaiNumber / MAX_ALLPAINUM;
-        int num2 = iPaiNumber % MAX_ALLPAINUM;
-        switch (num1)						                            //取数字4，看在哪一个花色
+        int suit = iPaiNumber / MAX_ALLPAINUM;
+        int rank = iPaiNumber % MAX_ALLPAINUM;
+        switch (suit)						                            //取数字4，看在哪一个花色
         {
             case 0:
                 // Ranks up to 10 get the suit's big picture; face cards get theirs in the rank
                 // switch below. Suit 1 uses big picture 2 and suit 2 uses big picture 1.
-                if (num2 <= USE_VIPMONEY)
+                if (rank <= USE_VIPMONEY)
                 {
                     m_ChangePaiSpr[iPaiplace].mainTexture = m_bigTex[0].mainTexture;
                 }
@@ -476,7 +476,7 @@ public class IcGuildYule : MonoBehaviour {
                 m_ChangePaiLab[iPaiplace].color = Color.red;
                 break;
             case 1:
-                if (num2 <= USE_VIPMONEY)
+                if (rank <= USE_VIPMONEY)
                 {
                     m_ChangePaiSpr[iPaiplace].mainTexture = m_bigTex[2].mainTexture;
                 }
@@ -484,7 +484,7 @@ public class IcGuildYule : MonoBehaviour {
                 m_ChangePaiLab[iPaiplace].color = Color.black;
                 break;
             case 2:
-                if (num2 <= USE_VIPMONEY)
+                if (rank <= USE_VIPMONEY)
                 {
                     m_ChangePaiSpr[iPaiplace].mainTexture = m_bigTex[1].mainTexture;
                 }
@@ -492,7 +492,7 @@ public class IcGuildYule : MonoBehaviour {
                 m_ChangePaiLab[iPaiplace].color = Color.red;
                 break;
             case 3:
-                if (num2 <= USE_VIPMONEY)
+                if (rank <= USE_VIPMONEY)
                 {
                     m_ChangePaiSpr[iPaiplace].mainTexture = m_bigTex[3].mainTexture;
                 }
@@ -502,35 +502,35 @@ public class IcGuildYule : MonoBehaviour {
             default:
                 break;
         }
-        string num = null;
-        switch (num2)					                                //显示数值
+        string face = null;
+        switch (rank)					                                //显示数值
         {
             case 12:
                 {
-                    num = "K";
+                    face = "K";
                     m_ChangePaiSpr[iPaiplace].mainTexture = m_bigTex[6].mainTexture;
                 }
                 break;
             case 0:
-                num = "A";
+                face = "A";
                 break;
             case 10:
                 {
-                    num = "J";
+                    face = "J";
                     m_ChangePaiSpr[iPaiplace].mainTexture = m_bigTex[4].mainTexture;
                 }
             break;
             case 11:
                 {
-                    num = "Q";
+                    face = "Q";
                     m_ChangePaiSpr[iPaiplace].mainTexture = m_bigTex[5].mainTexture;
                 }
             break;
             default:
-                num = (num2 + 1).ToString();
+                face = (rank + 1).ToString();
                 break;
         }
-        m_ChangePaiLab[iPaiplace].text = num.ToString();
+        m_ChangePaiLab[iPaiplace].text = face.ToString();
         // The label stays hidden until the mask reveal shows it.
         m_ChangePaiLab[iPaiplace].gameObject.SetActive(false);
 		

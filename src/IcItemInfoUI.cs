@@ -1424,18 +1424,18 @@ public class IcItemInfoUI : MonoBehaviour
                         Bzhanshi = true;
                         // Slot 6 is EBT_QiangHua and slot 3 is EBT_OneJianFenJie. Only one of the
                         // two shows, depending on whether the item is EDIF_AUTOMATE.
-                        GameObject obj2 = m_allButtons[6];
-                        GameObject obj3 = m_allButtons[3];
+                        GameObject qiangHuaButton = m_allButtons[6];
+                        GameObject fenJieButton = m_allButtons[3];
                         int nDifLevel = isData.GetAttr((int)EAttrType.EAT_Star);
                         if (nDifLevel != (int)EIsQuality.EIS_Red)
                         {
-                            obj2.SetActive(false);
-                            obj3.SetActive(true);
+                            qiangHuaButton.SetActive(false);
+                            fenJieButton.SetActive(true);
                         }
                         else
                         {
-                            obj2.SetActive(true);
-                            obj3.SetActive(false);
+                            qiangHuaButton.SetActive(true);
+                            fenJieButton.SetActive(false);
                         }
                     }
                     m_itemType.width = 140;

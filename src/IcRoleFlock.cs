@@ -382,8 +382,8 @@ public class IcRoleFlock
         // With 30° steps an angle of 50 has residue 20 > 15, so it becomes 60 and the search then
         // tries the smaller side first.
         angle = RoundToNearestAngle(angle, step, out bSmallUnitFirst);
-        float flag = System.Math.Sign(Vector3.Dot(dir, right));
-        angle *= -flag;
+        float side = System.Math.Sign(Vector3.Dot(dir, right));
+        angle *= -side;
 
         int idx = AngleToChaseIdx(angle, step);
         int idxOrigin = idx;
@@ -408,10 +408,10 @@ public class IcRoleFlock
                 unit = -1f;
             }
 
-            // For count 1 and 2, num is 1; for count 3 and 4 it is 2, so each pair of tries tests
-            // both neighbours at the same distance.
-            int num = (count + 1) / 2;
-            float al1 = angle + unit * stepAngle * num;
+            // For count 1 and 2, distance is 1; for count 3 and 4 it is 2, so each pair of tries
+            // tests both neighbours at the same distance.
+            int distance = (count + 1) / 2;
+            float al1 = angle + unit * stepAngle * distance;
             idx = AngleToChaseIdx(NormalizeChaseAngle(al1), step);
             if (idx >= 0 && idx < m_chasePosCount[step] && !m_cachedDirsOccupied[step, idx])
             {
@@ -430,8 +430,8 @@ public class IcRoleFlock
             }
 
             unit *= -1f;
-            num = (count + 1) / 2;
-            al1 = angle + unit * stepAngle * num;
+            distance = (count + 1) / 2;
+            al1 = angle + unit * stepAngle * distance;
             idx = AngleToChaseIdx(NormalizeChaseAngle(al1), step);
             if (idx >= 0 && idx < m_chasePosCount[step] && !m_cachedDirsOccupied[step, idx])
             {
@@ -507,9 +507,9 @@ public class IcRoleFlock
         // Even indices go to positive angles and odd ones to negative: with 15° steps idx 0→0°,
         // 1→-15°, 2→15°, 3→-30°.
         int symbol = (((idx % 2) == 1) ? -1 : 1);
-        int num = ((idx + 1) / 2) * symbol;
+        int steps = ((idx + 1) / 2) * symbol;
         float unit = m_chaseAngleUnits[rangeStep];
-        float angle = unit * num;
+        float angle = unit * steps;
         return angle;
     }
 

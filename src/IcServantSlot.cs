@@ -69,8 +69,8 @@ public class IcServantSlot : MonoBehaviour {
 		
 		// Attribute 43 is zero-based here, so a stored 0 lights one star; friend data's m_starLvl
 		// is used as is.
-		int num = m_creature.GetAttr(43) + 1;
-		SetRoleStar(num);
+		int star = m_creature.GetAttr(43) + 1;
+		SetRoleStar(star);
 	}
 
 	public void InitZhuZhanFriendData(IcFriendData friendData) {
@@ -80,8 +80,8 @@ public class IcServantSlot : MonoBehaviour {
 		RoleFlag = GetFlagToString(friendData.m_iType - 1000);
 		RoleLvl = string.Format("Lv {0}", friendData.m_iLevel);
 
-        int num = friendData.m_starLvl;
-		SetRoleStar(num);
+        int star = friendData.m_starLvl;
+		SetRoleStar(star);
 	}
 
     public string Name {
@@ -93,19 +93,19 @@ public class IcServantSlot : MonoBehaviour {
     }
 
     string GetFlagToString(int index) {
-        string flag = string.Empty;
+        string typeName = string.Empty;
         switch (index) {
             case 1:
-                flag = ZHAN_STRING;
+                typeName = ZHAN_STRING;
                 break;
             case 2:
-                flag = GONG_STRING;
+                typeName = GONG_STRING;
                 break;
             case 3:
-                flag = FA_STRING;
+                typeName = FA_STRING;
                 break;
         }
-        return flag;
+        return typeName;
     }
 
     /// <summary>

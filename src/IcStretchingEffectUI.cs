@@ -33,15 +33,15 @@ public class IcStretchingEffectUI : MonoBehaviour {
 	void Awake()
 	{
 		m_allChild = gameObject.GetComponentsInChildren<UIButton>();
-		int num = m_allChild.Length;
+		int childCount = m_allChild.Length;
 
 		// Spacing spreads the buttons over screen width less 192 units; e.g. 960 wide and 4
 		// buttons gives 192 per button.
 		float screenWidth = GetScreenWidth();
 		float totalWidth = screenWidth - 192;
-		// With no child buttons num is 0 and this divides by zero, giving infinity rather than an
+		// With no child buttons childCount is 0 and this divides by zero, giving infinity rather than an
 		// exception.
-		m_iIconSpacing = totalWidth / num;
+		m_iIconSpacing = totalWidth / childCount;
 	}
 
 	float GetScreenWidth()
@@ -68,9 +68,9 @@ public class IcStretchingEffectUI : MonoBehaviour {
 			m_allChild = gameObject.GetComponentsInChildren<UIButton>();
 		if (m_allChild.Length == 0)
 			return;
-		int num = m_allChild.Length;
+		int childCount = m_allChild.Length;
 		// Hidden buttons are turned on first so they take part in the tween.
-		for (int i = 0; i < num; ++i)
+		for (int i = 0; i < childCount; ++i)
 		{
 			if (!m_allChild[i].gameObject.activeSelf)
 				m_allChild[i].gameObject.SetActive(true);
@@ -81,7 +81,7 @@ public class IcStretchingEffectUI : MonoBehaviour {
 		
 		if (bExtend)
 		{
-			for (int i = 0; i < num; ++i)
+			for (int i = 0; i < childCount; ++i)
 			{
 				Vector3 toPos = m_allChild[i].transform.localPosition;
 				// Button i moves (i + 1) spacings from where it is now, taking longer the further
@@ -93,23 +93,23 @@ public class IcStretchingEffectUI : MonoBehaviour {
 			{
 				m_effectBg.enabled = true;
 				// Background width covers every button plus BG_SPACING each, truncated to int.
-				m_tweenExtend = TweenWidth.Begin(m_effectBg, m_spacingTime * num, (int)(m_iIconSpacing + BG_SPACING) * num);
+				m_tweenExtend = TweenWidth.Begin(m_effectBg, m_spacingTime * childCount, (int)(m_iIconSpacing + BG_SPACING) * childCount);
 				m_tweenExtend.SetOnFinished(OnExtendBgCallBack);
 			}
 		}
 		else
 		{
-			for (int i = 0; i < num; ++i)
+			for (int i = 0; i < childCount; ++i)
 			{
 				Vector3 toPos = m_allChild[i].transform.localPosition;
 				m_tween =  TweenPosition.Begin(m_allChild[i].gameObject, m_spacingTime * (i + 1), new Vector3(toPos.x - estChangeIndex * (i + 1) * m_iIconSpacing, toPos.y, toPos.z));
 				// When retracting, the outermost button starts first and inner ones wait, so they
 				// fold back in order.
-				m_tween.delay = (num - 1 - i) * m_spacingTime;
+				m_tween.delay = (childCount - 1 - i) * m_spacingTime;
 			}
 			if (m_effectBg != null)
 			{
-				m_tweenWidth = TweenWidth.Begin(m_effectBg, m_spacingTime * num, 0);
+				m_tweenWidth = TweenWidth.Begin(m_effectBg, m_spacingTime * childCount, 0);
 				m_tweenWidth.SetOnFinished(OnShrinkBgCallBack);
 			}
 		}
@@ -141,15 +141,15 @@ public class IcStretchingEffectUI : MonoBehaviour {
 			m_allChild = gameObject.GetComponentsInChildren<UIButton>();
 		if (m_allChild.Length == 0)
 			return;
-		int num = m_allChild.Length;
+		int childCount = m_allChild.Length;
 		
-		for (int i = 0; i < num; ++i)
+		for (int i = 0; i < childCount; ++i)
 		{
 			if (!m_allChild[i].gameObject.activeSelf)
 				m_allChild[i].gameObject.SetActive(true);
 		}
 		
-		for (int i = 0; i < num; ++i)
+		for (int i = 0; i < childCount; ++i)
 		{
 			// Snaps every button back to the origin with no animation.
 			m_allChild[i].transform.localPosition = Vector3.zero;

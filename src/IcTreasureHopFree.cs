@@ -220,15 +220,15 @@ public class IcTreasureHopFree : MonoBehaviour
 		switch ((Button)iIndex)
 		{
 		case Button.Welfare_Hechen:		//合成
-			bool flag = true;
+			bool bAllFilled = true;
 			// All three crystal slots must be filled before combining.
 			for (int i = 0; i < MAX_CRYSTAL_NUM; i++) {
 				if(m_ioIdList[i] == null)
 				{
-					flag = false;
+					bAllFilled = false;
 				}
 			}
-			if(flag == false)
+			if(bAllFilled == false)
 			{
 				IcMessageQueue.PushMessage(Language.Get("TreasureHop_1"));		//还没放入宝石没法合成
 				return;
@@ -458,16 +458,16 @@ public class IcTreasureHopFree : MonoBehaviour
 	/// </summary>
 	public int GetNum(CIsObject cObj)
 	{
-		int num = cObj.QueryData().GetAttr(0);//等级相同的数量
-		int num1 = 0;
+		int count = cObj.QueryData().GetAttr(0);//等级相同的数量
+		int placedCount = 0;
 		for (int i = 0; i < MAX_CRYSTAL_NUM; ++i) 
 		{
 			if(m_ioIdList[i] != null && m_ioIdList[i].m_oId == cObj.m_oId)
 			{
-				num1++;
+				placedCount++;
 			}
 		}
-		return num - num1;
+		return count - placedCount;
 	}
 
 	//计算成功率
@@ -614,13 +614,13 @@ public class IcTreasureHopFree : MonoBehaviour
 			return false;
 		}
 		
-		int num = 0;
-		if (!csvFile.TextGetInt(out num, IcCSVFile.NEXTLINE))
+		int rowCount = 0;
+		if (!csvFile.TextGetInt(out rowCount, IcCSVFile.NEXTLINE))
 		{
 			return false;
 		}
 		int i = 0;
-		for (i = 0; i < num; i++)
+		for (i = 0; i < rowCount; i++)
 		{
 			CompoundData cpData = new CompoundData();
 			cpData.m_num = i;
@@ -649,7 +649,7 @@ public class IcTreasureHopFree : MonoBehaviour
 			m_CompoundDataList.Add(cpData);
 			csvFile.NextLine();
 		}
-		return i == num;
+		return i == rowCount;
 	}
 
 	private void GetCompoundData(int level)

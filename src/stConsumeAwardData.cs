@@ -6,24 +6,24 @@ public class stConsumeAwardData
 	/// </summary>
 	public int GetItemTypeCount(int itemType)
 	{
-		int num = (this.iAwardId == null) ? 0 : this.iAwardId.Length;
-		int num2 = 0;
-		for (int i = 0; i < num; i++)
+		int length = (this.iAwardId == null) ? 0 : this.iAwardId.Length;
+		int count = 0;
+		for (int i = 0; i < length; i++)
 		{
-			int num3 = this.iAwardId[i];
+			int id = this.iAwardId[i];
 			if (itemType < 0)
 			{
-				if (num3 < 0)
+				if (id < 0)
 				{
-					num2++;
+					count++;
 				}
 			}
-			else if (itemType == num3 && num3 != 0)
+			else if (itemType == id && id != 0)
 			{
-				num2++;
+				count++;
 			}
 		}
-		return num2;
+		return count;
 	}
 
 	public int number;

@@ -15,24 +15,24 @@ public class stDayAward
 	/// </summary>
 	public int GetAwardTypeCount(int awardType)
 	{
-		int num = (this.m_iAwardType == null) ? 0 : this.m_iAwardType.Length;
-		int num2 = 0;
-		for (int i = 0; i < num; i++)
+		int length = (this.m_iAwardType == null) ? 0 : this.m_iAwardType.Length;
+		int count = 0;
+		for (int i = 0; i < length; i++)
 		{
-			int num3 = this.m_iAwardType[i];
+			int type = this.m_iAwardType[i];
 			if (awardType < 0)
 			{
-				if (num3 < 0)
+				if (type < 0)
 				{
-					num2++;
+					count++;
 				}
 			}
-			else if (awardType == num3 && num3 != 0)
+			else if (awardType == type && type != 0)
 			{
-				num2++;
+				count++;
 			}
 		}
-		return num2;
+		return count;
 	}
 
 	public int[] m_iAwardType = new int[3];

@@ -20,24 +20,24 @@ public class stVipLvlPkg
 	/// </summary>
 	public int GetItemTypeCount(int itemType)
 	{
-		int num = (this.m_iItemType == null) ? 0 : this.m_iItemType.Length;
-		int num2 = 0;
-		for (int i = 0; i < num; i++)
+		int length = (this.m_iItemType == null) ? 0 : this.m_iItemType.Length;
+		int count = 0;
+		for (int i = 0; i < length; i++)
 		{
-			int num3 = this.m_iItemType[i];
+			int id = this.m_iItemType[i];
 			if (itemType < 0)
 			{
-				if (num3 < 0)
+				if (id < 0)
 				{
-					num2++;
+					count++;
 				}
 			}
-			else if (itemType == num3 && num3 != 0)
+			else if (itemType == id && id != 0)
 			{
-				num2++;
+				count++;
 			}
 		}
-		return num2;
+		return count;
 	}
 
 	public int m_iNeedLvl;

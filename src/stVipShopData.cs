@@ -18,8 +18,8 @@ public class stVipShopData
 		// Only this item id has a cap: at 60 or more added bag slots the buy is refused.
 		if (m_iItemId == 13)
 		{
-			int num = CGameWorld.MainRole().GetAddBagCount();
-			if (num >= 60)
+			int bagCount = CGameWorld.MainRole().GetAddBagCount();
+			if (bagCount >= 60)
 			{
 				IcMessageQueue.PushMessage(Language.Get("Tips_BackpackFullCantBuy"));
 				return false;
@@ -27,33 +27,33 @@ public class stVipShopData
 		}
 		if (m_iItemId == 16)
 		{
-			int num2 = CGameWorld.MainRole().GetAddStoreCount();
-			if (num2 >= 60)
+			int storeCount = CGameWorld.MainRole().GetAddStoreCount();
+			if (storeCount >= 60)
 			{
 				IcMessageQueue.PushMessage(Language.Get("Tips_WarehouseFullCantBuy"));
 				return false;
 			}
 		}
 		// Total cost of the whole batch, e.g. 50 per unit × 3 = 150.
-		int num3 = m_iNeedMoney * iBuyNum;
+		int cost = m_iNeedMoney * iBuyNum;
 		switch (m_iMoneyType)
 		{
 		case EShopMoneyType.EShopMoneyType_Vip:
-			if (!CGameWorld.MainRole().TryUseVipMoney(num3, false))
+			if (!CGameWorld.MainRole().TryUseVipMoney(cost, false))
 			{
 				Language.ShowToClientMsg(EToClientMsg.Msg_Err_Gem);
 				return false;
 			}
 			break;
 		case EShopMoneyType.EShopMoneyType_Coupon:
-			if (CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_GongXian) < num3)
+			if (CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_GongXian) < cost)
 			{
 				IcMessageQueue.PushMessage(Language.Get("FMB_LACK"));
 				return false;
 			}
 			break;
 		case EShopMoneyType.EShopMoneyType_chouma:
-			if (CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_RongYu) < num3)
+			if (CGameWorld.MainRole().GetSaveAttr((int)EPlayerSaveAttr.EPSA_RongYu) < cost)
 			{
 				IcMessageQueue.PushMessage(Language.Get("Tips_ChoumaNotEnough"));
 				return false;
