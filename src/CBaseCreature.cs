@@ -227,16 +227,16 @@ public class CBaseCreature : IcSlotObject
     public int AddHp(int num)
     {
         this.AddAttr((int)ERoleAttr.ERA_HP, num);
-        int num2 = this.GetAttr((int)ERoleAttr.ERA_HP);
+        int hp = this.GetAttr((int)ERoleAttr.ERA_HP);
         if (num < 0)
         {
-            if (num2 <= 0)
+            if (hp <= 0)
             {
                 this.SetAttr((int)ERoleAttr.ERA_HP, 0);
                 return 0;
             }
         }
-        else if (num2 >= this.GetValidAttr((int)ERoleAttr.ERA_MAX_HP))
+        else if (hp >= this.GetValidAttr((int)ERoleAttr.ERA_MAX_HP))
         {
             // 当前血大于最大血进行设置为最大血 
             this.SetAttr((int)ERoleAttr.ERA_HP, this.GetValidAttr((int)ERoleAttr.ERA_MAX_HP));
@@ -252,12 +252,12 @@ public class CBaseCreature : IcSlotObject
     public void AddMp(int num)
     {
         this.AddAttr((int)ERoleAttr.ERA_MP, num);
-        int num2 = this.GetAttr((int)ERoleAttr.ERA_MP);
-        if (num2 < 0)
+        int mp = this.GetAttr((int)ERoleAttr.ERA_MP);
+        if (mp < 0)
         {
             this.SetAttr((int)ERoleAttr.ERA_MP, 0);
         }
-        else if (num2 >= this.GetValidAttr((int)ERoleAttr.ERA_MAX_MP))
+        else if (mp >= this.GetValidAttr((int)ERoleAttr.ERA_MAX_MP))
         {
             // 当前蓝大于最大蓝进行设置为最大蓝 
             this.SetAttr((int)ERoleAttr.ERA_MP, this.GetValidAttr((int)ERoleAttr.ERA_MAX_MP));

@@ -1255,13 +1255,13 @@ public class CBaseMap
         {
             return false;
         }
-        int num = 0;
-        if (!file.TextGetInt(out num, IcCSVFile.NEXTLINE))
+        int rowCount = 0;
+        if (!file.TextGetInt(out rowCount, IcCSVFile.NEXTLINE))
         {
             return false;
         }
         int roleId = 0;
-        for (int index = 0; index < num; index++)
+        for (int index = 0; index < rowCount; index++)
         {
             if (!file.TextGetInt(out roleId, IcCSVFile.NEXTWORD))
             {

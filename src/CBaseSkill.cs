@@ -985,7 +985,7 @@ public class CBaseSkill : IcSlotObject
             dir = targetDir;
         }
 
-        int num = GetValidAttr((int)eAttrDB.AttackBodyNum);
+        int targetCount = GetValidAttr((int)eAttrDB.AttackBodyNum);
 
         float angle = GetAttackAngle();
         float parallelAttackRange = GetAttackRange();
@@ -994,7 +994,7 @@ public class CBaseSkill : IcSlotObject
         {
             IcRole center = caster;
             angle = 360.0f;
-            num = GetValidAttr((int)eAttrDB.AttackBodyNum);
+            targetCount = GetValidAttr((int)eAttrDB.AttackBodyNum);
             float range = GetDamageRange();
 
             if (IsDrawDebug())
@@ -1003,7 +1003,7 @@ public class CBaseSkill : IcSlotObject
             }
 
             roles = CGameWorld.GetRoleManager().
-                GetTargetsInRange(center.GetPosition(), range, angle, dir, num, m_pAttrInfo.m_eSkillEffectType, caster, target);
+                GetTargetsInRange(center.GetPosition(), range, angle, dir, targetCount, m_pAttrInfo.m_eSkillEffectType, caster, target);
             m_skillTargets.AddRange(roles);
 
             return m_skillTargets;
@@ -1011,7 +1011,7 @@ public class CBaseSkill : IcSlotObject
         else if (m_pAttrInfo.m_eEffectObject == eEffectObject.EFFECT_LINE)
         {
             roles = CGameWorld.GetRoleManager().
-                GetTargetsInRectRange(caster.GetPosition(), GetAttackRange(), GetDamageRange(), dir, num, GetEffectType(), caster, target);
+                GetTargetsInRectRange(caster.GetPosition(), GetAttackRange(), GetDamageRange(), dir, targetCount, GetEffectType(), caster, target);
             m_skillTargets.AddRange(roles);
 
             return m_skillTargets;
@@ -1027,7 +1027,7 @@ public class CBaseSkill : IcSlotObject
             if (GetEffectObjectClient() == eEffectObjectClient.EFFECT_MISSILE
                 || GetEffectObjectClient() == eEffectObjectClient.EFFECT_NORMAL)
             {
-                num = 1;
+                targetCount = 1;
                 angle = 30.0f;   //角度只取30°内的怪物
             }
             else if (GetEffectObjectClient() == eEffectObjectClient.EFFECT_LINEAR_CHASE
@@ -1035,9 +1035,9 @@ public class CBaseSkill : IcSlotObject
             {
                 dmgNum = 3;
 
-                if (num > dmgNum)
+                if (targetCount > dmgNum)
                 {
-                    num = dmgNum;
+                    targetCount = dmgNum;
                 }
             }
         }
@@ -1049,7 +1049,7 @@ public class CBaseSkill : IcSlotObject
             || GetEffectObjectClient() == eEffectObjectClient.EFFECT_THROW_AT
             || GetEffectObject() == eEffectObject.EFFECT_SCENE)
         {
-            num = 1;
+            targetCount = 1;
         }
         #endregion
 
@@ -1069,7 +1069,7 @@ public class CBaseSkill : IcSlotObject
 #endregion
 
         roles = CGameWorld.GetRoleManager().
-            GetTargetsInRange(caster.GetPosition(), parallelAttackRange, angle, dir, num, m_pAttrInfo.m_eSkillEffectType, caster, target);
+            GetTargetsInRange(caster.GetPosition(), parallelAttackRange, angle, dir, targetCount, m_pAttrInfo.m_eSkillEffectType, caster, target);
 
 #region 设置目标逻辑
         if (GetEffectObjectClient() == eEffectObjectClient.EFFECT_LINEAR_CHASE
@@ -1101,7 +1101,7 @@ public class CBaseSkill : IcSlotObject
                 angle = 360.0f;
 
                 float range = GetDamageRange();
-                num = GetValidAttr((int)eAttrDB.AttackBodyNum);
+                targetCount = GetValidAttr((int)eAttrDB.AttackBodyNum);
 
                 if (IsDrawDebug())
                 {
@@ -1111,7 +1111,7 @@ public class CBaseSkill : IcSlotObject
                 // The second search is a full circle around the first target, using damage range
                 // and body count.
                 roles = CGameWorld.GetRoleManager().
-                    GetTargetsInRange(center.GetPosition(), range, angle, dir, num, m_pAttrInfo.m_eSkillEffectType, caster, target);
+                    GetTargetsInRange(center.GetPosition(), range, angle, dir, targetCount, m_pAttrInfo.m_eSkillEffectType, caster, target);
                 m_skillTargets.AddRange(roles);
             }
         }

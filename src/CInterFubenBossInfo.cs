@@ -74,8 +74,8 @@ public class CInterFubenBossInfo : MonoBehaviour
         // id 0 becomes dungeon 1.
         int guildfuben = m_fubenId + 1;
         // A per-dungeon value of 0 means this dungeon has already been cleared today.
-        int flag = IcCommonUIManager.Instance.GetDoEventNum(3, guildfuben);
-        if (flag == 0)
+        int eventNum = IcCommonUIManager.Instance.GetDoEventNum(3, guildfuben);
+        if (eventNum == 0)
         {
             IcMessageQueue.PushMessage(Language.Get("HaveCustomsClearanceTheCopyToday"));
             return;
@@ -90,8 +90,8 @@ public class CInterFubenBossInfo : MonoBehaviour
         for (int i = 0; i < 3; i++)
         {
             stItemInfo itemInfo = m_GuildFuBenData.m_iAwards[i];
-            int num = CGameWorld.GetItemManager().GetNeedNum(itemInfo.m_iItemId, itemInfo.m_iItemNum);
-            count += num;
+            int needSlots = CGameWorld.GetItemManager().GetNeedNum(itemInfo.m_iItemId, itemInfo.m_iItemNum);
+            count += needSlots;
         }
         if (CGameWorld.MainRole().GetBackPack().GetEmptyItemCount() < count)
         {

@@ -763,7 +763,7 @@ public class CIsContainer
     /// <returns></returns>
     public int GetLevelBaoshiNum(int level)
     {
-        int num = 0;
+        int count = 0;
         foreach (CIsObject pObject in this.m_oCon.Values)
         {
             if (level == 0)
@@ -772,7 +772,7 @@ public class CIsContainer
                 {
                     // Sums stack quantity, attribute 0, for every stone type, without the id
                     // exclusions used in GetLevelBaoshi.
-                    num += pObject.m_oData.GetAttr(0);
+                    count += pObject.m_oData.GetAttr(0);
                 }
             }
             else
@@ -780,11 +780,11 @@ public class CIsContainer
 
                 if (pObject.m_pItem.m_eType == EIsType.EIS_Stuff_ATTR && pObject.m_pItem.m_iUseLvl == level)
                 {
-                    num += pObject.m_oData.GetAttr(0);
+                    count += pObject.m_oData.GetAttr(0);
                 }
             }
         }
-        return num;
+        return count;
     }
 
     /// <summary>

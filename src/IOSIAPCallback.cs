@@ -62,10 +62,10 @@ public class IOSIAPCallback : MonoBehaviour
             cmd.WriteRawString(id);
             cmd.WriteRawString(content);
             cmd.WriteString(CGameWorld.GetApp().GetBundId());
-            bool flag = ntwork.Send(cmd);
+            bool bSent = ntwork.Send(cmd);
             // A failed send queues the order for PayLostOrder after reconnect. With no network
             // object nothing is queued.
-            if (!flag)
+            if (!bSent)
             {
                 AddNewOrder(id, content);
             }

@@ -598,8 +598,8 @@ public class IcAIPath
                     continue;
                 }
 
-                int num = m_gridGraph.TileNum(dx, dy);
-                targetsCache.Add(new stDijPathTarget(num, role));
+                int tile = m_gridGraph.TileNum(dx, dy);
+                targetsCache.Add(new stDijPathTarget(tile, role));
             }
         }
 

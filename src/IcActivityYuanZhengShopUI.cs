@@ -160,17 +160,17 @@ public class IcActivityYuanZhengShopUI : MonoBehaviour
       // Gem refresh is used whenever the config gives a gem cost; gold is used only when the gem
       // cost is 0 or less.
       int tongBlockBuy = cData.m_iGemRefreshNum>0?1:0;
-        int num = 0;
+        int refreshCost = 0;
         string msg = string.Empty;
         if (tongBlockBuy == 1)
         {
-            num = cData.m_iGemRefreshNum;
-            msg = string.Format(Language.Get("FormatHeiShiBuyTip"), num, Language.Get("VIP_MONEY"));     
+            refreshCost = cData.m_iGemRefreshNum;
+            msg = string.Format(Language.Get("FormatHeiShiBuyTip"), refreshCost, Language.Get("VIP_MONEY"));     
         }
         else
         {
-            num = cData.m_iMoneyRefreshNum;
-            msg = string.Format(Language.Get("FormatHeiShiBuyTip"), num, Language.Get("Gold"));  
+            refreshCost = cData.m_iMoneyRefreshNum;
+            msg = string.Format(Language.Get("FormatHeiShiBuyTip"), refreshCost, Language.Get("Gold"));  
         }
         IcMessageBox.ShowMessage(msg, Language.Get("OK"), Language.Get("Cancel"),
             CentelAgain, null, tongBlockBuy, cData);

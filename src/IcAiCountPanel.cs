@@ -28,28 +28,28 @@ public class IcAiCountPanel : MonoBehaviour
 
     // Average time per kill is total time over kills (counts 0 and 1), at least 1. For example,
     // 300 over 60 kills gives 5; no kills gives 999999.
-    int num = (int)pAiNew.m_iAllTime;
-    if (num < 1)
+    int secondsPerKill = (int)pAiNew.m_iAllTime;
+    if (secondsPerKill < 1)
     {
-      num = 1;
+      secondsPerKill = 1;
     }
 
     int iAllKill = pAiNew.m_iAiCount[0] + pAiNew.m_iAiCount[1];
     if (iAllKill > 0)
     {
-      num = num / iAllKill;
-      if (num < 1)
+      secondsPerKill = secondsPerKill / iAllKill;
+      if (secondsPerKill < 1)
       {
-        num = 1;
+        secondsPerKill = 1;
       }
     }
     else
     {
-      num = 999999;
+      secondsPerKill = 999999;
     }
     
 
-    m_Label[2].text = string.Format(Language.Get("AiCount2"), num, Language.Get("counttime"+GetKillState(num)));
+    m_Label[2].text = string.Format(Language.Get("AiCount2"), secondsPerKill, Language.Get("counttime"+GetKillState(secondsPerKill)));
     m_Label[3].text = string.Format(Language.Get("AiCount3"), pAiNew.m_iOldDamage);
     m_Label[4].text = string.Format(Language.Get("AiCount4"), pAiNew.m_iAiCount[3]);
   }

@@ -162,9 +162,9 @@ public class IcAnnounceUI : MonoBehaviour
 		{
 			return false;
 		}
-		int num = 0;
+		int row = 0;
 		stWebFig stWebFig = null;
-		for (num = 0; num < value_num; num++)
+		for (row = 0; row < value_num; row++)
 		{
 			stWebFig = new stWebFig();
 			if (!icCSVFile.TextGetString(out stWebFig.strUrl, IcCSVFile.NEXTWORD))
@@ -180,7 +180,7 @@ public class IcAnnounceUI : MonoBehaviour
 			m_oWebFig.Add(stWebFig);
 			icCSVFile.NextLine();
 		}
-		return (num == value_num) ? true : false;
+		return (row == value_num) ? true : false;
 	}
 
 	private void AddMainBtn(stWebFig webFig, int iIdx)

@@ -407,12 +407,12 @@ public class IcBackContainerUI : MonoBehaviour
             int iMaxNum = backPack.maxCount + CGameWorld.MainRole().GetAddBagCount();
             // Integer division drops a partial page; e.g. 75 slots give 2 pages, never fewer than
             // BACK_PAGE_NUM.
-            int num = iMaxNum / iNum;
-            if (num < BACK_PAGE_NUM)
+            int pageCount = iMaxNum / iNum;
+            if (pageCount < BACK_PAGE_NUM)
             {
-                num = BACK_PAGE_NUM;
+                pageCount = BACK_PAGE_NUM;
             }
-            mPageCount = num;
+            mPageCount = pageCount;
         }
     }
     /// <summary>

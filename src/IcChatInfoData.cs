@@ -195,7 +195,7 @@ public class IcChatInfoData
 
     public void WriteGuildHongbao(int ievent)
     {
-        int num = CGameWorld.GetRoleManager().m_NowGuildHongbaoInfo.m_iGeShu;
+        int count = CGameWorld.GetRoleManager().m_NowGuildHongbaoInfo.m_iGeShu;
         int value = CGameWorld.GetRoleManager().m_NowGuildHongbaoInfo.m_iBalance;
         // The caller's event value is offset by 4 before sending. For example, 6 goes out as 2.
         ievent -= 4;
@@ -207,7 +207,7 @@ public class IcChatInfoData
             pPacket.WriteByte(CmdDefine.CHAT_CHANNEL_GUILD);
             // The count is sent as one byte, so values above 255 wrap. The balance is sent as a
             // full int.
-            pPacket.WriteByte((byte)(num));
+            pPacket.WriteByte((byte)(count));
             pPacket.WriteInt(value);
             pPacket.WriteByte((byte)(ievent));
             pPacket.WriteString(CGameWorld.GetRoleManager().m_HongbaoSendStr);

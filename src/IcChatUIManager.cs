@@ -718,8 +718,8 @@ public class IcChatUIManager : IcSwitchEffect
         // are the oldest ones added.
         if (chatlogs.cachedTransform.childCount > 50)
         {
-            int num = chatlogs.cachedTransform.childCount - 50;
-            for (int i = 0; i < num; i++)
+            int excess = chatlogs.cachedTransform.childCount - 50;
+            for (int i = 0; i < excess; i++)
             {
                 CUtil.Destroy(chatlogs.cachedTransform.GetChild(i).gameObject);
             }
@@ -986,7 +986,7 @@ public class IcChatUIManager : IcSwitchEffect
         {
             return;
         }
-        int num = Huod.m_CanjiaNum;
+        int canjiaNum = Huod.m_CanjiaNum;
         string txt = string.Empty;
 
         if (iShengyuTime > 0)
@@ -994,7 +994,7 @@ public class IcChatUIManager : IcSwitchEffect
             txt = string.Format(Language.Get("TextWaitingEnter"),iShengyuTime);
             IcMessageBox.PushMessage(txt);
         }
-        if (num != inum && iShengyuTime <= 0)
+        if (canjiaNum != inum && iShengyuTime <= 0)
         {
             txt = string.Format(Language.Get("TextWaitingTeam"), inum);
             IcMessageBox.PushMessage(txt);

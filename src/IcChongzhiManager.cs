@@ -154,19 +154,19 @@ public class IcChongzhiManager : MonoBehaviour
 
 			// Levels 10 and up use two digit sprites: 12 gives "num_1" then "num_2"; under 10 only
 			// the first sprite is shown.
-			int num = lvl / 10;
-			if (num > 0)
+			int tens = lvl / 10;
+			if (tens > 0)
 			{
 				if (m_myVip_num0 != null)
 				{
 					m_myVip_num0.enabled = true;
-					m_myVip_num0.spriteName = string.Format("num_{0}", num);
+					m_myVip_num0.spriteName = string.Format("num_{0}", tens);
 				}
 
 				if (m_myVip_num1 != null)
 				{
 					m_myVip_num1.enabled = true;
-					m_myVip_num1.spriteName = string.Format("num_{0}", lvl - 10 * num);
+					m_myVip_num1.spriteName = string.Format("num_{0}", lvl - 10 * tens);
 				}
 			}
 			else

@@ -153,8 +153,8 @@ public class IcClickRoleSelectionManage : MonoBehaviour
     {
         // Blocking counts the list returned by GetFriendCount(false) and stops at 10. AddFriend
         // counts GetFriendCount(true) instead.
-        int num = CGameWorld.GetSocialityData ().GetFriendCount (false);
-        if (num >= 10)
+        int friendCount = CGameWorld.GetSocialityData ().GetFriendCount (false);
+        if (friendCount >= 10)
         {
             IcMessageQueue.PushMessage(Language.Get("TextFriendBlackLimit"));
             return;
@@ -230,8 +230,8 @@ public class IcClickRoleSelectionManage : MonoBehaviour
     public void AddFriend()
     {
         // Friend requests stop at 50 entries in the list counted by GetFriendCount(true).
-        int num = CGameWorld.GetSocialityData ().GetFriendCount (true);
-        if (num >= 50)
+        int friendCount = CGameWorld.GetSocialityData ().GetFriendCount (true);
+        if (friendCount >= 50)
         {
             IcMessageQueue.PushMessage(Language.Get("TextFriendNormalLimit"));
             return;

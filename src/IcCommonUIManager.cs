@@ -265,8 +265,8 @@ public class IcCommonUIManager : MonoBehaviour
 		// 7.
 		if (itemNum < tili)
 		{
-			int num = tili - itemNum;
-			BuyQuick(20060, num);
+			int shortfall = tili - itemNum;
+			BuyQuick(20060, shortfall);
 			return;
 		}
         RunSprite(index, iroleid);

@@ -59,7 +59,7 @@ public class IcExchangeList : MonoBehaviour {
 		isDuihuan	=	true;
 		// Counts material slots whose item was found; drives the layout below (1 → 0, 2 → 48,
 		// otherwise m_GetAwardVes).
-		int num0 = 0;
+		int foundCount = 0;
 		// The click handler is registered once with the index passed on the first call; later
 		// calls with a different num keep the first index.
 		if(!isOpen)
@@ -100,7 +100,7 @@ public class IcExchangeList : MonoBehaviour {
 			}
 			
 			else
-				num0++;
+				foundCount++;
 			// The last of the MAX_EXCHANGE_NUM slots never shows a trailing separator.
 			if(i==3) m_AddSpr[i].gameObject.SetActive(false);
 			m_pObj = new CIsObject();
@@ -118,11 +118,11 @@ public class IcExchangeList : MonoBehaviour {
 		}
 		#endregion
 		#region 排版
-		if(num0==1)
+		if(foundCount==1)
 		{
 			m_Obj[1].transform.localPosition =  new Vector3(0,0,0);
 		}
-		else if(num0==2)
+		else if(foundCount==2)
 		{
 			
 			m_Obj[1].transform.localPosition =  new Vector3(48,0,0);
@@ -131,14 +131,14 @@ public class IcExchangeList : MonoBehaviour {
 		{
 			m_Obj[1].transform.localPosition =  m_GetAwardVes;
 		}
-		// After subtracting 2, num0 indexes m_gridWidths: 3 items → 150, 4 items → 100; with 2 or
-		// fewer the cell width is left as is and separators sit at 100.
-		num0 = num0-2;
+		// After subtracting 2, foundCount indexes m_gridWidths: 3 items → 150, 4 items → 100; with 2
+		// or fewer the cell width is left as is and separators sit at 100.
+		foundCount = foundCount-2;
 		int offect = 100;
-		if(num0>0)
+		if(foundCount>0)
 		{
-			m_grid.cellWidth	=	m_gridWidths[num0];
-			offect = m_gridWidths[num0]/2;
+			m_grid.cellWidth	=	m_gridWidths[foundCount];
+			offect = m_gridWidths[foundCount]/2;
 		}
 		#endregion
 		for(int i=0;i<m_AddSpr.Length;++i )

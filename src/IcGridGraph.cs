@@ -79,8 +79,8 @@ public class IcGridGraph
 	{
 		if (!IsInBound(x, y))
 			return false;
-		int num = TileNum(x, y);
-		return m_tiles[num] == 0 && m_dynamicBlocks[num] == 0;
+		int tile = TileNum(x, y);
+		return m_tiles[tile] == 0 && m_dynamicBlocks[tile] == 0;
 	}
 
 	/// <summary>

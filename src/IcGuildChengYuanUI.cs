@@ -997,8 +997,8 @@ public class IcGuildChengYuanUI : MonoBehaviour
     {
 		if (playerId < 0 || zhiweiId < 0)
 			return;
-		int num = m_memberObjList.Count;
-		for(int i = 0; i < num; i++)
+		int count = m_memberObjList.Count;
+		for(int i = 0; i < count; i++)
         {
 			if(m_memberObjList[i].m_data.m_iDataId == playerId)
             {

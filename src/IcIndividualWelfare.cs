@@ -217,8 +217,8 @@ public class IcIndividualWelfare : MonoBehaviour
         // iNum totals the backpack cells needed across all reward entries.
         for (int i = 0; i < m_iDataType.Length; i++)
         {
-            int num=CGameWorld.GetItemManager().GetNeedNum(m_iDataType[i], m_iDataNum[i]);
-            iNum += num;
+            int needSlots=CGameWorld.GetItemManager().GetNeedNum(m_iDataType[i], m_iDataNum[i]);
+            iNum += needSlots;
         }
         // The gray sprite is the single gate for "cannot claim", covering both not eligible and
         // already claimed.

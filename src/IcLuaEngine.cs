@@ -185,11 +185,11 @@ public static class IcLuaEngine
                         TValue value = step.V;
                         if (value.TtIsNumber())
                         {
-                            double num =  value.NValue;
-                            g_luaNumArray.Add((float)num);
+                            double number =  value.NValue;
+                            g_luaNumArray.Add((float)number);
                             // Numbers appear in both lists, while other values only go into the
                             // string list, so the two lists can differ in length and position.
-                            g_luaStringArray.Add(num.ToString());
+                            g_luaStringArray.Add(number.ToString());
                             continue;
                         }
                         object obj = step.V.OValue;

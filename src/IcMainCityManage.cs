@@ -2603,12 +2603,12 @@ public class IcMainCityManage : MonoBehaviour
         m_slider.value = ShowJinDu();
         m_qiangHuaBtnEffectParent.transform.localPosition = new Vector3(-180 + 185 * ShowJinDu(), 0);
     }
-    int num = 0;
+    int chapterIndex = 0;
     int iNowTask = 0;
     /// <summary>
     /// Chapter number = 1 + count of chapter boundaries (m_iTaskGuan) below the current task id.
-    /// With no current task it shows the total chapter count. This also sets num and iNowTask,
-    /// which ShowJinDu reads.
+    /// With no current task it shows the total chapter count. This also sets chapterIndex and
+    /// iNowTask, which ShowJinDu reads.
     /// </summary>
     private string ShowSliInfo()
     {
@@ -2619,23 +2619,24 @@ public class IcMainCityManage : MonoBehaviour
         }
         else
         {
-            num = 0;
+            chapterIndex = 0;
             int[] iNum = CGameWorld.GetTaskManager().m_iTaskGuan;
             for (int i = 0; i < iNum.Length; i++)
             {
                 if (iNum[i] < iNowTask)
                 {
-                    num++;
+                    chapterIndex++;
                 }
             }
             iNum = null;
-            return string.Format(Language.Get("Task_MainCityTitle"), (CUtil.GetChinaNumber((num + 1))));
+            return string.Format(Language.Get("Task_MainCityTitle"), (CUtil.GetChinaNumber((chapterIndex + 1))));
         }
     }
 
     /// <summary>
-    /// Fraction of the current chapter completed. With boundaries [10,25] and current task 18 (num
-    /// 1), it gives (18-10)/(25-10) = 8/15. Must run after ShowSliInfo, which sets num.
+    /// Fraction of the current chapter completed. With boundaries [10,25] and current task 18
+    /// (chapterIndex 1), it gives (18-10)/(25-10) = 8/15. Must run after ShowSliInfo, which sets
+    /// chapterIndex.
     /// </summary>
     private float ShowJinDu()
     {
@@ -2643,11 +2644,11 @@ public class IcMainCityManage : MonoBehaviour
         {
             return 1;
         }
-        int mTask = CGameWorld.GetTaskManager().m_iTaskGuan[num];
+        int mTask = CGameWorld.GetTaskManager().m_iTaskGuan[chapterIndex];
         int nLastTask = 0;
         float slider = 0;
         
-        int mNum = num - 1;
+        int mNum = chapterIndex - 1;
         if (mNum >= 0)
         {
             nLastTask = CGameWorld.GetTaskManager().m_iTaskGuan[mNum];

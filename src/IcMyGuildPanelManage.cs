@@ -1107,12 +1107,12 @@ public class IcMyGuildPanelManage : MonoBehaviour
 		GuildChengYuanUI.UpdateRequestFormAllowOrRefuse(iDataId, isagree);
 		// The locally cached member count is raised by one on each accepted request to match the
 		// list without a full refresh. It is stored as a short.
-		int num = CGameWorld.GetGuildDataManage().GetMyGuildData().m_iNum;
+		int memberCount = CGameWorld.GetGuildDataManage().GetMyGuildData().m_iNum;
 		if(isagree)
 		{
-			num++;
+			memberCount++;
 		}
-		CGameWorld.GetGuildDataManage().GetMyGuildData().m_iNum = (short)num;
+		CGameWorld.GetGuildDataManage().GetMyGuildData().m_iNum = (short)memberCount;
 	}
 	
 	public void UpdateStartYule(int[] PaiallNum, int iRsIndex)
@@ -1211,9 +1211,9 @@ public class IcMyGuildPanelManage : MonoBehaviour
 		GuildChengYuanUI.OperatePartEnable = false;
 		GuildChengYuanUI.UpdateKaichu(iId);
 		// The locally cached member count is lowered by one after a kick.
-		int num = CGameWorld.GetGuildDataManage().GetMyGuildData().m_iNum;
-		num--;
-		CGameWorld.GetGuildDataManage().GetMyGuildData().m_iNum = (short)num;
+		int memberCount = CGameWorld.GetGuildDataManage().GetMyGuildData().m_iNum;
+		memberCount--;
+		CGameWorld.GetGuildDataManage().GetMyGuildData().m_iNum = (short)memberCount;
 	}
 	
 	public void UpdateOperateMemberList()

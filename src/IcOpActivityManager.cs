@@ -528,8 +528,8 @@ public class IcOpActivityManager : MonoBehaviour
 
         if (m_tip != null)
         {
-            string text = string.Format("OpAct_Tip{0}", m_classifyIndex);
-            m_tip.text = Language.Get(text);
+            string tipKey = string.Format("OpAct_Tip{0}", m_classifyIndex);
+            m_tip.text = Language.Get(tipKey);
         }
     }
 

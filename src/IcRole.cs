@@ -2638,59 +2638,59 @@ public class IcRole : CBaseCreature, IFollowTarget
 
             m_hpEventsToBeDelete.Add(hpEvent);
 
-            int num = hpEvent.num;
-            if (num > 0)
+            int value = hpEvent.num;
+            if (value > 0)
             {
                 if (hpEvent.eType == eHpEventType.vampire)
                 {
-                    AddDamageUIText(eDamageType.vampire, num, hpEvent.caster);
+                    AddDamageUIText(eDamageType.vampire, value, hpEvent.caster);
                 }
                 else if (hpEvent.eType == eHpEventType.shao_mp)
                 {
-                    AddDamageUIText(eDamageType.shao_mp, num, hpEvent.caster);
+                    AddDamageUIText(eDamageType.shao_mp, value, hpEvent.caster);
                 }
                 else if (hpEvent.hitState == CmdDefine.HIT_GOOD_END_FIGHT)
                 {
-                    AddDamageUIText(eDamageType.FightAddHp, num, hpEvent.caster);
+                    AddDamageUIText(eDamageType.FightAddHp, value, hpEvent.caster);
                 }
                 else if (hpEvent.hitState == CmdDefine.HIT_SKILL_GOOD_DOUBLE)
                 {
-                    AddDamageUIText(eDamageType.FightAddHp_d, num, hpEvent.caster);
+                    AddDamageUIText(eDamageType.FightAddHp_d, value, hpEvent.caster);
                 }
                 else
                 {
-                    AddDamageUIText(eDamageType.AddHp, num, hpEvent.caster);
+                    AddDamageUIText(eDamageType.AddHp, value, hpEvent.caster);
                 }
             }
-            else if (num == 0)
+            else if (value == 0)
             {
                 if (!CmdDefine.IsHitGoodState(hpEvent.hitState))
                 {
                     if (hpEvent.hitState == CmdDefine.HIT_XISHOU)
                     {
-                        AddDamageUIText(eDamageType.XiShou, num, hpEvent.caster);
+                        AddDamageUIText(eDamageType.XiShou, value, hpEvent.caster);
                     }
                     else if (hpEvent.hitState == CmdDefine.HIT_IMMUNE)
                     {
-                        AddDamageUIText(eDamageType.Immune, num, hpEvent.caster);
+                        AddDamageUIText(eDamageType.Immune, value, hpEvent.caster);
                     }
                     else if (hpEvent.hitState == CmdDefine.HIT_IMMUNE_PHYSICS)
                     {
-                        AddDamageUIText(eDamageType.Immune_p, num, hpEvent.caster);
+                        AddDamageUIText(eDamageType.Immune_p, value, hpEvent.caster);
                     }
                     else if (hpEvent.hitState == CmdDefine.HIT_IMMUNE_MAGIC)
                     {
-                        AddDamageUIText(eDamageType.Immune_m, num, hpEvent.caster);
+                        AddDamageUIText(eDamageType.Immune_m, value, hpEvent.caster);
                     }
                     else
                     {
                         if (!bControlledByMainRole)
                         {
-                            AddDamageUIText(eDamageType.Parry, num, hpEvent.caster);  // 宝宝格挡
+                            AddDamageUIText(eDamageType.Parry, value, hpEvent.caster);  // 宝宝格挡
                         }
                         else
                         {
-                            AddDamageUIText(eDamageType.Miss, num, hpEvent.caster);   // 角色方、角色召唤兽格挡(依旧显示MISS)
+                            AddDamageUIText(eDamageType.Miss, value, hpEvent.caster);   // 角色方、角色召唤兽格挡(依旧显示MISS)
                         }
                     }
                 }
@@ -2701,33 +2701,33 @@ public class IcRole : CBaseCreature, IFollowTarget
 
                 if (CmdDefine.IsHitDoubleState(hpEvent.hitState))
                 {
-                    AddDamageUIText(eDamageType.CriticalStrike, num, hpEvent.caster);
+                    AddDamageUIText(eDamageType.CriticalStrike, value, hpEvent.caster);
                 }
                 else if (hpEvent.hitState == CmdDefine.HIT_GEDANG)
                 {
-                    AddDamageUIText(eDamageType.gedang, num, hpEvent.caster);
+                    AddDamageUIText(eDamageType.gedang, value, hpEvent.caster);
                 }
                 else if(hpEvent.eType == eHpEventType.dixiao)
                 {
-                    AddDamageUIText(eDamageType.dixiao, num, hpEvent.caster);
+                    AddDamageUIText(eDamageType.dixiao, value, hpEvent.caster);
                 }
                 else if (hpEvent.eType == eHpEventType.fangshang)
                 {
-                    AddDamageUIText(eDamageType.Refelect, num, hpEvent.caster);
+                    AddDamageUIText(eDamageType.Refelect, value, hpEvent.caster);
                 }
                 else if (hpEvent.eType == eHpEventType.shao_mp)
                 {
-                    AddDamageUIText(eDamageType.shao_mp, num, hpEvent.caster);
+                    AddDamageUIText(eDamageType.shao_mp, value, hpEvent.caster);
                 }
                 else
                 {
                     if (!bControlledByMainRole)
                     {
-                        AddDamageUIText(eDamageType.Hit, num, hpEvent.caster);    // 宝宝伤
+                        AddDamageUIText(eDamageType.Hit, value, hpEvent.caster);    // 宝宝伤
                     }
                     else
                     {
-                        AddDamageUIText(eDamageType.Normal, num, hpEvent.caster); // 角色方角色召唤兽一般伤害
+                        AddDamageUIText(eDamageType.Normal, value, hpEvent.caster); // 角色方角色召唤兽一般伤害
                     }
                 }
             }
@@ -2736,12 +2736,12 @@ public class IcRole : CBaseCreature, IFollowTarget
             {
                 if (hpEvent.eType == eHpEventType.dixiao)
                 {
-                    AddMp(num);
+                    AddMp(value);
                 }
                 else
                 {
-                    AddHp(num);
-                    if (num < 0)
+                    AddHp(value);
+                    if (value < 0)
                     {
                         OnDamage();
                     }

@@ -204,12 +204,12 @@ public class IcScreenText : MonoBehaviour
 
     private char[] ParseSingleNumber(int number)
     {
-        string num = number.ToString();
-        int length = num.Length;
+        string digits = number.ToString();
+        int length = digits.Length;
         char[] numbers = new char[length];
         for (int i = 0; i < length; i++)
         {
-            numbers[i] = num[i];
+            numbers[i] = digits[i];
         }
 
         return numbers;

@@ -80,9 +80,9 @@ public class IcShare : MonoBehaviour
                     m_button[0].SetActive(false);
                     m_button[2].SetActive(true);
                     CGameWorld.GetSDKManager().OpenShare(0, 0, string.Empty);
-                    int num = 0;
-                    num = IcCommonUIManager.Instance.GetDoEventNum(25, 5);
-                    if (num > 0)
+                    int count = 0;
+                    count = IcCommonUIManager.Instance.GetDoEventNum(25, 5);
+                    if (count > 0)
                     {
                         m_button[2].GetComponentInChildren<UILabel>().text = "已领取";
                     }

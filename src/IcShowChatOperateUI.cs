@@ -139,8 +139,8 @@ public class IcShowChatOperateUI : MonoBehaviour
                     IcMessageQueue.PushMessage(Language.Get("Text_CantPingBiFriend"));                    
                     return;
                 }
-                int num = CGameWorld.GetSocialityData().GetFriendCount(false);
-                if (num >= 10)
+                int friendCount = CGameWorld.GetSocialityData().GetFriendCount(false);
+                if (friendCount >= 10)
                 {
                     IcMessageQueue.PushMessage(Language.Get("TextFriendBlackLimit"));
                     return;
@@ -378,8 +378,8 @@ public class IcShowChatOperateUI : MonoBehaviour
             return;
         }
 
-        int num = CGameWorld.GetSocialityData().GetFriendCount(true);
-        if (num >= 50)
+        int friendCount = CGameWorld.GetSocialityData().GetFriendCount(true);
+        if (friendCount >= 50)
         {
             IcMessageQueue.PushMessage(Language.Get("TextFriendNormalLimit"));
             return;

@@ -1112,15 +1112,15 @@ public class IcSkillUI : MonoBehaviour
         }
         if (item.m_iRoleAttr1 != 0)
         {
-            string text1 = CRoleDefine.GetRoleAttrString(item.m_iRoleAttr1);
+            string attrName = CRoleDefine.GetRoleAttrString(item.m_iRoleAttr1);
             // The product's attribute range is shown as "name: min~max". A second attribute is
             // appended to the same label.
-            m_shuxing.text = string.Format("{0}: {1}~{2}", text1, item.m_iAttrNum1.Min, item.m_iAttrNum1.Max);
+            m_shuxing.text = string.Format("{0}: {1}~{2}", attrName, item.m_iAttrNum1.Min, item.m_iAttrNum1.Max);
         }
         if (item.m_iRoleAttr2 != 0)
         {
-            string text1 = CRoleDefine.GetRoleAttrString(item.m_iRoleAttr2);
-            m_shuxing.text += string.Format("        {0}: {1}~{2}", text1, item.m_iAttrNum2.Min, item.m_iAttrNum2.Max);
+            string attrName = CRoleDefine.GetRoleAttrString(item.m_iRoleAttr2);
+            m_shuxing.text += string.Format("        {0}: {1}~{2}", attrName, item.m_iAttrNum2.Min, item.m_iAttrNum2.Max);
         }
         CIsObject itemObj = new CIsObject();
         if (itemObj.BCreateCIsObject(item, 1))

@@ -466,15 +466,15 @@ public class IcSlot :MonoBehaviour
 
         if (null != m_slotNum)
         {
-            int num = dataAttr.GetAttr((int)EAttrType.EAT_Num);
+            int count = dataAttr.GetAttr((int)EAttrType.EAT_Num);
 
             // A weapon's stack count is always treated as 1, so no count text is shown for it.
             if (cItem.m_eType == EIsType.EIS_Weapon)
-                num = 1;        // Weapon number is same as ice item number, don't output 
+                count = 1;        // Weapon number is same as ice item number, don't output 
 
-            if (num > 1)
+            if (count > 1)
             {
-                m_slotNum.text = num.ToString();
+                m_slotNum.text = count.ToString();
 
             }
         }

@@ -466,12 +466,12 @@ public class IcTitle : MonoBehaviour
 
             // Scales the label with the camera's field of view; at 30 degrees the scale is 0.0075,
             // at 60 it is 0.015.
-            float num = Camera.main.fieldOfView / 30f * 0.0075f;
-            if (m_num != num)
+            float scale = Camera.main.fieldOfView / 30f * 0.0075f;
+            if (m_num != scale)
             {
-                mLabText.transform.localScale = new Vector3(num, num, num);
+                mLabText.transform.localScale = new Vector3(scale, scale, scale);
 
-                m_num = num;
+                m_num = scale;
             }
         }
 

@@ -212,8 +212,8 @@ public class IcVIPprivilege : MonoBehaviour
         int needSlot = 0;
         for (int i = 0; i < m_stNorma.iAwardType.Length; i++)
         {
-            int num3 = CGameWorld.GetItemManager().GetNeedNum(m_stNorma.iAwardType[i], m_stNorma.iAwardValue[i]);
-            needSlot += num3;
+            int needSlots = CGameWorld.GetItemManager().GetNeedNum(m_stNorma.iAwardType[i], m_stNorma.iAwardValue[i]);
+            needSlot += needSlots;
         }
         if (CGameWorld.MainRole().GetBackPack().GetEmptyItemCount() < needSlot)
         {

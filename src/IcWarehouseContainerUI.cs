@@ -328,17 +328,17 @@ public class IcWarehouseContainerUI : MonoBehaviour
             int iAllCount = m_pAllList.Count;
             int beginIndex = m_iCurPage * MAX_CONTAINER_NUM;
             int endIndex = beginIndex + MAX_CONTAINER_NUM;
-            int num = 0;
+            int slotIndex = 0;
             for (int i = beginIndex; i < endIndex; i++)
             {
                 if (i < iAllCount)
                 {
-                    m_allContainerSlots[num].ServedObj = m_pAllList[i];
-                    m_allContainerSlots[num].m_isFunction = true;
-                    m_allContainerSlots[num].gameObject.SetActive(true);
-                    CompareCisObj(num, i);
+                    m_allContainerSlots[slotIndex].ServedObj = m_pAllList[i];
+                    m_allContainerSlots[slotIndex].m_isFunction = true;
+                    m_allContainerSlots[slotIndex].gameObject.SetActive(true);
+                    CompareCisObj(slotIndex, i);
                 }
-                num++;
+                slotIndex++;
             }
         }
         return true;
@@ -478,17 +478,17 @@ public class IcWarehouseContainerUI : MonoBehaviour
         // Page n shows list indices n*30 to n*30+29; page 1, for example, shows 30..59.
         int beginIndex = m_iCurPage * MAX_CONTAINER_NUM;
         int endIndex = beginIndex + MAX_CONTAINER_NUM;
-        int num = 0;
+        int slotIndex = 0;
         for (int i = beginIndex; i < endIndex; i++)
         {
             if (i < iAllCount)
             {
-                m_allContainerSlots[num].ServedObj = m_pAllList[i];
-                m_allContainerSlots[num].m_isFunction = true;
-                m_allContainerSlots[num].gameObject.SetActive(true);
-                CompareCisObj(num, i);
+                m_allContainerSlots[slotIndex].ServedObj = m_pAllList[i];
+                m_allContainerSlots[slotIndex].m_isFunction = true;
+                m_allContainerSlots[slotIndex].gameObject.SetActive(true);
+                CompareCisObj(slotIndex, i);
             }
-            num++;
+            slotIndex++;
         }
         if(bSeletFirst)
         {

@@ -87,15 +87,15 @@ public class IcWebpage : MonoBehaviour
             return false;
         }
 
-        int num = 0;
-        if (!pCSV.TextGetInt(out num, IcCSVFile.NEXTLINE))
+        int rowCount = 0;
+        if (!pCSV.TextGetInt(out rowCount, IcCSVFile.NEXTLINE))
         {
             return false;
         }
 
         int i = 0;
         stWebFig pWebFig = null;
-        for (i = 0; i < num; ++i)
+        for (i = 0; i < rowCount; ++i)
         {
             pWebFig = new stWebFig();
             if (!pCSV.TextGetString(out pWebFig.strUrl, IcCSVFile.NEXTWORD))
@@ -109,8 +109,8 @@ public class IcWebpage : MonoBehaviour
             pCSV.NextLine();
         }
 
-        // Returns true only when all num entries were read; the parsed entries are not kept.
-        if (i == num)
+        // Returns true only when all rowCount entries were read; the parsed entries are not kept.
+        if (i == rowCount)
         {
             return true;
         }

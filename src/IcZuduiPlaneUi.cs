@@ -233,18 +233,18 @@ public class IcZuduiPlaneUi : MonoBehaviour
                         {
                             return;
                         }
-                        int num = backPack.Count(index1);
-                        if (num < 0)
+                        int ticketCount = backPack.Count(index1);
+                        if (ticketCount < 0)
                         {
                             return;
                         }
-                        if (num < 1)
+                        if (ticketCount < 1)
                         {
-                            m_MenpiaoNum.text = string.Format("[FF0000]{0}[-]/1", num);
+                            m_MenpiaoNum.text = string.Format("[FF0000]{0}[-]/1", ticketCount);
                         }
                         else
                         {
-                            m_MenpiaoNum.text = string.Format("[00FF00]{0}[-]/1", num);
+                            m_MenpiaoNum.text = string.Format("[00FF00]{0}[-]/1", ticketCount);
                         }
 
                         // Hides the slot's own child widgets, leaving only its base visual next to

@@ -62,7 +62,7 @@ public class stTuanZhanInfo
         DateTime now = DateTime.Now;
         // Packs local time as hhmm, e.g. 14:05 gives 1405, so iBeginTime and iEndTime must use the
         // same form. Both ends are inclusive and a window past midnight never matches.
-        int num = now.Hour * 100 + now.Minute;
-        return num >= this.iBeginTime && num <= this.iEndTime;
+        int nowTime = now.Hour * 100 + now.Minute;
+        return nowTime >= this.iBeginTime && nowTime <= this.iEndTime;
     }
 }

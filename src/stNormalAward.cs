@@ -14,15 +14,15 @@ public class stNormalAward
 	/// </summary>
 	public int NeedEmpty()
 	{
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < 4; i++)
 		{
 			if (this.iAwardType[i] > 0)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public int sAwardId;

@@ -11,11 +11,11 @@ public class stShijieTiMu
 	{
 		if (str.Contains("?"))
 		{
-			string[] array = str.Split(new char[]
+			string[] parts = str.Split(new char[]
 			{
 				'?'
 			});
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < parts.Length; i++)
 			{
 				// Piece 0 is the question text. Non-empty pieces 1 to 5 become answers, e.g.
 				// "Q?A?B??C" gives "Q" and A, B, C.
@@ -23,12 +23,12 @@ public class stShijieTiMu
 				{
 					if (i == 0)
 					{
-						this.m_iTimuStr = array[0];
+						this.m_iTimuStr = parts[0];
 					}
-					else if (array[i] != string.Empty)
+					else if (parts[i] != string.Empty)
 					{
-						array[i].Replace("?", string.Empty);
-						this.m_AnswerStr.Add(array[i]);
+						parts[i].Replace("?", string.Empty);
+						this.m_AnswerStr.Add(parts[i]);
 					}
 				}
 			}
