@@ -336,7 +336,7 @@ public class IcActivePlane : MonoBehaviour
 				return;
 				//把任务界面的领奖资格判断提过来
 				int index = pTask.m_iDayIndex-1;
-				int Num = CGameWorld.MainRole().GetDoEven(9,index);
+				int Num = CGameWorld.MainRole().GetDoEven((int)enumEVENTTYPE.EVENT_OPERATE, index);
 				if(Num <= 0)//已经完成过任务
 				{
 					IcMessageQueue.PushMessage(Language.Get("Tips_TaskAllCompleteToday"));
@@ -392,7 +392,7 @@ public class IcActivePlane : MonoBehaviour
 				if(m_pdata.m_iActiveId == 27)
 				{
 					// 剩余可进次数
-					int iCount = IcCommonUIManager.Instance.GetDoEventNum(25,8);
+					int iCount = IcCommonUIManager.Instance.GetDoEventNum((int)enumEVENTTYPE.EVENT_MONSTER, 8);
 					if(iCount <= 0)
 					{
 						IcMessageQueue.PushMessage(Language.Get ("Tips_TimesNotEnough") ); 
@@ -830,13 +830,13 @@ public class IcActivePlane : MonoBehaviour
             }
 
             //显示剩余的次数
-            int iDayInEven = IcCommonUIManager.Instance.GetDoEventNum(25, 2);
+            int iDayInEven = IcCommonUIManager.Instance.GetDoEventNum((int)enumEVENTTYPE.EVENT_MONSTER, 2);
             m_ShowCishuLab.text = string.Format(Language.Get("TodayTheRestOf"), iDayInEven);
         }
         else if(pdata.m_iActiveId == 16)//弹弹碰
 		{
 			m_ZuidaCengsu.gameObject.SetActive(true);
-			int iWandouInEven = IcCommonUIManager.Instance.GetDoEventNum(25,3);
+			int iWandouInEven = IcCommonUIManager.Instance.GetDoEventNum((int)enumEVENTTYPE.EVENT_MONSTER, 3);
 			m_ZuidaCengsu.text = string.Format (Language.Get("TodayTheRestOf"), iWandouInEven);
 		}
 		else if(pdata.m_iActiveId == 14
@@ -869,7 +869,7 @@ public class IcActivePlane : MonoBehaviour
 		else if(pdata.m_iActiveId == 17)//自行车比赛
 		{
 			m_ZuidaCengsu.gameObject.SetActive(true);
-			int iCount = IcCommonUIManager.Instance.GetDoEventNum(25,4);
+			int iCount = IcCommonUIManager.Instance.GetDoEventNum((int)enumEVENTTYPE.EVENT_MONSTER, 4);
 			m_ZuidaCengsu.text = string.Format (Language.Get("TodayTheRestOf"), iCount);
 		}
 		else if(pdata.m_iActiveId == 11)
@@ -880,7 +880,7 @@ public class IcActivePlane : MonoBehaviour
 			{
 				return;
 			}
-			int iCount = IcCommonUIManager.Instance.GetDoEventNum(25,0);
+			int iCount = IcCommonUIManager.Instance.GetDoEventNum((int)enumEVENTTYPE.EVENT_MONSTER, 0);
 			m_ZuidaCengsu.text = string.Format (Language.Get("TodayTheRestOf"), iCount);
 		}
 		else if(pdata.m_iActiveId == 27)
@@ -891,7 +891,7 @@ public class IcActivePlane : MonoBehaviour
 			{
 				return;
 			}
-			int iCount = IcCommonUIManager.Instance.GetDoEventNum(25,8);
+			int iCount = IcCommonUIManager.Instance.GetDoEventNum((int)enumEVENTTYPE.EVENT_MONSTER, 8);
 			m_ZuidaCengsu.text = string.Format (Language.Get("TodayTheRestOf"), iCount);
 		}
 		else if(pdata.m_iActiveId >= 20 
@@ -1019,7 +1019,7 @@ public class IcActivePlane : MonoBehaviour
 		{
 			//当天所有可做的次数
 			int index = pTask.m_iDayIndex-1;
-			int iCount = CGameWorld.MainRole().GetDoEven(9,index);//剩余可做次数
+			int iCount = CGameWorld.MainRole().GetDoEven((int)enumEVENTTYPE.EVENT_OPERATE, index);//剩余可做次数
 			m_ZuidaCengsu.gameObject.SetActive(true);
 			string str1 = Language.Get("TodayTheRestOf");
             m_ZuidaCengsu.text = string.Format(str1, iCount);

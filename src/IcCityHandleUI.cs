@@ -594,7 +594,7 @@ public class IcCityHandleUI : MonoBehaviour
 			}
 			if (i == 9)
 			{
-				count = IcCommonUIManager.Instance.GetDoEventNum(25, 2);
+				count = IcCommonUIManager.Instance.GetDoEventNum((int)enumEVENTTYPE.EVENT_MONSTER, 2);
 				if (count > 0)
 				{
 					return true;
@@ -602,7 +602,7 @@ public class IcCityHandleUI : MonoBehaviour
 			}
 			else if (i == 11)
 			{
-				count = IcCommonUIManager.Instance.GetDoEventNum(25, 0);
+				count = IcCommonUIManager.Instance.GetDoEventNum((int)enumEVENTTYPE.EVENT_MONSTER, 0);
 				if (count > 0)
 				{
 					return true;
@@ -610,7 +610,7 @@ public class IcCityHandleUI : MonoBehaviour
 			}
 			else if (i == 16)
 			{
-				count = IcCommonUIManager.Instance.GetDoEventNum(25, 3);
+				count = IcCommonUIManager.Instance.GetDoEventNum((int)enumEVENTTYPE.EVENT_MONSTER, 3);
 				if (count > 0)
 				{
 					return true;
@@ -618,7 +618,7 @@ public class IcCityHandleUI : MonoBehaviour
 			}
 			else if (i == 17)
 			{
-				count = IcCommonUIManager.Instance.GetDoEventNum(25, 4);
+				count = IcCommonUIManager.Instance.GetDoEventNum((int)enumEVENTTYPE.EVENT_MONSTER, 4);
 				if (count > 0)
 				{
 					return true;
@@ -638,7 +638,7 @@ public class IcCityHandleUI : MonoBehaviour
 			}
 			else if (i == 27)
 			{
-				count = IcCommonUIManager.Instance.GetDoEventNum(25, 8);
+				count = IcCommonUIManager.Instance.GetDoEventNum((int)enumEVENTTYPE.EVENT_MONSTER, 8);
 				if (count > 0)
 				{
 					return true;
@@ -657,7 +657,7 @@ public class IcCityHandleUI : MonoBehaviour
 				if (icTask != null)
 				{
 					int dayIndex = icTask.m_iDayIndex - 1;
-					int doEven = CGameWorld.MainRole().GetDoEven(9, dayIndex);
+					int doEven = CGameWorld.MainRole().GetDoEven((int)enumEVENTTYPE.EVENT_OPERATE, dayIndex);
 					if (doEven > 0)
 					{
 						return true;
@@ -794,7 +794,7 @@ public class IcCityHandleUI : MonoBehaviour
 				long saveAttr3 = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_MONTH_TIME);
 				if (CGameWorld.GetApp().serverTime <= saveAttr3)
 				{
-					int doEven = CGameWorld.MainRole().GetDoEven(8, 1);
+					int doEven = CGameWorld.MainRole().GetDoEven((int)enumEVENTTYPE.EVENT_YULE, 1);
 					if (doEven == 1)
 					{
 						return true;

@@ -251,7 +251,7 @@ public class IcGuildJuanXianUI : MonoBehaviour {
             return;
         }
 
-        int m_DonateTimes = CGameWorld.MainRole().GetDoEven(9, 4);
+        int m_DonateTimes = CGameWorld.MainRole().GetDoEven((int)enumEVENTTYPE.EVENT_OPERATE, 4);
         if (m_DonateTimes < 1)
         {
             IcMessageQueue.PushMessage(Language.Get("EToClientMsg_35"));

@@ -81,7 +81,7 @@ public class IcShare : MonoBehaviour
                     m_button[2].SetActive(true);
                     CGameWorld.GetSDKManager().OpenShare(0, 0, string.Empty);
                     int count = 0;
-                    count = IcCommonUIManager.Instance.GetDoEventNum(25, 5);
+                    count = IcCommonUIManager.Instance.GetDoEventNum((int)enumEVENTTYPE.EVENT_MONSTER, 5);
                     if (count > 0)
                     {
                         m_button[2].GetComponentInChildren<UILabel>().text = "已领取";

@@ -501,7 +501,7 @@ public class IcTask
         if (this.m_id > 800 && this.m_iDayIndex > 0)
         {
             int dayIndex = this.m_iDayIndex - 1;
-            int doEven = CGameWorld.MainRole().GetDoEven(9, dayIndex);
+            int doEven = CGameWorld.MainRole().GetDoEven((int)enumEVENTTYPE.EVENT_OPERATE, dayIndex);
             if (doEven > 1)
             {
                 return count;

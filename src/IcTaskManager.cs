@@ -677,7 +677,7 @@ public class IcTaskManager
         if (800 < taskId && pTask.m_iDayIndex > 0)
         {
             int doNum = pTask.m_iDayIndex - 1;
-            int doCount = CGameWorld.MainRole().GetDoEven(9, doNum);
+            int doCount = CGameWorld.MainRole().GetDoEven((int)enumEVENTTYPE.EVENT_OPERATE, doNum);
             if (doCount < 1)
             {
                 return false;
