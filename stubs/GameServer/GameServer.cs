@@ -325,8 +325,8 @@ public class GameServer
         p.WriteInt(0);                  // not being deleted
         for (int i = 0; i < 7; i++)
         {
-            p.WriteShort((short)0);     // default look of each part
-            p.WriteByte((sbyte)0);
+            p.WriteShort(0);     // default look of each part
+            p.WriteByte(0);
         }
     }
 
@@ -443,17 +443,17 @@ public class GameServer
         reply.WriteInt(r.DataId);               // role id on the map
         reply.WriteShort((short)r.TypeId);
         reply.WriteInt(r.DataId);
-        reply.WriteShort((short)0);             // position x
-        reply.WriteShort((short)0);             // position z
+        reply.WriteShort(0);             // position x
+        reply.WriteShort(0);             // position z
         reply.WriteShort((short)r.Level);
         reply.WriteString(r.Name);
-        reply.WriteByte((sbyte)0);              // vip level
+        reply.WriteByte(0);              // vip level
         reply.WriteByte((sbyte)r.Phyle);
         reply.WriteShort((short)MapId);
-        reply.WriteByte((sbyte)0);              // eat attack
-        reply.WriteByte((sbyte)0);              // go attack
+        reply.WriteByte(0);              // eat attack
+        reply.WriteByte(0);              // go attack
         reply.WriteString(string.Empty);        // promotion id
-        reply.WriteByte((sbyte)0);              // not invited
+        reply.WriteByte(0);              // not invited
         reply.WriteInt(0);                      // guild id
         reply.WriteInt(Now());
         reply.WriteInt(r.CreateTime);

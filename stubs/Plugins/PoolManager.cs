@@ -59,7 +59,7 @@ namespace PathologicalGames
             }
             if (inst == null)
             {
-                inst = ((GameObject)Instantiate(prefab.gameObject)).transform;
+                inst = Instantiate(prefab.gameObject).transform;
                 inst.parent = transform;
                 m_prefabOf[inst] = prefab;
             }

@@ -96,7 +96,7 @@ public class iTween : MonoBehaviour
         float percent = mTime > 0f ? Mathf.Clamp01((mElapsed - mDelay) / mTime) : 1f;
         float eased = Ease(percent);
         Apply(eased);
-        Send("onupdate", mKind == Kind.Value ? (object)(mValueFrom + (mValueTo - mValueFrom) * eased) : null);
+        Send("onupdate", mKind == Kind.Value ? mValueFrom + (mValueTo - mValueFrom) * eased : null);
         if (percent < 1f) return;
         Finish();
         Send("oncomplete", null);

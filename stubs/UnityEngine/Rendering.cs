@@ -194,7 +194,7 @@ namespace UnityEngine
         {
             get
             {
-                if (m_mesh == null) sharedMesh = m_mesh = sharedMesh != null ? (Mesh)Instantiate(sharedMesh) : new Mesh();
+                if (m_mesh == null) sharedMesh = m_mesh = sharedMesh != null ? Instantiate(sharedMesh) : new Mesh();
                 return m_mesh;
             }
         }

@@ -113,7 +113,7 @@ public class CoreTests
 
         // Without a cancel text only OK shows, named "OK" in the tips; the close button answers nothing.
         answer = null;
-        IcMessageBox.ShowMessage("done", (IcMessageBox.Callback)(ps => answer = ps));
+        IcMessageBox.ShowMessage("done", ps => answer = ps);
         Assert.False(box.m_cancelButton.activeSelf);
         Assert.Equal("确定", box.m_okLabel.text);
         IcMessageBox.OpenCloseMessage();

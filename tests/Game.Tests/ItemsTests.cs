@@ -272,7 +272,7 @@ public class ItemsTests
             p.WriteShort((short)(15000 + i));
             p.WriteInt(1);
             p.WriteInt(100 * i);
-            p.WriteByte((sbyte)3);
+            p.WriteByte(3);
             p.WriteByte((sbyte)i);
             p.WriteByte((sbyte)EShopMoneyType.EShopMoneyType_Coupon);
             p.WriteInt(0);
@@ -323,8 +323,8 @@ public class ItemsTests
         World();
         CG_CmdPacket p = new CG_CmdPacket();
         p.BeginWrite();
-        p.WriteByte((sbyte)1);
-        p.WriteByte((sbyte)2);
+        p.WriteByte(1);
+        p.WriteByte(2);
         p.WriteInt(500);
         p.WriteInt(3600);
         p.WriteInt(77);

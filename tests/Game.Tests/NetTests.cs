@@ -47,8 +47,8 @@ public class NetTests
         cmd.WriteRawString("account");
         cmd.WriteInt(-123456789);
         cmd.WriteFloat(2.5f);
-        cmd.WriteByte((sbyte)-5);
-        cmd.WriteByte((byte)200);
+        cmd.WriteByte(-5);
+        cmd.WriteByte(200);
         cmd.WriteString(string.Empty);
 
         byte[] seed = Seed();

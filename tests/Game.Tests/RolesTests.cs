@@ -43,13 +43,13 @@ public class RolesTests : IDisposable
         cmd.WriteShort(4);
         cmd.WriteShort(10);
         cmd.WriteString("Hero");
-        cmd.WriteByte((sbyte)0);
+        cmd.WriteByte(0);
         cmd.WriteByte((sbyte)ECharacterCamp.ECC_Court);
         cmd.WriteShort(1);
-        cmd.WriteByte((sbyte)0);
-        cmd.WriteByte((sbyte)0);
+        cmd.WriteByte(0);
+        cmd.WriteByte(0);
         cmd.WriteString("");
-        cmd.WriteByte((sbyte)0);
+        cmd.WriteByte(0);
         cmd.WriteInt(0);
         cmd.WriteInt(0);
         cmd.WriteInt(0);
@@ -67,17 +67,17 @@ public class RolesTests : IDisposable
     {
         CG_CmdPacket cmd = new CG_CmdPacket();
         cmd.BeginWrite();
-        cmd.WriteByte((sbyte)1);
+        cmd.WriteByte(1);
         cmd.WriteInt(id);
         cmd.WriteShort(2001);
         cmd.WriteShort(x);
         cmd.WriteShort(z);
-        cmd.WriteByte((sbyte)0);
-        cmd.WriteByte((sbyte)0);
-        cmd.WriteByte((sbyte)0);
+        cmd.WriteByte(0);
+        cmd.WriteByte(0);
+        cmd.WriteByte(0);
         cmd.WriteInt(0);
-        cmd.WriteByte((sbyte)0);
-        cmd.WriteByte((sbyte)0);
+        cmd.WriteByte(0);
+        cmd.WriteByte(0);
         cmd.BeginRead();
         Assert.True(CGameWorld.GetFightManager().RecvBeginSee(cmd));
         IcRole role = CGameWorld.GetRoleManager().GetRole(id);
@@ -157,16 +157,16 @@ public class RolesTests : IDisposable
     {
         OnMap();
         CG_CmdPacket cmd = TestWorld.Packet();
-        cmd.WriteByte((sbyte)1);
+        cmd.WriteByte(1);
         cmd.WriteInt(300);
         cmd.WriteShort(1002);
         cmd.WriteShort(8);
         cmd.WriteShort(4);
-        cmd.WriteByte((sbyte)0);
-        cmd.WriteByte((sbyte)0);
+        cmd.WriteByte(0);
+        cmd.WriteByte(0);
         cmd.WriteInt(0);
-        cmd.WriteByte((sbyte)0);
-        cmd.WriteByte((sbyte)0);
+        cmd.WriteByte(0);
+        cmd.WriteByte(0);
         cmd.WriteInt(3001);
         cmd.WriteShort(2);
         cmd.WriteInt(12);
@@ -175,9 +175,9 @@ public class RolesTests : IDisposable
         for (int part = 0; part < 7; part++)
         {
             cmd.WriteShort((short)(part == 0 ? 11001 : 0));
-            cmd.WriteByte((sbyte)0);
+            cmd.WriteByte(0);
         }
-        cmd.WriteByte((sbyte)0);
+        cmd.WriteByte(0);
         Assert.True(new MapNetProbe().Receive(CmdDefine.r2c_begin_see, cmd));
 
         IcRole other = CGameWorld.GetRoleManager().GetRole(300);
@@ -200,9 +200,9 @@ public class RolesTests : IDisposable
 
         CG_CmdPacket cmd = TestWorld.Packet();
         cmd.WriteInt((int)me.m_iId);
-        cmd.WriteByte((sbyte)5);
+        cmd.WriteByte(5);
         cmd.WriteShort(20001);
-        cmd.WriteByte((sbyte)0);
+        cmd.WriteByte(0);
         Assert.True(new MapNetProbe().Receive(CmdDefine.r2c_show_type, cmd));
 
         Assert.True(EngineLoop.RunUntil(() => me.HasRide(), 30));
@@ -559,8 +559,8 @@ public class RolesTests : IDisposable
             if (slot == 0)
             {
                 cmd.WriteShort(11001);
-                cmd.WriteByte((sbyte)0);
-                cmd.WriteByte((sbyte)1);
+                cmd.WriteByte(0);
+                cmd.WriteByte(1);
                 cmd.WriteShort(10);
                 cmd.WriteShort(15);
                 cmd.WriteShort(1);
@@ -684,7 +684,7 @@ public class RolesTests : IDisposable
         // The server's save data: the servant guide (day flags 22, digit 2) is behind the player.
         CG_CmdPacket cmd = new CG_CmdPacket();
         cmd.BeginWrite();
-        cmd.WriteByte((sbyte)22);
+        cmd.WriteByte(22);
         cmd.WriteInt(100);
         cmd.BeginRead();
         Assert.True(me.UpdateSaveAttr(cmd));
@@ -692,7 +692,7 @@ public class RolesTests : IDisposable
         foreach (int id in new[] { 900, 901 })
         {
             cmd.BeginWrite();
-            cmd.WriteByte((sbyte)2);
+            cmd.WriteByte(2);
             cmd.WriteInt(id);
             cmd.WriteShort(4001);
             cmd.WriteInt(7001);
@@ -704,11 +704,11 @@ public class RolesTests : IDisposable
             cmd.WriteInt(250);
             cmd.WriteByte((byte)1);
             cmd.WriteShort(1001);
-            cmd.WriteByte((sbyte)2);
+            cmd.WriteByte(2);
             for (int i = 1; i < (int)ERoleSkill.ERSKILL_COUNT; i++)
             {
                 cmd.WriteShort(0);
-                cmd.WriteByte((sbyte)0);
+                cmd.WriteByte(0);
             }
             for (int slot = 0; slot < (int)EEquipPart.EEP_COUNT; slot++)
             {

@@ -30,7 +30,7 @@ public class SocialTests
     static void ReceiveFriends(params object[][] friends)
     {
         CG_CmdPacket p = Packet();
-        p.WriteByte((sbyte)2);
+        p.WriteByte(2);
         p.WriteByte((sbyte)friends.Length);
         foreach (object[] f in friends)
         {
@@ -45,10 +45,10 @@ public class SocialTests
     {
         CG_CmdPacket p = Packet();
         p.WriteByte((sbyte)EChatType.EChatType_World);
-        p.WriteByte((sbyte)0);
+        p.WriteByte(0);
         p.WriteString(sender);
         p.WriteInt(77);
-        p.WriteByte((sbyte)1);
+        p.WriteByte(1);
         p.WriteString(text);
         Assert.True(new LoginNetProbe().Receive(CmdDefine.l2c_chat, p));
     }
@@ -153,10 +153,10 @@ public class SocialTests
 
         // Offline messages: a chat from one who is no longer a friend is passed over, the next kept.
         CG_CmdPacket p = Packet();
-        p.WriteByte((sbyte)6);
+        p.WriteByte(6);
         p.WriteShort(2);
-        p.WriteByte((sbyte)4); p.WriteInt(11); p.WriteString("你好"); p.WriteInt(0);
-        p.WriteByte((sbyte)4); p.WriteInt(15); p.WriteString("在吗"); p.WriteInt(0);
+        p.WriteByte(4); p.WriteInt(11); p.WriteString("你好"); p.WriteInt(0);
+        p.WriteByte(4); p.WriteInt(15); p.WriteString("在吗"); p.WriteInt(0);
         Assert.True(new LoginNetProbe().Receive(1104, p));
         Assert.Equal(new[] { 15 }, social.m_oFriendMsg.ConvertAll(m => m.m_iTarId).ToArray());
     }
@@ -221,11 +221,11 @@ public class SocialTests
     {
         World();
         CG_CmdPacket p = Packet();
-        p.WriteByte((sbyte)8);
+        p.WriteByte(8);
         p.WriteInt(9001);       // party id
         p.WriteInt(502);        // leader
-        p.WriteByte((sbyte)1);  // exp mode
-        p.WriteByte((sbyte)0);  // loot mode
+        p.WriteByte(1);  // exp mode
+        p.WriteByte(0);  // loot mode
         p.WriteShort(0);        // dungeon
         WriteTeamMember(p, 501, "队员", 12);
         WriteTeamMember(p, 502, "队长", 30);
@@ -242,7 +242,7 @@ public class SocialTests
 
         // The leader leaves and hands the lead on.
         CG_CmdPacket leave = Packet();
-        leave.WriteByte((sbyte)5);
+        leave.WriteByte(5);
         leave.WriteInt(502);
         leave.WriteInt(501);
         ReceiveTeam(leave);
@@ -250,7 +250,7 @@ public class SocialTests
         Assert.True(team.IsLeader(501));
 
         CG_CmdPacket disband = Packet();
-        disband.WriteByte((sbyte)7);
+        disband.WriteByte(7);
         ReceiveTeam(disband);
         Assert.Null(CGameWorld.GetTeamManager().GetTeam());
     }
@@ -301,35 +301,35 @@ public class SocialTests
         CG_CmdPacket mine = Packet();
         mine.WriteByte((sbyte)EToClientMsg.MSG_GUILD_COMMAND_MYGUILDINFO_EVENT);
         for (int i = 0; i < 7; i++) { mine.WriteInt(i == 2 ? stMyGuildData.GUILD_VALUE_CONFIG_AUTOADD : 0); }
-        for (int i = 0; i < 7; i++) { mine.WriteByte((sbyte)0); }
+        for (int i = 0; i < 7; i++) { mine.WriteByte(0); }
         mine.WriteShort(4);
         mine.WriteString("");
         mine.WriteString("");
         mine.WriteString("会长");
         mine.WriteShort(50);
         mine.WriteInt(0);
-        mine.WriteByte((sbyte)1);
+        mine.WriteByte(1);
         mine.WriteInt(10);
         mine.WriteInt(0);
-        mine.WriteByte((sbyte)0);
+        mine.WriteByte(0);
         Assert.True(new LoginNetProbe().Receive(1103, mine));
 
         // The extended guild list carries the player's activity, which must not land in the config.
         CG_CmdPacket look = Packet();
         look.WriteByte((sbyte)EToClientMsg.MSG_GUILD_COMMAND_ALLGUILDINFO_EVENT);
-        look.WriteByte((sbyte)1);
+        look.WriteByte(1);
         look.WriteInt(9);
         look.WriteString("别会");
-        look.WriteByte((sbyte)3);
+        look.WriteByte(3);
         look.WriteShort(5);
         look.WriteShort(50);
         look.WriteString("甲");
-        look.WriteByte((sbyte)0);
-        look.WriteByte((sbyte)1);
+        look.WriteByte(0);
+        look.WriteByte(1);
         look.WriteInt(20);
-        look.WriteByte((sbyte)50);
+        look.WriteByte(50);
         look.WriteString("");
-        look.WriteByte((sbyte)0);
+        look.WriteByte(0);
         look.WriteInt(4);
         Assert.True(new LoginNetProbe().Receive(1103, look));
         Assert.Equal(9, guild.GetGuildList()[0].m_iDataId);
@@ -436,8 +436,8 @@ public class SocialTests
 
         CG_CmdPacket p = Packet();
         p.WriteByte((sbyte)EToClientMsg.Msg_Keyi_GetMessage);
-        p.WriteByte((sbyte)IcRankingPanelManage.PAIHANG_LVL);
-        p.WriteByte((sbyte)2);
+        p.WriteByte(IcRankingPanelManage.PAIHANG_LVL);
+        p.WriteByte(2);
         WriteRank(p, "甲", 45, 9000, 1, 12);
         WriteRank(p, "乙", 40, 7000, 2, 0);
         p.WriteInt(4);          // the player's own place, from 0

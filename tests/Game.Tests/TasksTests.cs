@@ -259,7 +259,7 @@ public class TasksTests
         init.WriteShort(1);
         init.WriteShort(101);
         init.WriteInt(1);
-        init.WriteByte((sbyte)0);
+        init.WriteByte(0);
         Assert.True(net.Receive(CmdDefine.r2c_chengjiu, init));
         Assert.Equal("初出茅庐", data.FindAchievement(101).m_strName);
         Assert.Equal("野狼", data.FindAchievement(701).m_TypeName[0]);

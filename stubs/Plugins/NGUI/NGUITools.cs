@@ -15,7 +15,7 @@ public static class NGUITools
     /// <summary>A copy of the prefab as a child of parent, on its layer, at the local origin.</summary>
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
-        GameObject go = Object.Instantiate(prefab) as GameObject;
+        GameObject go = Object.Instantiate(prefab);
         Attach(parent, go);
         return go;
     }

@@ -218,7 +218,7 @@ namespace UniLua
         // (nil, a table, a function) is an empty slot.
         LuaTable ToTable(int index)
         {
-            int len = (int)m_lua.RawLen(index);
+            int len = m_lua.RawLen(index);
             StkId[] slots = new StkId[len];
             for (int i = 1; i <= len; ++i)
             {
@@ -230,7 +230,7 @@ namespace UniLua
                 }
                 else if (type == LuaType.String || type == LuaType.Boolean)
                 {
-                    object o = type == LuaType.String ? (object)m_lua.ToString(-1, false) : m_lua.ToBoolean(-1);
+                    object o = type == LuaType.String ? m_lua.ToString(-1, false) : m_lua.ToBoolean(-1);
                     slots[i - 1] = new StkId(new TValue(0, o));
                 }
                 m_lua.Pop(1);
