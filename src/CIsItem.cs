@@ -1027,8 +1027,7 @@ public class CIsObject : IcSlotObject
     }
 
     /// <summary>
-    /// This mirrors BCreateNextLvlCobj but lowers the level by one. There is no lower bound here,
-    /// so level 0 becomes -1.
+    /// This mirrors BCreateNextLvlCobj but lowers the level by one, down to level 0.
     /// </summary>
     public bool BCreatelastLvlCobj(CIsObject cObj)
     {
@@ -1041,7 +1040,7 @@ public class CIsObject : IcSlotObject
         m_pItem = pItem;
         m_oData.Copy(pCData);
         int iLvl = pCData.GetAttr((int)(EAttrType.EAT_Lvl));
-        if (iLvl >= 20)//橙色以下 道具等级最多为20 统一赋值成橙色装备
+        if (iLvl <= 0)
             return false;
         m_oData.SetAttr((int)(EAttrType.EAT_Lvl), iLvl - 1);
 
@@ -1113,9 +1112,9 @@ public class CIsObject : IcSlotObject
         {
             m_oData.ClearEndAttr();
             m_oData.SetAttr((int)EAttrType.EAT_Num, pXCData.GetAttr((int)EAttrType.EAT_Num));
-            if (pXCData.GetAttr((int)EAttrType.EAT_TwinId) > pBXCData.GetAttr((int)EAttrType.EAT_TwinId))
+            if (pBXCData.GetAttr((int)EAttrType.EAT_TwinId) > pXCData.GetAttr((int)EAttrType.EAT_TwinId))
             {
-                m_oData.SetAttr((int)EAttrType.EAT_TwinId, pXCData.GetAttr((int)EAttrType.EAT_TwinId));
+                m_oData.SetAttr((int)EAttrType.EAT_TwinId, pBXCData.GetAttr((int)EAttrType.EAT_TwinId));
             }
 
             // This loop walks every attribute index from EAT_NumMax through EAT_MaxNum inclusive,
@@ -1132,9 +1131,9 @@ public class CIsObject : IcSlotObject
         }
         else
         {
-            if (pXCData.GetAttr((int)EAttrType.EAT_TwinId) > pCData.GetAttr((int)EAttrType.EAT_TwinId))
+            if (pCData.GetAttr((int)EAttrType.EAT_TwinId) > pXCData.GetAttr((int)EAttrType.EAT_TwinId))
             {
-                m_oData.SetAttr((int)EAttrType.EAT_TwinId, pXCData.GetAttr((int)EAttrType.EAT_TwinId));
+                m_oData.SetAttr((int)EAttrType.EAT_TwinId, pCData.GetAttr((int)EAttrType.EAT_TwinId));
             }
 
             // With 99, the numbers come from cXiShou and the end attributes from cbXiShou. With
@@ -1286,10 +1285,10 @@ public class CItemCollection
             case 10007:
             case 10008:
                 str = Language.Get(string.Format("Activity_Boss_{0}", itemId));
-                return false;
+                return true;
             default:
                 str = null;
-                return true;
+                return false;
         }
     }
 }

@@ -211,6 +211,29 @@ public class ItemsTests
         data.SetAttr((int)EAttrType.EAT_Lvl, 20);
         sword.QianghuaItem((int)EItemUpDateType.EIUT_QH, null, 0);
         Assert.Equal(20, data.GetAttr((int)EAttrType.EAT_Lvl));
+        // A fail lowers a level 20 item; at level 0 the level and the extra attribute stay.
+        sword.QianghuaItem((int)EItemUpDateType.EIUT_QH, null, -1);
+        Assert.Equal(19, data.GetAttr((int)EAttrType.EAT_Lvl));
+        data.SetAttr((int)EAttrType.EAT_Lvl, 0);
+        int extra = data.m_endAttr[0].m_iValid;
+        sword.QianghuaItem((int)EItemUpDateType.EIUT_QH, null, -1);
+        Assert.Equal(0, data.GetAttr((int)EAttrType.EAT_Lvl));
+        Assert.Equal(extra, data.m_endAttr[0].m_iValid);
+
+        // The absorb preview (IcCastXiShouUI) takes the absorbed item's data with the main item's
+        // level, and keeps the larger set id of the two.
+        p.BeginWrite();
+        WriteItem(p, 11001, EIsType.EIS_Weapon, 5, 2, 1, 11, 16, 1);
+        CIsObject main = ReadOne(p);
+        p.BeginWrite();
+        WriteItem(p, 11001, EIsType.EIS_Weapon, 1, 1, 1, 30, 40, 1);
+        CIsObject absorbed = ReadOne(p);
+        CIsObject preview = new CIsObject();
+        Assert.True(preview.BCreateCzXiShouCobj(main, absorbed, main, 0));
+        Assert.Equal(5, preview.QueryData().GetAttr((int)EAttrType.EAT_Lvl));
+        Assert.Equal(2, preview.QueryData().GetAttr((int)EAttrType.EAT_TwinId));
+        Assert.True(preview.BCreateCzXiShouCobj(main, absorbed, main, 99));
+        Assert.Equal(2, preview.QueryData().GetAttr((int)EAttrType.EAT_TwinId));
 
         // Armour uses the armour table by type; a level beyond no table gives the base values.
         p.BeginWrite();
