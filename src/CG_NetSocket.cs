@@ -34,9 +34,9 @@ public class CG_NetSocket
             if (m_socket.Connected)
             {
                 m_socket.Shutdown(SocketShutdown.Both);
-                m_socket.Close();
-                Reset();
             }
+            m_socket.Close();
+            Reset();
         }
         catch (SocketException n)
         {

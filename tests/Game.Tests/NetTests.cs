@@ -126,6 +126,25 @@ public class NetTests
         Assert.Equal(-1, new CG_NetPacket().BeginRead(bad, 0, bad.Length));
     }
 
+    // Closing a socket that never connected releases it: its port can be bound again.
+    [Fact]
+    public void Socket_CloseReleasesAnUnconnectedSocket()
+    {
+        System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(IPAddress.Any, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        CG_NetSocket first = new CG_NetSocket();
+        Assert.True(first.Initialize(System.Net.Sockets.ProtocolType.Tcp));
+        Assert.True(first.BindAddr("localhost", port));
+        Assert.True(first.Listen());
+        Assert.True(first.Close());
+        CG_NetSocket second = new CG_NetSocket();
+        Assert.True(second.Initialize(System.Net.Sockets.ProtocolType.Tcp));
+        Assert.True(second.BindAddr("localhost", port));
+        second.Close();
+    }
+
     // The program's scene, booted and taken to the end of the resource update as the start does it.
     static CGameWorld StartWorld()
     {
