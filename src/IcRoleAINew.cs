@@ -134,8 +134,6 @@ public class IcRoleAINew  {
             return;
         }
        
-        // A finished task is not returned early: the tracking id is still set and m_pNowTask is
-        // reassigned below.
         if (task.CheckFinished(1))                 //完成则不接受
         {
             if (CGameWorld.GetTaskManager().GetTaskIndex(task.m_id) != ETaskIndex.Main)
@@ -148,7 +146,7 @@ public class IcRoleAINew  {
                 if (m_owner != null)
                     m_owner.SetAutoFight(false);
             }
-            
+            return;
         }
         if(m_owner != null)
             m_owner.SetTaskOkId(task.m_id); //跟踪任务
@@ -682,7 +680,7 @@ public class IcRoleAINew  {
                         return;
                     }
                 }
-		        if (!IcSystemConfig.GiveItemGet((int)ESmartAuto.Hong))
+		        if (IcSystemConfig.GiveItemGet((int)ESmartAuto.Hong))
 		        {
                     selectRole = CGameWorld.GetRoleManager().GetRoleByHongMin();
 		        }

@@ -51,6 +51,11 @@ public class TasksTests
         Assert.True(tasks.CheckFinished(2, 3001));
         Assert.False(tasks.CheckFinished(2, 3002));
 
+        // The auto fight, as IcPlayer.SetAutoTask makes it, takes up no finished task.
+        IcRoleAINew ai = new IcRoleAINew(CGameWorld.MainRole());
+        ai.SetTask(task, true);
+        Assert.Null(ai.GetNowTask());
+
         TaskReply(EToClientMsg.Msg_Task_Award, 2);
         Assert.True(tasks.IsTaskHistory(2));
         Assert.True(tasks.GetNowTaskByIndex(ETaskIndex.Main).IsEmpty());
