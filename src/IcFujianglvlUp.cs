@@ -180,6 +180,7 @@ public class IcFujianglvlUp : MonoBehaviour
         m_iNowExp = 0;
         m_iAddlvl = 0;
         m_iALLAddExp = 0;
+        m_iSpeed = 0;
         m_puseInfo = null;
         m_userItem.text = string.Empty;
         m_lvlUplab.gameObject.SetActive(false);
@@ -273,7 +274,10 @@ public class IcFujianglvlUp : MonoBehaviour
         CIsObject newObj = new CIsObject();
         if (newObj.BCreateCIsObject(pItem, 1))
         {
-            m_Slot.ServedObj = newObj;
+            if (null != m_Slot)
+            {
+                m_Slot.ServedObj = newObj;
+            }
             m_TitleName.text = newObj.QualityName;
         }
         // Shop text stores line breaks as the two characters backslash and n; they are turned into
@@ -372,8 +376,8 @@ public class IcFujianglvlUp : MonoBehaviour
             if (m_bGoanAdd)
             {
                 m_iUseItem += 1;
-                // Speed steps up exactly at the 10th and 20th scroll; m_iSpeed is not reset in
-                // Clear, so later holds keep the faster rate.
+                // Speed steps up exactly at the 10th and 20th scroll; Clear resets it for the
+                // next hold.
                 if (m_iUseItem == 10)
                 {
                     m_iSpeed += 1;
@@ -408,9 +412,9 @@ public class IcFujianglvlUp : MonoBehaviour
         }
         if (m_iServantlvl < iplvl)
         {
-            // isub is the servant's level threshold minus its level attribute, not minus its
-            // current experience; needExp_total is the accumulated preview gain minus that.
-            isub = CGameWorld.GetRoleManager().GetPetLevelExe(m_iServantlvl) - m_role.GetAttr((int)ERoleAttr.ERA_LEVEL);
+            // isub is the servant's level threshold minus its current experience; needExp_total
+            // is the accumulated preview gain minus that.
+            isub = CGameWorld.GetRoleManager().GetPetLevelExe(m_iServantlvl) - m_iNowExp;
             needExp_total = iAllExp - isub;
             //判断部下是否将升到最高级
             if (needExp_total > 0 && m_iUseItem == 1)
