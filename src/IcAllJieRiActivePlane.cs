@@ -562,12 +562,6 @@ public class IcAllJieRiActivePlane : MonoBehaviour
         {
             if (i >= m_slotAward.Count || m_slotAward.Count == 0)
             {
-                // An item id of 0 or above MAX_ITEM_NUM counts as no reward. No slot is created
-                // for it, and an existing slot is hidden.
-                if (pdata.m_iAwards[i].m_iItemId == 0 || pdata.m_iAwards[i].m_iItemId > MAX_ITEM_NUM)
-                {
-                    continue;
-                }
                 GameObject tempObj = CUtil.AddChild(m_grid.gameObject, tempModel);
                 if (tempObj != null)
                 {
@@ -578,6 +572,8 @@ public class IcAllJieRiActivePlane : MonoBehaviour
 
             if (m_slotAward[i] != null)
             {
+                // An item id of 0 or above MAX_ITEM_NUM counts as no reward, and its slot is
+                // hidden.
                 if (pdata.m_iAwards[i].m_iItemId == 0 || pdata.m_iAwards[i].m_iItemId > MAX_ITEM_NUM)
                 {
                     m_slotAward[i].gameObject.SetActive(false);

@@ -55,7 +55,7 @@ public class IcLoginServerArea : MonoBehaviour
 
 		if(bChangeLab)
 		{
-			string formatTxt = string.Empty;
+			string formatTxt = m_iNowIndex.ToString();
 			if(bShow)
 			{
                 m_areaName = string.Format(Language.Get("FormatAreaServer"), formatTxt);

@@ -360,6 +360,15 @@ public class IcMercenaryPanelManage : MonoBehaviour
             return;
         }
         sbyte starcount = pPacket.ReadSByte();
+        //添加显示属性加成
+        for (int i = 0; i < 4; i++)
+        {
+            // Takes a snapshot of four counted attributes before the new star is set. After the
+            // packet is read, each slot becomes new minus old. For example, an attack of 120
+            // before and 150 after gives 30.
+            m_addAttr[i] = role.GetValidAttr(CRoleDefine.g_iCountAttrIndex[i]);
+        }
+        
         // The star count is stored in ERA_LEVEL. ShowFujiangInfo reads stars from that same
         // attribute, so the change shows up on Refresh.
         role.SetAttr((int)ERoleAttr.ERA_LEVEL, starcount);
@@ -370,15 +379,6 @@ public class IcMercenaryPanelManage : MonoBehaviour
         IcCommonUIManager.Instance.TaskStateUI.SetZhanLiUp(rolefight);
         IcCommonUIManager.Instance.TaskStateUI.RoleZhanLi = rolefight;
 
-        //添加显示属性加成
-        for (int i = 0; i < 4; i++)
-        {
-            // Takes a snapshot of four counted attributes before the gain is computed. After the
-            // packet is read, each slot becomes new minus old. For example, an attack of 120
-            // before and 150 after gives 30.
-            m_addAttr[i] = role.GetValidAttr(CRoleDefine.g_iCountAttrIndex[i]);
-        }
-        
         // A skill id of 0 or less means the upgrade unlocked no skill, so no message is queued.
         int iSkillDataId = pPacket.ReadShort();
         if (iSkillDataId > 0)

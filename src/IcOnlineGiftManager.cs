@@ -178,6 +178,8 @@ public class IcOnlineGiftManager : MonoBehaviour {
 				sTime = string.Format(Language.Get("Format_RemainTime"), sRTime);
 				
 			}
+			// The current pack's claim button is enabled once its countdown runs out.
+			UpdateOnlineGift(IcOpActivityData.onlineGiftIndex);
 		}
 		m_remainTime.text = sTime;
 	}

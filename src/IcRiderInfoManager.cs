@@ -724,8 +724,8 @@ public class IcRiderInfoManager : MonoBehaviour {
 		if( !m_bTriggerFeedBtn )
 		{
 			QiangHuaRefreshModel(false);
-			m_bTriggerFeedBtn = false;	
 		}
+		m_bTriggerFeedBtn = false;	
 	}
 
 	//显示升阶开启属性成长的播放动画
