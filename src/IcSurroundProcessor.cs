@@ -9,7 +9,8 @@ public class IcSurroundProcessor
 {
     /// <summary>
     /// A set bit in filterMask hides that type: filtered NPCs and monsters are destroyed instead of
-    /// shown.
+    /// shown. The player bit works the other way: set, it shows up to playerCount other players
+    /// (IcSystemConfig.surround); clear, it shows none.
     /// </summary>
     public const int FilterNpc = 1 << 0;
     public const int FilterPlayer = 1 << 1;
